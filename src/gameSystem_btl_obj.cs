@@ -1,0 +1,222 @@
+using UnityEngine;
+
+public partial class gameSystem
+{
+	//****************************************************************
+	// （戦闘）３Ｄオブジェクト：モデルの位置・色・アニメーション・エフェクトの状態
+	// Nothing is rendered; the models keep what the battle sets and reads back.
+	//****************************************************************
+	public byte[] cobj_ani_type = new byte[64];
+	public int req_efe_idx;
+	public int vib_time;
+	string[] keep_read_tex_name = new string[256];
+
+	// Model slot of battler idx: the party model is numbered by character, enemies from 8.
+	private GameObject btl_chr_obj_get(GameLib app, int idx)
+	{
+		if (idx < app.btl_ply_max) {
+			return app.scr_hensu[269 + idx] >= 0 ? GSYS.cobj_data_obj[app.scr_hensu[269 + idx]] : null;
+		}
+		return GSYS.cobj_data_obj[8 + idx - app.btl_ply_max];
+	}
+
+	private void M_animate2_sub(int obj, int frame, bool loop)
+	{
+		if (GSYS.cobj_data_obj[obj] != null) {
+			GSYS.cobj_data_obj[obj].animation[emy_anime_name_tbl[0]].time = frame / 30f;
+		}
+	}
+
+	private void M_postTranslate2(int obj, float x, float y, float z)
+	{
+		if (GSYS.cobj_data_obj[obj] != null) {
+			GSYS.cobj_data_obj[obj].transform.position = new Vector3(x, y, z);
+		}
+	}
+
+	private void M_postRotate2(int obj, float x, float y, float z)
+	{
+		if (GSYS.cobj_data_obj[obj] != null) {
+			GSYS.cobj_data_obj[obj].transform.rotation = Quaternion.Euler(x, y, z);
+		}
+	}
+
+	private void M_postScale(int obj, float x, float y, float z)
+	{
+		if (GSYS.cobj_data_obj[obj] != null) {
+			GSYS.cobj_data_obj[obj].transform.localScale = new Vector3(x, y, z);
+		}
+	}
+
+	// Tints battler idx; the colour and alpha are kept so a texture reset can restore them.
+	private void g3d_col_set_chr(GameLib app, int idx, float r, float g, float b, float a, int mode)
+	{
+		app.btl_chr_col[idx, 0] = r;
+		app.btl_chr_col[idx, 1] = g;
+		app.btl_chr_col[idx, 2] = b;
+		app.btl_chr_alpha_now[idx] = a;
+		GameObject obj = btl_chr_obj_get(app, idx);
+		if (obj != null && obj.GetComponent<MeshRenderer>() != null) {
+			obj.GetComponent<MeshRenderer>().material.color = new Color(r, g, b, a);
+		}
+	}
+
+	private void g3d_req(GameObject obj)
+	{
+		int i = System.Array.IndexOf(GSYS.gobj3d_tbl, obj);
+		if (i < 0) {
+			i = System.Array.IndexOf(GSYS.gobj3d_tbl, null);
+			GSYS.gobj3d_tbl[i] = obj;
+		}
+	}
+
+	private void g3d_del_req(GameObject obj)
+	{
+		int i = System.Array.IndexOf(GSYS.gobj3d_tbl, obj);
+		if (i >= 0) {
+			GSYS.gobj3d_tbl[i] = null;
+		}
+	}
+
+	private void btl_animation_gobj_set(int slot)
+	{
+		if (GSYS.cobj_data_obj[slot] != null) {
+			GSYS.gobj3d_tbl[slot] = GSYS.cobj_data_obj[slot];
+		}
+	}
+
+	private void btl_animation_gobj_clear(int slot)
+	{
+		if (GSYS.cobj_data_obj[slot] != null) {
+			GSYS.cobj_data_obj[slot].animation.Stop(anime_name_tbl[cobj_ani_type[slot]]);
+		}
+	}
+
+	private void btl_chr_material_set(int slot)
+	{
+		if (GSYS.cobj_data_obj[slot] != null) {
+			GSYS.cobj_data_obj[slot].GetComponent<MeshRenderer>().material = new Material();
+		}
+	}
+
+	// Puts texture file path into tex_tbl[tex] and onto the model in slot obj.
+	private void makeTexture_png_sub(int obj, int tex, string path, int a, int b, int type)
+	{
+		if (keep_read_tex_name[tex] != path || tex_tbl[tex] == null || type != 0) {
+			tex_tbl[tex] = new Texture2D(1, 1);
+			tex_tbl[tex].name = path;
+			keep_read_tex_name[tex] = path;
+		}
+		if (GSYS.cobj_data_obj[obj] != null) {
+			GSYS.cobj_data_obj[obj].GetComponent<MeshRenderer>().material.mainTexture = tex_tbl[tex];
+		}
+	}
+
+	private void keep_read_tex_name_reset()
+	{
+		for (int i = 0; i < keep_read_tex_name.Length; i++) {
+			keep_read_tex_name[i] = "\0";
+		}
+	}
+
+	// Party clip request: clip numbers index anime_name_tbl.
+	private void btl_animation_req(int obj, int clip, float fade, int mode)
+	{
+		cobj_ani_type[obj] = (byte)clip;
+		if (GSYS.cobj_data_obj[obj] != null) {
+			GSYS.cobj_data_obj[obj].animation.Play(anime_name_tbl[clip]);
+		}
+	}
+
+	private void btl_emy_animation_req(int slot, int clip, float fade, int mode)
+	{
+		cobj_ani_type[8 + slot] = (byte)clip;
+		if (GSYS.cobj_data_obj[8 + slot] != null) {
+			GSYS.cobj_data_obj[8 + slot].animation.Play(emy_anime_name_tbl[clip]);
+		}
+	}
+
+	// Idle clip while standing, the other clip for mode 1; weakened or fallen members use their
+	// own poses.
+	private int motion_chg_chk(GameLib app, int idx, int mode)
+	{
+		if (app.btl_chr_hp_write[idx] <= 0) {
+			return 9;
+		}
+		if ((app.btl_chr_stat[idx] & 40704) != 0 || app.btl_chr_hp_write[idx] < app.btl_chr_hp_max[idx] / 5) {
+			return 7;
+		}
+		return mode;
+	}
+
+	// Battle grid: cells 0-2 front row, 3-5 back row, facing the party.
+	private float emy_pos_get(GameLib app, int idx, int cell, int comp)
+	{
+		float[] pos = { (cell % 3 - 1) * 2.5f, 0f, 4f + (cell / 3) * 2.5f, 0f, 180f, 0f };
+		return pos[comp];
+	}
+
+	private void btl_chr_pos_reset(GameLib app, int slot, int mode, float x, float sx, float sy, float sz)
+	{
+		int chr = app.scr_hensu[269 + slot];
+		app.btl_chr_scale[slot, 0] = sx;
+		app.btl_chr_scale[slot, 1] = sy;
+		app.btl_chr_scale[slot, 2] = sz;
+		M_postTranslate2(chr, x, 0f, -4f);
+		M_postScale(chr, sx, sy, sz);
+	}
+
+	// Puts every battler back at its place with its kept colour and alpha.
+	private void btl_alpha_pos_rreset(GameLib app)
+	{
+		for (int i = 0; i < app.btl_chr_max; i++) {
+			if (i < app.btl_ply_max) {
+				btl_chr_pos_reset(app, i, 0, app.btl_chr_pos[i] * -0.5f, app.btl_chr_scale[i, 0], app.btl_chr_scale[i, 1], app.btl_chr_scale[i, 2]);
+			} else {
+				int no = i - app.btl_ply_max;
+				M_postTranslate2(8 + no, emy_pos_get(app, i, app.mon_set_area_tbl[no], 0), emy_pos_get(app, i, app.mon_set_area_tbl[no], 1), emy_pos_get(app, i, app.mon_set_area_tbl[no], 2));
+			}
+			g3d_col_set_chr(app, i, app.btl_chr_col[i, 0], app.btl_chr_col[i, 1], app.btl_chr_col[i, 2], app.btl_chr_alpha_now[i], 0);
+		}
+	}
+
+	// Battle background for field type fld (art: blank placeholders in slots 151 and 152).
+	private void btl_map_png_set(GameLib app, int fld)
+	{
+		app.keep_btl_field = (short)fld;
+		for (int i = 151; i < 153; i++) {
+			tex_tbl[i] = new Texture2D(1, 1);
+			tex_tbl[i].name = "btl/bg" + fld + "_" + (i - 151);
+		}
+	}
+
+	// Position of battler idx in hundredths of a unit, into app.efe_pos.
+	private void efe_pos_set(GameLib app, int idx, int mode)
+	{
+		GameObject obj = btl_chr_obj_get(app, idx);
+		Vector3 v = obj != null ? obj.transform.position : Vector3.zero;
+		app.efe_pos[0] = (int)(v.x * 100f);
+		app.efe_pos[1] = (int)(v.y * 100f);
+		app.efe_pos[2] = (int)(v.z * 100f);
+	}
+
+	private float btl_efe_size_get(GameLib app, int idx)
+	{
+		return app.btl_chr_scale[idx, 0] / 1.5f;
+	}
+
+	// Effects keep their request only: id, place, target and start delay.
+	public System.Collections.Generic.List<int[]> efe_req_tbl = new System.Collections.Generic.List<int[]>();
+	private int effect_request(int id, int x, int y, int z, int tag, int delay, float size, Vector3 from, Vector3 to)
+	{
+		efe_req_tbl.Add(new int[] { id, x, y, z, tag, delay });
+		req_efe_idx++;
+		return efe_req_tbl.Count - 1;
+	}
+
+	// The device's vibration: the time is kept for the platform.
+	private void vib_time_set(GameLib app, int time)
+	{
+		vib_time = time;
+	}
+}

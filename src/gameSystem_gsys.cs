@@ -1,0 +1,60 @@
+using UnityEngine;
+
+public partial class gameSystem
+{
+	//****************************************************************
+	// システム（３Ｄオブジェクト管理と機種ブリッジ）
+	//****************************************************************
+	public class GameSys
+	{
+		// Model slots: party 0-7 (character number), enemies 8-13, party shadows 36-43, enemy
+		// shadows 44-49. gobj3d_tbl is the draw list.
+		public GameObject[] cobj_data_obj = new GameObject[64];
+		public GameObject[] gobj3d_tbl = new GameObject[64];
+		public string[] keep_read_fbx_name = new string[64];
+		public string[] cobj_ply_motion_name = new string[64];
+		public int res_unload_req_flg;
+		public bool game_btl_flg, btl_release_tex_flg, btl_release_tex_flg2, emy_tex_png_flg;
+
+		// Loads model file name into slot; a slot that already holds that file keeps it.
+		public void fbx_data_read(int slot, string name)
+		{
+			if (cobj_data_obj[slot] != null && keep_read_fbx_name[slot] == name) {
+				return;
+			}
+			if (cobj_data_obj[slot] != null) {
+				UnityEngine.Object.Destroy(cobj_data_obj[slot]);
+			}
+			// The model file is art: a blank object with its animation and renderer stands in.
+			GameObject obj = new GameObject(name);
+			obj.AddComponent<Animation>();
+			obj.AddComponent<MeshRenderer>();
+			cobj_data_obj[slot] = obj;
+			keep_read_fbx_name[slot] = name;
+		}
+
+		public void obj_parent_set(int parent, int child, string name)
+		{
+			if (cobj_data_obj[parent] != null && cobj_data_obj[child] != null) {
+				cobj_data_obj[child].name = name;
+				cobj_data_obj[child].transform.parent = cobj_data_obj[parent].transform;
+			}
+		}
+	}
+
+	public class SharedData
+	{
+		public short efe_req_idx_start;
+		public int[] all_img = new int[64];
+
+		public SharedData()
+		{
+			for (int i = 0; i < all_img.Length; i++) {
+				all_img[i] = -1;
+			}
+		}
+	}
+
+	public GameSys GSYS = new GameSys();
+	public SharedData shared_data = new SharedData();
+}

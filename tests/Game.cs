@@ -1,0 +1,46 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// A game started as the host starts it, with calls into its own methods and fields by name.
+public class Game : Host
+{
+	public gameSystem.GameLib app { get { return game.gameLibWork; } }
+
+	public Game()
+	{
+		Input.keys.Clear();
+		Input.mouse = false;
+	}
+
+	public object call(string name, params object[] args)
+	{
+		return typeof(gameSystem).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(game, args);
+	}
+
+	public int calli(string name, params object[] args)
+	{
+		return (int)call(name, args);
+	}
+
+	public T field<T>(string name)
+	{
+		return (T)typeof(gameSystem).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(game);
+	}
+
+	// A battle of the given characters against n enemies, every battler at 100 HP.
+	public void battle(int[] party, int enemies)
+	{
+		for (int i = 0; i < 6; i++) {
+			app.scr_hensu[269 + i] = (short)(i < party.Length ? party[i] : -1);
+		}
+		app.battle_flg = true;
+		app.btl_ply_max = party.Length;
+		app.btl_chr_max = (short)(party.Length + enemies);
+		for (int i = 0; i < app.btl_chr_max; i++) {
+			app.btl_chr_hp_write[i] = app.btl_chr_hp_max[i] = 100;
+		}
+	}
+}
