@@ -205,13 +205,30 @@ public partial class gameSystem
 		return app.btl_chr_scale[idx, 0] / 1.5f;
 	}
 
-	// Effects keep their request only: id, place, target and start delay.
+	// Effects keep their request only: id, place, target, start delay and time left.
 	public System.Collections.Generic.List<int[]> efe_req_tbl = new System.Collections.Generic.List<int[]>();
 	private int effect_request(int id, int x, int y, int z, int tag, int delay, float size, Vector3 from, Vector3 to)
 	{
-		efe_req_tbl.Add(new int[] { id, x, y, z, tag, delay });
+		efe_req_tbl.Add(new int[] { id, x, y, z, tag, delay, 30 });
 		req_efe_idx++;
 		return efe_req_tbl.Count - 1;
+	}
+
+	// Effects wait out their delay, then play for 30 frames.
+	private void efe_control()
+	{
+		foreach (int[] e in efe_req_tbl.ToArray()) {
+			if (e[5] > 0) {
+				e[5]--;
+			} else if (--e[6] <= 0) {
+				efe_req_tbl.Remove(e);
+			}
+		}
+	}
+
+	private void efe_draw(GameLib app)
+	{
+		efe_control();
 	}
 
 	// The device's vibration: the time is kept for the platform.

@@ -95,4 +95,15 @@ public partial class gameSystem
 	{
 		dam_draw_tbl.Add(new int[] { idx, dam, type, a, b });
 	}
+
+	// 1 when battler idx is one of the chosen targets.
+	private int target_set_chk(GameLib app, int idx)
+	{
+		for (int i = 0; i < app.tag_set_idx_max; i++) {
+			if (app.btl_tag_set_tbl[i] == idx) {
+				return 1;
+			}
+		}
+		return 0;
+	}
 }

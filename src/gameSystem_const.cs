@@ -25,28 +25,4 @@ public partial class gameSystem
 	public const long _KEY_DIR_SELECT = 1024L;
 	public const long _KEY_DIR_SC_UP = 1L << KEY_DIR_SC_UP;
 	public const long _KEY_DIR_SC_DN = 1L << KEY_DIR_SC_DN;
-
-	// Until gameSystem.6.cs joins the build, the numbers it holds stand here.
-	public const int KEY_DIR_SC_UP = 0xC;
-	public const int KEY_DIR_SC_DN = 0xD;
-	public const int KEY_DIR_1 = 0xF;
-	public const int KEY_DIR_2 = 0x10;
-	public const int KEY_DIR_4 = 0x12;
-	public const int KEY_DIR_6 = 0x14;
-	public const int KEY_DIR_16 = 0x1E;
-	public const int KEY_DIR_18 = 0x20;
-	public const int KEY_DIR_21 = 0x23;
-	public const int KEY_DIR_22 = 0x24;
-	public const int KEY_DIR_23 = 0x25;
-	public const int KEY_DIR_30 = 0x2C;
-	public const int KEY_DIR_MOVE = 0x31;
-	public const int KEY_DIR_ANA_ALL = 0x32;
-	public const int KEY_DIR_ANA_ALL3 = 0x34;
-	public const int KEY_ALL_WORK_IDX = 120;
-	public const int SYS_KEY_BUTTON_ON = 0x100;
-	public Texture2D[] tex_tbl;
-	private int screen_width;
-	private int screen_height;
-	public static bool japan;
-	private string mem_path;
 }

@@ -33,6 +33,23 @@ public partial class gameSystem
 			keep_read_fbx_name[slot] = name;
 		}
 
+		// Bridges to the platform plug-ins.
+		public void webViewExit() { WebView.Close(); }
+		public void webViewPageUp() { WebView.PageUp(); }
+		public void webViewPageDown() { WebView.PageDown(); }
+		public bool gpg_stat_chk() { return PlayGames.signed_in; }
+		public void gpg_sign_in() { PlayGames.SignIn(); }
+		public void gpg_sign_out() { PlayGames.SignOut(); }
+		public void gpg_achievement_set(string id, float percent) { PlayGames.ReportProgress(id, percent); }
+		public void gpg_achievement_show() { PlayGames.ShowAchievements(); }
+
+		// The field's tap-to-move route: mode 1 drops the route being walked.
+		public int route_len;
+		public void route_ctrl_init(int mode)
+		{
+			route_len = 0;
+		}
+
 		public void obj_parent_set(int parent, int child, string name)
 		{
 			if (cobj_data_obj[parent] != null && cobj_data_obj[child] != null) {
@@ -46,11 +63,20 @@ public partial class gameSystem
 	{
 		public short efe_req_idx_start;
 		public int[] all_img = new int[64];
+		public int[] sys_tex_font = new int[16];
+		// The platform's copy-protection result.
+		public int crack_flg = CopyCheck.crack_flg();
+		public int key_deg = -1;
+		public int sprite_hanten_flg, key_spr_not_draw, sys_window_flg, bgm_no;
+		public int btl_scr_ofs_x, btl_scr_ofs_x_sub, btl_scr_ofs_spd;
 
 		public SharedData()
 		{
 			for (int i = 0; i < all_img.Length; i++) {
 				all_img[i] = -1;
+			}
+			for (int i = 0; i < sys_tex_font.Length; i++) {
+				sys_tex_font[i] = -1;
 			}
 		}
 	}

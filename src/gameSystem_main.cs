@@ -8,6 +8,7 @@ public partial class gameSystem : MonoBehaviour
 	//****************************************************************
 	// Phases that the first-commit code never names, each given one number here.
 	public const int PHA_TITLE = 1;
+	public const int PHA_FIELD = 2;
 
 	public GameLib gameLibWork;
 	long key_old;
@@ -23,6 +24,27 @@ public partial class gameSystem : MonoBehaviour
 		screen_width = 960;
 		screen_height = 640;
 		tex_tbl = new Texture2D[256];
+		tex_font_res = new Font[2];
+		tbl_init();
+		g2d_init(screen_width, screen_height);
+		for (int i = 1; i < 7; i++) {
+			cam_layer = i;
+			gcam = gcam_tbl[i];
+			g2d_camera_init(1f);
+		}
+		cam_layer = 1;
+		notify_ctrl_init();
+		analytics_init();
+		analytics_item_init();
+		eat_data_init(app);
+		game_center_ctrl_init(app);
+		gpg_key_init(app);
+		data_idx_load(app, app.sys_save, 0, 256);
+		sbyte[] buf = new sbyte[app.kakin_hensu.Length * 2];
+		if (data_idx_load(app, buf, 3 << 1, buf.Length) > 0) {
+			data_move_byte2short(app.kakin_hensu, buf, 0, 0, app.kakin_hensu.Length);
+		}
+		analytics_setting(app);
 		app.gamPha = PHA_TITLE;
 	}
 
@@ -31,12 +53,24 @@ public partial class gameSystem : MonoBehaviour
 		GameLib app = gameLibWork;
 		key_read(app);
 		app.sysTim++;
+		draw_2d_req_init(app);
+		g2d_req_init(layer_zoom[cam_layer]);
 		switch (app.gamPha) {
 		}
+		if (game_center_access != 0) {
+			game_center_ctrl(app);
+		}
+		notify_ctrl();
+		req_flush(cam_layer);
 	}
 
+	// The frame's text, in the game screen's place on the device screen.
 	void OnGUI()
 	{
+		foreach (DrawStr d in str_req_tbl) {
+			GUI.color = new Color((d.col >> 16 & 255) / 255f, (d.col >> 8 & 255) / 255f, (d.col & 255) / 255f);
+			GUI.Label(new Rect(view_x + d.x * view_scale, view_y + d.y * view_scale, get_str_width(d.str) * view_scale, font_size * view_scale), d.str);
+		}
 	}
 
 	// Keys into app.joy (held), joyTrg (pressed this frame) and joyCnt (pressed, then repeated
@@ -56,5 +90,15 @@ public partial class gameSystem : MonoBehaviour
 		app.joyCntPadCnt = key == key_old && key != 0 ? app.joyCntPadCnt + 1 : 0;
 		app.joyCnt = app.joyTrg | (app.joyCntPadCnt >= 12 && app.joyCntPadCnt % 4 == 0 ? key : 0);
 		key_old = key;
+		bool touch = Input.GetMouseButton(0);
+		if (touch && !touch_old) {
+			long bits = key_touch_get((int)((Input.mousePosition.x - view_x) / view_scale), (int)((Screen.height - Input.mousePosition.y - view_y) / view_scale));
+			app.joy |= bits;
+			app.joyTrg |= bits;
+			app.joyCnt |= bits;
+		}
+		touch_old = touch;
+		key_req_tbl_old = key_req_tbl;
+		key_req_tbl = new System.Collections.Generic.List<int[]>();
 	}
 }

@@ -30,10 +30,10 @@ public class BattleRuleTests
 	{
 		Game g = new Game();
 		g.battle(new[] { 0 }, 3);
-		Assert.Equal(2, g.calli("skl_atk_num_get", g.app, 1, 0, 0, 1));
-		Assert.Equal(4, g.calli("skl_atk_num_get", g.app, 1, 0, 0, 2));
+		Assert.Equal(2, g.calli("skl_atk_num_get", g.app, 30, 0, 0, 1));
+		Assert.Equal(4, g.calli("skl_atk_num_get", g.app, 30, 0, 0, 2));
 		for (int i = 0; i < 20; i++) {
-			int n = g.calli("skl_atk_num_get", g.app, 1, 0, 0, 0);
+			int n = g.calli("skl_atk_num_get", g.app, 30, 0, 0, 0);
 			Assert.InRange(n, 2, 4);
 		}
 		short[][] skl = g.field<short[][]>("skill_data_tbl");

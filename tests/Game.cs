@@ -8,6 +8,15 @@ using Xunit;
 public class Game : Host
 {
 	public gameSystem.GameLib app { get { return game.gameLibWork; } }
+	// Each game saves into a folder of its own; this runs before the host's Start.
+	public string save_dir = save_dir_new();
+
+	static string save_dir_new()
+	{
+		string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gamesave_" + System.Guid.NewGuid().ToString("N"));
+		Application.persistentDataPath = dir;
+		return dir;
+	}
 
 	public Game()
 	{
@@ -17,7 +26,12 @@ public class Game : Host
 
 	public object call(string name, params object[] args)
 	{
-		return typeof(gameSystem).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(game, args);
+		foreach (MethodInfo m in typeof(gameSystem).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)) {
+			if (m.Name == name && m.GetParameters().Length == args.Length) {
+				return m.Invoke(game, args);
+			}
+		}
+		throw new System.MissingMethodException(name);
 	}
 
 	public int calli(string name, params object[] args)
