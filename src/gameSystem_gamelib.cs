@@ -59,7 +59,8 @@ public partial class gameSystem
 		public int mapNum, OldmapNum, map_size_x, map_size_y, scr_min_x, scr_min_y, scr_max_x, scr_max_y, map_rewrite_flg, map_effect_mode;
 		public int map_name_cancel, map_scroll_hosei_flg, null_parts_map_num, enco_chk_flg, encounter_init_flg, scr_btl_field, worpWalk, jidou_muki;
 		public int air_ship_ofy, air_ship_addy, now_loading_type, plyIdx, ply_next_pos_x, ply_next_pos_y, ply_old_x, ply_old_y;
-		public int ambient_light_chg_tim, _up;
+		public int ambient_light_chg_tim;
+		public Vector3 _up = new Vector3(0f, 1f, 0f);
 		public short yuka_dam_ptn, yuka_dam_posx, yuka_dam_posy;
 		public short map_put_size_x, map_put_size_y, map_cel_size, map_cel_line_x, mini_map_put_size_x, mini_map_put_size_y;
 		public sbyte fldNum = -1, plaNum = -1;

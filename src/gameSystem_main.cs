@@ -9,6 +9,7 @@ public partial class gameSystem : MonoBehaviour
 	// Phases that the first-commit code never names, each given one number here.
 	public const int PHA_TITLE = 1;
 	public const int PHA_FIELD = 2;
+	public const int PHA_DATA_DL = 3;
 
 	public GameLib gameLibWork;
 	long key_old;
@@ -45,7 +46,7 @@ public partial class gameSystem : MonoBehaviour
 			data_move_byte2short(app.kakin_hensu, buf, 0, 0, app.kakin_hensu.Length);
 		}
 		analytics_setting(app);
-		app.gamPha = PHA_TITLE;
+		app.gamPha = PHA_DATA_DL;
 	}
 
 	void Update()
@@ -55,7 +56,22 @@ public partial class gameSystem : MonoBehaviour
 		app.sysTim++;
 		draw_2d_req_init(app);
 		g2d_req_init(layer_zoom[cam_layer]);
+		if (app.dialogFlg != 0) {
+			dialog_ctrl(app);
+		}
 		switch (app.gamPha) {
+		case PHA_DATA_DL:
+			pha_data_dl(app);
+			break;
+		case PHA_TITLE:
+			pha_title(app);
+			break;
+		case PHA_FIELD:
+			pha_field(app);
+			break;
+		}
+		if (app.dialogFlg != 0) {
+			dialog_draw(app);
 		}
 		if (game_center_access != 0) {
 			game_center_ctrl(app);
@@ -90,6 +106,8 @@ public partial class gameSystem : MonoBehaviour
 		app.joyCntPadCnt = key == key_old && key != 0 ? app.joyCntPadCnt + 1 : 0;
 		app.joyCnt = app.joyTrg | (app.joyCntPadCnt >= 12 && app.joyCntPadCnt % 4 == 0 ? key : 0);
 		key_old = key;
+		key_req_tbl_old = key_req_tbl;
+		key_req_tbl = new System.Collections.Generic.List<int[]>();
 		bool touch = Input.GetMouseButton(0);
 		if (touch && !touch_old) {
 			long bits = key_touch_get((int)((Input.mousePosition.x - view_x) / view_scale), (int)((Screen.height - Input.mousePosition.y - view_y) / view_scale));
@@ -98,7 +116,5 @@ public partial class gameSystem : MonoBehaviour
 			app.joyCnt |= bits;
 		}
 		touch_old = touch;
-		key_req_tbl_old = key_req_tbl;
-		key_req_tbl = new System.Collections.Generic.List<int[]>();
 	}
 }

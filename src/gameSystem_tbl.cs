@@ -76,9 +76,9 @@ public partial class gameSystem
 		new short[] { 319, 0 }
 	);
 	short[][] item_effect_no_tbl = tbl_make(344, 3);
-	string[] item_nam_tbl = str_make(344, (0, "ポーション"), (60, "ショートソード"), (61, "ロングソード"), (90, "ロッド"),
+	public static string[] item_nam_tbl = str_make(344, (0, "ポーション"), (60, "ショートソード"), (61, "ロングソード"), (90, "ロッド"),
 		(120, "ボウ"), (150, "ナックル"), (180, "レザー"), (181, "チェイン"), (260, "パワーリング"), (303, "合成石"), (319, "たるもふチケット"));
-	string[] e_item_nam_tbl = str_make(344, (0, "Potion"), (60, "Short Sword"), (61, "Long Sword"), (90, "Rod"),
+	public static string[] e_item_nam_tbl = str_make(344, (0, "Potion"), (60, "Short Sword"), (61, "Long Sword"), (90, "Rod"),
 		(120, "Bow"), (150, "Knuckle"), (180, "Leather"), (181, "Chain Mail"), (260, "Power Ring"), (303, "Merge Stone"), (319, "Barrel Ticket"));
 	// Weapon attack by item - 60, armour defence by item - 180.
 	short[] wep_str_tbl = val_make(120, 0, 10, 1, 20, 30, 8, 60, 12, 90, 9);
@@ -125,6 +125,17 @@ public partial class gameSystem
 		}
 		return tbl;
 	}
+
+	// Title entries (2 needs a save), and the monster book's headings, their places in the book's
+	// order, and the elements.
+	string[] title_str_tbl = { "はじめから", "ロード", "つづきから", "ショップ" };
+	string[] e_title_str_tbl = { "New Game", "Load", "Continue", "Shop" };
+	string[] zukan_kasira_str = { "洞窟" };
+	string[] e_zukan_kasira_str = { "Cave" };
+	short[] mon_zukan_atama_tbl = { 0 };
+	short[] e_mon_zukan_atama_tbl = { 0 };
+	string[] zukan_zoku_name_tbl = { "無", "火", "氷", "雷" };
+	string[] e_zukan_zoku_name_tbl = { "None", "Fire", "Ice", "Thunder" };
 
 	// Field menu: icon patterns, help (3 lines an icon) and prompts with their answers.
 	short[] fld_menu_idx_tbl = { 300, 301, 302, 303, 304, 305, 306, 307, 308, 309, 310, 311 };

@@ -56,4 +56,144 @@ public partial class gameSystem
 		sint_set(app, app.scr_hensu, 308, 500);
 		app.scr_flg[140] = 1;
 	}
+
+	// The title: a drum of title_str_tbl, the Google Play buttons, and the save files to load.
+	private void title_init(GameLib app)
+	{
+		app.ttlDsp = quick_save_chk(app) != 0 || app.sys_save[4] != 0 || System.IO.File.Exists(mem_path + "savedata2") ? 1 : 0;
+		dram_area_set(0, 330, 240, 14, 60, 300, 332);
+		dram_roll_init(0, new short[] { 0, 1, 2, 3 }, null, null, 4, app.ttlDsp != 0 ? 2 : 0);
+		app.selSys = 0;
+		app.gamPha = PHA_TITLE;
+	}
+
+	private void pha_title(GameLib app)
+	{
+		if (app.selSys == 0) {
+			int sel = dram_item_list_ctrl(app, 0, 0);
+			gpg_key_ctrl(app);
+			if ((app.joyTrg & _KEY_DIR_SELECT) != 0) {
+				if (sel == 2 && app.ttlDsp == 0) {
+					return;
+				}
+				snd_req_sub(app, 22, 1);
+				if (sel == 0) {
+					new_game_init(app);
+					app.continue_flg = 0;
+					app.fldNum = app.plaNum = -1;
+					coroutine_pha = 1;
+					app.gamPha = PHA_FIELD;
+				} else if (sel == 1) {
+					app.selSys = 1;
+					sel_ctrl_init(app, 0, 0, 3);
+				} else if (sel == 2) {
+					game_load(app, quick_save_chk(app) != 0 ? 3 : app.sys_save[4]);
+				}
+			}
+		} else {
+			int sel = sel_ctrl(app);
+			if ((app.joyTrg & _KEY_DIR_SOFT1) != 0) {
+				app.selSys = 0;
+			} else if ((app.joyTrg & _KEY_DIR_SELECT) != 0) {
+				if (System.IO.File.Exists(mem_path + "savedata" + (2 + sel))) {
+					game_load(app, sel);
+				} else {
+					dialog(app, japan ? "データがありません" : "No data.");
+				}
+			}
+		}
+		title_draw(app);
+	}
+
+	private void title_draw(GameLib app)
+	{
+		int top = dram_roll_top[0];
+		dram_roll_item_draw(app, 0, 330, 240, ref top, 1, 1);
+		gpg_key_draw(app);
+		if (app.selSys != 0) {
+			fillRectRGB(0, 0, 960, 640, 0x7F000000, 0, 1);
+			for (int i = 0; i < 3; i++) {
+				bool have = System.IO.File.Exists(mem_path + "savedata" + (2 + i));
+				__setColor(app, i == sel_cur ? 0xffff00 : 0xffffff);
+				draw_win_cur_area(app, 230, 150 + i * 110, 500, 90, 8, i == sel_cur ? 4 : 0, 100, 14 + i);
+				drawString_sub(app, (japan ? "ファイル" : "File ") + (i + 1) + (have ? "" : japan ? "　データなし" : "  No data"), 480, 180 + i * 110, 9);
+			}
+		}
+	}
+
+	//----------------------------------------------------------------
+	// extra data download, before the title
+	//----------------------------------------------------------------
+	int dl_step, dl_file, dl_err;
+
+	private string dl_path()
+	{
+		return storage_mode == 1 ? sdcard_path : mem_path;
+	}
+
+	// Each file: its MD5 file is fetched, and the data (in parts where split) only when the local
+	// copy fails the check; a failure stops with its error until retried.
+	private void pha_data_dl(GameLib app)
+	{
+		int e = data_download_tbl[dl_file];
+		string data = dl_path() + "data" + string.Format("{0:D2}.{1}", e, download_file_ext_tbl[e]);
+		string hs = dl_path() + "data" + string.Format("{0:D2}_hs.bin", e);
+		switch (dl_step) {
+		case 0:
+			data_download_idx = (short)dl_file;
+			data_download_end_flg = 0;
+			dl_step = 1;
+			StartCoroutine(coroutine_data_chk(app));
+			break;
+		case 1:
+		case 3:
+			if (data_download_end_flg == 0) {
+				break;
+			}
+			if (data_download_end_flg != 1) {
+				dl_err = data_download_end_flg;
+				dl_step = 9;
+			} else if (dl_step == 3 && sub_download_file_tbl[e] > 1 && ++data_download_sub_idx[e] < data_download_sub_max[e]) {
+				dl_step = 2;
+			} else if (dl_step == 3 && sub_download_file_tbl[e] > 1 && sub_download_file_make(dl_path(), e) != 0) {
+				dl_err = 3;
+				dl_step = 9;
+			} else if (chk_md5(data, hs)) {
+				dl_step = 5;
+			} else if (dl_step == 1) {
+				data_download_sub_idx[e] = 0;
+				dl_step = 2;
+			} else {
+				dl_err = 4;
+				dl_step = 9;
+			}
+			break;
+		case 2:
+			data_download_end_flg = 0;
+			dl_step = 3;
+			StartCoroutine(coroutine_data_download(app));
+			break;
+		case 5:
+			dl_step = 0;
+			if (++dl_file >= data_download_max) {
+				title_init(app);
+			}
+			break;
+		case 9:
+			if ((app.joyTrg & _KEY_DIR_SELECT) != 0) {
+				dl_step = dl_file = 0;
+			}
+			break;
+		}
+		__setColor(app, 0xffffff);
+		if (dl_step == 9) {
+			string[] err = japan ? new string[] { "通信に失敗しました", "データを書き込めません", "データが壊れています" }
+				: new string[] { "Download failed.", "Could not write the data.", "The data is damaged." };
+			drawString_sub(app, err[dl_err - 2], 480, 280, 9);
+			drawString_sub(app, japan ? "ＯＫで再試行" : "OK to retry", 480, 340, 9);
+		} else {
+			drawString_sub(app, japan ? "データを確認しています" : "Checking data", 480, 280, 9);
+			drawString_sub(app, (get_all_data_download_idx(1) + 1) + " / " + get_all_data_download_max() + "  " + data_download_progress_add + "%", 480, 340, 9);
+		}
+	}
 }

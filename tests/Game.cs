@@ -11,8 +11,21 @@ public class Game : Host
 	// Each game saves into a folder of its own; this runs before the host's Start.
 	public string save_dir = save_dir_new();
 
+	public static string repo = repo_find();
+
+	static string repo_find()
+	{
+		string dir = System.AppContext.BaseDirectory;
+		while (!System.IO.File.Exists(System.IO.Path.Combine(dir, "nuget.config"))) {
+			dir = System.IO.Path.GetDirectoryName(dir);
+		}
+		return dir;
+	}
+
 	static string save_dir_new()
 	{
+		Resources.folder = System.IO.Path.Combine(repo, "Resources");
+		WWW.folder = System.IO.Path.Combine(repo, "download");
 		string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "gamesave_" + System.Guid.NewGuid().ToString("N"));
 		Application.persistentDataPath = dir;
 		return dir;
@@ -22,6 +35,15 @@ public class Game : Host
 	{
 		Input.keys.Clear();
 		Input.mouse = false;
+	}
+
+	// Frames until the phase is pha (at most n).
+	public void wait_pha(int pha, int n = 200)
+	{
+		for (int i = 0; i < n && app.gamPha != pha; i++) {
+			frame();
+		}
+		Assert.Equal(pha, app.gamPha);
 	}
 
 	public object call(string name, params object[] args)
