@@ -61,7 +61,7 @@ public partial class gameSystem
 		public int air_ship_ofy, air_ship_addy, now_loading_type, plyIdx, ply_next_pos_x, ply_next_pos_y, ply_old_x, ply_old_y;
 		public int ambient_light_chg_tim;
 		public Vector3 _up = new Vector3(0f, 1f, 0f);
-		public short yuka_dam_ptn, yuka_dam_posx, yuka_dam_posy;
+		public short yuka_dam_ptn = -1, yuka_dam_posx, yuka_dam_posy;
 		public short map_put_size_x, map_put_size_y, map_cel_size, map_cel_line_x, mini_map_put_size_x, mini_map_put_size_y;
 		public sbyte fldNum = -1, plaNum = -1;
 		public bool map_op_del_flg, chr_move_flg;

@@ -58,7 +58,7 @@ public partial class gameSystem
 	short[][] new_game_chr_tbl = { new short[] { 120, 10, 12, 8, 4, 7, 0, 60, 180, 30 }, new short[] { 90, 30, 6, 5, 12, 6, 1, 90, 180, 0 },
 		new short[] { 100, 20, 9, 6, 8, 10, 2, 120, 180, 1 }, new short[] { 110, 12, 11, 8, 5, 8, 0, 150, 180 } };
 	short[] new_game_item_tbl = { 0, 5, 61, 1, 181, 1, 260, 1, 303, 2, 319, 1 };
-	short[] new_game_hensu_tbl = { 299, 4, 300, 0, 294, 120, 295, 120, 1110, 3, 260, 4 };
+	short[] new_game_hensu_tbl = { 299, 4, 300, 0, 294, 120, 295, 120, 1110, 3, 260, 4, 3200, 480, 3204, 420 };
 
 	// Items: 0 kind bits (1 weapon, 2 armour, 4 accessory, 16 usable in the field), 1 element,
 	// 2 effect, 3 who can wear it (bit per character), 4-9 HP, SP, ATK, DEF, SPD and INT it adds.
@@ -175,6 +175,8 @@ public partial class gameSystem
 	}
 	short[][] MyukaTbl = tbl_make(41, 3, new short[] { 4, 10, 13, 0 });
 	short[][] KyukaTbl = tbl_make(41, 2, new short[] { 4, 20, 0 });
+	// Damage floors: the chip, and the share of max HP (percent) it takes.
+	short[][] yuka_dam_tbl = tbl_make(41, 2, new short[] { 4, 30, 10 });
 	short[][] map_zoom_limit_tbl = tbl_make(37, 0);
 	short[][] map_item_max_tbl = tbl_make(41, 4);
 	int[][] map_emy_tbl = map_emy_tbl_make();

@@ -46,6 +46,31 @@ public class Game : Host
 		Assert.Equal(pha, app.gamPha);
 	}
 
+	public void wait(int n)
+	{
+		for (int i = 0; i < n; i++) {
+			frame();
+		}
+	}
+
+	// A new game from the title, standing on the first map.
+	public void start_new_game()
+	{
+		wait_pha(gameSystem.PHA_TITLE);
+		press(KeyCode.Return);
+		wait_pha(gameSystem.PHA_FIELD);
+		wait(30);
+	}
+
+	// One press of a direction, and the frames the step takes.
+	public void step(KeyCode key, int n = 1)
+	{
+		for (int i = 0; i < n; i++) {
+			press(key);
+			wait(8);
+		}
+	}
+
 	public object call(string name, params object[] args)
 	{
 		foreach (MethodInfo m in typeof(gameSystem).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)) {
