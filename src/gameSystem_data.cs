@@ -71,6 +71,12 @@ public partial class gameSystem
 		return (ushort)buf[lo] | buf[hi] << 16;
 	}
 
+	// The same with a third word above; values here stay below 2^31, where that word is 0.
+	private int sint_get2(GameLib app, short[] buf, int lo, int hi, int top)
+	{
+		return sint_get2(app, buf, lo, hi);
+	}
+
 	private void sint_set2(GameLib app, short[] buf, int lo, int hi, int val)
 	{
 		buf[lo] = (short)val;

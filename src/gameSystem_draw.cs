@@ -218,9 +218,13 @@ public partial class gameSystem
 		huti_col = rgb;
 	}
 
-	private void setFont(int style, int size)
+	// The font size after the call; 999 asks without changing it.
+	private int setFont(int style, int size)
 	{
-		font_size = size;
+		if (size != 999) {
+			font_size = size;
+		}
+		return font_size;
 	}
 
 	private void _fillRect(int x, int y, int w, int h)

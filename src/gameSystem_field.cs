@@ -15,6 +15,7 @@ public partial class gameSystem
 	// After a load: the game goes on at the saved map and place.
 	private void load_set(GameLib app, bool quick)
 	{
+		play_time = (ushort)app.scr_hensu[280] | (long)(ushort)app.scr_hensu[281] << 16 | (long)(ushort)app.scr_hensu[282] << 32 | (long)app.scr_hensu[283] << 48;
 		app.continue_flg = 1;
 		app.fldNum = app.plaNum = -1;
 		coroutine_pha = 1;
@@ -48,10 +49,9 @@ public partial class gameSystem
 	private void field_ctrl(GameLib app)
 	{
 		int c = app.plyIdx;
+		play_time += 33;
 		if (app.mnuFlg != 0) {
-			if ((app.joyTrg & _KEY_DIR_SOFT1) != 0) {
-				app.mnuFlg = 0;
-			}
+			menu_ctrl(app);
 			return;
 		}
 		if (app.pad_chg_wait > 0) {
@@ -83,7 +83,7 @@ public partial class gameSystem
 				world_flg_ride_map_set(app, 0, world_flg_ride_map_get(app, 0) != 0 ? 0 : 1);
 				world_ride_pos_set(app, 0, 2, app.gchr_muki[c]);
 			} else if ((app.joyTrg & _KEY_DIR_SOFT1) != 0) {
-				app.mnuFlg = 1;
+				menu_open(app);
 			}
 		}
 		if (app.gchr_x[c] != app.gchr_object_x[c] || app.gchr_y[c] != app.gchr_object_y[c]) {
@@ -129,6 +129,10 @@ public partial class gameSystem
 
 	private void field_draw(GameLib app)
 	{
+		if (app.mnuFlg != 0) {
+			menu_draw(app);
+			return;
+		}
 		__setColor(app, 0xffffff);
 		if (map_name_time > 0) {
 			map_name_time--;

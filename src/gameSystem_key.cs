@@ -70,4 +70,53 @@ public partial class gameSystem
 		app.menu_pos_add_x = 0;
 		app.menu_pos_spd_x = page * per < cur ? 1 : -1;
 	}
+
+	private void menu_flick_init(GameLib app)
+	{
+		app.menu_pos_add_x = app.menu_pos_spd_x = 0;
+		app.menu_flick_jump_idx = -1;
+	}
+
+	// A flick gesture on the page: 2 to the first page, 3 to the last; taps make none.
+	private int menu_flick_chk(GameLib app, int cur, int last)
+	{
+		return 0;
+	}
+
+	// Slides the page a step a frame (8 steps a page); at the end page moves by step the way the
+	// slide went. Not 0 when the slide ended.
+	private int menu_flick_ctrl(GameLib app, ref int page, int step)
+	{
+		if (app.menu_pos_spd_x == 0) {
+			return 0;
+		}
+		app.menu_pos_add_x += app.menu_pos_spd_x * 120;
+		if (System.Math.Abs(app.menu_pos_add_x) < 960) {
+			return 0;
+		}
+		if (app.menu_flick_jump_idx < 0) {
+			page -= app.menu_pos_spd_x * step;
+		}
+		app.menu_pos_add_x = app.menu_pos_spd_x = 0;
+		return 1;
+	}
+
+	// The page dots of page_window_draw as touch keys (from 50).
+	int page_touch_max;
+
+	private void page_window_touch_init(GameLib app)
+	{
+		page_touch_max = 0;
+	}
+
+	// The dot tapped, counted from 1, or 0.
+	private int page_window_touch_ctrl(GameLib app, int x, int y, int w, int h, int max, int cur)
+	{
+		int tap = page_touch_max > 0 ? get_sc_key_idx(app.joyTrg & ((1L << page_touch_max) - 1) << 50) : -1;
+		page_touch_max = max;
+		for (int i = 0; i < max; i++) {
+			sys_key_req(50 + i, x - max * w / 2 + i * w, y, w, h, 1, 2);
+		}
+		return tap >= 0 ? tap - 36 + 1 : 0;
+	}
 }

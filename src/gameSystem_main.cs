@@ -106,6 +106,10 @@ public partial class gameSystem : MonoBehaviour
 		app.joyCntPadCnt = key == key_old && key != 0 ? app.joyCntPadCnt + 1 : 0;
 		app.joyCnt = app.joyTrg | (app.joyCntPadCnt >= 12 && app.joyCntPadCnt % 4 == 0 ? key : 0);
 		key_old = key;
+		// The cursor highlights while keys are used, not taps.
+		if (app.joyTrg != 0) {
+			app.sys_save[KEY_DIR_17] = 1;
+		}
 		key_req_tbl_old = key_req_tbl;
 		key_req_tbl = new System.Collections.Generic.List<int[]>();
 		bool touch = Input.GetMouseButton(0);
@@ -114,6 +118,7 @@ public partial class gameSystem : MonoBehaviour
 			app.joy |= bits;
 			app.joyTrg |= bits;
 			app.joyCnt |= bits;
+			app.sys_save[KEY_DIR_17] = 0;
 		}
 		touch_old = touch;
 	}

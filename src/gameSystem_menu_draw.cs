@@ -88,4 +88,18 @@ public partial class gameSystem
 	{
 		window_draw(app, 0, 0, 960, 640, 32, 11, 100);
 	}
+
+	// The status screen's portrait of chr: its sheet into image slot 4 (art: blank).
+	int menu_stat_img_set_flg;
+
+	private void menu_stat_img_set(GameLib app, int chr)
+	{
+		image_ptn_set_name_png(app, "bup" + chr, 4, null, -1, 0, 0);
+		menu_stat_img_set_flg = 0;
+	}
+
+	private void menu_bup_draw(GameLib app, int x, int y, int chr, int face, int blush, int size)
+	{
+		draw_ptn_sub2(app, stat_bup_start_tbl[chr], x, y, size, size, 0, 100, 100, 0, 0, 0, 0, 0, 0);
+	}
 }

@@ -259,12 +259,30 @@ public partial class gameSystem
 		}
 	}
 
-	// Learned skills of chr whose element is in mask into have_item_list.
+	// Skills of chr into have_item_list. Modes 0 and 1: the magic learned whose element is in mask
+	// (0 = any); mode 2 the same with mask bits for chr's element groups; mode 3 the skills of
+	// the power gauge learned; mode 7 the unison slots, (partner << 12) | skill + 1 (0 = empty),
+	// kept at 3122 + chr * 6 beside the skill pairs at 3074 + chr * 6.
 	private void use_skill_list_set(GameLib app, int mask, int chr, int mode)
 	{
 		app.have_item_list_max = 0;
+		if (mode == 7) {
+			for (int i = 0; i < get_now_brave_max(app); i++) {
+				app.have_item_list[app.have_item_list_max++] = app.scr_hensu[3122 + chr * 6 + i];
+			}
+			return;
+		}
+		if (mode == 2) {
+			use_zoku_set(app, chr, 1);
+			int m = 0;
+			for (int g = 0; g < app.use_zoku_max; g++) {
+				m |= (mask >> g & 1) << app.use_zoku_tbl[g];
+			}
+			mask = m;
+		}
 		for (int s = 0; s < 256; s++) {
-			if ((s < KEY_DIR_16 || s >= 214) && sint_bit_get(app, app.scr_hensu, 602 + chr * KEY_DIR_1, KEY_DIR_1, s + 1) != 0 && (skill_data_tbl[s][1] & mask) != 0) {
+			bool kind = mode == 3 ? s >= KEY_DIR_16 && s < 154 : (s < KEY_DIR_16 || s >= 214) && (mask == 0 || (skill_data_tbl[s][1] & mask) != 0);
+			if (kind && sint_bit_get(app, app.scr_hensu, 602 + chr * KEY_DIR_1, KEY_DIR_1, s + 1) != 0) {
 				app.have_item_list[app.have_item_list_max++] = (short)s;
 			}
 		}
@@ -321,5 +339,56 @@ public partial class gameSystem
 	private string skl_setumei_chk(GameLib app, string str, int skl)
 	{
 		return string.Format(str ?? "", skill_data_tbl[skl][13]);
+	}
+
+	// One more of item: an item in the bag, a weapon into the stock.
+	private void item_chk(GameLib app, int item, int mode)
+	{
+		if (item >= 60 && item < 180) {
+			add_have_wep_item(app, item, 0, new short[0]);
+		} else if (item < 300) {
+			app.scr_flg[660 + item]++;
+		} else {
+			app.scr_flg[600 + item - 300]++;
+		}
+	}
+
+	private void item_chk(GameLib app, int item)
+	{
+		item_chk(app, item, 0);
+	}
+
+	// The weapons of the weapon screen into have_item_list: those in hand (150 + character, chr's
+	// own first) and the stock.
+	private void wep_list_set(GameLib app, int chr)
+	{
+		app.have_item_list_max = 0;
+		if (app.scr_hensu[514 + chr] >= 60) {
+			app.have_item_list[app.have_item_list_max++] = (short)(150 + chr);
+		}
+		for (int i = 0; i < 6; i++) {
+			int c = app.scr_hensu[269 + i];
+			if (c >= 0 && c != chr && app.scr_hensu[514 + c] >= 60) {
+				app.have_item_list[app.have_item_list_max++] = (short)(150 + c);
+			}
+		}
+		for (int i = 0; i < get_have_wep_num(app); i++) {
+			app.have_item_list[app.have_item_list_max++] = (short)i;
+		}
+	}
+
+	// Mode 0 marks stock entry idx (its work cleared) to go; mode 1 takes the marked ones out.
+	private void del_have_wep_item_list(GameLib app, int idx, int mode)
+	{
+		if (mode == 0) {
+			wep_work_clr(app, app.scr_hensu[1700 + idx] >> 8 & 255);
+			app.scr_hensu[1700 + idx] = -2;
+			return;
+		}
+		for (int i = get_have_wep_num(app) - 1; i >= 0; i--) {
+			if (app.scr_hensu[1700 + i] == -2) {
+				del_have_wep_item(app, i, 1);
+			}
+		}
 	}
 }

@@ -58,7 +58,7 @@ public partial class gameSystem
 	short[][] new_game_chr_tbl = { new short[] { 120, 10, 12, 8, 4, 7, 0, 60, 180, 30 }, new short[] { 90, 30, 6, 5, 12, 6, 1, 90, 180, 0 },
 		new short[] { 100, 20, 9, 6, 8, 10, 2, 120, 180, 1 }, new short[] { 110, 12, 11, 8, 5, 8, 0, 150, 180 } };
 	short[] new_game_item_tbl = { 0, 5, 61, 1, 181, 1, 260, 1, 303, 2, 319, 1 };
-	short[] new_game_hensu_tbl = { 299, 4, 300, 0, 294, 120, 295, 120, 1110, 3, 260, 4, 3200, 480, 3204, 420 };
+	short[] new_game_hensu_tbl = { 20, 156, 299, 4, 300, 0, 294, 120, 295, 120, 1110, 3, 260, 4, 3200, 480, 3204, 420 };
 
 	// Items: 0 kind bits (1 weapon, 2 armour, 4 accessory, 16 usable in the field), 1 element,
 	// 2 effect, 3 who can wear it (bit per character), 4-9 HP, SP, ATK, DEF, SPD and INT it adds.
@@ -75,7 +75,8 @@ public partial class gameSystem
 		new short[] { 303, 0 },
 		new short[] { 319, 0 }
 	);
-	short[][] item_effect_no_tbl = tbl_make(344, 3);
+	// Item effects: kind (1 heals HP), amount, effect bits.
+	short[][] item_effect_no_tbl = tbl_make(344, 3, new short[] { 0, 1, 50 });
 	public static string[] item_nam_tbl = str_make(344, (0, "ポーション"), (60, "ショートソード"), (61, "ロングソード"), (90, "ロッド"),
 		(120, "ボウ"), (150, "ナックル"), (180, "レザー"), (181, "チェイン"), (260, "パワーリング"), (303, "合成石"), (319, "たるもふチケット"));
 	public static string[] e_item_nam_tbl = str_make(344, (0, "Potion"), (60, "Short Sword"), (61, "Long Sword"), (90, "Rod"),
@@ -97,6 +98,22 @@ public partial class gameSystem
 	string[] e_skill_setumei_tbl = str_make(512, (0, "Heals one ally's HP."), (2, "Fire attack on one enemy."), (60, "Hits one enemy many times."));
 	// Exp to the next level of each weapon skill group (3 skills a group from skill 30).
 	short[] skl_next_exp_tbl = val_make(62, 0, 100);
+	// Unisons: the skill that two skills make together (-1 none), magic with magic and skill with
+	// skill.
+	short[,] magic_gousei_tbl = combo_make(KEY_DIR_16, 0, 1, 154);
+	short[,] skill_gousei_tbl = combo_make(124);
+	static short[,] combo_make(int n, params int[] triples)
+	{
+		short[,] tbl = new short[n, n];
+		for (int i = 0; i < n * n; i++) {
+			tbl[i / n, i % n] = -1;
+		}
+		for (int i = 0; i < triples.Length; i += 3) {
+			tbl[triples[i], triples[i + 1]] = tbl[triples[i + 1], triples[i]] = (short)triples[i + 2];
+		}
+		return tbl;
+	}
+
 	// Which of the two skill poses a skill uses.
 	byte[] skl_hatudou_motion_type = new byte[256];
 	// Stat icon patterns (by character, or by stat 0-15).
@@ -126,6 +143,37 @@ public partial class gameSystem
 		return tbl;
 	}
 
+	// Monsters: 0 model, 1 size, 4 leader effect, 5 habitat (-1 none), 6 HP (hundreds below
+	// monster 30), 13 element, 14 exp, 15 gold, 16-18 drops (-1 none), 21 flags; the battles and
+	// the monsters each brings.
+	short[][] monster_tbl = tbl_make(30, 24,
+		new short[] { 0, 0, 1, 0, 0, -1, 0, 1, 0, 0, 0, 0, 0, 0, 0, 3, 5, 0, -1, -1, 0, 0, 0, 0, 0 },
+		new short[] { 1, 1, 1, 0, 0, -1, 0, 1, 0, 0, 0, 0, 0, 0, 2, 5, 8, -1, 0, -1, 0, 0, 0, 0, 0 },
+		new short[] { 2, 2, 1, 0, 0, -1, -1, 2, 0, 0, 0, 0, 0, 0, 1, 9, 12, 0, -1, -1, 0, 0, 0, 0, 0 });
+	public static string[] monster_name_tbl = { "スライム", "バット", "ゴブリン" };
+	public static string[] e_monster_name_tbl = { "Slime", "Bat", "Goblin" };
+	short[][] btl_group_tbl = { new short[0], new short[] { 0, 0 }, new short[] { 1, 2 } };
+	// The monster book: its order (below -1 a heading), habitats (map name, place, world) and cameras.
+	short[] mon_zukan_narabi_tbl = { -2, 0, 1, 2 };
+	short[] e_mon_zukan_narabi_tbl = { -2, 0, 1, 2 };
+	short[,] seisoku_point_tbl = { { 4, 0, 0 } };
+	float[,] zukan_cam_tbl = { { 0f, 2f, -6f, 10f, 0f, 0f, 30f } };
+	float[,] zukan_mon_cam_tbl = { { 0f, 2f }, { 0f, 2f }, { 0f, 2f } };
+
+	// The status screen: element icons, and each character's profile (3 lines, height, weight)
+	// and trust skill text (5 lines); none is written yet.
+	short[] job_icon_tbl = { 147, 148, 149 };
+	string[,] personal_data = new string[6, 5];
+	string[,] e_personal_data = new string[6, 5];
+	string[] personal_data_idx = { "出身", "性格", "特技" };
+	string[] e_personal_data_idx = { "Home", "Nature", "Talent" };
+	string[] trust_skl_str = new string[30];
+	string[] e_trust_skl_str = new string[30];
+
+	// Quests: name, a note, and what to do (three strings each).
+	string[] quest_str_tbl = str_make(300, (0, "洞窟を探る"), (2, "はじまりの洞窟の奥を調べよう"));
+	string[] e_quest_str_tbl = str_make(300, (0, "Explore the cave"), (2, "Look into the depths of the First Cave."));
+
 	// Title entries (2 needs a save), and the monster book's headings, their places in the book's
 	// order, and the elements.
 	string[] title_str_tbl = { "はじめから", "ロード", "つづきから", "ショップ" };
@@ -139,16 +187,16 @@ public partial class gameSystem
 
 	// Field menu: icon patterns, help (3 lines an icon) and prompts with their answers.
 	short[] fld_menu_idx_tbl = { 300, 301, 302, 303, 304, 305, 306, 307, 308, 309, 310, 311 };
-	string[] menu_setumei_tbl = str_make(36, (0, "アイテムを使う"), (3, "技能を使う"), (6, "装備を変える"), (9, "ステータスを見る"),
-		(12, "クエストを見る"), (15, "モンスター図鑑"), (18, "セーブする"), (21, "オプション"), (24, "武器を強化する"),
-		(27, "ショップ"), (30, "並びを変える"), (33, "ユニゾンを登録する"));
-	string[] e_menu_setumei_tbl = str_make(36, (0, "Use items."), (3, "Use skills."), (6, "Change equipment."), (9, "View status."),
-		(12, "View quests."), (15, "Monster book."), (18, "Save the game."), (21, "Options."), (24, "Customise weapons."),
-		(27, "Shop."), (30, "Change the order."), (33, "Register unisons."));
-	string[] menu_sel_str_tbl = str_make(34, (0, "誰の装備を変えますか？"), (1, "誰が使いますか？"), (3, "誰の技能を使いますか？"),
-		(25, "誰のユニゾンを登録しますか？"), (26, "登録しますか？"), (28, "よろしいですか？"), (33, "誰の武器を強化しますか？"));
-	string[] e_menu_sel_str_tbl = str_make(34, (0, "Whose equipment?"), (1, "Who uses it?"), (3, "Whose skills?"),
-		(25, "Whose unisons?"), (26, "Register?"), (28, "Are you sure?"), (33, "Whose weapon?"));
+	string[] menu_setumei_tbl = str_make(36, (0, "技能を使う"), (3, "アイテムを使う"), (6, "ステータスを見る"), (9, "装備を変える"),
+		(12, "クエストを見る"), (15, "モンスター図鑑"), (18, "武器を強化する"), (21, "並びを変える"), (24, "オプション"),
+		(27, "ショップ"), (30, "セーブする"), (33, "ユニゾンを登録する"));
+	string[] e_menu_setumei_tbl = str_make(36, (0, "Use skills."), (3, "Use items."), (6, "View status."), (9, "Change equipment."),
+		(12, "View quests."), (15, "Monster book."), (18, "Customise weapons."), (21, "Change the order."), (24, "Options."),
+		(27, "Shop."), (30, "Save the game."), (33, "Register unisons."));
+	string[] menu_sel_str_tbl = str_make(34, (0, "誰の武器を強化しますか？"), (1, "誰の技能を使いますか？"), (3, "誰の装備を変えますか？"),
+		(25, "誰のユニゾンを登録しますか？"), (26, "登録しますか？"), (28, "よろしいですか？"), (33, "誰を動かしますか？"));
+	string[] e_menu_sel_str_tbl = str_make(34, (0, "Whose weapon?"), (1, "Whose skills?"), (3, "Whose equipment?"),
+		(25, "Whose unisons?"), (26, "Register?"), (28, "Are you sure?"), (33, "Move whom?"));
 	string[][] menu_sel_ans_str_tbl = ans_make(new string[] { "はい", "いいえ" });
 	string[][] e_menu_sel_ans_str_tbl = ans_make(new string[] { "Yes", "No" });
 	// Yes and no for the questions; the character prompts answer with the party.

@@ -55,14 +55,16 @@ public partial class gameSystem
 		}
 		sint_set(app, app.scr_hensu, 308, 500);
 		app.scr_flg[140] = 1;
+		app.scr_flg[400 + quest_narabi_tbl[0]] = 1;
+		play_time = 0;
 	}
 
 	// The title: a drum of title_str_tbl, the Google Play buttons, and the save files to load.
 	private void title_init(GameLib app)
 	{
 		app.ttlDsp = quick_save_chk(app) != 0 || app.sys_save[4] != 0 || System.IO.File.Exists(mem_path + "savedata2") ? 1 : 0;
-		dram_area_set(0, 330, 240, 14, 60, 300, 332);
-		dram_roll_init(0, new short[] { 0, 1, 2, 3 }, null, null, 4, app.ttlDsp != 0 ? 2 : 0);
+		dram_roll_init(0, 1, 300, 300, new short[] { 0, 1, 2, 3 }, null, null, 300, 60, 4, 5, app.ttlDsp != 0 ? 0 : 2, 2);
+		dram_area_set(0, 330, 240, 330, 240, 300, 332);
 		app.selSys = 0;
 		app.gamPha = PHA_TITLE;
 	}

@@ -133,27 +133,41 @@ public partial class gameSystem
 	int[] drag_btn_select_idx = new int[4];
 	int[] drag_btn_height = new int[4];
 
-	// Drum id at x,y, w by h; rows of row_h from ofy down.
-	private void dram_area_set(int id, int x, int y, int ofy, int row_h, int w, int h)
+	// Drum id's frame at x,y, w by h (a drag area at drag_x,drag_y goes unused with taps); its
+	// rows sit in the middle.
+	private void dram_area_set(int id, int x, int y, int drag_x, int drag_y, int w, int h)
 	{
 		dram_roll_x[id] = x;
 		dram_roll_y[id] = y;
-		drag_key_area_ofy[id] = ofy;
-		drag_btn_height[id] = row_h;
 		dram_roll_width[id] = w;
 		dram_roll_height[id] = h;
-		drag_btn_gyo[id] = (h - ofy * 2) / row_h;
-		drag_btn_select_idx[id] = drag_btn_gyo[id] / 2;
+		drag_key_area_ofy[id] = (h - drag_btn_gyo[id] * drag_btn_height[id]) / 2;
 	}
 
-	// The drum's entries; sel starts in the middle row.
-	private void dram_roll_init(int id, short[] list, string[] str, short[] icon, int num, int sel)
+	// The drum's num entries in rows of row_h, the row sel_row being the choice; top is the entry
+	// in the first row.
+	private void dram_roll_init(int id, int loop, int drag_w, int drag_h, short[] list, string[] str, short[] icon, int w, int row_h, int num, int rows, int top, int sel_row)
 	{
 		dram_roll_list[id] = list;
 		dram_roll_str_list[id] = str;
 		dram_roll_icon_list[id] = icon;
+		dram_roll_width[id] = w;
+		drag_btn_height[id] = row_h;
 		drag_btn_list_all_num[id] = num;
-		dram_roll_top[id] = (sel - drag_btn_select_idx[id] + num * 8) % num;
+		drag_btn_gyo[id] = rows;
+		drag_btn_select_idx[id] = sel_row;
+		dram_roll_top[id] = (top + num * 8) % num;
+	}
+
+	private int drag_button_stat_chk(int id)
+	{
+		return 0;
+	}
+
+	// The drum turns so that entry idx is in its first row.
+	private void drag_button_idx_chk(int id, int idx)
+	{
+		dram_roll_top[id] = idx;
 	}
 
 	// The rows are touch keys from 14; a drum is never dragged by taps, so it stands still.
@@ -228,7 +242,8 @@ public partial class gameSystem
 
 	// The 3D view inside the 2D screen: its place and camera.
 	int[] draw3d_rect = new int[4];
-	Vector3 _cam, _rot;
+	Vector3 _cam;
+	Quaternion _rot;
 	float field_of_view = 30f;
 
 	private void draw3d_start(int x, int y, int w, int h)
@@ -236,7 +251,7 @@ public partial class gameSystem
 		draw3d_rect = new int[] { x, y, w, h };
 	}
 
-	private void draw3d_camera2(Vector3 pos, Vector3 rot, Vector3 up, float fov)
+	private void draw3d_camera2(Vector3 pos, Quaternion rot, Vector3 up, float fov)
 	{
 		_cam = pos;
 		_rot = rot;
@@ -266,7 +281,6 @@ public partial class gameSystem
 	private void world_map_show_init(GameLib app)
 	{
 		image_ptn_set_name_png(app, "world", 1, null, -1, 0, 0);
-		app.zukan_jump_flg = 1;
 	}
 
 	// Bit num of the bit field of len bytes from base, low bit first.

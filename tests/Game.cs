@@ -71,6 +71,25 @@ public class Game : Host
 		}
 	}
 
+	// From the field: the menu, icon n, and for a picker the member in slot chr.
+	public void open_icon(int n, int chr = 0)
+	{
+		press(KeyCode.Escape);
+		for (int i = 0; i < n % 4; i++) {
+			press(KeyCode.RightArrow);
+		}
+		for (int i = 0; i < n / 4; i++) {
+			press(KeyCode.DownArrow);
+		}
+		press(KeyCode.Return);
+		if (app.show_chr_sel != 0 && (app.mnuFlg & 16) == 0) {
+			for (int i = 0; i < chr; i++) {
+				press(KeyCode.RightArrow);
+			}
+			press(KeyCode.Return);
+		}
+	}
+
 	public object call(string name, params object[] args)
 	{
 		foreach (MethodInfo m in typeof(gameSystem).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)) {

@@ -10,7 +10,7 @@ public class TitleTests
 		Game g = new Game();
 		g.wait_pha(gameSystem.PHA_TITLE);
 		g.frame();
-		Assert.Contains("391 424 New Game", g.screen());
+		Assert.Contains("393 424 New Game", g.screen());
 		Assert.Contains("Load", g.text());
 		Assert.Contains("Continue", g.text());
 		Assert.Equal(0, g.app.ttlDsp);
