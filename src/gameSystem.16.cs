@@ -821,6 +821,7 @@ public partial class gameSystem{
 			if( notify_req_cnt == 0 ){
 				break;
 			}
+			notify_pha = 1;
 			goto case 1;
 			
 		case 1:

@@ -175,6 +175,7 @@ public partial class gameSystem
 				string[] msg = japan ? new string[] { "回復しました", "回復の必要はありません", "ＭＰが足りません", "ＭＰが尽きました" }
 					: new string[] { "Healed.", "No one needs healing.", "Not enough MP.", "MP ran out." };
 				dialog(app, msg[hp_auto_heal(app)]);
+				use_skill_list_set(app, 1 << app.use_zoku_tbl[app.selGrp], chr, 0);
 			} else {
 				dialog(app, japan ? "ここでは使えません" : "Can't use that here.");
 			}
@@ -297,6 +298,10 @@ public partial class gameSystem
 			if (v != 9999 && app.selEqu > 0 && (item_dat_tbl[v][2] == 0 && chr_soubi_chk(app, app.show_chr, v) != 0 && app.scr_hensu[soubi_idx_tbl[app.selEqu] + chr] != v
 				|| v >= 240 && v <= 248 && ring_soubi_ok_chk(app, app.show_chr, app.selEqu - 2, v) == 0)) {
 				dialog(app, japan ? "装備できません" : "Can't equip that.");
+				return;
+			}
+			if (v == 9999 && app.selEqu == 0 && app.scr_hensu[514 + chr] >= 0 && get_have_wep_num(app) >= get_now_wep_have_max(app)) {
+				dialog(app, japan ? "武器が持ちきれません！" : "Cannot hold anymore weapons!");
 				return;
 			}
 			if (v != 9999 && app.selEqu == 0) {
@@ -440,7 +445,7 @@ public partial class gameSystem
 		}
 	}
 
-	// Each material weapon adds 10 exp and 10 more per level it had; every 100 exp is a level.
+	// Each material weapon adds 100 exp and 50 more per level it had; every 100 exp is a level.
 	private void menu_custom_enhance(GameLib app)
 	{
 		int work = menu_custom_work(app, app.have_item_list[app.itemIdx]);
@@ -449,7 +454,7 @@ public partial class gameSystem
 		app.custom_add_exp = 0;
 		for (int i = 0; i < app.mnuMax; i++) {
 			if (app.shop_buy_num_list[i] != 0) {
-				app.custom_add_exp += 10 + 10 * get_wep_param(app, menu_custom_work(app, app.shop_item_list[i]), 1);
+				app.custom_add_exp += 100 + 50 * get_wep_param(app, menu_custom_work(app, app.shop_item_list[i]), 1);
 			}
 		}
 		if (app.custom_add_exp == 0) {

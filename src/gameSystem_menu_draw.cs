@@ -83,10 +83,15 @@ public partial class gameSystem
 		}
 	}
 
-	// The world map behind the monster book's habitat list (its art is blank).
+	// The world map (its art is blank) and, from the monster book, the monster's habitat.
 	private void world_map_show(GameLib app)
 	{
 		window_draw(app, 0, 0, 960, 640, 32, 11, 100);
+		int h = app.monster_dat_tbl[0][5];
+		if (app.zukan_jump_flg != 0 && h >= 0) {
+			__setColor(app, 0xffffff);
+			drawString_sub(app, (japan ? "生息地：" : "Habitat: ") + (japan ? map_str : e_map_str)[seisoku_point_tbl[h, 0]], 480, 300, 9);
+		}
 	}
 
 	// The status screen's portrait of chr: its sheet into image slot 4 (art: blank).

@@ -358,19 +358,13 @@ public partial class gameSystem
 		item_chk(app, item, 0);
 	}
 
-	// The weapons of the weapon screen into have_item_list: those in hand (150 + character, chr's
-	// own first) and the stock.
+	// The weapons of the weapon screen into have_item_list: the one in chr's hand (150 + chr)
+	// and the stock.
 	private void wep_list_set(GameLib app, int chr)
 	{
 		app.have_item_list_max = 0;
 		if (app.scr_hensu[514 + chr] >= 60) {
 			app.have_item_list[app.have_item_list_max++] = (short)(150 + chr);
-		}
-		for (int i = 0; i < 6; i++) {
-			int c = app.scr_hensu[269 + i];
-			if (c >= 0 && c != chr && app.scr_hensu[514 + c] >= 60) {
-				app.have_item_list[app.have_item_list_max++] = (short)(150 + c);
-			}
 		}
 		for (int i = 0; i < get_have_wep_num(app); i++) {
 			app.have_item_list[app.have_item_list_max++] = (short)i;

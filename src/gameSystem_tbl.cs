@@ -92,8 +92,8 @@ public partial class gameSystem
 		new short[] { 1, 3, 4, 0, 0, 0, 0, 1, 0, 2, 0, 0, 1, 0, 20 },
 		new short[] { 30, 10, 0, 0, 0, 0, 0, 1, 0, 120, 0, 0, 2, 5, 2 }
 	);
-	string[] skill_name_tbl = str_make(256, (0, "ヒール"), (1, "ファイア"), (30, "れんげき"));
-	string[] e_skill_name_tbl = str_make(256, (0, "Heal"), (1, "Fire"), (30, "Combo"));
+	string[] skill_name_tbl = str_make(256, (0, "ヒール"), (1, "ファイア"), (30, "れんげき"), (154, "ホーリーフレイム"));
+	string[] e_skill_name_tbl = str_make(256, (0, "Heal"), (1, "Fire"), (30, "Combo"), (154, "Holy Flame"));
 	string[] skill_setumei_tbl = str_make(512, (0, "味方一人のＨＰを回復する"), (2, "敵一体に火の攻撃"), (60, "敵一体に続けて攻撃"));
 	string[] e_skill_setumei_tbl = str_make(512, (0, "Heals one ally's HP."), (2, "Fire attack on one enemy."), (60, "Hits one enemy many times."));
 	// Exp to the next level of each weapon skill group (3 skills a group from skill 30).
@@ -257,7 +257,7 @@ public partial class gameSystem
 		}
 		tbl[1] = new int[] { 0, 1, 1101, 1 };
 		tbl[2] = new int[] { 0, 2, 1073, 1 };
-		tbl[3] = new int[] { 0, 3, 1078, 2 };
+		tbl[3] = new int[] { 0, 3, 1078, 1 };
 		tbl[15] = new int[] { -1 };
 		return tbl;
 	}
@@ -286,7 +286,7 @@ public partial class gameSystem
 		}
 		tbl[KEY_DIR_ALL] = new string[] { "weapon", "enhance", "materials" };
 		tbl[KEY_DIR_MAX] = new string[] { "weapon", "merge", "" };
-		tbl[57] = new string[] { "option", "twitter", "off" };
+		tbl[57] = new string[] { "option", "twitter", "on" };
 		tbl[58] = new string[] { "option", "pad", "change" };
 		tbl[59] = new string[] { "option", "sound", "change" };
 		tbl[60] = new string[] { "item", "use", "potion" };
@@ -307,7 +307,7 @@ public partial class gameSystem
 		}
 		return tbl;
 	}
-	int[][] opt_chg_chk_tbl = { new int[] { 72, -1, 2, 57 }, new int[] { 28, -1, 0, 58 }, new int[] { 3, 29, 0, 59 }, new int[] { -1 } };
+	int[][] opt_chg_chk_tbl = { new int[] { 72, -1, 1, 57 }, new int[] { 28, -1, 0, 58 }, new int[] { 3, 29, 0, 59 }, new int[] { -1 } };
 	// Items whose use is counted: item, rate, event.
 	int[][] analytics_item_send_idx_tbl = { new int[] { 0, 1, 60 }, new int[] { -1 } };
 

@@ -235,7 +235,7 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool castShadows, receiveShadows;
-		public Material material;
+		public Material material = new Material();
 	}
 
 	public class MeshRenderer : Renderer { }

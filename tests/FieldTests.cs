@@ -3,21 +3,13 @@ using Xunit;
 
 public class FieldTests
 {
-	static Game field()
-	{
-		Game g = new Game();
-		g.start_new_game();
-		g.game.enco_cnt = 999;
-		return g;
-	}
-
 	static int cx(Game g) { return g.app.gchr_x[g.app.plyIdx] / 60; }
 	static int cy(Game g) { return g.app.gchr_y[g.app.plyIdx] / 60; }
 
 	[Fact]
 	public void the_arrows_move_the_leader_a_cell_and_a_wall_stops_it()
 	{
-		Game g = field();
+		Game g = Game.field();
 		Assert.Equal(2, cx(g));
 		g.step(KeyCode.UpArrow);
 		Assert.Equal(1, cy(g));
@@ -30,7 +22,7 @@ public class FieldTests
 	[Fact]
 	public void a_conveyor_carries_the_party_to_its_end_and_ice_slides_to_a_wall()
 	{
-		Game g = field();
+		Game g = Game.field();
 		g.step(KeyCode.RightArrow, 2);
 		g.wait(30);
 		Assert.Equal(7, cx(g));
@@ -48,7 +40,7 @@ public class FieldTests
 	[Fact]
 	public void conveyor_tiles_push_each_way()
 	{
-		Game g = field();
+		Game g = Game.field();
 		int[] dx = { 0, -60, 0 }, dy = { -60, 0, 60 };
 		for (int i = 0; i < 3; i++) {
 			g.app.map_data_put[2][2] = 11 + i;
@@ -65,7 +57,7 @@ public class FieldTests
 	[Fact]
 	public void the_damage_floor_hurts_the_party()
 	{
-		Game g = field();
+		Game g = Game.field();
 		g.step(KeyCode.DownArrow, 2);
 		g.step(KeyCode.RightArrow, 5);
 		Assert.Equal(7, cx(g));
@@ -79,7 +71,7 @@ public class FieldTests
 	[Fact]
 	public void the_mount_is_ridden_and_left_where_it_stops()
 	{
-		Game g = field();
+		Game g = Game.field();
 		g.step(KeyCode.DownArrow, 2);
 		g.step(KeyCode.RightArrow, 3);
 		g.step(KeyCode.DownArrow, 3);
@@ -101,7 +93,7 @@ public class FieldTests
 	[Fact]
 	public void the_pad_button_switches_the_pad()
 	{
-		Game g = field();
+		Game g = Game.field();
 		g.app.sys_save[42] = 1;
 		g.tap(900, 450);
 		Assert.Equal(3, g.app.sys_save[28]);
@@ -113,14 +105,14 @@ public class FieldTests
 	[Fact]
 	public void walking_meets_a_battle_and_the_menu_key_opens_the_menu()
 	{
-		Game g = field();
+		Game g = Game.field();
 		g.game.enco_cnt = 2;
 		g.step(KeyCode.DownArrow);
 		Assert.Equal(gameSystem.PHA_FIELD, g.app.gamPha);
 		g.step(KeyCode.DownArrow);
 		Assert.Equal(gameSystem.PHA_BTL_INI, g.app.gamPha);
 		Assert.Contains(g.app.scr_hensu[317], new short[] { 1, 2 });
-		g = field();
+		g = Game.field();
 		g.press(KeyCode.Escape);
 		Assert.NotEqual(0, g.app.mnuFlg);
 	}

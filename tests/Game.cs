@@ -62,6 +62,15 @@ public class Game : Host
 		wait(30);
 	}
 
+	// A new game on the first map, with no battle on the way.
+	public static Game field()
+	{
+		Game g = new Game();
+		g.start_new_game();
+		g.game.enco_cnt = 999;
+		return g;
+	}
+
 	// One press of a direction, and the frames the step takes.
 	public void step(KeyCode key, int n = 1)
 	{
