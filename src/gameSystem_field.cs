@@ -42,6 +42,10 @@ public partial class gameSystem
 				enco_cnt = 10 + srnd(app) % 10;
 			}
 		}
+		if (app.scr_hensu[277] == 9 && app.mnuFlg == 0) {
+			shop_init(app, 0, 0);
+			return;
+		}
 		field_ctrl(app);
 		field_draw(app);
 	}

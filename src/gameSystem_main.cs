@@ -69,6 +69,9 @@ public partial class gameSystem : MonoBehaviour
 		case PHA_FIELD:
 			pha_field(app);
 			break;
+		case PHA_SHOP:
+			pha_shop(app);
+			break;
 		}
 		if (app.dialogFlg != 0) {
 			dialog_draw(app);

@@ -122,6 +122,7 @@ public partial class gameSystem
 		case 5: menu_zukan_init(app); break;
 		case 6: menu_custom_init(app); break;
 		case 8: menu_opt_init(app); break;
+		case 9: app.mnuFlg &= ~16; shop_init(app, 1, 0); break;
 		case 10: menu_save_screen_init(app); break;
 		case 11: menu_brave_init(app); break;
 		}
@@ -133,7 +134,7 @@ public partial class gameSystem
 		app.show_chr_sel = 0;
 		app.sub_cock_draw_cancel_flg = 0;
 		sel_ctrl_sub_init(app, 2, app.selMnu, 12, 4, 1);
-		app.menu_title = japan ? "MENU" : "Menu";
+		app.menu_title = app.gamPha == PHA_SHOP ? (japan ? "AMPショップ" : "Online Shop") : japan ? "MENU" : "Menu";
 		kill_menu();
 	}
 

@@ -312,7 +312,21 @@ public partial class gameSystem
 	int[][] analytics_item_send_idx_tbl = { new int[] { 0, 1, 60 }, new int[] { -1 } };
 
 	// Premium shop rows: price, item, number, set size, most held.
-	int[,] kakin_item_para = new int[16, 5];
+	int[,] kakin_item_para = { { 10, 0, 0, 1, 99 }, { 100, 319, 0, 1, 10 }, { 0, 0, 0, 0, 0 } };
+	// The barrel: AMP per draw by tier, and prizes by [tier][barrel][rarity].
+	int[] gatya_price_tbl = { 50, 100, 150 };
+	short[][][][] gatya_item_tbl = gatya_tbl_make();
+	static short[][][][] gatya_tbl_make()
+	{
+		short[][][][] tbl = new short[4][][][];
+		for (int t = 0; t < 4; t++) {
+			tbl[t] = new short[4][][];
+			for (int b = 0; b < 4; b++) {
+				tbl[t][b] = new short[][] { new short[] { 60 }, new short[] { 90 }, new short[] { 120 }, new short[] { 150 } };
+			}
+		}
+		return tbl;
+	}
 
 	// The tables that gameSystem.6.cs declares.
 	private void tbl_init()

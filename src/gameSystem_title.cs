@@ -90,6 +90,8 @@ public partial class gameSystem
 					sel_ctrl_init(app, 0, 0, 3);
 				} else if (sel == 2) {
 					game_load(app, quick_save_chk(app) != 0 ? 3 : app.sys_save[4]);
+				} else {
+					shop_init(app, 1, 1);
 				}
 			}
 		} else {

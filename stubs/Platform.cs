@@ -57,3 +57,16 @@ public static class CopyCheck
 {
 	public static int crack_flg() { return 1; }
 }
+
+// The store: billing answers unpaid unless a test's own call sets a purchase, and the review
+// page that was asked for.
+public static class Store
+{
+	public static List<string> paid = new List<string>();
+	public static bool review_opened;
+	public static bool Purchase(string product)
+	{
+		return paid.Remove(product);
+	}
+	public static void OpenReview() { review_opened = true; }
+}
