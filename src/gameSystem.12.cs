@@ -212,9 +212,9 @@ public partial class gameSystem {
             // 24 messages fit. Passes past that are dropped.
             if(app.steal_msg_idx >= 24) break;
             if(idx >= app.btl_ply_max) {
-                // An empty drop slot is cleared to false here, and the rule below needs all three
-                // slots true, so an enemy with no drop item is never reported as emptied here.
-                if(app.monster_dat_tbl[idx - app.btl_ply_max][18] == -1) app.steal_end_chk[idx - app.btl_ply_max][2] = false;
+                // An empty drop slot counts as taken, so an enemy robbed of its other items is
+                // reported as having nothing left.
+                if(app.monster_dat_tbl[idx - app.btl_ply_max][18] == -1) app.steal_end_chk[idx - app.btl_ply_max][2] = true;
                 if(app.steal_end_chk[idx - app.btl_ply_max][0] && app.steal_end_chk[idx - app.btl_ply_max][1] && app.steal_end_chk[idx - app.btl_ply_max][2]) {//もう盗む物ががない
                     if(japan) {
                         if(skill_data_tbl[app.skillIdxSta][8] == 204)
@@ -554,7 +554,7 @@ public partial class gameSystem {
                     app.skillIdxSta = 24;
                     // The hit count is taken from the hp and sp write entries at loop index i, not
                     // at the target's index.
-                    app.tuika_dam_num = (sbyte)skl_atk_num_get(app, app.skillIdxSta, app.btl_chr_hp_write[i], app.btl_chr_sp_write[i]);
+                    app.tuika_dam_num = (sbyte)skl_atk_num_get(app, app.skillIdxSta, app.btl_chr_hp_write[i], app.btl_chr_sp_write[i], 0);
                     if(app.btl_auto_flg_chg_chk_flg == false && app.sys_save[22] == 1 && app.btl_auto_flg == false) {
                         efe_pos_set(app, app.btl_tag_set_tbl[i], 0);
                         // Each extra hit effect is delayed 5 frames more than the one before.

@@ -292,13 +292,14 @@ public partial class gameSystem
 				for (int z = 0; z < zoku_num; z++) {
 					if (zoku_tbl[z] != -1) {
 						// Pending level-ups are added to the stored level so the cap check uses
-						// the level the character will reach.
-						int up_cnt = app.lvup_cnt[slot_tbl[z]][i];
+						// the level the character will reach. Row 0 counts the character's own
+						// levels, so the element slots count from row 1.
+						int up_cnt = app.lvup_cnt[slot_tbl[z] + 1][i];
 						if (lv_up_cap_chk(app, chr, app.scr_hensu[896 + chr + zoku_tbl[z] * 8] + 1 + up_cnt, slot_tbl[z]) == 0) {
 							app.scr_hensu[426 + chr + zoku_tbl[z] * 8]++;
 							// Only the increase is added because magic_lv_up_chk returns the total
 							// count, starting from up_cnt.
-							app.lvup_cnt[slot_tbl[z]][i] += (sbyte)(magic_lv_up_chk(app, chr, zoku_tbl[z], up_cnt, slot_tbl[z]) - up_cnt);
+							app.lvup_cnt[slot_tbl[z] + 1][i] += (sbyte)(magic_lv_up_chk(app, chr, zoku_tbl[z], up_cnt, slot_tbl[z]) - up_cnt);
 						}
 					}
 				}

@@ -236,4 +236,188 @@ public partial class gameSystem
 	{
 		vib_time = time;
 	}
+
+	//----------------------------------------------------------------
+	// requests run a frame at a time
+	//----------------------------------------------------------------
+	System.Collections.Generic.List<int[]> ani_req_tbl = new System.Collections.Generic.List<int[]>();
+	float req_efe_speed = 1f, req_efe_delay, req_efe_size = 1f;
+	bool cam_shake_flg;
+	int player_move_flg;
+
+	// Clip clip on model obj after delay frames.
+	private void btl_animation_req2(GameLib app, int obj, int clip, float fade, int mode, int delay)
+	{
+		ani_req_tbl.Add(new int[] { obj, clip, delay });
+	}
+
+	private void btl_obj_animation_chk(GameLib app)
+	{
+		foreach (int[] r in ani_req_tbl.ToArray()) {
+			if (--r[2] <= 0) {
+				btl_animation_req(r[0], r[1], 0f, 0);
+				ani_req_tbl.Remove(r);
+			}
+		}
+	}
+
+	// A party attack clip (10 to 13) that has ended turns back into the member's standing pose.
+	private void obj_ani_end_chk(GameLib app)
+	{
+		for (int i = 0; i < app.btl_ply_max; i++) {
+			int obj = app.scr_hensu[269 + i];
+			if (cobj_ani_type[obj] >= 10 && cobj_ani_type[obj] <= 13 && obj_ani_time_get(obj, anime_name_tbl[cobj_ani_type[obj]]) >= 1f) {
+				btl_animation_req(obj, motion_chg_chk(app, i, 0), 0f, 0);
+			}
+		}
+	}
+
+	// A member's standing pose follows its state: weakened, fallen or well.
+	private void btl_chr_ptn_chg_chk(GameLib app)
+	{
+		for (int i = 0; i < app.btl_ply_max; i++) {
+			int obj = app.scr_hensu[269 + i];
+			int pose = cobj_ani_type[obj];
+			if ((pose == 0 || pose == 7 || pose == 9) && pose != motion_chg_chk(app, i, 0)) {
+				btl_animation_req(obj, motion_chg_chk(app, i, 0), 0f, 0);
+			}
+		}
+	}
+
+	private void chr_btl_animation_all_stop(GameLib app, int chr, int mode)
+	{
+		if (GSYS.cobj_data_obj[chr] != null) {
+			foreach (string c in anime_name_tbl) {
+				GSYS.cobj_data_obj[chr].animation.Stop(c);
+			}
+		}
+	}
+
+	// Battler idx walks to `to` over frames frames, after wait frames (and a second request
+	// after wait2 more); two requests a battler at most.
+	private void btl_chr_trans_req_set(GameLib app, int idx, Vector3 to, int frames, int wait, int wait2 = 0)
+	{
+		int r = app.btl_chr_trans_req[idx, 0] < 0 ? 0 : 1;
+		app.btl_chr_trans_reqf[idx, r] = to;
+		app.btl_chr_trans_req[idx, r * 3] = frames;
+		app.btl_chr_trans_req[idx, r * 3 + 1] = wait + wait2;
+		app.btl_chr_trans_req[idx, r * 3 + 2] = frames;
+	}
+
+	private void btl_chr_trans_req_chk(GameLib app)
+	{
+		for (int idx = 0; idx < app.btl_chr_max; idx++) {
+			if (app.btl_chr_trans_req[idx, 0] < 0) {
+				continue;
+			}
+			if (app.btl_chr_trans_req[idx, 1] > 0) {
+				app.btl_chr_trans_req[idx, 1]--;
+				continue;
+			}
+			GameObject obj = btl_chr_obj_get(app, idx);
+			int left = app.btl_chr_trans_req[idx, 2]--;
+			if (obj != null) {
+				obj.transform.position = obj.transform.position + (app.btl_chr_trans_reqf[idx, 0] - obj.transform.position) * (1f / left);
+			}
+			if (left <= 1) {
+				for (int i = 0; i < 3; i++) {
+					app.btl_chr_trans_req[idx, i] = app.btl_chr_trans_req[idx, i + 3];
+					app.btl_chr_trans_req[idx, i + 3] = -1;
+				}
+				app.btl_chr_trans_reqf[idx, 0] = app.btl_chr_trans_reqf[idx, 1];
+			}
+		}
+	}
+
+	// These battles make no turning, scaling, colour or fading requests.
+	private void btl_chr_rotate_req_chk(GameLib app)
+	{
+	}
+
+	private void btl_chr_scale_req_chk(GameLib app)
+	{
+	}
+
+	private void btl_chr_color_req_chk(GameLib app)
+	{
+	}
+
+	private void btl_chr_alpha_req_chk(GameLib app)
+	{
+	}
+
+	// The party in its row (btl_chr_pos_dat, hundredths) and the enemies on their cells.
+	private void btl_chr_pos_set(GameLib app)
+	{
+		for (int i = 0; i < app.btl_chr_max; i++) {
+			if (i < app.btl_ply_max) {
+				M_postTranslate2(app.scr_hensu[269 + i], app.btl_chr_pos_dat[i, 0] / 100f, app.btl_chr_pos_dat[i, 1] / 100f, app.btl_chr_pos_dat[i, 2] / 100f);
+			} else {
+				int cell = app.btl_chr_area[i];
+				M_postTranslate2(8 + i - app.btl_ply_max, emy_pos_get(app, i, cell, 0), emy_pos_get(app, i, cell, 1), emy_pos_get(app, i, cell, 2));
+			}
+		}
+	}
+
+	// The battle camera behind the party, looking at the enemies.
+	private void set_3d_camera(GameLib app, int a, int b, int c, int d)
+	{
+		_cam = new Vector3(0f, 5f, -12f);
+		_rot = Quaternion.Euler(15f, 0f, 0f);
+		field_of_view = 30f;
+	}
+
+	private void btl_cam_alpha_tra_reset(GameLib app, int mode)
+	{
+		set_3d_camera(app, 0, 0, 0, 0);
+	}
+
+	// The hit of act on target tag1 - 1.
+	private int btl_nor_atk_efe_set(GameLib app, int act, int tag1)
+	{
+		efe_pos_set(app, tag1 - 1, 0);
+		return effect_request(1, app.efe_pos[0], app.efe_pos[1], app.efe_pos[2], tag1, 0, btl_efe_size_get(app, tag1 - 1), tag_pos_vec_get(app, act), tag_pos_vec_get(app, tag1 - 1));
+	}
+
+	// Battle and field pictures that a battle lets go of (art: image slots).
+	private void btl_chr_img_init(GameLib app)
+	{
+		for (int i = 151; i < 153; i++) {
+			tex_tbl[i] = null;
+		}
+	}
+
+	private void ctl_img_free(GameLib app)
+	{
+		image_delete(app, 0x24);
+	}
+
+	private void map_chr_img_free(GameLib app)
+	{
+		image_delete(app, 0x2d);
+	}
+
+	private void menu_bup_sub_img_del(GameLib app)
+	{
+		image_delete(app, 4);
+	}
+
+	// No external game pad is connected.
+	private void btl_chr_icade_reset(GameLib app)
+	{
+	}
+
+	// The battle ground (its art is blank): the back (layer 0) dimmed by fade, the front.
+	private void btl_map_draw(GameLib app, int a, int fade, int layer)
+	{
+		if (layer == 0) {
+			quad_req(0, 0, 960, 640, (255 - fade * 255 / 100) << 24);
+		}
+	}
+
+	// A ring of radius rx from deg0 to deg1 around cx,cy.
+	private void fillCirclePoly2(int rx, int ry, int cx, int cy, int a, int col_in, int col_out, float deg0, float deg1, int b)
+	{
+		quad_req(cx - rx, cy - ry, rx * 2, ry * 2, col_out | unchecked((int)0xff000000));
+	}
 }

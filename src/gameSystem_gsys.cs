@@ -1,6 +1,7 @@
 using UnityEngine;
+using AssemblyCSharp;
 
-public partial class gameSystem
+namespace AssemblyCSharp
 {
 	//****************************************************************
 	// システム（３Ｄオブジェクト管理と機種ブリッジ）
@@ -81,6 +82,10 @@ public partial class gameSystem
 		}
 	}
 
+}
+
+public partial class gameSystem
+{
 	public GameSys GSYS = new GameSys();
 	public SharedData shared_data = new SharedData();
 }

@@ -72,6 +72,34 @@ public partial class gameSystem : MonoBehaviour
 		case PHA_SHOP:
 			pha_shop(app);
 			break;
+		case PHA_BTL_INI:
+			pha_btl_ini(app);
+			break;
+		case KEY_DIR_MOVE:
+		case KEY_DIR_19:
+			pha_btl_ini_map(app);
+			break;
+		case KEY_DIR_ANA_ALL3:
+			pha_btl_ini_map2(app);
+			break;
+		case PHA_BTL_CHR_LOAD:
+			pha_btl_chr_load(app);
+			break;
+		case PHA_BTL_MON_LOAD:
+			pha_btl_mon_load(app);
+			break;
+		case KEY_DIR_20:
+			pha_btl(app);
+			break;
+		case PHA_BTL_END_INI:
+			pha_btl_end_ini(app);
+			break;
+		case KEY_DIR_23:
+			pha_btl_end(app);
+			break;
+		case PHA_BTL_FIELD:
+			pha_btl_field(app);
+			break;
 		}
 		if (app.dialogFlg != 0) {
 			dialog_draw(app);

@@ -726,7 +726,7 @@ public partial class gameSystem
 
 	private void menu_stat_skill_draw(GameLib app)
 	{
-		chr_skill_draw(app, 4);
+		chr_skill_draw(app, app.battle_flg ? 1 : 4);
 	}
 
 	private void menu_stat_skill_ret(GameLib app)

@@ -260,7 +260,7 @@ public partial class gameSystem
 	}
 
 	// Skills of chr into have_item_list. Modes 0 and 1: the magic learned whose element is in mask
-	// (0 = any); mode 2 the same with mask bits for chr's element groups; mode 3 the skills of
+	// (0 = any); mode 2 the same with mask bits for chr's element groups; modes 3 and 5 the skills of
 	// the power gauge learned; mode 7 the unison slots, (partner << 12) | skill + 1 (0 = empty),
 	// kept at 3122 + chr * 6 beside the skill pairs at 3074 + chr * 6.
 	private void use_skill_list_set(GameLib app, int mask, int chr, int mode)
@@ -281,7 +281,7 @@ public partial class gameSystem
 			mask = m;
 		}
 		for (int s = 0; s < 256; s++) {
-			bool kind = mode == 3 ? s >= KEY_DIR_16 && s < 154 : (s < KEY_DIR_16 || s >= 214) && (mask == 0 || (skill_data_tbl[s][1] & mask) != 0);
+			bool kind = mode == 3 || mode == 5 ? s >= KEY_DIR_16 && s < 154 : (s < KEY_DIR_16 || s >= 214) && (mask == 0 || (skill_data_tbl[s][1] & mask) != 0);
 			if (kind && sint_bit_get(app, app.scr_hensu, 602 + chr * KEY_DIR_1, KEY_DIR_1, s + 1) != 0) {
 				app.have_item_list[app.have_item_list_max++] = (short)s;
 			}

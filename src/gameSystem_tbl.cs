@@ -56,7 +56,7 @@ public partial class gameSystem
 	// skills learned; the bag (item, number; a weapon goes to the stock); the first place (field,
 	// place, x, y, facing, map name).
 	short[][] new_game_chr_tbl = { new short[] { 120, 10, 12, 8, 4, 7, 0, 60, 180, 30 }, new short[] { 90, 30, 6, 5, 12, 6, 1, 90, 180, 0 },
-		new short[] { 100, 20, 9, 6, 8, 10, 2, 120, 180, 1 }, new short[] { 110, 12, 11, 8, 5, 8, 0, 150, 180 } };
+		new short[] { 100, 20, 9, 6, 8, 10, 2, 120, 180, 1, 90 }, new short[] { 110, 12, 11, 8, 5, 8, 0, 150, 180 } };
 	short[] new_game_item_tbl = { 0, 5, 61, 1, 181, 1, 260, 1, 303, 2, 319, 1 };
 	short[] new_game_hensu_tbl = { 20, 156, 299, 4, 300, 0, 294, 120, 295, 120, 1110, 3, 260, 4, 3200, 480, 3204, 420 };
 
@@ -85,15 +85,19 @@ public partial class gameSystem
 	short[] wep_str_tbl = val_make(120, 0, 10, 1, 20, 30, 8, 60, 12, 90, 9);
 	short[] amr_def_tbl = val_make(60, 0, 5, 1, 10);
 
-	// Skills: 0 cost, 1 element bits, 6 level learned, 8 action, 11 hits, 12 kind, 13 extra hits
-	// (99 = 3 to 5) or power.
+	// Skills: 0 cost, 1 element bits, 2 status (bit number) and 3 its chance, 6 level learned,
+	// 8 action, 11 hits, 12 kind, 13 extra hits (99 = 3 to 5) or power.
 	short[][] skill_data_tbl = tbl_make(256, 16,
 		new short[] { 0, 4, 2, 0, 0, 0, 0, 1, 0, 1, 0, 0, 1, 0, 30 },
 		new short[] { 1, 3, 4, 0, 0, 0, 0, 1, 0, 2, 0, 0, 1, 0, 20 },
-		new short[] { 30, 10, 0, 0, 0, 0, 0, 1, 0, 120, 0, 0, 2, 5, 2 }
+		new short[] { 10, 3, 2, 10, 70, 0, 0, 2, 0, 3, 0, 0, 1, 0, 0 },
+		new short[] { 30, 10, 0, 0, 0, 0, 0, 1, 0, 120, 0, 0, 2, 5, 2 },
+		new short[] { 33, 20, 0, 0, 0, 0, 0, 2, 0, 2, 0, 0, 1, 0, 10 },
+		new short[] { 90, 0, 0, 0, 0, 0, 0, 1, 0, 200, 0, 0, 1, 0, 80 },
+		new short[] { 154, 5, 6, 0, 0, 0, 0, 1, 0, 2, 0, 0, 1, 0, 40 }
 	);
-	string[] skill_name_tbl = str_make(256, (0, "ヒール"), (1, "ファイア"), (30, "れんげき"), (154, "ホーリーフレイム"));
-	string[] e_skill_name_tbl = str_make(256, (0, "Heal"), (1, "Fire"), (30, "Combo"), (154, "Holy Flame"));
+	string[] skill_name_tbl = str_make(256, (0, "ヒール"), (1, "ファイア"), (10, "スリープ"), (30, "れんげき"), (33, "つよぎり"), (90, "ぬすむ"), (154, "ホーリーフレイム"));
+	string[] e_skill_name_tbl = str_make(256, (0, "Heal"), (1, "Fire"), (10, "Sleep"), (30, "Combo"), (33, "Power Slash"), (90, "Steal"), (154, "Holy Flame"));
 	string[] skill_setumei_tbl = str_make(512, (0, "味方一人のＨＰを回復する"), (2, "敵一体に火の攻撃"), (60, "敵一体に続けて攻撃"));
 	string[] e_skill_setumei_tbl = str_make(512, (0, "Heals one ally's HP."), (2, "Fire attack on one enemy."), (60, "Hits one enemy many times."));
 	// Exp to the next level of each weapon skill group (3 skills a group from skill 30).
@@ -143,13 +147,14 @@ public partial class gameSystem
 		return tbl;
 	}
 
-	// Monsters: 0 model, 1 size, 4 leader effect, 5 habitat (-1 none), 6 HP (hundreds below
-	// monster 30), 13 element, 14 exp, 15 gold, 16-18 drops (-1 none), 21 flags; the battles and
-	// the monsters each brings.
+	// Monsters: 0 model, 1 size, 2 scale (percent), 4 leader effect, 5 habitat (-1 none), 6 HP
+	// and 7 SP (hundreds below monster 30), 8 ATK, 9 DEF, 10 and 11 INT, 12 AGL, 13 element,
+	// 14 exp, 15 gold, 16-18 items to steal and drop (-1 none), 19 thinking, 20 skills, 21 flags
+	// (256 immune to status); the battles and the monsters each brings.
 	short[][] monster_tbl = tbl_make(30, 24,
-		new short[] { 0, 0, 1, 0, 0, -1, 0, 1, 0, 0, 0, 0, 0, 0, 0, 3, 5, 0, -1, -1, 0, 0, 0, 0, 0 },
-		new short[] { 1, 1, 1, 0, 0, -1, 0, 1, 0, 0, 0, 0, 0, 0, 2, 5, 8, -1, 0, -1, 0, 0, 0, 0, 0 },
-		new short[] { 2, 2, 1, 0, 0, -1, -1, 2, 0, 0, 0, 0, 0, 0, 1, 9, 12, 0, -1, -1, 0, 0, 0, 0, 0 });
+		new short[] { 0, 0, 1, 100, 0, -1, 0, 1, 0, 12, 4, 2, 2, 8, 0, 3, 5, 0, -1, -1, 0, 0, 0, 0, 0 },
+		new short[] { 1, 1, 1, 100, 0, -1, 0, 1, 0, 14, 3, 2, 2, 14, 2, 5, 8, -1, 0, -1, 0, 0, 0, 0, 0 },
+		new short[] { 2, 2, 1, 100, 0, -1, -1, 2, 0, 18, 8, 2, 2, 10, 1, 9, 12, 0, -1, -1, 0, 0, 256, 0, 0 });
 	public static string[] monster_name_tbl = { "スライム", "バット", "ゴブリン" };
 	public static string[] e_monster_name_tbl = { "Slime", "Bat", "Goblin" };
 	short[][] btl_group_tbl = { new short[0], new short[] { 0, 0 }, new short[] { 1, 2 } };
@@ -173,6 +178,43 @@ public partial class gameSystem
 	// Quests: name, a note, and what to do (three strings each).
 	string[] quest_str_tbl = str_make(300, (0, "洞窟を探る"), (2, "はじまりの洞窟の奥を調べよう"));
 	string[] e_quest_str_tbl = str_make(300, (0, "Explore the cave"), (2, "Look into the depths of the First Cave."));
+
+	// Battle: backgrounds by ground kind and by map, boss music (battle, music), grounds by map,
+	// the party's places (hundredths) by party size, enemies' targeting (chance, rule pairs) and
+	// thinking, the bob of floating enemies, difficulty rates, chest names, boss parts.
+	short[][] bt_map_kousei_dat_sub = tbl_make(14, 1);
+	short[][] bt_map_kousei_dat_sub2 = tbl_make(37, 1);
+	int[,] btl_bgm_bos_tbl = { { 0, 3 } };
+	short[] btl_btbg_tbl = val_make(37, 0, 1);
+	int[][][] btl_chr_pos_dat_sub = { new int[][] { new int[] { 0, 0, -400, 0, 0, 0 } },
+		new int[][] { new int[] { -150, 0, -400, 0, 0, 0 }, new int[] { 150, 0, -400, 0, 0, 0 } },
+		new int[][] { new int[] { -300, 0, -400, 0, 0, 0 }, new int[] { 0, 0, -400, 0, 0, 0 }, new int[] { 300, 0, -400, 0, 0, 0 } },
+		new int[][] { new int[] { -450, 0, -400, 0, 0, 0 }, new int[] { -150, 0, -400, 0, 0, 0 }, new int[] { 150, 0, -400, 0, 0, 0 }, new int[] { 450, 0, -400, 0, 0, 0 } } };
+	int[][] btl_mon_tag_thk_tbl = { new int[] { 100, 0 } };
+	int[][] btl_mon_thk_tbl = { new int[] { 0 } };
+	short[] btl_ptn_start = new short[8];
+	float[] fuyuu_pos_ofs = { 0f, 0.03f, 0.06f, 0.09f, 0.12f, 0.15f, 0.12f, 0.09f, 0.06f, 0.03f, 0f, -0.03f, -0.06f, -0.09f, -0.12f, -0.15f, -0.12f, -0.09f, -0.06f, -0.03f };
+	int[] game_lv_late = { 60, 100, 150, 200 };
+	int[] game_lv_def_late = { 80, 100, 120, 150 };
+	int[] game_lv_spd_late = { 90, 100, 110, 120 };
+	int[] slv_late = { 80, 100, 120, 150 };
+	string[] hako_name_tbl = { "宝箱", "宝箱", "宝箱", "宝箱", "宝箱", "宝箱" };
+	string[] e_hako_name_tbl = { "Chest", "Chest", "Chest", "Chest", "Chest", "Chest" };
+	short[] lboss_parts_mon_no2 = new short[6];
+	// Growth: exp to the next level (below 98, then by hundreds of levels), element exp to the
+	// next element level, and the magic of each element.
+	short[] ply_next_lv = lv_tbl_make(98, 20, 10);
+	int[] ply_next_lv2 = { 5000, 10000, 20000 };
+	short[] ply_next_skill_lv = lv_tbl_make(100, 3, 2);
+	int[][] skl_st_end = { new int[] { 0, 10 }, new int[] { 10, KEY_DIR_6 }, new int[] { KEY_DIR_6, KEY_DIR_16 } };
+	static short[] lv_tbl_make(int n, int first, int step)
+	{
+		short[] tbl = new short[n];
+		for (int i = 0; i < n; i++) {
+			tbl[i] = (short)(first + step * i);
+		}
+		return tbl;
+	}
 
 	// Title entries (2 needs a save), and the monster book's headings, their places in the book's
 	// order, and the elements.

@@ -110,7 +110,7 @@ public class FieldTests
 		g.step(KeyCode.DownArrow);
 		Assert.Equal(gameSystem.PHA_FIELD, g.app.gamPha);
 		g.step(KeyCode.DownArrow);
-		Assert.Equal(gameSystem.PHA_BTL_INI, g.app.gamPha);
+		Assert.NotEqual(gameSystem.PHA_FIELD, g.app.gamPha);
 		Assert.Contains(g.app.scr_hensu[317], new short[] { 1, 2 });
 		g = Game.field();
 		g.press(KeyCode.Escape);

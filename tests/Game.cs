@@ -71,6 +71,27 @@ public class Game : Host
 		return g;
 	}
 
+	// A battle met on the first map (of g, or a new game), with character chr the first to act;
+	// frames until btl_pha is pha.
+	public static Game encounter(int chr, Game g = null, int pha = 1)
+	{
+		g = g ?? field();
+		g.app.scr_hensu[506 + chr] = 99;
+		g.game.enco_cnt = 1;
+		g.step(KeyCode.DownArrow);
+		g.wait_btl(pha);
+		return g;
+	}
+
+	// Frames until the battle's btl_pha is pha.
+	public void wait_btl(int pha, int n = 300)
+	{
+		for (int i = 0; i < n && (app.gamPha != gameSystem.KEY_DIR_20 || app.btl_pha != pha); i++) {
+			frame();
+		}
+		Assert.Equal(pha, app.btl_pha);
+	}
+
 	// One press of a direction, and the frames the step takes.
 	public void step(KeyCode key, int n = 1)
 	{

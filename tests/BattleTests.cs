@@ -1,0 +1,211 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+	// The command at row n of the battle commands.
+	static void command(Game g, int n)
+	{
+		for (int i = 0; i < n; i++) {
+			g.press(KeyCode.DownArrow);
+		}
+		g.press(KeyCode.Return);
+	}
+
+	static List<int[]> damage(Game g)
+	{
+		return g.field<List<int[]>>("dam_draw_tbl");
+	}
+
+	[Fact]
+	public void an_encounter_starts_a_battle_showing_the_enemies_and_the_commands()
+	{
+		Game g = Game.encounter(2);
+		Assert.Equal(2, g.app.scr_hensu[269 + g.app.btl_act_que_tbl[0]]);
+		string text = g.text();
+		for (int i = g.app.btl_ply_max; i < g.app.btl_chr_max; i++) {
+			Assert.Contains((string)g.call("emy_name_get", g.app, i), text);
+		}
+		Assert.Contains("Attack", text);
+		Assert.Contains("Escape", text);
+	}
+
+	[Fact]
+	public void attacking_lowers_the_enemys_hp_and_shows_the_damage()
+	{
+		Game g = Game.encounter(2);
+		int tag = g.app.btl_ply_max;
+		int hp = g.app.btl_chr_hp_write[tag];
+		command(g, 0);
+		g.press(KeyCode.Return);
+		Assert.True(g.app.btl_chr_hp_write[tag] < hp);
+		Assert.Contains("" + (hp - g.app.btl_chr_hp_write[tag]), g.text());
+	}
+
+	[Fact]
+	public void a_skill_spends_its_cost_and_hits_as_often_as_its_rule_gives()
+	{
+		Game g = Game.encounter(0);
+		int tag = g.app.btl_ply_max;
+		g.app.btl_chr_hp_write[tag] = g.app.btl_chr_hp_max[tag] = 9999;
+		g.app.btl_chr_bp_write[0] = 50;
+		command(g, 2);
+		Assert.Contains("Combo", g.text());
+		g.press(KeyCode.Return);
+		g.press(KeyCode.Return);
+		Assert.Equal(40, g.app.btl_chr_bp_write[0]);
+		int hits = damage(g).FindAll(d => d[0] == tag).Count;
+		Assert.InRange(hits, 2, 4);
+		// Magic spends SP.
+		g = Game.encounter(2);
+		command(g, 1);
+		g.press(KeyCode.Return);
+		g.press(KeyCode.Return);
+		Assert.Equal(17, g.app.btl_chr_sp_write[2]);
+		Assert.Contains("Chara 3: Fire", g.text());
+	}
+
+	[Fact]
+	public void a_full_gauge_offers_a_standby_skill_for_nothing()
+	{
+		Game g = Game.field();
+		g.app.scr_hensu[800 + 2] = 100;
+		g = Game.encounter(2, g, 4);
+		string skill = g.field<string[]>("e_skill_name_tbl")[g.app.stan_skill_no[0]];
+		Assert.Contains(skill, g.text());
+		g.press(KeyCode.Return);
+		g.press(KeyCode.Return);
+		Assert.Equal(0, g.app.btl_chr_bp_write[2]);
+		Assert.Equal(20, g.app.btl_chr_sp_write[2]);
+		Assert.Contains("Chara 3: " + skill, g.text());
+	}
+
+	[Fact]
+	public void an_item_heals_a_member()
+	{
+		Game g = Game.encounter(2);
+		g.app.btl_chr_hp_write[0] = 50;
+		command(g, 4);
+		g.press(KeyCode.Return);
+		g.press(KeyCode.Return);
+		Assert.True(g.app.btl_chr_hp_write[0] > 50);
+		Assert.Equal(4, g.app.scr_flg[660]);
+	}
+
+	[Fact]
+	public void a_steal_takes_the_item_or_says_there_is_nothing()
+	{
+		Game g = Game.encounter(2);
+		int tag = g.app.btl_ply_max;
+		g.app.monster_dat_tbl[0][16] = 0;
+		command(g, 2);
+		g.press(KeyCode.Return);
+		g.press(KeyCode.Return);
+		Assert.Contains("Stole Potion!", g.text());
+		Assert.Equal(6, g.app.scr_flg[660]);
+		// Robbed of its normal and rare items, with no drop item, it has nothing left.
+		g.app.steal_end_chk[0][1] = true;
+		g.app.monster_dat_tbl[0][18] = -1;
+		g.app.steal_msg_idx = 0;
+		g.call("skill_steal_set", g.app, tag, 0);
+		Assert.EndsWith(" has no items to steal...", g.app.steal_msg[0]);
+	}
+
+	[Fact]
+	public void winning_gives_experience_a_level_and_a_skill_then_the_field()
+	{
+		Game g = Game.encounter(0);
+		short[] order = new short[6];
+		System.Array.Copy(g.app.scr_hensu, 269, order, 0, 6);
+		g.app.btl_chr_hp_write[g.app.btl_ply_max] = 1;
+		for (int i = g.app.btl_ply_max + 1; i < g.app.btl_chr_max; i++) {
+			g.app.btl_chr_hp_write[i] = 0;
+		}
+		g.app.btl_chr_hp_write[1] = 40;
+		g.app.scr_hensu[746] = 1;
+		command(g, 0);
+		g.press(KeyCode.Return);
+		g.wait_btl(5);
+		g.frame();
+		string text = g.text();
+		Assert.Contains("EXP ", text);
+		Assert.Contains("Chara 1 is now level 2!", text);
+		Assert.Contains("Chara 1 learned Power Slash!", text);
+		Assert.Equal(1, g.app.scr_hensu[738]);
+		g.press(KeyCode.Return);
+		g.wait_pha(gameSystem.PHA_FIELD);
+		Assert.Equal(40, g.calli("chr_para_get", g.app, 1, 6));
+		Assert.Equal(order, g.app.scr_hensu[269..275]);
+	}
+
+	[Fact]
+	public void losing_offers_the_retry_which_meets_the_same_enemies()
+	{
+		Game g = Game.encounter(2);
+		string[] names = new string[g.app.btl_chr_max - g.app.btl_ply_max];
+		for (int i = 0; i < names.Length; i++) {
+			names[i] = (string)g.call("emy_name_get", g.app, g.app.btl_ply_max + i);
+		}
+		for (int i = 0; i < g.app.btl_ply_max; i++) {
+			g.app.btl_chr_hp_write[i] = 0;
+		}
+		g.wait_btl(8);
+		g.frame();
+		Assert.Contains("Fight again?", g.text());
+		g.press(KeyCode.Return);
+		g.wait_btl(1);
+		for (int i = 0; i < names.Length; i++) {
+			Assert.Equal(names[i], g.call("emy_name_get", g.app, g.app.btl_ply_max + i));
+		}
+		Assert.True(g.app.btl_chr_hp_write[0] > 0);
+	}
+
+	[Fact]
+	public void escape_returns_to_the_field_unless_the_battle_forbids_it()
+	{
+		Game g = Game.encounter(2);
+		command(g, 5);
+		g.wait_pha(gameSystem.PHA_FIELD);
+		g = Game.field();
+		g.app.scr_hensu[276] = 1;
+		g = Game.encounter(2, g);
+		command(g, 5);
+		Assert.Contains("There is no escape!", g.text());
+		Assert.Equal(1, g.app.btl_pha);
+	}
+
+	[Fact]
+	public void damage_clamps_and_reflected_magic_hurts_its_caster_once()
+	{
+		Game g = Game.encounter(2);
+		int tag = g.app.btl_ply_max;
+		g.call("btl_dam_set", g.app, tag + 1, 200000);
+		Assert.Equal(0, g.app.btl_chr_hp_write[tag + 1]);
+		Assert.Equal(99999, damage(g)[^1][1]);
+		g.app.btl_chr_flg[tag] |= 0x2000;
+		int hp = g.app.btl_chr_hp_write[tag];
+		command(g, 1);
+		g.press(KeyCode.Return);
+		g.press(KeyCode.Return);
+		Assert.Equal(hp, g.app.btl_chr_hp_write[tag]);
+		List<int[]> back = damage(g).FindAll(d => d[0] == 2);
+		Assert.Single(back);
+		Assert.Equal(g.app.btl_chr_hp_max[2] + back[0][1], g.app.btl_chr_hp_write[2]);
+	}
+
+	[Fact]
+	public void no_level_past_the_cap_and_an_element_level_teaches_its_magic()
+	{
+		Game g = Game.encounter(0);
+		g.app.scr_hensu[738] = 98;
+		g.app.scr_hensu[746] = 1;
+		g.app.scr_hensu[426 + 1 + 8] = 2;
+		g.call("btl_result_set", g.app);
+		Assert.Equal(98, g.app.scr_hensu[738]);
+		Assert.Equal(1, g.app.scr_hensu[896 + 1 + 8]);
+		List<string> msg = g.field<List<string>>("btl_result_msg");
+		Assert.DoesNotContain("Chara 1 is now level 100!", msg);
+		Assert.Contains("Chara 2 learned Sleep!", msg);
+	}
+}
