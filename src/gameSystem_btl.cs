@@ -4,9 +4,9 @@ public partial class gameSystem
 {
 	//****************************************************************
 	// バトル
-	// btl_pha: 0 start, 1 commands, 2 skill lists, 3 items, 4 standby skills, 6 target, 7 the
-	// action, 10 an enemy acts, 28 its message under the cockpit, 5 the result, 8 lost (retry?),
-	// 9 escaped, 38 the chart.
+	// btl_pha: 0 start, 1 commands (back shows the chart, 38), 2 skill lists, 3 items, 4 standby
+	// skills, 6 target, 10 an enemy acts, 28 the action's messages under the cockpit, 5 the
+	// result, 8 lost (retry?), 9 escaped.
 	// Skills: 8 action (1 heals, 3 status only, 22 revives, 200 steals, 204 drops, else hurts),
 	// 2 status (a bit number, 0 none) and 3 its chance, 4 targets (1 = the whole side).
 	// Statuses: 8 poison (a twentieth of max HP a turn), 10 sleep (no turn; wakes at 1 in 2).
@@ -268,6 +268,12 @@ public partial class gameSystem
 				btl_turn_end(app, actor);
 			}
 			break;
+		case KEY_DIR_24:
+			// The chart, until a key closes it.
+			if ((app.joyTrg & (_KEY_DIR_SELECT | _KEY_DIR_SOFT1)) != 0) {
+				app.btl_pha = 1;
+			}
+			break;
 		case 5:
 			btl_result(app);
 			break;
@@ -359,6 +365,9 @@ public partial class gameSystem
 	private void btl_command(GameLib app, int actor)
 	{
 		btl_cmd = sel_ctrl(app);
+		if ((app.joyTrg & _KEY_DIR_SOFT1) != 0) {
+			app.btl_pha = KEY_DIR_24;
+		}
 		if ((app.joyTrg & _KEY_DIR_SELECT) == 0) {
 			return;
 		}

@@ -29,6 +29,11 @@ public class BattleTests
 		}
 		Assert.Contains("Attack", text);
 		Assert.Contains("Escape", text);
+		// Back shows the order of action, the first to act on top.
+		g.press(KeyCode.Escape);
+		Assert.Contains("120 80 Chara 3", g.screen());
+		g.press(KeyCode.Escape);
+		Assert.Equal(1, g.app.btl_pha);
 	}
 
 	[Fact]
