@@ -243,6 +243,8 @@ public partial class gameSystem
 			if (btl_entry_moving(app)) {
 				break;
 			}
+			// A retry is set up; from here it is a battle like any other, with its messages.
+			app.btl_retry_flg = 0;
 			btl_turn_start(app);
 			break;
 		case 1:

@@ -164,6 +164,9 @@ public class BattleTests
 			Assert.Equal(names[i], g.call("emy_name_get", g.app, g.app.btl_ply_max + i));
 		}
 		Assert.True(g.app.btl_chr_hp_write[0] > 0);
+		command(g, 0);
+		g.press(KeyCode.Return);
+		Assert.Contains("Chara 3: attacks!", g.text());
 	}
 
 	[Fact]
