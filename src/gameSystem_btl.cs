@@ -13,9 +13,8 @@ public partial class gameSystem
 	//****************************************************************
 	public const int PHA_BTL_CHR_LOAD = 75, PHA_BTL_MON_LOAD = 77, PHA_BTL_END_INI = 6, PHA_BTL_FIELD = 71;
 	const int CMD_ATTACK = 0, CMD_MAGIC = 1, CMD_SKILL = 2, CMD_UNISON = 3, CMD_ITEM = 4, CMD_ESCAPE = 5;
-	int btl_wait, btl_cmd, btl_skl, btl_next_pha;
+	int btl_wait, btl_cmd, btl_skl;
 	string[] btl_log = new string[4];
-	int btl_log_time;
 
 	// The battle's own state, before the battlers are made.
 	private void btl_init(GameLib app)
@@ -80,18 +79,16 @@ public partial class gameSystem
 	{
 	}
 
-	// The acting member's skills for the standby pair: every skill learned.
+	// The acting member's skills for the standby pair: every skill learned, magic first.
 	private void have_skill_list_data_get(GameLib app, int a, int b)
 	{
 		int chr = app.scr_hensu[269 + app.btl_act_que_tbl[0]];
-		use_skill_list_set(app, 0, chr, 0);
-		int n = app.have_item_list_max;
 		use_skill_list_set(app, 0, chr, 3);
 		short[] bp = new short[app.have_item_list_max];
 		System.Array.Copy(app.have_item_list, bp, bp.Length);
 		use_skill_list_set(app, 0, chr, 0);
-		System.Array.Copy(bp, 0, app.have_item_list, n, bp.Length);
-		app.have_item_list_max = (short)(n + bp.Length);
+		System.Array.Copy(bp, 0, app.have_item_list, app.have_item_list_max, bp.Length);
+		app.have_item_list_max += (short)bp.Length;
 	}
 
 	// bh_item_list: indices into have_item_list, the skill used last first.
@@ -116,11 +113,11 @@ public partial class gameSystem
 	//----------------------------------------------------------------
 	// messages
 	//----------------------------------------------------------------
+	// A line at the log's foot; the log keeps its last four lines (time is not used).
 	private void btl_msg_log_set(GameLib app, string who, string msg, int time)
 	{
 		System.Array.Copy(btl_log, 1, btl_log, 0, btl_log.Length - 1);
 		btl_log[btl_log.Length - 1] = who == "" ? msg : who + (japan ? "：" : ": ") + msg;
-		btl_log_time = System.Math.Max(btl_log_time, time);
 	}
 
 	private void btl_msg_log_clear(GameLib app)
@@ -128,10 +125,9 @@ public partial class gameSystem
 		for (int i = 0; i < btl_log.Length; i++) {
 			btl_log[i] = null;
 		}
-		btl_log_time = 0;
 	}
 
-	// The log's lines, then what a steal said.
+	// The log's lines.
 	private void btl_moji_disp(GameLib app)
 	{
 		__setColor(app, 0xffffff);
@@ -153,9 +149,7 @@ public partial class gameSystem
 			// Below 0 a heal, but type 8 is damage sent back, kept below 0.
 			__setColor(app, d[1] < 0 && d[2] != 8 ? 0x40ff40 : 0xffffff);
 			drawString_sub(app, "" + System.Math.Abs(d[1]), x, y - 40, 9);
-			if (d.Length < 6) {
-				dam_draw_tbl[dam_draw_tbl.IndexOf(d)] = new int[] { d[0], d[1], d[2], d[3], d[4], 30 };
-			} else if (--d[5] <= 0) {
+			if (d[5]-- <= 0) {
 				dam_draw_tbl.Remove(d);
 			}
 		}
@@ -443,15 +437,26 @@ public partial class gameSystem
 			return;
 		}
 		btl_skl = v;
-		int skl = app.selBtl == 2 ? (v & 0xfff) - 1 : v;
+		btl_skill_target_init(app, app.selBtl == 2 ? (v & 0xfff) - 1 : v);
+	}
+
+	// Heals and revivals choose a member, the rest an enemy.
+	private void btl_skill_target_init(GameLib app, int skl)
+	{
 		int act = skill_data_tbl[skl][8];
 		btl_target_init(app, act == SKL_HEAL || act == KEY_DIR_8 || act == 92 ? 0 : 1);
+	}
+
+	// Skills paid from the power gauge (BP) rather than SP.
+	private bool btl_bp_skill(int skl)
+	{
+		return skl >= KEY_DIR_16 && skl < 154 || skl >= 214;
 	}
 
 	// What skill skl costs actor now: SP for magic, BP for the gauge's skills; -1 when short.
 	private int btl_skill_cost(GameLib app, int actor, int skl)
 	{
-		bool bp = skl >= KEY_DIR_16 && skl < 154 || skl >= 214;
+		bool bp = btl_bp_skill(skl);
 		int cost = bp ? skill_data_tbl[skl][0] : ace_shouhi_sp_get(app, actor, skill_data_tbl[skl][0], skl);
 		return skill_use_chk(app, app.scr_hensu[269 + actor], skl, bp ? app.btl_chr_bp_write[actor] : app.btl_chr_sp_write[actor], 1) == 0
 			&& (bp ? app.btl_chr_bp_write[actor] : app.btl_chr_sp_write[actor]) >= cost ? cost : -1;
@@ -470,8 +475,7 @@ public partial class gameSystem
 			btl_cmd = CMD_SKILL;
 			app.selBtl = 0;
 			app.btl_chr_bp_write[actor] = 0;
-			int act = skill_data_tbl[btl_skl][8];
-			btl_target_init(app, act == SKL_HEAL || act == KEY_DIR_8 || act == 92 ? 0 : 1);
+			btl_skill_target_init(app, btl_skl);
 		} else if ((app.joyTrg & _KEY_DIR_SOFT1) != 0 || app.stan_button_draw_time == 0) {
 			app.btl_pha = 1;
 			sel_ctrl_init(app, 0, 0, 6);
@@ -534,9 +538,8 @@ public partial class gameSystem
 			app.bcombo_ply_flg = false;
 		} else {
 			int cost = app.selBtl == 0 ? 0 : btl_skill_cost(app, actor, btl_skl);
-			if (btl_skl >= KEY_DIR_16 && btl_skl < 154 || btl_skl >= 214) {
+			if (btl_bp_skill(btl_skl)) {
 				app.btl_chr_bp_write[actor] -= cost;
-				app.btl_shouhi_agp_num += 0;
 			} else {
 				app.btl_chr_sp_write[actor] -= cost;
 			}
@@ -667,7 +670,8 @@ public partial class gameSystem
 		btl_wait_set(app, 20);
 	}
 
-	// After each action: the actor waits its turn again; a fallen side ends the battle.
+	// After each action: the actor waits its turn again; the enemies down end the battle (the
+	// party down is game_end_chk's, later in the same frame).
 	private void btl_turn_end(GameLib app, int actor)
 	{
 		app.btl_act_que_time_cnt[actor] += 100000 / System.Math.Max(app.btl_chr_agl[actor], 1);
@@ -677,9 +681,6 @@ public partial class gameSystem
 		if (living_chr_get(app, 1) == 0) {
 			app.btl_pha = 5;
 			app.result_start_flg = false;
-		} else if (living_chr_get(app, 0) == 0) {
-			app.btl_pha = 8;
-			sel_ctrl_init(app, 1, 0, 2);
 		} else {
 			app.btl_pha = 0;
 		}

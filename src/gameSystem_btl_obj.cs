@@ -278,8 +278,9 @@ public partial class gameSystem
 		for (int i = 0; i < app.btl_ply_max; i++) {
 			int obj = app.scr_hensu[269 + i];
 			int pose = cobj_ani_type[obj];
-			if ((pose == 0 || pose == 7 || pose == 9) && pose != motion_chg_chk(app, i, 0)) {
-				btl_animation_req(obj, motion_chg_chk(app, i, 0), 0f, 0);
+			int want = motion_chg_chk(app, i, 0);
+			if ((pose == 0 || pose == 7 || pose == 9) && pose != want) {
+				btl_animation_req(obj, want, 0f, 0);
 			}
 		}
 	}

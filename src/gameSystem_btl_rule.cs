@@ -93,7 +93,7 @@ public partial class gameSystem
 	public System.Collections.Generic.List<int[]> dam_draw_tbl = new System.Collections.Generic.List<int[]>();
 	private void dam_draw_req(GameLib app, int idx, int dam, int type, int a, int b)
 	{
-		dam_draw_tbl.Add(new int[] { idx, dam, type, a, b });
+		dam_draw_tbl.Add(new int[] { idx, dam, type, a, b, 30 });
 	}
 
 	// 1 when battler idx is one of the chosen targets.

@@ -147,7 +147,7 @@ public partial class gameSystem
 		use_zoku_set(app, chr, 0);
 		sel_ctrl_init(app, 1, 0, app.use_zoku_max);
 		use_skill_list_set(app, 1 << app.use_zoku_tbl[0], chr, 0);
-		add_menu(menu_skill_ctrl, menu_skill_draw, menu_skill_ret);
+		add_menu(menu_skill_ctrl, menu_skill_draw, menu_sel_sys_ret);
 	}
 
 	private void menu_skill_ctrl(GameLib app)
@@ -188,7 +188,8 @@ public partial class gameSystem
 		chr_skill_draw(app, 0);
 	}
 
-	private void menu_skill_ret(GameLib app)
+	// Back from a screen with a chosen line (selSys): first out of the line, then the screen.
+	private void menu_sel_sys_ret(GameLib app)
 	{
 		if (app.selSys != 0) {
 			app.selSys = 0;
@@ -273,7 +274,7 @@ public partial class gameSystem
 	{
 		app.selEqu = 0;
 		sel_ctrl_init(app, 0, 0, 5);
-		add_menu(menu_soubi_ctrl, menu_soubi_draw, menu_soubi_ret);
+		add_menu(menu_soubi_ctrl, menu_soubi_draw, menu_sel_sys_ret);
 	}
 
 	private void menu_soubi_ctrl(GameLib app)
@@ -333,15 +334,6 @@ public partial class gameSystem
 			if (v != 9999) {
 				soubi_para_draw(app, chr, app.selEqu == 0 ? (app.scr_hensu[1700 + v] & 255) + 60 : v, 20, 520, app.selEqu == 0 ? 150 + v : app.selEqu);
 			}
-		}
-	}
-
-	private void menu_soubi_ret(GameLib app)
-	{
-		if (app.selSys != 0) {
-			app.selSys = 0;
-		} else {
-			menu_screen_close(app);
 		}
 	}
 
