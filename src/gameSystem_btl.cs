@@ -554,7 +554,8 @@ public partial class gameSystem
 		btl_wait_set(app, 30);
 	}
 
-	// A normal attack: targets, hit and critical rolls, damage; a gear follow-up hits again.
+	// A normal attack: targets, hit and critical rolls, damage; the double attack and a gear
+	// follow-up hit again.
 	private void btl_attack(GameLib app, int actor, int tag)
 	{
 		app.Attack_Target = tag;
@@ -573,6 +574,9 @@ public partial class gameSystem
 				btl_msg_log_set(app, "", japan ? "クリティカル！" : "Critical hit!", 20);
 			}
 			btl_dam_set(app, t, dam);
+			if (app.btl_chr_hp_write[t] > 0 && srnd(app) % 100 < datk_rand_get(app, actor)) {
+				btl_dam_set(app, t, btl_dam_calc(app, actor, t, 0));
+			}
 			if (app.fa_tuika_dam_flg) {
 				btl_dam_set(app, t, btl_dam_calc(app, actor, t, skill_data_tbl[app.skillIdxSta][13]) * System.Math.Max(1, (int)app.tuika_dam_num));
 			}
@@ -762,6 +766,10 @@ public partial class gameSystem
 				app.scr_hensu[490 + chr] += 1;
 				app.scr_hensu[498 + chr] += 1;
 				app.scr_hensu[506 + chr] += 1;
+			}
+			// A level the cap refuses adds nothing: no next-exp requirement is left for it.
+			if (l < app.lvup_cnt[0][i]) {
+				sint_set(app, app.scr_hensu, 746 + chr * 2, 0);
 			}
 			if (l > 0) {
 				btl_result_msg.Add(string.Format(japan ? "{0}はレベル{1}になった！" : "{0} is now level {1}!", get_chr_name(app, chr), app.scr_hensu[738 + chr] + 1));

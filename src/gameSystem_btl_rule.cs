@@ -276,14 +276,16 @@ public partial class gameSystem
 		btl_que_sort(app);
 	}
 
-	// The queue in order of time to act, the dead last.
+	// The queue in order of time to act; the dead and those of no speed (a chest) last.
 	private void btl_que_sort(GameLib app)
 	{
 		int[] q = new int[app.btl_chr_max];
+		bool[] acts = new bool[q.Length];
 		for (int i = 0; i < q.Length; i++) {
 			q[i] = i;
+			acts[i] = app.btl_chr_hp_write[i] > 0 && app.btl_chr_agl[i] > 0;
 		}
-		System.Array.Sort(q, (a, b) => app.btl_chr_hp_write[a] > 0 != app.btl_chr_hp_write[b] > 0 ? (app.btl_chr_hp_write[a] > 0 ? -1 : 1)
+		System.Array.Sort(q, (a, b) => acts[a] != acts[b] ? (acts[a] ? -1 : 1)
 			: app.btl_act_que_time_cnt[a] != app.btl_act_que_time_cnt[b] ? app.btl_act_que_time_cnt[a].CompareTo(app.btl_act_que_time_cnt[b]) : a.CompareTo(b));
 		q.CopyTo(app.btl_act_que_tbl, 0);
 	}

@@ -72,36 +72,50 @@ public partial class gameSystem
 		new short[] { 180, 2, 0, 0, 0x3f },
 		new short[] { 181, 2, 0, 0, 0x3f },
 		new short[] { 260, 4, 0, 0, 0x3f, 0, 0, 5 },
+		new short[] { 278, 4, 0, 0, 0x3f },
 		new short[] { 303, 0 },
 		new short[] { 319, 0 }
 	);
 	// Item effects: kind (1 heals HP), amount, effect bits.
 	short[][] item_effect_no_tbl = tbl_make(344, 3, new short[] { 0, 1, 50 });
 	public static string[] item_nam_tbl = str_make(344, (0, "ポーション"), (60, "ショートソード"), (61, "ロングソード"), (90, "ロッド"),
-		(120, "ボウ"), (150, "ナックル"), (180, "レザー"), (181, "チェイン"), (260, "パワーリング"), (303, "合成石"), (319, "たるもふチケット"));
+		(120, "ボウ"), (150, "ナックル"), (180, "レザー"), (181, "チェイン"), (260, "パワーリング"), (278, "ダブルリング"), (303, "合成石"), (319, "たるもふチケット"));
 	public static string[] e_item_nam_tbl = str_make(344, (0, "Potion"), (60, "Short Sword"), (61, "Long Sword"), (90, "Rod"),
-		(120, "Bow"), (150, "Knuckle"), (180, "Leather"), (181, "Chain Mail"), (260, "Power Ring"), (303, "Merge Stone"), (319, "Barrel Ticket"));
+		(120, "Bow"), (150, "Knuckle"), (180, "Leather"), (181, "Chain Mail"), (260, "Power Ring"), (278, "Double Ring"), (303, "Merge Stone"), (319, "Barrel Ticket"));
 	// Weapon attack by item - 60, armour defence by item - 180.
 	short[] wep_str_tbl = val_make(120, 0, 10, 1, 20, 30, 8, 60, 12, 90, 9);
 	short[] amr_def_tbl = val_make(60, 0, 5, 1, 10);
 
 	// Skills: 0 cost, 1 element bits, 2 status (bit number) and 3 its chance, 6 level learned,
-	// 8 action, 11 hits, 12 kind, 13 extra hits (99 = 3 to 5) or power.
-	short[][] skill_data_tbl = tbl_make(256, 16,
+	// 8 action, 11 hits, 12 kind, 13 extra hits (99 = 3 to 5) or power; a weapon skill's next two
+	// tiers follow it.
+	short[][] skill_data_tbl = no_skill_set(tbl_make(256, 16,
 		new short[] { 0, 4, 2, 0, 0, 0, 0, 1, 0, 1, 0, 0, 1, 0, 30 },
 		new short[] { 1, 3, 4, 0, 0, 0, 0, 1, 0, 2, 0, 0, 1, 0, 20 },
 		new short[] { 10, 3, 2, 10, 70, 0, 0, 2, 0, 3, 0, 0, 1, 0, 0 },
 		new short[] { 30, 10, 0, 0, 0, 0, 0, 1, 0, 120, 0, 0, 2, 5, 2 },
 		new short[] { 33, 20, 0, 0, 0, 0, 0, 2, 0, 2, 0, 0, 1, 0, 10 },
 		new short[] { 90, 0, 0, 0, 0, 0, 0, 1, 0, 200, 0, 0, 1, 0, 80 },
+		new short[] { 91, 0, 0, 0, 0, 0, 0, 1, 0, 200, 0, 0, 1, 0, 80 },
+		new short[] { 92, 0, 0, 0, 0, 0, 0, 1, 0, 200, 0, 0, 1, 0, 80 },
 		new short[] { 154, 5, 6, 0, 0, 0, 0, 1, 0, 2, 0, 0, 1, 0, 40 }
-	);
-	string[] skill_name_tbl = str_make(256, (0, "ヒール"), (1, "ファイア"), (10, "スリープ"), (30, "れんげき"), (33, "つよぎり"), (90, "ぬすむ"), (154, "ホーリーフレイム"));
-	string[] e_skill_name_tbl = str_make(256, (0, "Heal"), (1, "Fire"), (10, "Sleep"), (30, "Combo"), (33, "Power Slash"), (90, "Steal"), (154, "Holy Flame"));
+	));
+	// A row with no skill (no level to learn it at) is never learned.
+	static short[][] no_skill_set(short[][] tbl)
+	{
+		foreach (short[] r in tbl) {
+			if (r[6] == 0) {
+				r[6] = 999;
+			}
+		}
+		return tbl;
+	}
+	string[] skill_name_tbl = str_make(256, (0, "ヒール"), (1, "ファイア"), (10, "スリープ"), (30, "れんげき"), (33, "つよぎり"), (90, "ぬすむ"), (91, "ぬすむ２"), (92, "ぬすむ３"), (154, "ホーリーフレイム"));
+	string[] e_skill_name_tbl = str_make(256, (0, "Heal"), (1, "Fire"), (10, "Sleep"), (30, "Combo"), (33, "Power Slash"), (90, "Steal"), (91, "Steal II"), (92, "Steal III"), (154, "Holy Flame"));
 	string[] skill_setumei_tbl = str_make(512, (0, "味方一人のＨＰを回復する"), (2, "敵一体に火の攻撃"), (60, "敵一体に続けて攻撃"));
 	string[] e_skill_setumei_tbl = str_make(512, (0, "Heals one ally's HP."), (2, "Fire attack on one enemy."), (60, "Hits one enemy many times."));
 	// Exp to the next level of each weapon skill group (3 skills a group from skill 30).
-	short[] skl_next_exp_tbl = val_make(62, 0, 100);
+	short[] skl_next_exp_tbl = val_make(62, 0, 100, 1, 100, 20, 1);
 	// Unisons: the skill that two skills make together (-1 none), magic with magic and skill with
 	// skill.
 	short[,] magic_gousei_tbl = combo_make(KEY_DIR_16, 0, 1, 154);
@@ -150,7 +164,7 @@ public partial class gameSystem
 	// Monsters: 0 model, 1 size, 2 scale (percent), 4 leader effect, 5 habitat (-1 none), 6 HP
 	// and 7 SP (hundreds below monster 30), 8 ATK, 9 DEF, 10 and 11 INT, 12 AGL, 13 element,
 	// 14 exp, 15 gold, 16-18 items to steal and drop (-1 none), 19 thinking, 20 skills, 21 flags
-	// (256 immune to status); the battles and the monsters each brings.
+	// (256 a chest: immune to status, never acts); the battles and the monsters each brings.
 	short[][] monster_tbl = tbl_make(30, 24,
 		new short[] { 0, 0, 1, 100, 0, -1, 0, 1, 0, 12, 4, 2, 2, 8, 0, 3, 5, 0, -1, -1, 0, 0, 0, 0, 0 },
 		new short[] { 1, 1, 1, 100, 0, -1, 0, 1, 0, 14, 3, 2, 2, 14, 2, 5, 8, -1, 0, -1, 0, 0, 0, 0, 0 },

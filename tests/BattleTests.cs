@@ -21,7 +21,11 @@ public class BattleTests
 	[Fact]
 	public void an_encounter_starts_a_battle_showing_the_enemies_and_the_commands()
 	{
-		Game g = Game.encounter(2);
+		// Chests, which never take a turn even when their wait is the shortest.
+		Game g = Game.field();
+		short[][] mon = g.field<short[][]>("monster_tbl");
+		mon[0][21] = mon[1][21] = 256;
+		g = Game.encounter(2, g);
 		Assert.Equal(2, g.app.scr_hensu[269 + g.app.btl_act_que_tbl[0]]);
 		string text = g.text();
 		for (int i = g.app.btl_ply_max; i < g.app.btl_chr_max; i++) {
@@ -34,6 +38,13 @@ public class BattleTests
 		Assert.Contains("120 80 Chara 3", g.screen());
 		g.press(KeyCode.Escape);
 		Assert.Equal(1, g.app.btl_pha);
+		for (int i = g.app.btl_ply_max; i < g.app.btl_chr_max; i++) {
+			g.app.btl_act_que_time_cnt[i] = 0;
+		}
+		command(g, 0);
+		g.press(KeyCode.Return);
+		g.wait_btl(1);
+		Assert.DoesNotContain(": attacks!", string.Join("\n", g.field<string[]>("btl_log")).Replace("Chara 3: attacks!", ""));
 	}
 
 	[Fact]
@@ -46,6 +57,15 @@ public class BattleTests
 		g.press(KeyCode.Return);
 		Assert.True(g.app.btl_chr_hp_write[tag] < hp);
 		Assert.Contains("" + (hp - g.app.btl_chr_hp_write[tag]), g.text());
+		Assert.Single(damage(g).FindAll(d => d[0] == tag));
+		// The double attack of item 278 hits twice.
+		g = Game.field();
+		g.app.scr_hensu[530 + 2] = 278;
+		g = Game.encounter(2, g);
+		g.app.btl_chr_hp_write[tag] = 9999;
+		command(g, 0);
+		g.press(KeyCode.Return);
+		Assert.Equal(2, damage(g).FindAll(d => d[0] == tag).Count);
 	}
 
 	[Fact]
@@ -62,13 +82,16 @@ public class BattleTests
 		Assert.Equal(40, g.app.btl_chr_bp_write[0]);
 		int hits = damage(g).FindAll(d => d[0] == tag).Count;
 		Assert.InRange(hits, 2, 4);
-		// Magic spends SP.
+		// Magic spends SP; its damage stops at 99999.
 		g = Game.encounter(2);
+		g.app.btl_chr_mag[2] = 60000;
+		g.app.btl_chr_hp_write[tag] = 200000;
 		command(g, 1);
 		g.press(KeyCode.Return);
 		g.press(KeyCode.Return);
 		Assert.Equal(17, g.app.btl_chr_sp_write[2]);
 		Assert.Contains("Chara 3: Fire", g.text());
+		Assert.Equal(100001, g.app.btl_chr_hp_write[tag]);
 	}
 
 	[Fact]
@@ -109,6 +132,9 @@ public class BattleTests
 		g.press(KeyCode.Return);
 		Assert.Contains("Stole Potion!", g.text());
 		Assert.Equal(6, g.app.scr_flg[660]);
+		// One use raises Steal's group a level.
+		Assert.Equal(1, g.app.scr_hensu[1155 + 20]);
+		Assert.Equal(1, g.calli("sint_bit_get", g.app, g.app.scr_hensu, 602 + 2 * gameSystem.KEY_DIR_1, gameSystem.KEY_DIR_1, 91));
 		// Robbed of its normal and rare items, with no drop item, it has nothing left.
 		g.app.steal_end_chk[0][1] = true;
 		g.app.monster_dat_tbl[0][18] = -1;
@@ -129,6 +155,10 @@ public class BattleTests
 		}
 		g.app.btl_chr_hp_write[1] = 40;
 		g.app.scr_hensu[746] = 1;
+		// Chara 2 at the cap, an element level short of Sleep.
+		g.app.scr_hensu[738 + 1] = 98;
+		g.app.scr_hensu[748] = 1;
+		g.app.scr_hensu[426 + 1 + 8] = 2;
 		command(g, 0);
 		g.press(KeyCode.Return);
 		g.wait_btl(5);
@@ -138,6 +168,11 @@ public class BattleTests
 		Assert.Contains("Chara 1 is now level 2!", text);
 		Assert.Contains("Chara 1 learned Power Slash!", text);
 		Assert.Equal(1, g.app.scr_hensu[738]);
+		Assert.DoesNotContain("Chara 2 is now", text);
+		Assert.Equal(98, g.app.scr_hensu[738 + 1]);
+		Assert.Equal(0, g.calli("sint_get", g.app, g.app.scr_hensu, 748));
+		Assert.Contains("Chara 2 learned Sleep!", text);
+		Assert.DoesNotContain(" learned !", text);
 		g.press(KeyCode.Return);
 		g.wait_pha(gameSystem.PHA_FIELD);
 		Assert.Equal(40, g.calli("chr_para_get", g.app, 1, 6));
@@ -184,13 +219,10 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void damage_clamps_and_reflected_magic_hurts_its_caster_once()
+	public void reflected_magic_hurts_its_caster_once()
 	{
 		Game g = Game.encounter(2);
 		int tag = g.app.btl_ply_max;
-		g.call("btl_dam_set", g.app, tag + 1, 200000);
-		Assert.Equal(0, g.app.btl_chr_hp_write[tag + 1]);
-		Assert.Equal(99999, damage(g)[^1][1]);
 		g.app.btl_chr_flg[tag] |= 0x2000;
 		int hp = g.app.btl_chr_hp_write[tag];
 		command(g, 1);
@@ -200,20 +232,5 @@ public class BattleTests
 		List<int[]> back = damage(g).FindAll(d => d[0] == 2);
 		Assert.Single(back);
 		Assert.Equal(g.app.btl_chr_hp_max[2] + back[0][1], g.app.btl_chr_hp_write[2]);
-	}
-
-	[Fact]
-	public void no_level_past_the_cap_and_an_element_level_teaches_its_magic()
-	{
-		Game g = Game.encounter(0);
-		g.app.scr_hensu[738] = 98;
-		g.app.scr_hensu[746] = 1;
-		g.app.scr_hensu[426 + 1 + 8] = 2;
-		g.call("btl_result_set", g.app);
-		Assert.Equal(98, g.app.scr_hensu[738]);
-		Assert.Equal(1, g.app.scr_hensu[896 + 1 + 8]);
-		List<string> msg = g.field<List<string>>("btl_result_msg");
-		Assert.DoesNotContain("Chara 1 is now level 100!", msg);
-		Assert.Contains("Chara 2 learned Sleep!", msg);
 	}
 }
