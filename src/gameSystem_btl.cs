@@ -12,7 +12,7 @@ public partial class gameSystem
 	// Statuses: 8 poison (a twentieth of max HP a turn), 10 sleep (no turn; wakes at 1 in 2).
 	//****************************************************************
 	public const int PHA_BTL_CHR_LOAD = 75, PHA_BTL_MON_LOAD = 77, PHA_BTL_END_INI = 6, PHA_BTL_FIELD = 71;
-	const int CMD_ATTACK = 0, CMD_MAGIC = 1, CMD_SKILL = 2, CMD_UNISON = 3, CMD_ITEM = 4, CMD_ESCAPE = 5;
+	const int CMD_ATTACK = 0, CMD_MAGIC = 1, CMD_SKILL = 2, CMD_UNISON = 3, CMD_ITEM = 4;
 	int btl_wait, btl_cmd, btl_skl;
 	string[] btl_log = new string[4];
 

@@ -8,7 +8,6 @@ public partial class gameSystem
 	//****************************************************************
 	public byte[] cobj_ani_type = new byte[64];
 	public int req_efe_idx;
-	public int vib_time;
 	string[] keep_read_tex_name = new string[256];
 
 	// Model slot of battler idx: the party model is numbered by character, enemies from 8.
@@ -231,10 +230,9 @@ public partial class gameSystem
 		efe_control();
 	}
 
-	// The device's vibration: the time is kept for the platform.
+	// The device's vibration: none here.
 	private void vib_time_set(GameLib app, int time)
 	{
-		vib_time = time;
 	}
 
 	//----------------------------------------------------------------

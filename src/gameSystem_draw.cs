@@ -31,7 +31,7 @@ public partial class gameSystem
 	int screen_ofx, screen_ofy;
 	int font_size = 28;
 	float g2d_ofs_x, g2d_ofs_y;
-	int draw_col = 0xffffff, shadow_col, huti_col;
+	int draw_col = 0xffffff;
 	Color req_col2 = new Color(1f, 1f, 1f, 1f);
 
 	// Texture handles; an image slot (shared_data.all_img) holds the handle of its sheet.
@@ -208,14 +208,13 @@ public partial class gameSystem
 		setColor(rgb);
 	}
 
+	// Text is drawn with no shadow or outline.
 	private void setShadowColor(GameLib app, int rgb)
 	{
-		shadow_col = rgb;
 	}
 
 	private void setHutiColor(GameLib app, int rgb)
 	{
-		huti_col = rgb;
 	}
 
 	// The font size after the call; 999 asks without changing it.

@@ -44,11 +44,9 @@ namespace AssemblyCSharp
 		public void gpg_achievement_set(string id, float percent) { PlayGames.ReportProgress(id, percent); }
 		public void gpg_achievement_show() { PlayGames.ShowAchievements(); }
 
-		// The field's tap-to-move route: mode 1 drops the route being walked.
-		public int route_len;
+		// The field's tap-to-move route: none is walked here.
 		public void route_ctrl_init(int mode)
 		{
-			route_len = 0;
 		}
 
 		public void obj_parent_set(int parent, int child, string name)

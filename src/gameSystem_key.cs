@@ -55,12 +55,9 @@ public partial class gameSystem
 		return false;
 	}
 
-	// The area that a drag scrolls, and its limits.
-	int[] drag_area = new int[13];
+	// The area that a drag scrolls: taps make no drags here.
 	private void drag_area_set(int idx, int x, int y, int w, int h, int a, int b, int c, int d, int e, int f, int g, int k)
 	{
-		int[] v = { idx, x, y, w, h, a, b, c, d, e, f, g, k };
-		v.CopyTo(drag_area, 0);
 	}
 
 	// Starts the slide to page `page` (per entries a page) from entry cur.

@@ -12,10 +12,7 @@ public partial class gameSystem
 	public static int cel_move_cnt = 6;
 	sbyte[] map_buf = new sbyte[524288];
 	public int[] map_emy_list = new int[0];
-	int[,] v2_scr = new int[2, 11];
-	int v2_scr_cnt, v2_scr_now;
 	public int map_name_idx, map_name_time;
-	public int scr_pc, scr_len;
 
 	private void map_file_parse(GameLib app, int fld, int pla, int layer)
 	{
@@ -114,32 +111,21 @@ public partial class gameSystem
 		map_emy_list = map_emy_tbl[fld];
 	}
 
+	// The map's views: the field draws its one view itself.
 	private void v2_scr_cnt_set(GameLib app, int cnt)
 	{
-		v2_scr_cnt = cnt;
 	}
 
-	// View view shows map layer at x,y of the screen, cols by rows cells in w by h pixels.
 	private void gctrl_v2_scr_data_set(GameLib app, int view, int layer, int x, int y, int cols, int rows, int w, int h)
 	{
-		int[] v = { layer, x, y, cols, rows, w, h };
-		for (int i = 0; i < v.Length; i++) {
-			v2_scr[view, i] = v[i];
-		}
 	}
 
-	// The view scrolls within minx,miny to maxx,maxy.
 	private void gctrl_v2_scr_stop_set(GameLib app, int view, int minx, int miny, int maxx, int maxy)
 	{
-		v2_scr[view, 7] = minx;
-		v2_scr[view, 8] = miny;
-		v2_scr[view, 9] = maxx;
-		v2_scr[view, 10] = maxy;
 	}
 
 	private void gctrl_v2_scr_push(GameLib app, int view)
 	{
-		v2_scr_now = view;
 	}
 
 	// Shows the map's name for three seconds, unless the arrival cancels it.
@@ -150,11 +136,9 @@ public partial class gameSystem
 		app.map_name_cancel = 0;
 	}
 
-	// Keeps the map's script of len bytes in scr_data and sets it at its start.
+	// The map's script: its events are not run here.
 	private void scr_init(GameLib app, int mode, int len)
 	{
-		scr_pc = 0;
-		scr_len = len;
 	}
 
 	// The field's characters: only the party leader walks these maps, at the saved place.

@@ -599,12 +599,7 @@ public partial class gameSystem
 		long s = play_time / 1000;
 		time_draw(app, 900, 40, (int)(s / 3600), (int)(s / 60 % 60), (int)(s % 60));
 		time_gold_draw(app, 840, 80);
-		for (int i = 0; i < 3; i++) {
-			bool have = System.IO.File.Exists(mem_path + "savedata" + (2 + i));
-			__setColor(app, i == sel_cur ? 0xffff00 : 0xffffff);
-			draw_win_cur_area(app, 230, 180 + i * 110, 500, 90, 8, i == sel_cur ? 4 : 0, 100, 14 + i);
-			drawString_sub(app, (japan ? "ファイル" : "File ") + (i + 1) + (have ? "" : japan ? "　データなし" : "  No data"), 480, 210 + i * 110, 9);
-		}
+		save_file_list_draw(app, 180);
 	}
 
 	private void menu_save_ret(GameLib app)

@@ -10,7 +10,6 @@ public partial class gameSystem
 	public const int PHA_SHOP = 5;
 	string[] shop_product_tbl = { "amp500", "amp1300" };
 	short[] shop_product_amp_tbl = { 500, 1300 };
-	public int bgm_no_req;
 	string[] shop_str_list = new string[64];
 
 	// The shop from the menu (kakin_shop_flg), the title (title_jump) or a scene (scr_hensu[277]).
@@ -54,7 +53,7 @@ public partial class gameSystem
 
 	private void bgm_req(GameLib app, int bgm)
 	{
-		bgm_no_req = shared_data.bgm_no = bgm;
+		shared_data.bgm_no = bgm;
 	}
 
 	// The AMP shop's list: kakin_item_para rows (price, item, number, set size, most held).

@@ -116,12 +116,18 @@ public partial class gameSystem
 		gpg_key_draw(app);
 		if (app.selSys != 0) {
 			fillRectRGB(0, 0, 960, 640, 0x7F000000, 0, 1);
-			for (int i = 0; i < 3; i++) {
-				bool have = System.IO.File.Exists(mem_path + "savedata" + (2 + i));
-				__setColor(app, i == sel_cur ? 0xffff00 : 0xffffff);
-				draw_win_cur_area(app, 230, 150 + i * 110, 500, 90, 8, i == sel_cur ? 4 : 0, 100, 14 + i);
-				drawString_sub(app, (japan ? "ファイル" : "File ") + (i + 1) + (have ? "" : japan ? "　データなし" : "  No data"), 480, 180 + i * 110, 9);
-			}
+			save_file_list_draw(app, 150);
+		}
+	}
+
+	// The three save files from y, the chosen one marked.
+	private void save_file_list_draw(GameLib app, int y)
+	{
+		for (int i = 0; i < 3; i++) {
+			bool have = System.IO.File.Exists(mem_path + "savedata" + (2 + i));
+			__setColor(app, i == sel_cur ? 0xffff00 : 0xffffff);
+			draw_win_cur_area(app, 230, y + i * 110, 500, 90, 8, i == sel_cur ? 4 : 0, 100, 14 + i);
+			drawString_sub(app, (japan ? "ファイル" : "File ") + (i + 1) + (have ? "" : japan ? "　データなし" : "  No data"), 480, y + 30 + i * 110, 9);
 		}
 	}
 

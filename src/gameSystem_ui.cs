@@ -25,25 +25,6 @@ public partial class gameSystem
 		}
 	}
 
-	// Runs the screen on top: back calls its ret, any other frame its ctrl; then every screen
-	// draws, the lowest first.
-	private void menu_stack_run(GameLib app)
-	{
-		Delegate[] top = menu_stack[menu_stack.Count - 1];
-		if ((app.joyTrg & _KEY_DIR_SOFT1) != 0) {
-			menu_ret_snd_cancel_flg = 0;
-			top[2](app);
-			if (menu_ret_snd_cancel_flg == 0) {
-				snd_req_sub(app, 21, 1);
-			}
-		} else {
-			top[0](app);
-		}
-		foreach (Delegate[] m in menu_stack.ToArray()) {
-			m[1](app);
-		}
-	}
-
 	// A message that waits for a key or a tap; the screen under it gets no keys meanwhile.
 	string dialog_msg;
 
@@ -241,14 +222,12 @@ public partial class gameSystem
 	}
 
 	// The 3D view inside the 2D screen: its place and camera.
-	int[] draw3d_rect = new int[4];
 	Vector3 _cam;
 	Quaternion _rot;
 	float field_of_view = 30f;
 
 	private void draw3d_start(int x, int y, int w, int h)
 	{
-		draw3d_rect = new int[] { x, y, w, h };
 	}
 
 	private void draw3d_camera2(Vector3 pos, Quaternion rot, Vector3 up, float fov)

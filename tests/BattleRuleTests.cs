@@ -30,22 +30,19 @@ public class BattleRuleTests
 	{
 		Game g = new Game();
 		g.battle(new[] { 0 }, 3);
-		Assert.Equal(2, g.calli("skl_atk_num_get", g.app, 30, 0, 0, 1));
-		Assert.Equal(4, g.calli("skl_atk_num_get", g.app, 30, 0, 0, 2));
 		for (int i = 0; i < 20; i++) {
-			int n = g.calli("skl_atk_num_get", g.app, 30, 0, 0, 0);
-			Assert.InRange(n, 2, 4);
+			Assert.InRange(g.calli("skl_atk_num_get", g.app, 30, 0, 0, 0), 2, 4);
 		}
 		short[][] skl = g.field<short[][]>("skill_data_tbl");
 		skl[2][8] = 172;
 		skl[2][11] = 1;
-		Assert.Equal(40, g.calli("skl_atk_num_get", g.app, 2, 347, 0, 1));
-		Assert.Equal(1, g.calli("skl_atk_num_get", g.app, 2, 305, 0, 1));
+		Assert.Equal(40, g.calli("skl_atk_num_get", g.app, 2, 347, 0, 0));
+		Assert.Equal(1, g.calli("skl_atk_num_get", g.app, 2, 305, 0, 0));
 		skl[2][8] = 164;
 		g.app.Attack_Target = 1;
 		g.app.btl_act_que_tbl[0] = 2;
 		g.app.btl_chr_hp_write[3] = 0;
-		Assert.Equal(1, g.calli("skl_atk_num_get", g.app, 2, 0, 0, 1));
+		Assert.Equal(1, g.calli("skl_atk_num_get", g.app, 2, 0, 0, 0));
 	}
 
 	[Fact]

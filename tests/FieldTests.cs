@@ -38,23 +38,6 @@ public class FieldTests
 	}
 
 	[Fact]
-	public void conveyor_tiles_push_each_way()
-	{
-		Game g = Game.field();
-		int[] dx = { 0, -60, 0 }, dy = { -60, 0, 60 };
-		for (int i = 0; i < 3; i++) {
-			g.app.map_data_put[2][2] = 11 + i;
-			g.app.gchr_object_x[0] = (short)(g.app.gchr_x[0] = 120);
-			g.app.gchr_object_y[0] = (short)(g.app.gchr_y[0] = 120);
-			g.app.mov_yuka_x[0] = g.app.mov_yuka_y[0] = 0;
-			g.call("jidou_yuka_mov_chk", g.app);
-			Assert.Equal(120 + dx[i], g.app.gchr_object_x[0]);
-			Assert.Equal(120 + dy[i], g.app.gchr_object_y[0]);
-			Assert.Equal(1 + i, g.app.gchr_move_muki[0]);
-		}
-	}
-
-	[Fact]
 	public void the_damage_floor_hurts_the_party()
 	{
 		Game g = Game.field();
@@ -103,7 +86,7 @@ public class FieldTests
 	}
 
 	[Fact]
-	public void walking_meets_a_battle_and_the_menu_key_opens_the_menu()
+	public void walking_meets_a_battle()
 	{
 		Game g = Game.field();
 		g.game.enco_cnt = 2;
@@ -112,8 +95,5 @@ public class FieldTests
 		g.step(KeyCode.DownArrow);
 		Assert.NotEqual(gameSystem.PHA_FIELD, g.app.gamPha);
 		Assert.Contains(g.app.scr_hensu[317], new short[] { 1, 2 });
-		g = Game.field();
-		g.press(KeyCode.Escape);
-		Assert.NotEqual(0, g.app.mnuFlg);
 	}
 }

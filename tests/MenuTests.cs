@@ -119,6 +119,9 @@ public class MenuScreenTests
 		g.press(KeyCode.Return);
 		Assert.Equal(61, g.app.scr_hensu[514]);
 		Assert.Equal(181, g.app.scr_hensu[522]);
+		// The weaker Leather goes back to the bag.
+		Assert.Equal(1, g.app.scr_flg[660 + 180]);
+		Assert.Equal(0, g.app.scr_flg[660 + 181]);
 		// A second ring is refused.
 		g.field<short[][]>("item_dat_tbl")[241][3] = 0x3f;
 		g.app.scr_flg[660 + 241] = 2;
@@ -269,6 +272,11 @@ public class MenuScreenTests
 		Assert.Equal(11, g.calli("get_equ_wep_atk", g.app, 0, 0));
 		g.frame();
 		Assert.Contains("Trophy 4", g.text());
+		// Ten more notices: the ring of ten overwrites the oldest, the trophy's.
+		for (int i = 0; i < 10; i++) {
+			g.call("notify_req", "t" + i, "m" + i);
+		}
+		Assert.Equal("t9", g.field<string[]>("notify_tit")[0]);
 		g.press(KeyCode.Return);
 		// Merging the empty entry: the weapon has no slot to take off.
 		g.press(KeyCode.Return);

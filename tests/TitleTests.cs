@@ -58,7 +58,9 @@ public class TitleTests
 			g.frame();
 		}
 		Assert.Equal(300, g.app.gchr_x[g.app.plyIdx]);
+		// The copy-protection flags hold after a load.
 		Assert.Equal(1, g.app.scr_flg[15]);
+		Assert.Equal(2, g.app.scr_flg[185]);
 
 		g = saved_game(1);
 		g.call("new_game_init", g.app);
@@ -81,7 +83,6 @@ public class TitleTests
 	{
 		Game g = new Game();
 		g.wait_pha(gameSystem.PHA_TITLE);
-		Assert.Equal(new byte[0], new byte[0]);
 		Assert.Equal("extra data 1, part 1\nextra data 1, part 2\n", File.ReadAllText(Path.Combine(g.save_dir, "data01.bin")));
 
 		string srv = Path.Combine(Path.GetTempPath(), "dl_" + System.Guid.NewGuid().ToString("N"));
