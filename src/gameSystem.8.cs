@@ -731,8 +731,8 @@ public partial class gameSystem
 
             if (draw_type == 1)
             {
-                // In the title list, entry 2 is greyed out while ttlDsp is 0.
-                if ((int)list[idx] == 2 && app.ttlDsp == 0)
+                // In the title list, entries 2 and 3 (Continue, Shop) are greyed out while ttlDsp is 0.
+                if ((int)list[idx] >= 2 && app.ttlDsp == 0)
                 {
                     __setColor(app, 9737364);
                 }

@@ -203,7 +203,9 @@ public partial class gameSystem
 				drawString_sub(app, grp[i], 480, 104 + i * 90, 9);
 			}
 		} else if (app.selGrp == 0 && app.selItm == 6) {
-			drawString_sub(app, japan ? "元に戻しました" : "The purchases were undone.", 480, 300, 9);
+			// Undone, the balance is back where it was; after the save it stays spent.
+			bool undone = sint_get(app, app.kakin_hensu, 0) == app.keep_kakin_point;
+			drawString_sub(app, undone ? (japan ? "元に戻しました" : "The purchases were undone.") : (japan ? "購入を確定しました" : "The purchases were kept."), 480, 300, 9);
 		} else if (app.selGrp == 0) {
 			item_list_draw2(app, 20, 100, 920, 96, 920, 100, app.have_item_list, shop_str_list, app.itemIdxSta, 5, app.have_item_list_max, 1, app.itemIdx, 0, 6, 0, -1);
 			if (app.selItm == 1) {

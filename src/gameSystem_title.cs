@@ -75,7 +75,7 @@ public partial class gameSystem
 			int sel = dram_item_list_ctrl(app, 0, 0);
 			gpg_key_ctrl(app);
 			if ((app.joyTrg & _KEY_DIR_SELECT) != 0) {
-				if (sel == 2 && app.ttlDsp == 0) {
+				if (sel >= 2 && app.ttlDsp == 0) {
 					return;
 				}
 				snd_req_sub(app, 22, 1);
@@ -88,10 +88,12 @@ public partial class gameSystem
 				} else if (sel == 1) {
 					app.selSys = 1;
 					sel_ctrl_init(app, 0, 0, 3);
-				} else if (sel == 2) {
-					game_load(app, quick_save_chk(app) != 0 ? 3 : app.sys_save[4]);
 				} else {
-					shop_init(app, 1, 1);
+					// Continue; the shop opens over the game that Continue loads.
+					game_load(app, quick_save_chk(app) != 0 ? 3 : app.sys_save[4]);
+					if (sel == 3) {
+						shop_init(app, 1, 1);
+					}
 				}
 			}
 		} else {

@@ -3,14 +3,18 @@ using Xunit;
 
 public class ShopTests
 {
-	// The shop from the title, past its first notice, with amp points.
+	// The shop from the title over a saved new game, past its first notice, with amp points.
 	static Game shop(int amp)
 	{
 		Game g = new Game();
 		g.wait_pha(gameSystem.PHA_TITLE);
 		g.call("new_game_init", g.app);
+		g.call("game_save", g.app, 0L, 0);
+		System.Array.Clear(g.app.scr_flg);
+		System.Array.Clear(g.app.scr_hensu);
+		g.call("title_init", g.app);
 		g.call("sint_set", g.app, g.app.kakin_hensu, 0, amp);
-		g.press(KeyCode.UpArrow);
+		g.press(KeyCode.DownArrow);
 		g.press(KeyCode.Return);
 		Assert.Equal(gameSystem.PHA_SHOP, g.app.gamPha);
 		g.press(KeyCode.Return);
@@ -28,10 +32,16 @@ public class ShopTests
 	[Fact]
 	public void the_shop_opens_from_the_title_but_not_from_the_menu_of_a_copy_that_is_not_genuine()
 	{
-		Game g = shop(0);
+		// With no save, Shop is inert.
+		Game g = new Game();
+		g.wait_pha(gameSystem.PHA_TITLE);
+		g.press(KeyCode.UpArrow);
+		g.press(KeyCode.Return);
+		Assert.Equal(gameSystem.PHA_TITLE, g.app.gamPha);
+		g = shop(0);
 		Assert.Contains("Barrel Busters", g.text());
 		g.press(KeyCode.Escape);
-		Assert.Equal(gameSystem.PHA_TITLE, g.app.gamPha);
+		Assert.Equal(gameSystem.PHA_FIELD, g.app.gamPha);
 		g = Game.field();
 		g.open_icon(9);
 		Assert.Equal(gameSystem.PHA_FIELD, g.app.gamPha);
@@ -43,7 +53,7 @@ public class ShopTests
 	{
 		Game g = shop(100);
 		group(g, 0);
-		Assert.Contains("Potion", g.text());
+		Assert.Contains("Potion\n5\nStock: ", g.text());
 		g.press(KeyCode.Return);
 		g.press(KeyCode.Return);
 		Assert.Contains("Buy for 10 AMP?", g.text());
@@ -69,6 +79,7 @@ public class ShopTests
 		g.press(KeyCode.Return);
 		g.press(KeyCode.Return);
 		g.press(KeyCode.Escape);
+		Assert.Contains("The purchases were kept.", g.text());
 		Assert.Equal(90, g.calli("sint_get", g.app, g.app.kakin_hensu, 0));
 		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(g.save_dir, "savedata6")));
 		// Too few points.
@@ -77,6 +88,15 @@ public class ShopTests
 			g.press(KeyCode.Return);
 		}
 		Assert.Contains("Not enough AMP!", g.text());
+		// Leaving goes on with the game, the Potion in it, and in its save.
+		g.press(KeyCode.Return);
+		g.press(KeyCode.Escape);
+		g.press(KeyCode.Return);
+		g.press(KeyCode.Escape);
+		g.wait_pha(gameSystem.PHA_FIELD);
+		Assert.Equal(6, g.app.scr_flg[660]);
+		g.call("game_load", g.app, 0);
+		Assert.Equal(6, g.app.scr_flg[660]);
 	}
 
 	[Fact]
@@ -164,6 +184,6 @@ public class ShopTests
 		g.press(KeyCode.UpArrow);
 		g.press(KeyCode.Return);
 		Assert.True(Store.review_opened);
-		Assert.Equal(gameSystem.PHA_TITLE, g.app.gamPha);
+		Assert.Equal(gameSystem.PHA_FIELD, g.app.gamPha);
 	}
 }
