@@ -19,9 +19,15 @@ public class Host
 		call("Start");
 	}
 
-	void call(string name)
+	void call(string name, params object[] args)
 	{
-		typeof(gameSystem).GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(game, null);
+		typeof(gameSystem).GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(game, args);
+	}
+
+	// The player leaves the app: Unity tells the game it is paused.
+	public void leave()
+	{
+		call("OnApplicationPause", true);
 	}
 
 	public void frame()
@@ -79,6 +85,7 @@ public class Host
 				continue;
 			}
 			if (w[0] == "quit") {
+				host.leave();
 				break;
 			} else if (keys.ContainsKey(w[0])) {
 				host.press(keys[w[0]]);

@@ -49,6 +49,14 @@ public partial class gameSystem : MonoBehaviour
 		app.gamPha = PHA_DATA_DL;
 	}
 
+	// The app sent to the background: a game under way on the field goes into the quick save.
+	void OnApplicationPause(bool pause)
+	{
+		if (pause && gameLibWork.gamPha == PHA_FIELD) {
+			game_save(gameLibWork, play_time, 3);
+		}
+	}
+
 	void Update()
 	{
 		GameLib app = gameLibWork;

@@ -51,8 +51,12 @@ public partial class gameSystem
 		if ((app.mnuFlg & 1) != 0) {
 			menu_main_draw(app, 0, app.mnuFlg);
 		}
-		foreach (Delegate[] m in menu_stack.ToArray()) {
-			m[1](app);
+		Delegate[][] ms = menu_stack.ToArray();
+		for (int i = 0; i < ms.Length; i++) {
+			// A screen that draws with the one under it (the book's habitat map) draws it once.
+			if (i + 1 == ms.Length || !ms[i + 1][1].Equals(ms[i][1])) {
+				ms[i][1](app);
+			}
 		}
 		if (twitter_req_stat != 0) {
 			twitter_draw(app);
@@ -139,7 +143,8 @@ public partial class gameSystem
 	}
 
 	//----------------------------------------------------------------
-	// 0 skills: element groups, the list, and healing with a heal skill
+	// 0 skills: element groups, the list, and healing with a heal skill: a member, or past the
+	// last member the whole party (hp_auto_heal)
 	//----------------------------------------------------------------
 	private void menu_skill_init(GameLib app)
 	{
@@ -164,34 +169,70 @@ public partial class gameSystem
 			}
 			return;
 		}
-		int tap = get_sc_key_idx(app.joyTrg & 0xffL << KEY_DIR_5) - (KEY_DIR_5 - 14);
-		if (tap >= 0 && app.itemIdxSta + tap < app.have_item_list_max) {
-			app.itemIdx = app.itemIdxSta + tap;
-		} else {
-			item_csr_ctrl(app, 4, app.have_item_list_max, 2);
+		if ((app.mnuFlg & 8192) != 0) {
+			menu_skill_heal_ctrl(app, chr);
+			return;
 		}
-		if ((app.joyTrg & _KEY_DIR_SELECT) != 0 || tap >= 0) {
-			int skl = app.have_item_list[app.itemIdx];
-			if (skill_data_tbl[skl][8] == SKL_HEAL) {
-				string[] msg = japan ? new string[] { "回復しました", "回復の必要はありません", "ＭＰが足りません", "ＭＰが尽きました" }
-					: new string[] { "Healed.", "No one needs healing.", "Not enough MP.", "MP ran out." };
-				dialog(app, msg[hp_auto_heal(app)]);
-				use_skill_list_set(app, 1 << app.use_zoku_tbl[app.selGrp], chr, 0);
+		app.itemIdx = item_list_ctrl(app, app.itemIdx, app.itemIdxSta, KEY_DIR_5 - 14, 8, 0);
+		item_csr_ctrl(app, 4, app.have_item_list_max, 2);
+		if ((app.joyTrg & _KEY_DIR_SELECT) != 0) {
+			if (skill_data_tbl[app.have_item_list[app.itemIdx]][8] == SKL_HEAL) {
+				app.mnuFlg |= 8192;
+				app.selUse = 0;
+				app.item_use_mode = 0;
+				sel_ctrl_init(app, 1, 0, app.player_max + 1);
 			} else {
 				dialog(app, japan ? "ここでは使えません" : "Can't use that here.");
 			}
 		}
 	}
 
+	private void menu_skill_heal_ctrl(GameLib app, int chr)
+	{
+		app.selUse = sel_ctrl(app);
+		app.item_use_mode = app.selUse == app.player_max ? 6 : 0;
+		if ((app.joyTrg & _KEY_DIR_SELECT) == 0) {
+			return;
+		}
+		string[] msg = japan ? new string[] { "回復しました", "回復の必要はありません", "ＭＰが足りません", "ＭＰが尽きました" }
+			: new string[] { "Healed.", "No one needs healing.", "Not enough MP.", "MP ran out." };
+		int skl = app.have_item_list[app.itemIdx];
+		if (app.item_use_mode == 6) {
+			dialog(app, msg[hp_auto_heal(app)]);
+			use_skill_list_set(app, 1 << app.use_zoku_tbl[app.selGrp], chr, 0);
+			return;
+		}
+		int tag = app.scr_hensu[269 + app.selUse];
+		int hp = chr_para_get(app, tag, 6), hp_max = chr_para_get(app, tag, 8);
+		int cost = ace_shouhi_sp_get(app, app.show_chr, skill_data_tbl[skl][0], skl);
+		if (hp <= 0 || hp >= hp_max) {
+			dialog(app, msg[1]);
+		} else if (app.scr_hensu[410 + chr] < cost) {
+			dialog(app, msg[2]);
+		} else {
+			int heal = heel_hp_damage_get(app, app.scr_hensu[498 + chr] + app.scr_hensu[586 + chr] + app.scr_hensu[960 + chr], skl, app.show_chr);
+			sint_set2(app, app.scr_hensu, 394 + tag, 1115 + tag, System.Math.Min(hp + heal, hp_max));
+			app.scr_hensu[410 + chr] -= (short)cost;
+			Update_Counter(app, 1101, 1);
+			dialog(app, msg[0]);
+		}
+	}
+
 	private void menu_skill_draw(GameLib app)
 	{
 		chr_skill_draw(app, 0);
+		if ((app.mnuFlg & 8192) != 0) {
+			party_stat_draw(app, app.item_use_mode == 6 ? 99 : app.selUse, -1, 0, 1, 0);
+		}
 	}
 
-	// Back from a screen with a chosen line (selSys): first out of the line, then the screen.
+	// Back from a screen with a chosen line (selSys): first out of the heal's target, then out of
+	// the line, then the screen.
 	private void menu_sel_sys_ret(GameLib app)
 	{
-		if (app.selSys != 0) {
+		if ((app.mnuFlg & 8192) != 0) {
+			app.mnuFlg &= ~8192;
+		} else if (app.selSys != 0) {
 			app.selSys = 0;
 		} else {
 			menu_screen_close(app);
@@ -210,6 +251,7 @@ public partial class gameSystem
 	private void menu_item_ctrl(GameLib app)
 	{
 		if ((app.mnuFlg & 128) == 0) {
+			app.itemIdx = item_list_ctrl(app, app.itemIdx, app.itemIdxSta, KEY_DIR_5 - 14, 8, 0);
 			item_csr_ctrl(app, 4, app.have_item_list_max, 2);
 			int item = app.have_item_list_max > 0 ? app.have_item_list[app.itemIdx] : -1;
 			if ((app.joyTrg & _KEY_DIR_SELECT) != 0 && item >= 0 && (item_dat_tbl[item][0] & KEY_DIR_2) != 0) {
@@ -294,6 +336,7 @@ public partial class gameSystem
 			}
 			return;
 		}
+		app.itemIdx = item_list_ctrl(app, app.itemIdx, app.itemIdxSta, KEY_DIR_5 - 14, 6, 0);
 		item_csr_ctrl(app, 6, app.have_item_list_max, 1);
 		if ((app.joyTrg & _KEY_DIR_SELECT) != 0) {
 			int v = app.have_item_list[app.itemIdx];
@@ -329,7 +372,7 @@ public partial class gameSystem
 			}
 		}
 		if (app.selSys != 0) {
-			item_list_draw2(app, 470, 100, 470, 80, 470, 86, app.have_item_list, japan ? item_nam_tbl : e_item_nam_tbl, app.itemIdxSta, 6, app.have_item_list_max, 1, app.itemIdx, 0, 5, 0, -1);
+			item_list_draw2(app, 470, 100, 470, 80, 470, 86, app.have_item_list, japan ? item_nam_tbl : e_item_nam_tbl, app.itemIdxSta, 6, app.have_item_list_max, 1, app.itemIdx, 0, 5, 0, KEY_DIR_5);
 			int v = app.have_item_list[app.itemIdx];
 			if (v != 9999) {
 				soubi_para_draw(app, chr, app.selEqu == 0 ? (app.scr_hensu[1700 + v] & 255) + 60 : v, 20, 520, app.selEqu == 0 ? 150 + v : app.selEqu);
@@ -488,6 +531,8 @@ public partial class gameSystem
 			return;
 		}
 		custom_end(app, 1);
+		app.selEqu = 1;
+		app.selOpt = 0;
 		dialog(app, japan ? "合成しました" : "Merged.");
 	}
 
@@ -597,8 +642,7 @@ public partial class gameSystem
 	{
 		window_draw(app, 0, 0, 960, 640, 32, 11, 100);
 		long s = play_time / 1000;
-		time_draw(app, 900, 40, (int)(s / 3600), (int)(s / 60 % 60), (int)(s % 60));
-		time_gold_draw(app, 840, 80);
+		time_draw(app, 900, 80, (int)(s / 3600), (int)(s / 60 % 60), (int)(s % 60));
 		save_file_list_draw(app, 180);
 	}
 
@@ -639,6 +683,7 @@ public partial class gameSystem
 					app.selOpt = 2;
 				} else {
 					app.selOpt = 0;
+					sel_ctrl_init(app, 1, 2, 3);
 				}
 			}
 		} else if (app.selGrp == 0) {

@@ -5,7 +5,8 @@ public partial class gameSystem
 	//****************************************************************
 	// メニューの描画部品
 	//****************************************************************
-	// One member's panel: name, HP and MP (mode 12 the gauges only); flip highlights it.
+	// One member's panel: name, HP and MP (the menu's, mode 5, with small gauges; mode 12 the
+	// gauges only); flip highlights it.
 	private void ply_stat_one_draw(GameLib app, int x, int y, int slot, int mode, int flip)
 	{
 		int chr = app.scr_hensu[269 + slot];
@@ -33,6 +34,10 @@ public partial class gameSystem
 		draw_kazu_str_sub(app, hp, 1, x + 170, y + 32, 1, 8, 14);
 		drawString_sub(app, "MP", x + 10, y + 58, 8, 20);
 		draw_kazu_str_sub(app, sp, 1, x + 170, y + 58, 1, 8, 14);
+		if (mode == 5) {
+			stat_gage_draw2(app, hp, hp_max, x + 10, y + 52, 0);
+			stat_gage_draw2(app, sp, sp_max, x + 10, y + 78, 1);
+		}
 	}
 
 	// The premium point balance in a corner.

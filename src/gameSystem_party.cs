@@ -294,10 +294,12 @@ public partial class gameSystem
 		return skill_data_tbl[skill][13] + power * 2;
 	}
 
-	// Play records kept in scr_hensu (1101 heals from the menu, 1073 weapons stolen).
+	// Play records kept in scr_hensu (1101 heals from the menu, 1073 weapons stolen), and the
+	// trophies they reach.
 	private void Update_Counter(GameLib app, int id, int add)
 	{
 		app.scr_hensu[id] = (short)System.Math.Min(app.scr_hensu[id] + add, 32767);
+		trophy_data_chk(app, id);
 	}
 
 	// Premium points (AMP): the balance lives in kakin_hensu.

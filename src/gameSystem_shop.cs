@@ -28,7 +28,7 @@ public partial class gameSystem
 	// Leaving goes back where the shop was entered from; a scene goes on with its next part.
 	private void pha_shop(GameLib app)
 	{
-		if (menu_stack.Count > 0) {
+		if (menu_stack.Count > 0 || twitter_req_stat != 0) {
 			menu_ctrl(app);
 		} else if (app.dialogFlg == 0) {
 			kakin_chk_ctrl(app);

@@ -67,6 +67,9 @@ public partial class gameSystem
 		dram_area_set(0, 330, 240, 330, 240, 300, 332);
 		app.selSys = 0;
 		app.gamPha = PHA_TITLE;
+		if (app.sys_save[KEY_DIR_ANA_ALL] != 0) {
+			gc_resign_in_chk(app);
+		}
 	}
 
 	private void pha_title(GameLib app)

@@ -37,6 +37,15 @@ public class Game : Host
 		Input.mouse = false;
 	}
 
+	// The player starting the game again: a new host on this game's save folder.
+	public Game again()
+	{
+		Game g = new Game();
+		Application.persistentDataPath = g.save_dir = save_dir;
+		g.call("Start");
+		return g;
+	}
+
 	// Frames until the phase is pha (at most n).
 	public void wait_pha(int pha, int n = 200)
 	{

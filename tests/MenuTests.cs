@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -8,9 +9,13 @@ public class MenuTests
 	public void the_menu_opens_on_its_icons_and_closes()
 	{
 		Game g = Game.field();
+		g.call("sint_set2", g.app, g.app.scr_hensu, 394, 1115, 60);
 		g.press(KeyCode.Escape);
 		Assert.Equal(1, g.app.mnuFlg);
 		Assert.Contains("Use skills.", g.text());
+		// Chara 1's HP gauge under the numbers, half full.
+		Vector3[] v = g.field<GameObject[]>("gobj2d_tbl")[1].GetComponent<MeshFilter>().mesh.vertices;
+		Assert.Contains(Enumerable.Range(0, v.Length / 4), q => v[q * 4].x == 93 && v[q * 4].y == 596 && v[q * 4 + 1].x == 140);
 		Assert.Contains("500", g.text());
 		Assert.Contains("Chara 4", g.text());
 		g.press(KeyCode.DownArrow);
@@ -71,23 +76,41 @@ public class MenuScreenTests
 	}
 
 	[Fact]
-	public void a_heal_skill_heals_the_party_for_mp()
+	public void a_heal_skill_heals_the_member_chosen_or_the_whole_party_for_mp()
 	{
 		Game g = Game.field();
 		g.call("sint_set2", g.app, g.app.scr_hensu, 394, 1115, 20);
+		g.call("sint_set2", g.app, g.app.scr_hensu, 394 + 2, 1115 + 2, 50);
 		g.open_icon(0, 1);
 		Assert.Contains("Heal", g.text());
 		g.press(KeyCode.DownArrow);
 		g.press(KeyCode.Return);
+		g.press(KeyCode.Return);
+		Assert.Contains("Healed.", g.text());
+		Assert.Equal(74, g.calli("chr_para_get", g.app, 0, 6));
+		Assert.Equal(50, g.calli("chr_para_get", g.app, 2, 6));
+		Assert.Equal(26, g.app.scr_hensu[410 + 1]);
+		// The heal's trophy at once.
+		g.frame();
+		Assert.Contains("Trophy 2", g.text());
+		// Past the last member, the whole party.
+		g.press(KeyCode.Return);
+		g.press(KeyCode.LeftArrow);
+		g.press(KeyCode.Return);
 		Assert.Contains("Healed.", g.text());
 		Assert.Equal(120, g.calli("chr_para_get", g.app, 0, 6));
-		Assert.Equal(22, g.app.scr_hensu[410 + 1]);
+		Assert.Equal(100, g.calli("chr_para_get", g.app, 2, 6));
 		g.press(KeyCode.Return);
 		g.call("sint_set2", g.app, g.app.scr_hensu, 394, 1115, 20);
 		g.app.scr_hensu[410 + 1] = 3;
+		g.press(KeyCode.RightArrow);
 		g.press(KeyCode.Return);
 		Assert.Contains("Not enough MP.", g.text());
 		Assert.Equal(20, g.calli("chr_para_get", g.app, 0, 6));
+		g.press(KeyCode.Return);
+		g.press(KeyCode.Escape);
+		Assert.Equal(0, g.app.mnuFlg & 8192);
+		Assert.Equal(1, g.app.selSys);
 	}
 
 	[Fact]
@@ -155,7 +178,12 @@ public class MenuScreenTests
 		g.open_icon(1);
 		Assert.Contains("Potion", g.text());
 		Assert.Contains("Barrel Ticket", g.text());
-		g.press(KeyCode.Return);
+		// A tap picks a row, a second tap on it chooses it.
+		g.tap(500, 150);
+		Assert.Equal(1, g.app.itemIdx);
+		g.tap(100, 150);
+		g.tap(100, 150);
+		Assert.Equal(128, g.app.mnuFlg & 128);
 		g.press(KeyCode.RightArrow);
 		g.press(KeyCode.RightArrow);
 		g.press(KeyCode.Return);
@@ -177,6 +205,10 @@ public class MenuScreenTests
 		Assert.Contains("Fire", g.text());
 		g.press(KeyCode.Return);
 		Assert.Contains("Holy Flame", g.text());
+		// No at "Are you sure?", then Confirm again.
+		g.press(KeyCode.Return);
+		g.press(KeyCode.RightArrow);
+		g.press(KeyCode.Return);
 		g.press(KeyCode.Return);
 		g.press(KeyCode.Return);
 		Assert.Contains("Added to unison list.", g.text());
@@ -203,6 +235,7 @@ public class MenuScreenTests
 		g.press(KeyCode.RightArrow);
 		g.press(KeyCode.Return);
 		Assert.Contains("Habitat: First Cave", g.text());
+		Assert.Single(g.screen().FindAll(l => l.EndsWith(" Slime")));
 		g.press(KeyCode.Escape);
 		Assert.DoesNotContain("Habitat", g.text());
 	}
@@ -228,9 +261,10 @@ public class MenuScreenTests
 		g.press(KeyCode.Return);
 		Assert.Contains("Saved.", g.text());
 		Assert.True(File.Exists(Path.Combine(g.save_dir, "savedata2")));
-		Game g2 = new Game();
-		Application.persistentDataPath = g.save_dir;
-		g2.call("Start");
+		// The time under the one Gold and AMP.
+		Assert.Single(g.screen().FindAll(l => l.EndsWith(" AMP ")));
+		Assert.Contains("80 805 ：", g.screen());
+		Game g2 = g.again();
 		g2.wait_pha(gameSystem.PHA_TITLE);
 		g2.press(KeyCode.Return);
 		g2.wait(30);
@@ -285,6 +319,13 @@ public class MenuScreenTests
 		Assert.Contains("Take a slot off", g.text());
 		g.press(KeyCode.Return);
 		Assert.Contains("Nothing to merge.", g.text());
+		// With a filled slot it comes off for a Merge Stone, and the screen is back on the weapons.
+		g.call("set_wep_param", g.app, (int)g.app.scr_hensu[1694], 10, 1);
+		g.press(KeyCode.Return);
+		g.press(KeyCode.Return);
+		Assert.Contains("Merged.", g.text());
+		Assert.Equal(0, g.calli("get_wep_param", g.app, g.app.scr_hensu[1694], 10));
+		Assert.Equal(1, g.app.selEqu);
 	}
 
 	[Fact]

@@ -111,18 +111,21 @@ public class ShopTests
 		Assert.Contains("Barrel 1", g.text());
 		g.press(KeyCode.Return);
 		Assert.Contains("Draw?", g.text());
+		// A seed that draws a super rare, which asks to share it.
+		g.app.sys_save[72] = 1;
+		typeof(gameSystem).GetField("srnd_seed", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(g.game, 13u);
+		Application.opened_urls.Clear();
 		g.press(KeyCode.Return);
 		Assert.Equal(0, g.app.scr_flg[600 + 19]);
 		Assert.Equal(weapons + 1, g.calli("get_have_wep_num", g.app));
 		Assert.Contains("The barrel breaks!", g.text());
 		g.press(KeyCode.Return);
 		Assert.Contains("received!", g.text());
-		Assert.Contains(new[] { "Normal", "Rare", "Super Rare", "Ultra Rare" }[g.app.gatya_rare], g.text());
+		Assert.Contains("Super Rare", g.text());
 		g.press(KeyCode.Return);
-		if (g.app.gatya_rare >= 2) {
-			g.wait(6);
-			g.press(KeyCode.Escape);
-		}
+		g.wait(6);
+		g.tap(600, 450);
+		Assert.Contains("twitter.com/intent/tweet", Application.opened_urls[0]);
 		Assert.Contains("Draw again?", g.text());
 		g.press(KeyCode.Return);
 		Assert.Contains("No ticket to play Barrel Busters!", g.text());

@@ -47,17 +47,17 @@ public class TitleTests
 	[Fact]
 	public void continue_and_load_bring_the_save_back()
 	{
-		Game g = saved_game(3);
+		// Leaving the app on the field keeps the game in the quick save, which Continue loads.
+		Game g = Game.field();
+		g.step(KeyCode.RightArrow);
+		g.leave();
+		g = g.again();
+		g.wait_pha(gameSystem.PHA_TITLE);
 		Assert.Equal(1, g.app.ttlDsp);
-		g.call("new_game_init", g.app);
 		g.press(KeyCode.Return);
 		g.wait_pha(gameSystem.PHA_FIELD);
-		Assert.Equal(300, g.app.scr_hensu[294]);
-		Assert.Equal(2, g.app.scr_hensu[269]);
-		for (int i = 0; i < 30; i++) {
-			g.frame();
-		}
-		Assert.Equal(300, g.app.gchr_x[g.app.plyIdx]);
+		g.wait(30);
+		Assert.Equal(180, g.app.gchr_x[g.app.plyIdx]);
 		// The copy-protection flags hold after a load.
 		Assert.Equal(1, g.app.scr_flg[15]);
 		Assert.Equal(2, g.app.scr_flg[185]);
@@ -127,6 +127,12 @@ public class TitleTests
 			g.frame();
 		}
 		Assert.True(PlayGames.board_shown);
+		// A restart signs in again.
+		PlayGames.SignOut();
+		g = g.again();
+		g.wait_pha(gameSystem.PHA_TITLE);
+		Assert.True(PlayGames.signed_in);
+		g.wait(5);
 		g.tap(800, 40);
 		Assert.False(PlayGames.signed_in);
 		Assert.Equal(0, g.app.sys_save[gameSystem.KEY_DIR_ANA_ALL]);
