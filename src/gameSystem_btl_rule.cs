@@ -264,13 +264,13 @@ public partial class gameSystem
 	}
 
 	// Each battler waits 100000 / agility before acting; mode 1 (preemptive strike) holds the
-	// enemies back a round, mode 2 (ambush) the party.
+	// enemies back a turn of their own, mode 2 (ambush) the party.
 	private void btl_que_tbl_set(GameLib app, int mode)
 	{
 		for (int i = 0; i < app.btl_chr_max; i++) {
 			app.btl_act_que_time_cnt[i] += 100000 / System.Math.Max(app.btl_chr_agl[i], 1);
 			if (mode == 1 && i >= app.btl_ply_max || mode == 2 && i < app.btl_ply_max) {
-				app.btl_act_que_time_cnt[i] += 100000;
+				app.btl_act_que_time_cnt[i] += 100000 / System.Math.Max(app.btl_chr_agl[i], 1);
 			}
 		}
 		btl_que_sort(app);

@@ -24,6 +24,10 @@ namespace AssemblyCSharp
 				return;
 			}
 			if (cobj_data_obj[slot] != null) {
+				int i = System.Array.IndexOf(gobj3d_tbl, cobj_data_obj[slot]);
+				if (i >= 0) {
+					gobj3d_tbl[i] = null;
+				}
 				UnityEngine.Object.Destroy(cobj_data_obj[slot]);
 			}
 			// The model file is art: a blank object with its animation and renderer stands in.

@@ -94,7 +94,11 @@ public partial class gameSystem
 		new short[] { 1, 3, 4, 0, 0, 0, 0, 1, 0, 2, 0, 0, 1, 0, 20 },
 		new short[] { 10, 3, 2, 10, 70, 0, 0, 2, 0, 3, 0, 0, 1, 0, 0 },
 		new short[] { 30, 10, 0, 0, 0, 0, 0, 1, 0, 120, 0, 0, 2, 5, 2 },
+		new short[] { 31, 10, 0, 0, 0, 0, 0, 1, 0, 120, 0, 0, 2, 5, 2 },
+		new short[] { 32, 10, 0, 0, 0, 0, 0, 1, 0, 120, 0, 0, 2, 5, 2 },
 		new short[] { 33, 20, 0, 0, 0, 0, 0, 2, 0, 2, 0, 0, 1, 0, 10 },
+		new short[] { 34, 20, 0, 0, 0, 0, 0, 2, 0, 2, 0, 0, 1, 0, 10 },
+		new short[] { 35, 20, 0, 0, 0, 0, 0, 2, 0, 2, 0, 0, 1, 0, 10 },
 		new short[] { 90, 0, 0, 0, 0, 0, 0, 1, 0, 200, 0, 0, 1, 0, 80 },
 		new short[] { 91, 0, 0, 0, 0, 0, 0, 1, 0, 200, 0, 0, 1, 0, 80 },
 		new short[] { 92, 0, 0, 0, 0, 0, 0, 1, 0, 200, 0, 0, 1, 0, 80 },
@@ -110,8 +114,8 @@ public partial class gameSystem
 		}
 		return tbl;
 	}
-	string[] skill_name_tbl = str_make(256, (0, "ヒール"), (1, "ファイア"), (10, "スリープ"), (30, "れんげき"), (33, "つよぎり"), (90, "ぬすむ"), (91, "ぬすむ２"), (92, "ぬすむ３"), (154, "ホーリーフレイム"));
-	string[] e_skill_name_tbl = str_make(256, (0, "Heal"), (1, "Fire"), (10, "Sleep"), (30, "Combo"), (33, "Power Slash"), (90, "Steal"), (91, "Steal II"), (92, "Steal III"), (154, "Holy Flame"));
+	string[] skill_name_tbl = str_make(256, (0, "ヒール"), (1, "ファイア"), (10, "スリープ"), (30, "れんげき"), (31, "れんげき２"), (32, "れんげき３"), (33, "つよぎり"), (34, "つよぎり２"), (35, "つよぎり３"), (90, "ぬすむ"), (91, "ぬすむ２"), (92, "ぬすむ３"), (154, "ホーリーフレイム"));
+	string[] e_skill_name_tbl = str_make(256, (0, "Heal"), (1, "Fire"), (10, "Sleep"), (30, "Combo"), (31, "Combo II"), (32, "Combo III"), (33, "Power Slash"), (34, "Power Slash II"), (35, "Power Slash III"), (90, "Steal"), (91, "Steal II"), (92, "Steal III"), (154, "Holy Flame"));
 	string[] skill_setumei_tbl = str_make(512, (0, "味方一人のＨＰを回復する"), (2, "敵一体に火の攻撃"), (60, "敵一体に続けて攻撃"));
 	string[] e_skill_setumei_tbl = str_make(512, (0, "Heals one ally's HP."), (2, "Fire attack on one enemy."), (60, "Hits one enemy many times."));
 	// Exp to the next level of each weapon skill group (3 skills a group from skill 30).
@@ -168,7 +172,7 @@ public partial class gameSystem
 	short[][] monster_tbl = tbl_make(30, 24,
 		new short[] { 0, 0, 1, 100, 0, -1, 0, 1, 0, 12, 4, 2, 2, 8, 0, 3, 5, 0, -1, -1, 0, 0, 0, 0, 0 },
 		new short[] { 1, 1, 1, 100, 0, -1, 0, 1, 0, 14, 3, 2, 2, 14, 2, 5, 8, -1, 0, -1, 0, 0, 0, 0, 0 },
-		new short[] { 2, 2, 1, 100, 0, -1, -1, 2, 0, 18, 8, 2, 2, 10, 1, 9, 12, 0, -1, -1, 0, 0, 256, 0, 0 });
+		new short[] { 2, 2, 1, 100, 0, -1, -1, 2, 0, 18, 8, 2, 2, 10, 1, 9, 12, 278, -1, -1, 0, 0, 0, 0, 0 });
 	public static string[] monster_name_tbl = { "スライム", "バット", "ゴブリン" };
 	public static string[] e_monster_name_tbl = { "Slime", "Bat", "Goblin" };
 	short[][] btl_group_tbl = { new short[0], new short[] { 0, 0 }, new short[] { 1, 2 } };

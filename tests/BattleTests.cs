@@ -24,7 +24,7 @@ public class BattleTests
 		// Chests, which never take a turn even when their wait is the shortest.
 		Game g = Game.field();
 		short[][] mon = g.field<short[][]>("monster_tbl");
-		mon[0][21] = mon[1][21] = 256;
+		mon[0][21] = mon[1][21] = mon[2][21] = 256;
 		g = Game.encounter(2, g);
 		Assert.Equal(2, g.app.scr_hensu[269 + g.app.btl_act_que_tbl[0]]);
 		string text = g.text();
@@ -45,6 +45,22 @@ public class BattleTests
 		g.press(KeyCode.Return);
 		g.wait_btl(1);
 		Assert.DoesNotContain(": attacks!", string.Join("\n", g.field<string[]>("btl_log")).Replace("Chara 3: attacks!", ""));
+		// An ambush holds the party back one turn of its own.
+		for (int i = 0; i < g.app.btl_chr_max; i++) {
+			g.app.btl_act_que_time_cnt[i] = 0;
+		}
+		g.call("btl_que_tbl_set", g.app, 2);
+		Assert.Equal(2 * (100000 / g.app.btl_chr_agl[0]), g.app.btl_act_que_time_cnt[0]);
+		// The Goblin, no chest, takes its turn and hurts the party.
+		g = Game.field();
+		g.game.map_emy_list = new int[] { 2 };
+		g = Game.encounter(2, g);
+		g.app.btl_act_que_time_cnt[g.app.btl_ply_max + 1] = 0;
+		command(g, 0);
+		g.press(KeyCode.Return);
+		g.wait_btl(1);
+		Assert.Contains("Goblin: attacks!", string.Join("\n", g.field<string[]>("btl_log")));
+		Assert.Contains(damage(g), d => d[0] < g.app.btl_ply_max);
 	}
 
 	[Fact]
@@ -75,6 +91,8 @@ public class BattleTests
 		int tag = g.app.btl_ply_max;
 		g.app.btl_chr_hp_write[tag] = g.app.btl_chr_hp_max[tag] = 9999;
 		g.app.btl_chr_bp_write[0] = 50;
+		g.app.scr_hensu[1155] = 18;
+		g.app.scr_hensu[1195] = 99;
 		command(g, 2);
 		Assert.Contains("Combo", g.text());
 		g.press(KeyCode.Return);
@@ -82,6 +100,11 @@ public class BattleTests
 		Assert.Equal(40, g.app.btl_chr_bp_write[0]);
 		int hits = damage(g).FindAll(d => d[0] == tag).Count;
 		Assert.InRange(hits, 2, 4);
+		// Its group at level 20, Combo is the named next tier.
+		g.app.btl_act_que_time_cnt[0] = 0;
+		g.wait_btl(1);
+		command(g, 2);
+		Assert.Contains("Combo II", g.text());
 		// Magic spends SP; its damage stops at 99999.
 		g = Game.encounter(2);
 		g.app.btl_chr_mag[2] = 60000;
@@ -124,22 +147,25 @@ public class BattleTests
 	[Fact]
 	public void a_steal_takes_the_item_or_says_there_is_nothing()
 	{
-		Game g = Game.encounter(2);
+		// The Goblin holds the Double Ring; Steal's group at level 41 takes it for certain.
+		Game g = Game.field();
+		g.game.map_emy_list = new int[] { 2 };
+		g.app.scr_hensu[1155 + 20] = 40;
+		g = Game.encounter(2, g);
 		int tag = g.app.btl_ply_max;
-		g.app.monster_dat_tbl[0][16] = 0;
 		command(g, 2);
 		g.press(KeyCode.Return);
+		g.press(KeyCode.RightArrow);
 		g.press(KeyCode.Return);
-		Assert.Contains("Stole Potion!", g.text());
-		Assert.Equal(6, g.app.scr_flg[660]);
+		Assert.Contains("Stole Double Ring!", g.text());
+		Assert.Equal(1, g.calli("get_have_item_num", g.app, 278));
 		// One use raises Steal's group a level.
-		Assert.Equal(1, g.app.scr_hensu[1155 + 20]);
-		Assert.Equal(1, g.calli("sint_bit_get", g.app, g.app.scr_hensu, 602 + 2 * gameSystem.KEY_DIR_1, gameSystem.KEY_DIR_1, 91));
+		Assert.Equal(41, g.app.scr_hensu[1155 + 20]);
+		Assert.Equal(1, g.calli("sint_bit_get", g.app, g.app.scr_hensu, 602 + 2 * gameSystem.KEY_DIR_1, gameSystem.KEY_DIR_1, 92));
 		// Robbed of its normal and rare items, with no drop item, it has nothing left.
-		g.app.steal_end_chk[0][1] = true;
-		g.app.monster_dat_tbl[0][18] = -1;
+		g.app.steal_end_chk[1][1] = true;
 		g.app.steal_msg_idx = 0;
-		g.call("skill_steal_set", g.app, tag, 0);
+		g.call("skill_steal_set", g.app, tag + 1, 0);
 		Assert.EndsWith(" has no items to steal...", g.app.steal_msg[0]);
 	}
 
@@ -210,6 +236,11 @@ public class BattleTests
 		Game g = Game.encounter(2);
 		command(g, 5);
 		g.wait_pha(gameSystem.PHA_FIELD);
+		// The next battle's models take the places of the last's on the draw list.
+		int drawn = System.Array.FindAll(g.game.GSYS.gobj3d_tbl, o => o != null).Length;
+		g.wait(30);
+		g = Game.encounter(2, g);
+		Assert.Equal(drawn, System.Array.FindAll(g.game.GSYS.gobj3d_tbl, o => o != null).Length);
 		g = Game.field();
 		g.app.scr_hensu[276] = 1;
 		g = Game.encounter(2, g);
