@@ -49,10 +49,11 @@ public partial class gameSystem : MonoBehaviour
 		app.gamPha = PHA_DATA_DL;
 	}
 
-	// The app sent to the background: a game under way on the field goes into the quick save.
+	// The app sent to the background: a game under way on the field, its map loaded, goes into
+	// the quick save.
 	void OnApplicationPause(bool pause)
 	{
-		if (pause && gameLibWork.gamPha == PHA_FIELD) {
+		if (pause && gameLibWork.gamPha == PHA_FIELD && coroutine_pha == 0) {
 			game_save(gameLibWork, play_time, 3);
 		}
 	}

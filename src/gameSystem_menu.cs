@@ -226,12 +226,13 @@ public partial class gameSystem
 		}
 	}
 
-	// Back from a screen with a chosen line (selSys): first out of the heal's target, then out of
-	// the line, then the screen.
+	// Back from a screen with a chosen line (selSys): first out of the heal's target (the cursor
+	// back on the element groups), then out of the line, then the screen.
 	private void menu_sel_sys_ret(GameLib app)
 	{
 		if ((app.mnuFlg & 8192) != 0) {
 			app.mnuFlg &= ~8192;
+			sel_ctrl_init(app, 1, app.selGrp, app.use_zoku_max);
 		} else if (app.selSys != 0) {
 			app.selSys = 0;
 		} else {
@@ -635,6 +636,10 @@ public partial class gameSystem
 			snd_req_sub(app, KEY_DIR_8, 1);
 			bool ok = game_save(app, play_time, sel) > 0;
 			dialog(app, ok ? (japan ? "セーブしました" : "Saved.") : (japan ? "セーブできませんでした" : "Could not save."));
+			// The shop's purchases (its question, selItm 5) are kept once saved.
+			if (ok && app.selItm == 5) {
+				app.selItm = 6;
+			}
 		}
 	}
 

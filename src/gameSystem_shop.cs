@@ -115,7 +115,6 @@ public partial class gameSystem
 			app.selSys = 0;
 		} else if (type == 3) {
 			app.mnuFlg |= 16;
-			app.selItm = 6;
 			menu_save_screen_init(app);
 		} else {
 			if (Store.Purchase(shop_product_tbl[type - 1])) {
@@ -264,7 +263,8 @@ public partial class gameSystem
 			int band = app.itemIdxSta % 4;
 			page_window_draw(app, 480, KEY_DIR_4, KEY_DIR_14, KEY_DIR_22, app.selOdr != 0 ? 3 : 6, app.itemIdxSta, app.menu_pos_add_x, 960);
 			__setColor(app, 0xffffff);
-			for (int i = 0; i < 20 && band * 20 + i < app.have_item_list_max && app.have_item_list[band * 20 + i] != 0; i++) {
+			int num = app.shop_price_list[band * 4] + app.shop_price_list[band * 4 + 1] + app.shop_price_list[band * 4 + 2] + app.shop_price_list[band * 4 + 3];
+			for (int i = 0; i < 20 && i < num; i++) {
 				drawString_sub(app, (japan ? item_nam_tbl : e_item_nam_tbl)[app.have_item_list[band * 20 + i]], 120 + i % 2 * 360, 120 + i / 2 * 44, 8);
 			}
 		} else if (app.selItm == 6) {

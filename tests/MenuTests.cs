@@ -111,6 +111,13 @@ public class MenuScreenTests
 		g.press(KeyCode.Escape);
 		Assert.Equal(0, g.app.mnuFlg & 8192);
 		Assert.Equal(1, g.app.selSys);
+		// Back on the element groups (one here), they and their lists work again.
+		g.press(KeyCode.Escape);
+		g.press(KeyCode.RightArrow);
+		g.press(KeyCode.Return);
+		Assert.Equal(0, g.app.selGrp);
+		Assert.Contains("Heal", g.text());
+		Assert.Equal(1, g.app.selSys);
 	}
 
 	[Fact]

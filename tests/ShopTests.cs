@@ -63,6 +63,12 @@ public class ShopTests
 		g.press(KeyCode.Escape);
 		g.press(KeyCode.Return);
 		Assert.Contains("Save the game?", g.text());
+		// Back out of the save screen, it asks again, and No undoes the purchase.
+		g.press(KeyCode.DownArrow);
+		g.press(KeyCode.Return);
+		g.press(KeyCode.Escape);
+		Assert.Contains("Save the game?", g.text());
+		g.press(KeyCode.DownArrow);
 		g.press(KeyCode.Return);
 		Assert.Equal(100, g.calli("sint_get", g.app, g.app.kakin_hensu, 0));
 		Assert.Equal(5, g.app.scr_flg[660]);
@@ -104,7 +110,17 @@ public class ShopTests
 	{
 		Game g = shop(0);
 		int weapons = g.calli("get_have_wep_num", g.app);
+		// After the items' list, the prizes of the barrel and nothing else.
+		group(g, 0);
+		g.press(KeyCode.Escape);
 		group(g, 1);
+		group(g, 3);
+		Assert.Contains("Short Sword", g.text());
+		Assert.DoesNotContain("Barrel Ticket", g.text());
+		g.press(KeyCode.Escape);
+		for (int i = 0; i < 3; i++) {
+			g.press(KeyCode.UpArrow);
+		}
 		g.press(KeyCode.Return);
 		Assert.Contains("File 1", g.text());
 		g.press(KeyCode.Escape);

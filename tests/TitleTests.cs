@@ -47,8 +47,17 @@ public class TitleTests
 	[Fact]
 	public void continue_and_load_bring_the_save_back()
 	{
+		// Left while the first map still loads, the game makes no quick save.
+		Game g = new Game();
+		g.wait_pha(gameSystem.PHA_TITLE);
+		g.press(KeyCode.Return);
+		g.wait_pha(gameSystem.PHA_FIELD);
+		g.leave();
+		g = g.again();
+		g.wait_pha(gameSystem.PHA_TITLE);
+		Assert.Equal(0, g.app.ttlDsp);
 		// Leaving the app on the field keeps the game in the quick save, which Continue loads.
-		Game g = Game.field();
+		g = Game.field();
 		g.step(KeyCode.RightArrow);
 		g.leave();
 		g = g.again();
