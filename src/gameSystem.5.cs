@@ -316,7 +316,7 @@ public partial class gameSystem
         // target is pending.
         if ((((app.key_pad_chg_draw != 0) && ((app.joyTrg & 34359738368L) != 0L)) && (app.pad_chg_wait == 0)) && ((app.ply_next_pos_x == -1) && (app.ply_next_pos_y == -1)))
         {
-            this.snd_req_sub(app, KEY_DIR_8, 1);
+            this.snd_req_sub(app, 8, 1);
             this.ply_next_pos_init(app);
             GSYS.route_ctrl_init(1);
             this.zoom_tx = (this.zoom_ty = -1);
@@ -848,12 +848,12 @@ public partial class gameSystem
             }
             if ((app.joyTrg & 256) != 0L)
             {
-                this.snd_req_sub(app, KEY_DIR_8, 1);
+                this.snd_req_sub(app, 8, 1);
                 num2 = 1;
             }
             else if (((app.joyTrg & 1024) != 0L) || (num != 0))
             {
-                this.snd_req_sub(app, KEY_DIR_8, 1);
+                this.snd_req_sub(app, 8, 1);
                 num2 = 1;
                 if (this.twitter_sel_idx != 0)
                 {
@@ -862,7 +862,7 @@ public partial class gameSystem
             }
             else if ((app.joyCnt & 192) != 0L)
             {
-                this.snd_req_sub(app, KEY_DIR_7, 1);
+                this.snd_req_sub(app, 7, 1);
                 // Two choices, toggled with & 1. Index 0 answers the prompt without posting, and
                 // any other choice posts.
                 this.twitter_sel_idx = this.twitter_sel_idx + 1 & 1;

@@ -159,7 +159,7 @@ public partial class gameSystem
                         this.drawString_sub(app, "Congratulations!", 480, windowAddX, 9);
                         num = string.Format("Dealt {0} damage to Maidame Curie!", str_damage[this.twitter_req_mode - 3]);
                         this.drawString_sub(app, num, 480, windowAddX + 30, 9);
-                        this.drawString_sub(app, string.Format("Get {0} Asdivine Menace Points with which to purchase", pnt[this.twitter_req_mode - 3]), 480, windowAddX + 90, 9);
+                        this.drawString_sub(app, "Get {0} Asdivine Menace Points with which to purchase", 480, windowAddX + 90, 9);
                         this.drawString_sub(app, "convenient items one time only by tweeting the results!", 480, windowAddX + 120, 9);
                         num = string.Format("{0}", this.get_str_large_num(app, pnt[this.twitter_req_mode - 3], 1));
                         this.drawString_sub(app, num, 480, windowAddX + 150, 9);

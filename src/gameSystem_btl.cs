@@ -7,7 +7,7 @@ public partial class gameSystem
 	// btl_pha: 0 start, 1 commands (back shows the chart, 38), 2 skill lists, 3 items, 4 standby
 	// skills, 6 target, 10 an enemy acts, 28 the action's messages under the cockpit, 5 the
 	// result, 8 lost (retry?), 9 escaped.
-	// Skills: 8 action (1 heals, 3 status only, 22 revives, 200 steals, 204 drops, else hurts),
+	// Skills: 8 action (1 heals, 3 status only, 22 and 92 revive, 200 steals, 204 drops, else hurts),
 	// 2 status (a bit number, 0 none) and 3 its chance, 4 targets (1 = the whole side).
 	// Statuses: 8 poison (a twentieth of max HP a turn), 10 sleep (no turn; wakes at 1 in 2).
 	//****************************************************************
@@ -36,7 +36,7 @@ public partial class gameSystem
 		app.btl_end_flg = false;
 		app.btl_auto_flg = app.btl_auto_flg_chg_chk_flg = false;
 		app.bcombo_ply_flg = false;
-		app.get_exp_late = app.get_gold_late = app.get_exp_late2 = app.get_gold_late2 = 1;
+		app.get_exp_late = app.get_gold_late = 1;
 	}
 
 	// A new battle (not a retry) forgets the last one's variants, cells and opening.
@@ -849,8 +849,6 @@ public partial class gameSystem
 		if (app.bk_layer_zoom != 0f) {
 			layer_zoom[1] = app.bk_layer_zoom;
 		}
-		shared_data.key_spr_not_draw = 0;
-		shared_data.sys_window_flg &= ~KEY_DIR_18;
 		app.continue_flg = 1;
 		app.battle_flg = false;
 		coroutine_pha = 1;

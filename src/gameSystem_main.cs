@@ -140,7 +140,6 @@ public partial class gameSystem : MonoBehaviour
 		if (Input.GetKey(KeyCode.LeftArrow)) key |= 128L;
 		if (Input.GetKey(KeyCode.Escape)) key |= _KEY_DIR_SOFT1;
 		if (Input.GetKey(KeyCode.Return)) key |= _KEY_DIR_SELECT;
-		app.joyOld = app.joy;
 		app.joy = key;
 		app.joyTrg = key & ~key_old;
 		app.joyCntPadCnt = key == key_old && key != 0 ? app.joyCntPadCnt + 1 : 0;

@@ -37,7 +37,6 @@ public partial class gameSystem
 			app.kakin_shop_flg = app.scr_hensu[276] = 0;
 			app.gamPha = app.bk_gamPha;
 			app.title_jump = 0;
-			app.cptDrw &= ~0x04000000;
 			return;
 		}
 		if (app.gamPha == PHA_SHOP) {

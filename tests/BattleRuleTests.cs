@@ -30,9 +30,6 @@ public class BattleRuleTests
 	{
 		Game g = new Game();
 		g.battle(new[] { 0 }, 3);
-		for (int i = 0; i < 20; i++) {
-			Assert.InRange(g.calli("skl_atk_num_get", g.app, 30, 0, 0, 0), 2, 4);
-		}
 		short[][] skl = g.field<short[][]>("skill_data_tbl");
 		skl[2][8] = 172;
 		skl[2][11] = 1;

@@ -41,6 +41,7 @@ public class FieldTests
 	public void the_damage_floor_hurts_the_party()
 	{
 		Game g = Game.field();
+		g.call("sint_set2", g.app, g.app.scr_hensu, 394 + 1, 1115 + 1, 5);
 		g.step(KeyCode.DownArrow, 2);
 		g.step(KeyCode.RightArrow, 5);
 		Assert.Equal(7, cx(g));
@@ -48,6 +49,8 @@ public class FieldTests
 		Assert.Equal(8, cx(g));
 		Assert.Contains("Damage floor!", g.text());
 		Assert.Equal(108, g.calli("chr_para_get", g.app, 0, 6));
+		// It leaves a member at 1 HP at least.
+		Assert.Equal(1, g.calli("chr_para_get", g.app, 1, 6));
 		Assert.Equal(30, g.app.yuka_dam_ptn);
 	}
 

@@ -93,13 +93,21 @@ public class MenuScreenTests
 		// The heal's trophy at once.
 		g.frame();
 		Assert.Contains("Trophy 2", g.text());
-		// Past the last member, the whole party.
+		// The notice slides out after its hold.
+		g.wait(100);
+		Assert.Equal(0, g.field<int>("notify_pha"));
+		// Past the last member, the whole party; the trophy won raises no second notice.
 		g.press(KeyCode.Return);
 		g.press(KeyCode.LeftArrow);
 		g.press(KeyCode.Return);
 		Assert.Contains("Healed.", g.text());
 		Assert.Equal(120, g.calli("chr_para_get", g.app, 0, 6));
 		Assert.Equal(100, g.calli("chr_para_get", g.app, 2, 6));
+		Assert.Equal(0, g.field<int>("notify_pha"));
+		g.press(KeyCode.Return);
+		// No one hurt, no one is healed.
+		g.press(KeyCode.Return);
+		Assert.Contains("No one needs healing.", g.text());
 		g.press(KeyCode.Return);
 		g.call("sint_set2", g.app, g.app.scr_hensu, 394, 1115, 20);
 		g.app.scr_hensu[410 + 1] = 3;
@@ -198,6 +206,11 @@ public class MenuScreenTests
 		Assert.Equal(4, g.app.scr_flg[660]);
 		g.press(KeyCode.Escape);
 		Assert.Equal(17, g.app.mnuFlg);
+		// Closing the bag sends the use to analytics, when the player allows it.
+		g.app.sys_save[gameSystem.KEY_DIR_SHARP] = 1;
+		Binding.events.Clear();
+		g.press(KeyCode.Escape);
+		Assert.Equal(new[] { "item/use/potion/1" }, Binding.events);
 	}
 
 	[Fact]
@@ -251,12 +264,13 @@ public class MenuScreenTests
 	public void quests_list_in_story_order()
 	{
 		Game g = Game.field();
-		g.app.scr_flg[400] = 2;
-		g.app.scr_flg[400 + 1] = 1;
+		// A quest before a finished one counts as done.
+		g.app.scr_flg[400] = 1;
+		g.app.scr_flg[400 + 1] = 2;
 		g.field<string[]>("e_quest_str_tbl")[3] = "Second";
 		g.open_icon(4);
 		Assert.Contains("Explore the cave\nSecond", g.text().Replace("Look into the depths of the First Cave.\n", ""));
-		Assert.Contains("Done 1/2", g.text());
+		Assert.Contains("Done 2/2", g.text());
 	}
 
 	[Fact]

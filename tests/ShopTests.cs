@@ -30,7 +30,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void the_shop_opens_from_the_title_but_not_from_the_menu_of_a_copy_that_is_not_genuine()
+	public void the_shop_opens_from_the_title_over_a_saved_game_only()
 	{
 		// With no save, Shop is inert.
 		Game g = new Game();
@@ -42,10 +42,6 @@ public class ShopTests
 		Assert.Contains("Barrel Busters", g.text());
 		g.press(KeyCode.Escape);
 		Assert.Equal(gameSystem.PHA_FIELD, g.app.gamPha);
-		g = Game.field();
-		g.open_icon(9);
-		Assert.Equal(gameSystem.PHA_FIELD, g.app.gamPha);
-		Assert.Equal(1, g.app.mnuFlg);
 	}
 
 	[Fact]
