@@ -71,10 +71,7 @@ public partial class gameSystem
 
 	private void g3d_del_req(GameObject obj)
 	{
-		int i = System.Array.IndexOf(GSYS.gobj3d_tbl, obj);
-		if (i >= 0) {
-			GSYS.gobj3d_tbl[i] = null;
-		}
+		GSYS.g3d_del_req(obj);
 	}
 
 	private void btl_animation_gobj_set(int slot)

@@ -268,10 +268,9 @@ public partial class gameSystem
 	private void btl_que_tbl_set(GameLib app, int mode)
 	{
 		for (int i = 0; i < app.btl_chr_max; i++) {
-			app.btl_act_que_time_cnt[i] += 100000 / System.Math.Max(app.btl_chr_agl[i], 1);
-			if (mode == 1 && i >= app.btl_ply_max || mode == 2 && i < app.btl_ply_max) {
-				app.btl_act_que_time_cnt[i] += 100000 / System.Math.Max(app.btl_chr_agl[i], 1);
-			}
+			int wait = 100000 / System.Math.Max(app.btl_chr_agl[i], 1);
+			bool held = mode == 1 && i >= app.btl_ply_max || mode == 2 && i < app.btl_ply_max;
+			app.btl_act_que_time_cnt[i] += held ? wait * 2 : wait;
 		}
 		btl_que_sort(app);
 	}

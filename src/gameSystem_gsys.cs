@@ -24,10 +24,7 @@ namespace AssemblyCSharp
 				return;
 			}
 			if (cobj_data_obj[slot] != null) {
-				int i = System.Array.IndexOf(gobj3d_tbl, cobj_data_obj[slot]);
-				if (i >= 0) {
-					gobj3d_tbl[i] = null;
-				}
+				g3d_del_req(cobj_data_obj[slot]);
 				UnityEngine.Object.Destroy(cobj_data_obj[slot]);
 			}
 			// The model file is art: a blank object with its animation and renderer stands in.
@@ -36,6 +33,15 @@ namespace AssemblyCSharp
 			obj.AddComponent<MeshRenderer>();
 			cobj_data_obj[slot] = obj;
 			keep_read_fbx_name[slot] = name;
+		}
+
+		// Takes obj off the draw list.
+		public void g3d_del_req(GameObject obj)
+		{
+			int i = System.Array.IndexOf(gobj3d_tbl, obj);
+			if (i >= 0) {
+				gobj3d_tbl[i] = null;
+			}
 		}
 
 		// Bridges to the platform plug-ins.
