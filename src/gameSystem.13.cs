@@ -463,7 +463,7 @@ public partial class gameSystem
 		for (int chr = 0; chr < 6; chr++) {
 			if (chr < app.sys_save[KEY_DIR_29] && GSYS.cobj_data_obj[chr] != null) {
 				chr_btl_animation_all_stop(app, chr, -1);
-				GSYS.cobj_data_obj[chr].transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+				GSYS.cobj_data_obj[chr].transform.rotation = Quaternion.identity;
 				GSYS.cobj_data_obj[chr].transform.position = Vector3.zero;
 				g3d_del_req(GSYS.cobj_data_obj[chr]);
 				GSYS.cobj_data_obj[chr].animation.cullingType = AnimationCullingType.BasedOnRenderers;

@@ -266,7 +266,7 @@ public partial class gameSystem
                     sel = 4 + areaOffsets[idx];
                 }
                 setCount++;
-                app.big_emy_flg = (app.big_emy_flg2 = false);
+                app.big_emy_flg2 = false;
                 app.mon_set_area_tbl[slot] = (short)sel;
                 // Monster 180 shows only slot 2 at its table size. The other slots get zero width
                 // and height.

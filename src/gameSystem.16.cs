@@ -1013,12 +1013,11 @@ public partial class gameSystem{
 		if( cnt >= 5){
 			return -1;
 		}
+		// A file shorter than the 16 bytes copied below counts as a failed load.
 		if(size > buff.Length){
-			size = buff.Length;
+			return 0;
 		}
 		
-		// Copies 16 bytes no matter what length was read, so a file shorter than 16 bytes throws
-		// here.
 		Buffer.BlockCopy(buff, 0, game_center_save, 0, 8);
 		Buffer.BlockCopy(buff, 8, game_center_save_trans, 0, 8);
 		

@@ -82,10 +82,7 @@ public partial class gameSystem
 						// scrolling, or while any of the blocking menu flags are set, so stale
 						// touches cannot change the group.
 						if((app.mnuFlg&135274624)==0 && app.dialogFlg==0 && app.menu_pos_spd_x==0 ){
-							// This call indexes item_tbl by ty, while the draw above indexes it by
-							// use_zoku_tbl[ty], so tap size comes from the slot position rather
-							// than the drawn icon.
-							sys_key_req(14+ty,ofy2+ty*95,ofy3,get_ptn_width(app,item_tbl[ty])*ofx3/100,get_ptn_height(app,item_tbl[ty])*ofx3/100,1,2);
+							sys_key_req(14+ty,ofy2+ty*95,ofy3,get_ptn_width(app,item_tbl[(app.use_zoku_tbl[ty])])*ofx3/100,get_ptn_height(app,item_tbl[(app.use_zoku_tbl[ty])])*ofx3/100,1,2);
 						}
 						++ty;
 					}

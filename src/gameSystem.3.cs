@@ -524,9 +524,8 @@ public partial class gameSystem
 		{
 			int cidx;
 			// Only idle characters are pushed, meaning their target position equals their current
-			// one. Equipment 261 exempts a character on the player's slot check. That check
-			// compares the slot index with plyIdx.
-			if ((cidx = (int)app.mov_yuka_chk_chr[i]) != 200 && (i != app.plyIdx || this.all_chr_soubi_chk(app, 261, 0) == 0) && (int)app.gchr_object_x[cidx] == (int)app.gchr_x[cidx] && (int)app.gchr_object_y[cidx] == (int)app.gchr_y[cidx])
+			// one. Equipment 261 exempts the player.
+			if ((cidx = (int)app.mov_yuka_chk_chr[i]) != 200 && (cidx != app.plyIdx || this.all_chr_soubi_chk(app, 261, 0) == 0) && (int)app.gchr_object_x[cidx] == (int)app.gchr_x[cidx] && (int)app.gchr_object_y[cidx] == (int)app.gchr_y[cidx])
 			{
 				this.jidou_yuka_mov_chk_sub(app, cidx, i);
 			}
@@ -652,7 +651,7 @@ public partial class gameSystem
 		for (int i = 0; i < 2; i++)
 		{
 			int cidx;
-			if ((cidx = (int)app.mov_yuka_chk_chr[i]) != 200 && (i != app.plyIdx || (app.scr_hensu[304] == 0 && app.scr_hensu[1109] == 0)) && (int)app.gchr_object_x[cidx] == (int)app.gchr_x[cidx] && (int)app.gchr_object_y[cidx] == (int)app.gchr_y[cidx])
+			if ((cidx = (int)app.mov_yuka_chk_chr[i]) != 200 && (cidx != app.plyIdx || (app.scr_hensu[304] == 0 && app.scr_hensu[1109] == 0)) && (int)app.gchr_object_x[cidx] == (int)app.gchr_x[cidx] && (int)app.gchr_object_y[cidx] == (int)app.gchr_y[cidx])
 			{
 				this.ice_yuka_mov_chk_sub(app, cidx, i);
 			}

@@ -336,9 +336,9 @@ public partial class gameSystem
     }
 
     /// <summary>
-    /// Uses items to refill party HP. Returns 1 if nobody is missing HP, 2 if HP is missing but no
-    /// member can pay for a heal, 0 once everyone is full, and 3 if the heal resources ran out
-    /// first.
+    /// Uses items to refill the living members' HP. Returns 1 if none of them is missing HP, 2 if
+    /// HP is missing but no member can pay for a heal, 0 once they are all full, and 3 if the heal
+    /// resources ran out first.
     /// </summary>
     private int hp_auto_heal(GameLib app)
     {
@@ -406,7 +406,10 @@ public partial class gameSystem
                             array4[num2++] = num3;
                         }
                     }
-                    lack += chr_para_get(app, num3, 8) - this.sint_get2(app, app.scr_hensu, 394 + num3, 1115 + num3);
+                    if (this.sint_get2(app, app.scr_hensu, 394 + num3, 1115 + num3) > 0)
+                    {
+                        lack += chr_para_get(app, num3, 8) - this.sint_get2(app, app.scr_hensu, 394 + num3, 1115 + num3);
+                    }
                 }
             }
             if (((lack == 0) || (num > 0)) || (num2 > 0))
@@ -460,12 +463,12 @@ public partial class gameSystem
             {
                 int j = 0;
                 int num3 = -1;
-                // Each pass re-sums the missing HP and picks the first injured member as the
-                // target. The loop ends with 0 once nothing is missing.
+                // Each pass re-sums the missing HP of the living and picks the first injured one as
+                // the target. The loop ends with 0 once nothing is missing.
                 for (int j2 = 0; j2 < 6; j2++)
                 {
                     int num10 = app.scr_hensu[269 + j2];
-                    if (num10 != -1)
+                    if ((num10 != -1) && (this.sint_get2(app, app.scr_hensu, 394 + num10, 1115 + num10) > 0))
                     {
                         int num11 = chr_para_get(app, num10, 8) - this.sint_get2(app, app.scr_hensu, 394 + num10, 1115 + num10);
                         j += num11;

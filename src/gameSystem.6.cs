@@ -159,7 +159,7 @@ public partial class gameSystem
                         this.drawString_sub(app, "Congratulations!", 480, windowAddX, 9);
                         num = string.Format("Dealt {0} damage to Maidame Curie!", str_damage[this.twitter_req_mode - 3]);
                         this.drawString_sub(app, num, 480, windowAddX + 30, 9);
-                        this.drawString_sub(app, "Get {0} Asdivine Menace Points with which to purchase", 480, windowAddX + 90, 9);
+                        this.drawString_sub(app, string.Format("Get {0} Asdivine Menace Points with which to purchase", this.get_str_large_num(app, pnt[this.twitter_req_mode - 3], 1)), 480, windowAddX + 90, 9);
                         this.drawString_sub(app, "convenient items one time only by tweeting the results!", 480, windowAddX + 120, 9);
                         num = string.Format("{0}", this.get_str_large_num(app, pnt[this.twitter_req_mode - 3], 1));
                         this.drawString_sub(app, num, 480, windowAddX + 150, 9);
@@ -808,8 +808,8 @@ public partial class gameSystem
 
     /// <summary>
     /// Rewrites the local version file when its content differs from data, or when it is longer
-    /// than 16 bytes. A missing or unreadable file leads to a fresh write. Flag 1 means the version
-    /// file is now in place; 3 means an IO error.
+    /// or shorter than 16 bytes. A missing or unreadable file leads to a fresh write. Flag 1 means
+    /// the version file is now in place; 3 means an IO error.
     /// </summary>
     private void ver_file_write(string path, byte[] data)
     {
@@ -828,7 +828,7 @@ public partial class gameSystem
                 }
             }
             this.data_download_end_flg = 1;
-            if (i == 0x270f)
+            if ((i == 0x270f) || (i < 0x10))
             {
                 System.IO.File.WriteAllBytes(path, data);
             }

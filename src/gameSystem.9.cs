@@ -387,7 +387,7 @@ public partial class gameSystem
                             }
                             // Type 9 entries are shop weapons, so the name and option use
                             // shop_item_list[idx] rather than the item number.
-                            wep_name_draw(app, app.shop_item_list[idx], cellX + 60, cellY + 10, 0, alpha & 8);
+                            wep_name_draw(app, app.shop_item_list[idx], cellX + 60, cellY + 10, 0, 8);
                             wep_option_draw(app, cellX + 58, cellY + KEY_DIR_24, (short)(app.scr_hensu[1700 + app.shop_item_list[idx]] >> 8 & 255), 0);
                             if (japan)
                             {
@@ -415,8 +415,8 @@ public partial class gameSystem
                                     draw_kazu_str_sub(app, num, 1, cellX + 366, cellY + 72, 1, 8, KEY_DIR_2);
                                 }
                             }
-                            // The red dot under the mark signals a non-zero price for this entry.
-                            if (app.shop_price_list[idx] != 0)
+                            // The red dot under the mark signals an entry chosen for purchase.
+                            if (app.shop_buy_num_list[idx] != 0)
                             {
                                 __setColor(app, 16713472);
                                 _fillRect(cellX + 390 + 6, cellY + KEY_DIR_23 + 6, KEY_DIR_2, KEY_DIR_2);

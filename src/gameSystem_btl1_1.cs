@@ -162,9 +162,7 @@ public partial class gameSystem
 					}
 				}else{
 					if( GSYS.cobj_data_obj[0+e] != null ){
-						// Setting all four quaternion components to zero is how this code clears
-						// the rotation on retry.
-						GSYS.cobj_data_obj[0+e].transform.rotation = new Quaternion(0f,0f,0f,0f);
+						GSYS.cobj_data_obj[0+e].transform.rotation = Quaternion.identity;
 					}
 				}
 				if( mode == 0 ){
@@ -179,9 +177,7 @@ public partial class gameSystem
 					if( GSYS.cobj_data_obj[(0+e)] != null ){
 						GSYS.cobj_data_obj[(0+e)].animation.playAutomatically = false;
 						for( ea = 0 ; ea < KEY_DIR_8 ; ea++ ){	//アニメーション構成数分繰り返し
-							// The layer table is indexed by ea+e, so each character number gets
-							// its own offset into the table. The idx variant below uses ea only.
-							GSYS.cobj_data_obj[(0+e)].animation[anime_name_tbl[ea]].layer = anime_layer_tbl[(ea+e)];
+							GSYS.cobj_data_obj[(0+e)].animation[anime_name_tbl[ea]].layer = anime_layer_tbl[ea];
 						}
 					}
 					if( i >= 4 ){							//プレイヤー
@@ -261,7 +257,7 @@ public partial class gameSystem
 				// eyecatch otherwise cancels it.
 				btl_animation_req( (0+e),motion_chg_chk(app,i,0) , 0f , 3 );	//アイキャッチ抜けでキャラの待機モーションを無効にしている不具合対応
 				if( GSYS.cobj_data_obj[0+e] != null ){
-					GSYS.cobj_data_obj[0+e].transform.rotation = new Quaternion(0f,0f,0f,0f);
+					GSYS.cobj_data_obj[0+e].transform.rotation = Quaternion.identity;
 				}
 			}
 			if( read_mode != 0 ){

@@ -228,6 +228,16 @@ public class BattleTests
 		command(g, 0);
 		g.press(KeyCode.Return);
 		Assert.Contains("Chara 3: attacks!", g.text());
+		// A giant first enemy keeps the battle's giant mark when the next one is placed.
+		for (int i = 0; i < g.app.btl_ply_max; i++) {
+			g.app.btl_chr_hp_write[i] = 0;
+		}
+		g.wait_btl(8);
+		g.app.kp_big_emy_flg[0] = true;
+		g.press(KeyCode.Return);
+		g.wait_btl(1);
+		Assert.True(g.app.btl_chr_max - g.app.btl_ply_max > 1);
+		Assert.True(g.app.big_emy_flg);
 	}
 
 	[Fact]

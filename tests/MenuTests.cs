@@ -109,6 +109,15 @@ public class MenuScreenTests
 		g.press(KeyCode.Return);
 		Assert.Contains("No one needs healing.", g.text());
 		g.press(KeyCode.Return);
+		// A fallen member is passed over: one heal, and the living are full.
+		g.call("sint_set2", g.app, g.app.scr_hensu, 394, 1115, 100);
+		g.call("sint_set2", g.app, g.app.scr_hensu, 394 + 2, 1115 + 2, 0);
+		g.press(KeyCode.Return);
+		Assert.Contains("Healed.", g.text());
+		Assert.Equal(120, g.calli("chr_para_get", g.app, 0, 6));
+		Assert.Equal(0, g.calli("chr_para_get", g.app, 2, 6));
+		Assert.Equal(14, g.app.scr_hensu[410 + 1]);
+		g.press(KeyCode.Return);
 		g.call("sint_set2", g.app, g.app.scr_hensu, 394, 1115, 20);
 		g.app.scr_hensu[410 + 1] = 3;
 		g.press(KeyCode.RightArrow);
@@ -126,6 +135,10 @@ public class MenuScreenTests
 		Assert.Equal(0, g.app.selGrp);
 		Assert.Contains("Heal", g.text());
 		Assert.Equal(1, g.app.selSys);
+		// A trophy file cut short starts the trophies afresh.
+		File.WriteAllBytes(Path.Combine(g.save_dir, "gc_save"), new byte[0]);
+		g = g.again();
+		Assert.Equal(new sbyte[8], g.field<sbyte[]>("game_center_save"));
 	}
 
 	[Fact]

@@ -100,6 +100,15 @@ public class TitleTests
 		foreach (string f in Directory.GetFiles(Path.Combine(Game.repo, "download", "apk_files", "AD00900010"))) {
 			File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
 		}
+		// A version file cut short is written whole again, and the data it matches is kept.
+		string hs = Path.Combine(g.save_dir, "data00_hs.bin");
+		File.WriteAllBytes(hs, File.ReadAllBytes(hs)[..8]);
+		File.Move(Path.Combine(dir, "data00.bin"), Path.Combine(srv, "data00.bin"));
+		g = g.again();
+		WWW.folder = srv;
+		g.wait_pha(gameSystem.PHA_TITLE);
+		Assert.Equal(File.ReadAllBytes(Path.Combine(dir, "data00_hs.bin")), File.ReadAllBytes(hs));
+		File.Move(Path.Combine(srv, "data00.bin"), Path.Combine(dir, "data00.bin"));
 		File.WriteAllText(Path.Combine(dir, "X01data01.bin"), "damaged");
 		WWW.folder = srv;
 		g = new Game();
