@@ -2,7 +2,7 @@ using UnityEngine;
 
 public partial class gameSystem
 {
-	// The KEY_DIR_N numbers that gameSystem.6.cs leaves out, by its rule N + 14.
+	// The KEY_DIR_N numbers that gameSystem_daily_download.cs leaves out, by its rule N + 14.
 	public const int KEY_DIR_3 = 0x11;
 	public const int KEY_DIR_5 = 0x13;
 	public const int KEY_DIR_7 = 0x15;

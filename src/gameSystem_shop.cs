@@ -5,7 +5,7 @@ public partial class gameSystem
 	//****************************************************************
 	// ＡＭＰショップ
 	// Groups: 0 items for AMP, 1 the barrel gacha, 2 and 3 AMP packs from the store, 4 the web
-	// page, 5 the store review. kakin_chk_ctrl (gameSystem.4.cs) runs it.
+	// page, 5 the store review. kakin_chk_ctrl (gameSystem_kakin.cs) runs it.
 	//****************************************************************
 	public const int PHA_SHOP = 5;
 	string[] shop_product_tbl = { "amp500", "amp1300" };

@@ -388,7 +388,7 @@ public partial class gameSystem
 		return tbl;
 	}
 
-	// The tables that gameSystem.6.cs declares.
+	// The tables that gameSystem_daily_download.cs declares.
 	private void tbl_init()
 	{
 		map_escape_tbl = tbl_make(64, 1);
