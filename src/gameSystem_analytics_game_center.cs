@@ -114,7 +114,7 @@ public partial class gameSystem{
 			return;
 		}
         
-        frag = app.sys_save[KEY_DIR_14];
+        frag = app.sys_save[28];
         if( frag == 2 ){
             analytics_send_idx(app, 63, 1);
         }
@@ -128,7 +128,7 @@ public partial class gameSystem{
             analytics_send_idx(app, 66, 1);
         }
         
-        frag = app.sys_save[KEY_DIR_ANA_ALL2];
+        frag = app.sys_save[51];
         if( frag != 0 ){
             analytics_send_idx(app, 67, 1);
         }
@@ -136,7 +136,7 @@ public partial class gameSystem{
             analytics_send_idx(app, 68, 1);
         }
         
-        frag = app.sys_save[KEY_DIR_15];
+        frag = app.sys_save[29];
         if( frag != 0 ){
             analytics_send_idx(app, 69, 1);
         }
@@ -152,7 +152,7 @@ public partial class gameSystem{
             analytics_send_idx(app, 72, 1);
         }
         
-        frag = app.sys_save[KEY_DIR_29];
+        frag = app.sys_save[43];
         if( frag == 0 ){
             analytics_send_idx(app, 73, 1);
         }
@@ -295,7 +295,7 @@ public partial class gameSystem{
 
 	private void analytics_setting(GameLib app)
 	{
-		if( app.sys_save[KEY_DIR_SHARP] != 0 ){
+		if( app.sys_save[48] != 0 ){
 			analytics_on();
 		}else {
 			analytics_off();
@@ -329,7 +329,7 @@ public partial class gameSystem{
 	{
 		// Nothing is sent unless the sharing setting is on, no matter whether the service was
 		// created.
-		if( app.sys_save[KEY_DIR_SHARP] != 0 ){
+		if( app.sys_save[48] != 0 ){
 			Binding.analytics_send(category, action, label, value);
 		}
 	}
@@ -454,7 +454,7 @@ public partial class gameSystem{
 					}
 					if( gc_authenticateLocalPlayer_result == 1 ){
 						// On success the loop runs again through case 11 with the next trophy
-						// index, all in one call. It stops after KEY_DIR_1 indices, or as soon as
+						// index, all in one call. It stops after 15 indices, or as soon as
 						// a report is pending (-1) or fails.
 						loop_flg = 1;
 						game_center_access = 11;
@@ -462,7 +462,7 @@ public partial class gameSystem{
 						// Only after every index has been walked is the backup copied back over
 						// the live data and written to file. A failure midway leaves the saved
 						// trophy data unchanged.
-						if( idx_trophy >= KEY_DIR_1 ){
+						if( idx_trophy >= 15 ){
 							Buffer.BlockCopy(game_center_save_back,0,game_center_save,0,game_center_save.Length);
 							Buffer.BlockCopy(game_center_save_back_trans,0,game_center_save_trans,0,game_center_save_trans.Length);
 							game_center_data_save();
@@ -682,7 +682,7 @@ public partial class gameSystem{
 			if (trophy_id_chk_trans(game_center_save,null,mode,num,3) == null){
 				return rtn;
 			}
-			int temp = bit_data_get(game_center_save,num,(KEY_DIR_1<<1)/2);
+			int temp = bit_data_get(game_center_save,num,(15<<1)/2);
 			if( reset != 0 ){
 				if( temp != 0 ){
 					rtn = 1;
@@ -693,7 +693,7 @@ public partial class gameSystem{
 				// The sound and pop-up notice only fire the first time the bit goes from 0 to 1,
 				// so setting it again stays silent.
 				if ( trophy_id_chk_trans(game_center_save,null,mode,num,0) != null && temp == 0 ){
-					snd_req_sub(app, KEY_DIR_8, 1);	// 達成音を鳴らす
+					snd_req_sub(app, 22, 1);	// 達成音を鳴らす
 					string[] notify_title = new string[1];
 					string[] notify_message = new string[1];
 					notify_achievement_msg_get(mode,num,notify_title,notify_message);
@@ -702,7 +702,7 @@ public partial class gameSystem{
 				}
 				temp = 1;
 			}
-			bit_data_set(game_center_save,num,(KEY_DIR_1<<1)/2,temp);
+			bit_data_set(game_center_save,num,(15<<1)/2,temp);
 			if( rtn != 0 ){
 				game_center_data_save();
 			}
@@ -751,7 +751,7 @@ public partial class gameSystem{
 		
 		i = 0;
 		all_trophy_cnt = 0;
-		d_one = bit_data_get(buff,num,(KEY_DIR_1<<1)/2);
+		d_one = bit_data_get(buff,num,(15<<1)/2);
 		while(trophy_tbl[i][0] != -1){
 			all_trophy_cnt++;
 			if( mode != 1){
@@ -760,8 +760,8 @@ public partial class gameSystem{
 						// 通知予定トロフィー
 						if( buff_trans != null ){
 							// 変換テーブルをここで操作してしまう・・
-							int temp  = bit_data_get(buff_trans,num,(KEY_DIR_1<<1)/2);
-							bit_data_set(buff_trans,num,(KEY_DIR_1<<1)/2,1);
+							int temp  = bit_data_get(buff_trans,num,(15<<1)/2);
+							bit_data_set(buff_trans,num,(15<<1)/2,1);
 						 }
 
 						// トロフィー実績
@@ -826,8 +826,8 @@ public partial class gameSystem{
 			
 		case 1:
 			// 初回時のみメッセージウィンドウ用テクスチャを読み込む
-			if(shared_data.sys_tex_font[KEY_DIR_SC_DN] == -1){
-				image_set_tbl(KEY_DIR_SC_DN);
+			if(shared_data.sys_tex_font[13] == -1){
+				image_set_tbl(13);
 			}
 			
 			notify_draw_tit = notify_tit[notify_draw_idx];
@@ -837,19 +837,19 @@ public partial class gameSystem{
 				notify_draw_idx = 0;
 			}
 			
-			setFont(0, KEY_DIR_14 );
+			setFont(0, 28 );
 			int w1 = get_str_width(notify_draw_tit);
-			setFont(0, KEY_DIR_10 );
+			setFont(0, 24 );
 			int w2 = get_str_width(notify_draw_mes);
-			setFont(0, KEY_DIR_18 );
+			setFont(0, 32 );
 			// The panel width follows the wider of the title and the message, each measured in its
 			// own font.
 			if( w2 < w1){
 				w2 = w1;
 			}
-			notify_w = w2 + KEY_DIR_18;
-			notify_th = KEY_DIR_MENU;
-			notify_mh = KEY_DIR_20;
+			notify_w = w2 + 32;
+			notify_th = 46;
+			notify_mh = 34;
 			notify_h = notify_th + notify_mh;
 			
 			n_icon_w = 80;
@@ -858,9 +858,9 @@ public partial class gameSystem{
 			n_icon_x = (960 - (n_icon_w + notify_w)) / 2;
 			notify_x = n_icon_x + n_icon_w;
 			notify_y = 0 - notify_h;
-			notify_dy = KEY_DIR_6;
-			notify_spd = KEY_DIR_6;
-			notify_wait = KEY_DIR_ANA_ALL;
+			notify_dy = 20;
+			notify_spd = 20;
+			notify_wait = 50;
 			notify_pha++;
 			goto case 2;
 			
@@ -893,9 +893,9 @@ public partial class gameSystem{
 				notify_y = 0-notify_h;
 				notify_pha = 0;
 				// 通知終了時にテクスチャを破棄する。
-				if(notify_req_cnt == 0 && shared_data.sys_tex_font[KEY_DIR_SC_DN] != -1){
-					deleteTexture2(shared_data.sys_tex_font[KEY_DIR_SC_DN]);
-					shared_data.sys_tex_font[KEY_DIR_SC_DN] = -1;
+				if(notify_req_cnt == 0 && shared_data.sys_tex_font[13] != -1){
+					deleteTexture2(shared_data.sys_tex_font[13]);
+					shared_data.sys_tex_font[13] = -1;
 				}
 			}
 			break;
@@ -911,12 +911,12 @@ public partial class gameSystem{
 			_drawRect(n_icon_x,notify_y,n_icon_w+notify_w,notify_h);
 
 			__setColor(g,0);
-			setFont(0, KEY_DIR_14 );
-			drawStringCenter(notify_draw_tit,notify_x+notify_w/2,notify_y+(notify_th-KEY_DIR_18)/2);
-			setFont(0, KEY_DIR_10 );
-			drawStringCenter(notify_draw_mes,notify_x+notify_w/2,notify_y+notify_th+(notify_mh-KEY_DIR_10)/2);
-			setFont(0, KEY_DIR_18 );
-			SprReq(shared_data.sys_tex_font[KEY_DIR_SC_DN],
+			setFont(0, 28 );
+			drawStringCenter(notify_draw_tit,notify_x+notify_w/2,notify_y+(notify_th-32)/2);
+			setFont(0, 24 );
+			drawStringCenter(notify_draw_mes,notify_x+notify_w/2,notify_y+notify_th+(notify_mh-24)/2);
+			setFont(0, 32 );
+			SprReq(shared_data.sys_tex_font[13],
 					n_icon_x+((n_icon_w-64)/2),
 					notify_y+((notify_h-64)/2),
 					-1,-1,-1,-1,
@@ -929,13 +929,13 @@ public partial class gameSystem{
 	{
 		System.IO.FileStream fp = null;
 		int cnt,ok;
-		byte[] buff = new byte[KEY_DIR_2];
+		byte[] buff = new byte[16];
 		string filename = "gc_save";
 		int size;
 
-		size = KEY_DIR_2;
+		size = 16;
 		// File layout: 8 bytes of trophy bits, then 8 bytes of sent-trophy bits, then whatever
-		// remains of KEY_DIR_2 bytes.
+		// remains of 16 bytes.
 		Buffer.BlockCopy(game_center_save,0,buff,0,8);
 		Buffer.BlockCopy(game_center_save_trans,0,buff,8,8);
 		
@@ -980,7 +980,7 @@ public partial class gameSystem{
 		int ok;
 		string filename = "gc_save";
 		
-		size = KEY_DIR_2;
+		size = 16;
 		for( cnt = 0 ; cnt < 5 ; cnt++ ){
 			ok = 0;
 			try{
@@ -1045,13 +1045,13 @@ public partial class gameSystem{
 	
 	private void gms_sign_in_btn_ctrl(GameLib app, int mode)
 	{
-		int dir = KEY_DIR_30;
+		int dir = 44;
 		int x;
 		int y;
 		int speech_w = 246;
 		int speech_h = 84;
 		
-		x = 960 - speech_w - KEY_DIR_9;
+		x = 960 - speech_w - 23;
 		y = 5;
 		
 		long key_bit = (long)0x01 << dir;
@@ -1073,7 +1073,7 @@ public partial class gameSystem{
 			}else{
 				wx = 8;
 				wy = 8;
-				window_draw3( app, x+wx,y+wy,speech_w-wx*2,speech_h-wy*2,KEY_DIR_18);
+				window_draw3( app, x+wx,y+wy,speech_w-wx*2,speech_h-wy*2,32);
 				__setColor(app,0xffffff);
 				setHutiColor(app,0x000000);
 				String msg_buf;
@@ -1090,20 +1090,20 @@ public partial class gameSystem{
 			// 登録キーチェック
 			if( gms_sign_in_btn_ctrl_wait == 0 ){
 				if( (app.joyTrg & key_bit) != 0 ){
-					snd_req_sub(app, KEY_DIR_8, 1);
+					snd_req_sub(app, 22, 1);
 					if( gc_isGameCenterAvailable() == false ){
 						gc_SignIn();
 						// Records the sign-in choice in the save. It is flipped before the sign-in
 						// result is known.
-						app.sys_save[KEY_DIR_ANA_ALL] = 1;
+						app.sys_save[50] = 1;
 					}else{
 						gc_SignOut();
-						app.sys_save[KEY_DIR_ANA_ALL] = 0;
+						app.sys_save[50] = 0;
 					}
 					// 入力タイミング調整
 					gms_sign_in_btn_ctrl_wait = 4;
 					
-					data_idx_save(app,app.sys_save,0,0,SYS_KEY_BUTTON_ON);
+					data_idx_save(app,app.sys_save,0,0,256);
 				}
 			}else{
 				gms_sign_in_btn_ctrl_wait--;
@@ -1114,7 +1114,7 @@ public partial class gameSystem{
 	
 	private void gc_achivement_ctrl(GameLib app, int mode)
 	{
-		int dir = KEY_DIR_29;
+		int dir = 43;
 		int x;
 		int y;
 		int speech_w = 110;
@@ -1129,7 +1129,7 @@ public partial class gameSystem{
 			if( gc_isGameCenterAvailable() == true && gms_sign_in_btn_ctrl_wait == 0){
 				sys_key_req(dir,x,y,speech_w,speech_h,1,1);
 				if( (app.joyTrg & key_bit) != 0 ){
-					snd_req_sub(app, KEY_DIR_8, 1);
+					snd_req_sub(app, 22, 1);
 					game_center_access_mode = 2;
 					// Starting at state 1 makes game_center_ctrl re-report the trophies before it
 					// opens the achievement board.
@@ -1140,7 +1140,7 @@ public partial class gameSystem{
 		
 		if( (mode & 2) != 0 ){
 			if( gc_isGameCenterAvailable() == true ){
-				SprReq(shared_data.sys_tex_font[KEY_DIR_SC_UP],
+				SprReq(shared_data.sys_tex_font[12],
 						x+((speech_w-90)/2),
 						y+((speech_h-64)/2),
 						-1,-1,-1,-1,

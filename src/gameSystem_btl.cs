@@ -11,7 +11,8 @@ public partial class gameSystem
 	// 2 status (a bit number, 0 none) and 3 its chance, 4 targets (1 = the whole side).
 	// Statuses: 8 poison (a twentieth of max HP a turn), 10 sleep (no turn; wakes at 1 in 2).
 	//****************************************************************
-	public const int PHA_BTL_CHR_LOAD = 75, PHA_BTL_MON_LOAD = 77, PHA_BTL_END_INI = 6, PHA_BTL_FIELD = 71;
+	public const int PHA_BTL_CHR_LOAD = 75, PHA_BTL_MON_LOAD = 77, PHA_BTL_END_INI = 6, PHA_BTL_FIELD = 71,
+		PHA_BTL_INI_MAP = 49, PHA_BTL_RETRY_INI_MAP = 33, PHA_BTL_INI_MAP2 = 52, PHA_BTL = 34, PHA_BTL_END = 37;
 	const int CMD_ATTACK = 0, CMD_MAGIC = 1, CMD_SKILL = 2, CMD_UNISON = 3, CMD_ITEM = 4;
 	int btl_wait, btl_cmd, btl_skl;
 	string[] btl_log = new string[4];
@@ -131,7 +132,7 @@ public partial class gameSystem
 	private void btl_moji_disp(GameLib app)
 	{
 		__setColor(app, 0xffffff);
-		int y = app.btl_pha == KEY_DIR_14 ? 440 : 20;
+		int y = app.btl_pha == 28 ? 440 : 20;
 		foreach (string s in btl_log) {
 			if (s != null) {
 				drawString_sub(app, s, 480, y, 9);
@@ -257,14 +258,14 @@ public partial class gameSystem
 		case 10:
 			btl_enemy_act(app, actor);
 			break;
-		case KEY_DIR_14:
+		case 28:
 			if (btl_wait > 0) {
 				btl_wait--;
 			} else {
 				btl_turn_end(app, actor);
 			}
 			break;
-		case KEY_DIR_24:
+		case 38:
 			// The chart, until a key closes it.
 			if ((app.joyTrg & (_KEY_DIR_SELECT | _KEY_DIR_SOFT1)) != 0) {
 				app.btl_pha = 1;
@@ -355,14 +356,14 @@ public partial class gameSystem
 	private void btl_wait_set(GameLib app, int wait)
 	{
 		btl_wait = wait;
-		app.btl_pha = KEY_DIR_14;
+		app.btl_pha = 28;
 	}
 
 	private void btl_command(GameLib app, int actor)
 	{
 		btl_cmd = sel_ctrl(app);
 		if ((app.joyTrg & _KEY_DIR_SOFT1) != 0) {
-			app.btl_pha = KEY_DIR_24;
+			app.btl_pha = 38;
 		}
 		if ((app.joyTrg & _KEY_DIR_SELECT) == 0) {
 			return;
@@ -444,13 +445,13 @@ public partial class gameSystem
 	private void btl_skill_target_init(GameLib app, int skl)
 	{
 		int act = skill_data_tbl[skl][8];
-		btl_target_init(app, act == SKL_HEAL || act == KEY_DIR_8 || act == 92 ? 0 : 1);
+		btl_target_init(app, act == SKL_HEAL || act == 22 || act == 92 ? 0 : 1);
 	}
 
 	// Skills paid from the power gauge (BP) rather than SP.
 	private bool btl_bp_skill(int skl)
 	{
-		return skl >= KEY_DIR_16 && skl < 154 || skl >= 214;
+		return skl >= 30 && skl < 154 || skl >= 214;
 	}
 
 	// What skill skl costs actor now: SP for magic, BP for the gauge's skills; -1 when short.
@@ -530,7 +531,7 @@ public partial class gameSystem
 			btl_msg_log_set(app, name, japan ? item_nam_tbl[btl_skl] : e_item_nam_tbl[btl_skl], 20);
 		} else if (app.selBtl == 2) {
 			int skl = (btl_skl & 0xfff) - 1;
-			int partner = btl_narabi_idx_get(app, btl_skl >> KEY_DIR_SC_UP & KEY_DIR_1);
+			int partner = btl_narabi_idx_get(app, btl_skl >> 12 & 15);
 			app.btl_chr_sp_write[actor] -= skill_data_tbl[skl][0];
 			app.btl_chr_sp_write[partner] -= skill_data_tbl[skl][0];
 			app.bcombo_ply_flg = true;
@@ -629,7 +630,7 @@ public partial class gameSystem
 				heal = System.Math.Min(heal, app.btl_chr_hp_max[t] - app.btl_chr_hp_write[t]);
 				app.btl_chr_hp_write[t] += app.btl_chr_hp_write[t] > 0 ? heal : 0;
 				dam_draw_req(app, t, -heal, 0, 0, 0);
-			} else if (act == KEY_DIR_8 || act == 92) {
+			} else if (act == 22 || act == 92) {
 				if (app.btl_chr_hp_write[t] == 0) {
 					app.btl_chr_hp_write[t] = app.btl_chr_hp_max[t] / 4;
 					app.btl_chr_flg[t] &= ~32;
@@ -640,9 +641,9 @@ public partial class gameSystem
 					btl_msg_log_set(app, "", app.steal_msg[m], 20);
 				}
 			} else if (act != 3) {
-				bool reflect = skl < KEY_DIR_16 && (app.btl_chr_flg[t] & 0x2000) != 0;
+				bool reflect = skl < 30 && (app.btl_chr_flg[t] & 0x2000) != 0;
 				for (int h = 0; h < hits && app.btl_chr_hp_write[t] > 0; h++) {
-					int dam = skl < KEY_DIR_16 ? btl_mag_calc(app, actor, t, power) : btl_dam_calc(app, actor, t, power);
+					int dam = skl < 30 ? btl_mag_calc(app, actor, t, power) : btl_dam_calc(app, actor, t, power);
 					if (reflect) {
 						app.ref_dam_pt -= dam;
 					} else {
@@ -693,7 +694,7 @@ public partial class gameSystem
 	// The party is down: the same enemies again from the start, or the title.
 	private void game_end_chk(GameLib app)
 	{
-		if (app.btl_pha != 8 && app.btl_pha != 5 && app.btl_chr_max > 0 && living_chr_get(app, 0) == 0 && app.btl_pha != KEY_DIR_14) {
+		if (app.btl_pha != 8 && app.btl_pha != 5 && app.btl_chr_max > 0 && living_chr_get(app, 0) == 0 && app.btl_pha != 28) {
 			app.btl_pha = 8;
 			sel_ctrl_init(app, 1, 0, 2);
 		}

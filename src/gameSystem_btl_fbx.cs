@@ -34,7 +34,7 @@ public partial class gameSystem
 					}
 				}
 				if( app.shadow_use_flg == false ){
-					for( i = KEY_DIR_30 ; i <= KEY_DIR_MOVE ; i++ ){
+					for( i = 44 ; i <= 49 ; i++ ){
 						if( GSYS.gobj3d_tbl[i] != null ){
 							GSYS.gobj3d_tbl[i] = null;
 						}
@@ -58,7 +58,7 @@ public partial class gameSystem
 			System.GC.WaitForPendingFinalizers();
 			System.GC.Collect();
 		}else{
-			for( i = 0 ; i < app.sys_save[KEY_DIR_29] ; i++ ){
+			for( i = 0 ; i < app.sys_save[43] ; i++ ){
 				if( GSYS.gobj3d_tbl[0 + i] != null ){
 				    btl_animation_gobj_clear( i );
 					GSYS.gobj3d_tbl[0 + i] = null;
@@ -75,7 +75,7 @@ public partial class gameSystem
 				}
 			}
 
-			image_delete( app , KEY_DIR_18 );
+			image_delete( app , 32 );
 			Resources.UnloadUnusedAssets();
 			System.GC.Collect();
 			System.GC.WaitForPendingFinalizers();
@@ -103,15 +103,15 @@ public partial class gameSystem
 			if( app.scr_hensu[317] != 175 && app.scr_hensu[317] != 180 ){
 				for( i = app.btl_ply_max ; i < app.btl_chr_max ; i++ ){
 					// When this bit is set, the monster is reloaded with texture variant
-					// KEY_DIR_13 instead of its own color.
+					// 27 instead of its own color.
 					if( (app.btl_chr_flg2[i] & 134217728) != 0 ){
-						btl_mon_fbx_road( app , app.btl_chr_img_no[i] , KEY_DIR_13 , i-app.btl_ply_max , -1 );
+						btl_mon_fbx_road( app , app.btl_chr_img_no[i] , 27 , i-app.btl_ply_max , -1 );
 					}else{
 						btl_mon_fbx_road( app , app.btl_chr_img_no[i] , app.btl_chr_col_no[i] , i-app.btl_ply_max , -1 );
 					}
 					if( app.shadow_use_flg == false ){
-						GSYS.fbx_data_read( (KEY_DIR_30+(i-app.btl_ply_max)) , "cha/S" );
-						GSYS.obj_parent_set(8+(i-app.btl_ply_max),(KEY_DIR_30+(i-app.btl_ply_max)),"shadow");
+						GSYS.fbx_data_read( (44+(i-app.btl_ply_max)) , "cha/S" );
+						GSYS.obj_parent_set(8+(i-app.btl_ply_max),(44+(i-app.btl_ply_max)),"shadow");
 					}
 					g3d_col_set_chr( app , i , app.btl_chr_col[i,0] , app.btl_chr_col[i,1] , app.btl_chr_col[i,2] , app.btl_chr_alpha_now[i] , 0 );
 				}
@@ -120,15 +120,15 @@ public partial class gameSystem
 			btl_alpha_pos_rreset( app );
 			GSYS.btl_release_tex_flg = false;
 		}else{
-			for( i = 0 ; i < app.sys_save[KEY_DIR_29] ; i++ ){
+			for( i = 0 ; i < app.sys_save[43] ; i++ ){
 				GSYS.fbx_data_read( (0+i) , "cha/cha0"+i );
 				btl_chr_material_set( (0+i) );
 				cha_btl_trans_obj_set( app , i , 0 );
 				btl_animation_gobj_set( i );
 
 				if( app.shadow_use_flg == false ){
-					GSYS.fbx_data_read( (KEY_DIR_22+i) , "cha/S" );
-					GSYS.obj_parent_set((0+i),(KEY_DIR_22+i),"shadow");
+					GSYS.fbx_data_read( (36+i) , "cha/S" );
+					GSYS.obj_parent_set((0+i),(36+i),"shadow");
 				}
 			}
 		}
@@ -176,7 +176,7 @@ public partial class gameSystem
 					g3d_col_set_chr( app , i , 1f , 1f , 1f , 1f , 6 );
 					if( GSYS.cobj_data_obj[(0+e)] != null ){
 						GSYS.cobj_data_obj[(0+e)].animation.playAutomatically = false;
-						for( ea = 0 ; ea < KEY_DIR_8 ; ea++ ){	//アニメーション構成数分繰り返し
+						for( ea = 0 ; ea < 22 ; ea++ ){	//アニメーション構成数分繰り返し
 							GSYS.cobj_data_obj[(0+e)].animation[anime_name_tbl[ea]].layer = anime_layer_tbl[ea];
 						}
 					}
@@ -243,10 +243,10 @@ public partial class gameSystem
 
 					if( app.shadow_use_flg == false ){
 						if( mode == 0 ){
-							GSYS.fbx_data_read( (KEY_DIR_22+e) , "cha/S" );
+							GSYS.fbx_data_read( (36+e) , "cha/S" );
 						}
 						if( mode == 0 ){
-							GSYS.obj_parent_set((0+e),(KEY_DIR_22+e),"shadow");
+							GSYS.obj_parent_set((0+e),(36+e),"shadow");
 						}
 					}
 				}else{
@@ -270,7 +270,7 @@ public partial class gameSystem
 					g3d_col_set_chr( app , i , 1f , 1f , 1f , 1f , 6 );
 					if( GSYS.cobj_data_obj[(0+e)] != null ){
 						GSYS.cobj_data_obj[(0+e)].animation.playAutomatically = false;
-						for( ea = 0 ; ea < KEY_DIR_8 ; ea++ ){	//アニメーション構成数分繰り返し
+						for( ea = 0 ; ea < 22 ; ea++ ){	//アニメーション構成数分繰り返し
 							GSYS.cobj_data_obj[(0+e)].animation[anime_name_tbl[ea]].layer = anime_layer_tbl[ea];
 						}
 					}
@@ -323,20 +323,20 @@ public partial class gameSystem
 		if( pos == -1 || GSYS.btl_release_tex_flg2 == true ){	//「２」はバトルシーンのたたかわないコマンドのときに無理矢理エフェクトを更新するので２を入れている
 			type = 1;
 		}
-		if( img_no < KEY_DIR_21 ){				//敵キャラ
+		if( img_no < 35 ){				//敵キャラ
 			if( pos != -1 ){
 				GSYS.fbx_data_read( (8+no),"mon/mon"+string.Format("{0:D2}",img_no) );
 			}
 			// This monster has no textures of its own and borrows the ones from the preceding
 			// image number.
-			if( img_no == KEY_DIR_6 ){	//ばくだんベビー
+			if( img_no == 20 ){	//ばくだんベビー
 				makeTexture_png_sub( (8+no) , (108+no) , ("mon/mon"+string.Format("{0:D2}",(img_no-1))+"p"+col) , 0 , 1 , type );
 			}else{
 				makeTexture_png_sub( (8+no) , (108+no) , ("mon/mon"+string.Format("{0:D2}",img_no)+"p"+col) , 0 , 1 , type );
 			}
 		}else{									//ボス
 			if( pos != -1 ){
-				GSYS.fbx_data_read( (8+no),"mon/boss"+string.Format("{0:D2}",(img_no-KEY_DIR_21)) );
+				GSYS.fbx_data_read( (8+no),"mon/boss"+string.Format("{0:D2}",(img_no-35)) );
 			}
 			// Bosses have no separate PNG texture. The flag stops the release pass from unloading
 			// texture slots 108 to 152.
@@ -345,7 +345,7 @@ public partial class gameSystem
 		// Placement, random start motion and shadow removal run only when a real position is
 		// given. Reloads with -1 keep the existing transform.
 		if( pos >= 0 ){
-			M_animate2_sub( (8+no),((int)srnd( app ))%KEY_DIR_16,true );
+			M_animate2_sub( (8+no),((int)srnd( app ))%30,true );
 			cobj_ani_type[(8+no)] = 0;
 			M_postTranslate2( (8+no) , emy_pos_get( app , (no+app.btl_ply_max) , pos , 0 ) , emy_pos_get( app , (no+app.btl_ply_max) , pos , 1 ) , emy_pos_get( app , (no+app.btl_ply_max) , pos , 2 ) );
 			M_postRotate2( (8+no) , emy_pos_get( app , (no+app.btl_ply_max) , pos , 3 ) , emy_pos_get( app , (no+app.btl_ply_max) , pos , 4 ) , emy_pos_get( app , (no+app.btl_ply_max) , pos , 5 ) );
@@ -378,7 +378,7 @@ public partial class gameSystem
 		// The cultist boss keeps nine animations per job type, so its offset is job type times 9.
 		// For job type 2, index 1 becomes 19.
 		int ani_idx = eani_idx;
-		if( app.btl_chr_img_no[eidx] == KEY_DIR_23 && app.boss_job_type > 0 ){		//ボス邪教徒
+		if( app.btl_chr_img_no[eidx] == 37 && app.boss_job_type > 0 ){		//ボス邪教徒
 			ani_idx += app.boss_job_type*9;
 		}
 		return ani_idx;
@@ -394,21 +394,21 @@ public partial class gameSystem
 		if( GSYS.cobj_data_obj[(8+emy_idx)] != null ){
 			ani_state = GSYS.cobj_data_obj[(8+emy_idx)].animation[emy_anime_name_tbl[btl_emy_ani_idx_chk( app , (emy_idx+app.btl_ply_max) , 0 )]];
 			// The idle loop is restarted by hand once it reaches its end. At that point a random
-			// roll below KEY_DIR_1 out of 100 plays the other motion. The bit test on monster data
+			// roll below 15 out of 100 plays the other motion. The bit test on monster data
 			// switches to the second idle/other pair, indexes 2 and 3.
-			if( cobj_ani_type[(8+emy_idx)] == btl_emy_ani_idx_chk( app , (emy_idx+app.btl_ply_max) , 0 ) && ani_state.time >= ani_state.length && (app.monster_dat_tbl[emy_idx][KEY_DIR_7] & SYS_KEY_BUTTON_ON) == 0 ){
+			if( cobj_ani_type[(8+emy_idx)] == btl_emy_ani_idx_chk( app , (emy_idx+app.btl_ply_max) , 0 ) && ani_state.time >= ani_state.length && (app.monster_dat_tbl[emy_idx][21] & 256) == 0 ){
 				ani_state.time = 0;
 				if( GSYS.cobj_data_obj[(8+emy_idx)].animation.IsPlaying( emy_anime_name_tbl[btl_emy_ani_idx_chk( app , (emy_idx+app.btl_ply_max) , 1 )] ) == false ){
-					if( ((int)srnd(app))%100 < KEY_DIR_1 ){
+					if( ((int)srnd(app))%100 < 15 ){
 						btl_emy_animation_req( emy_idx , btl_emy_ani_idx_chk( app , (emy_idx+app.btl_ply_max) , 1 ) , 0.1f , 1 );
 					}
 				}
-			}else if( (app.monster_dat_tbl[emy_idx][KEY_DIR_7] & SYS_KEY_BUTTON_ON) != 0 ){
+			}else if( (app.monster_dat_tbl[emy_idx][21] & 256) != 0 ){
 				ani_state = GSYS.cobj_data_obj[(8+emy_idx)].animation[emy_anime_name_tbl[btl_emy_ani_idx_chk( app , (emy_idx+app.btl_ply_max) , 2 )]];
 				if( cobj_ani_type[(8+emy_idx)] == btl_emy_ani_idx_chk( app , (emy_idx+app.btl_ply_max) , 2 ) && ani_state.time >= ani_state.length ){
 					ani_state.time = 0;
 					if( GSYS.cobj_data_obj[(8+emy_idx)].animation.IsPlaying( emy_anime_name_tbl[btl_emy_ani_idx_chk( app , (emy_idx+app.btl_ply_max) , 3 )] ) == false ){
-						if( ((int)srnd(app))%100 < KEY_DIR_1 ){
+						if( ((int)srnd(app))%100 < 15 ){
 							btl_emy_animation_req( emy_idx , btl_emy_ani_idx_chk( app , (emy_idx+app.btl_ply_max) , 3 ) , 0.1f , 1 );
 						}
 					}
@@ -458,18 +458,18 @@ public partial class gameSystem
 			if( cobj_ani_type[(0+cha)] == motion_chg_chk( app , idx , 0 ) && ani_state.time >= ani_state.length ){
 				ani_state.time = 0;
 				if( GSYS.cobj_data_obj[(0+cha)].animation.IsPlaying( c_ani_name[(mode*2+1)] ) == false ){
-					if( ((int)srnd(app))%100 < KEY_DIR_1 ){
+					if( ((int)srnd(app))%100 < 15 ){
 						btl_animation_req( (0+cha),motion_chg_chk( app , idx , 1 ) , 0f , 0 );
 						// The partner effect runs only when the partner variable holds one of
 						// these values. The old comment says these are the cases where the partner
 						// is the hero.
-						if( app.scr_hensu[299] == KEY_DIR_3 || app.scr_hensu[299] == KEY_DIR_4 || app.scr_hensu[299] == KEY_DIR_12 || app.scr_hensu[299] == KEY_DIR_15 || app.scr_hensu[299] == KEY_DIR_22 || app.scr_hensu[299] == 1 ){	//パートナーが主人公
+						if( app.scr_hensu[299] == 17 || app.scr_hensu[299] == 18 || app.scr_hensu[299] == 26 || app.scr_hensu[299] == 29 || app.scr_hensu[299] == 36 || app.scr_hensu[299] == 1 ){	//パートナーが主人公
 							// The effect start index is saved, replaced for this one request, and
 							// then put back, so other effects keep their own slot range.
 							efe_idx = shared_data.efe_req_idx_start;
-							shared_data.efe_req_idx_start = KEY_DIR_ANA_ALL;
+							shared_data.efe_req_idx_start = 50;
 							efe_pos_set( app , idx , 0 );
-							effect_request( 263 , app.efe_pos[0] , (app.efe_pos[1]+KEY_DIR_6) , app.efe_pos[2] , ((int)(idx)+1) , 0 , btl_efe_size_get(app,((int)(idx))) , tag_pos_vec_get( app , (int)(idx) ) , tag_pos_vec_get( app , (int)(idx) ) );
+							effect_request( 263 , app.efe_pos[0] , (app.efe_pos[1]+20) , app.efe_pos[2] , ((int)(idx)+1) , 0 , btl_efe_size_get(app,((int)(idx))) , tag_pos_vec_get( app , (int)(idx) ) , tag_pos_vec_get( app , (int)(idx) ) );
 							shared_data.efe_req_idx_start = ((short)(efe_idx));
 							// req_efe_idx is decreased to offset the request counted by
 							// effect_request. Without this, the pause state (press button) is

@@ -31,7 +31,7 @@ public partial class gameSystem
 
 	void mov_rol_req_reset(GameLib app)
 	{
-		for (int chr = 0; chr < KEY_DIR_16; chr++) {
+		for (int chr = 0; chr < 30; chr++) {
 			for (int req = 0; req < 6; req++) {
 				app.btl_chr_trans_req[chr, req] = -1;
 			}
@@ -41,7 +41,7 @@ public partial class gameSystem
 				app.btl_chr_trans_reqf[chr, req].z = 0f;
 			}
 		}
-		for (int chr = 0; chr < KEY_DIR_16; chr++) {
+		for (int chr = 0; chr < 30; chr++) {
 			for (int req = 0; req < 4; req++) {
 				app.btl_chr_rotate_req[chr, req] = -1;
 			}
@@ -53,7 +53,7 @@ public partial class gameSystem
 
 	void act_tbl_copy(GameLib app)
 	{
-		for (int que = 0; que < KEY_DIR_SC_UP; que++) {
+		for (int que = 0; que < 12; que++) {
 			app.keep_act_que_tbl[que, 0] = app.btl_act_que_tbl[que];
 			app.keep_act_que_tbl[que, 1] = 0;
 		}
@@ -71,7 +71,7 @@ public partial class gameSystem
 			act_tbl_copy(app);
 			return 0;
 		}
-		for (int que = 0; que < KEY_DIR_SC_UP; que++) {
+		for (int que = 0; que < 12; que++) {
 			if (app.keep_act_que_tbl[que, 0] != app.btl_act_que_tbl[que]) {
 				changed = 1;
 				if (mode == 1) {
@@ -87,13 +87,13 @@ public partial class gameSystem
 	}
 
 	/// <summary>
-	/// Returns KEY_DIR_SC_UP when dat is not in the kept queue.
+	/// Returns 12 when dat is not in the kept queue.
 	/// </summary>
 	int keep_act_tbl_idx_get(GameLib app, int dat)
 	{
 		int que;
 
-		for (que = 0; que < KEY_DIR_SC_UP; que++) {
+		for (que = 0; que < 12; que++) {
 			if (app.keep_act_que_tbl[que, 0] == dat) {
 				break;
 			}
@@ -121,18 +121,17 @@ public partial class gameSystem
 
 	int bskill_pw_get(GameLib app, int skl_idx, int pow, int mode)
 	{
-		if (skl_idx >= KEY_DIR_16 && skl_idx < 150) {
-			// Level slot is shared by the three tiers of a weapon skill group, chosen by (id -
-			// KEY_DIR_16) / 3.
-			int skl_lv = app.scr_hensu[1155 + (skl_idx - KEY_DIR_16) / 3];
+		if (skl_idx >= 30 && skl_idx < 150) {
+			// Level slot is shared by the three tiers of a weapon skill group, chosen by (id - 30) / 3.
+			int skl_lv = app.scr_hensu[1155 + (skl_idx - 30) / 3];
 
 			if (app.battle_flg && app.blvup_efe_req_flg) {
 				skl_lv--;
 			}
 			if (mode == 0) {
-				// Mode 0 scales by a share of the base, e.g. pow 100, level 12, KEY_DIR_6 = 6
-				// gives 100 + 200 = 300; modes 1 and 2 add a flat bonus.
-				pow += pow * skl_lv / KEY_DIR_6;
+				// Mode 0 scales by a share of the base, e.g. pow 100 at level 12 gives
+				// 100 + 60 = 160; modes 1 and 2 add a flat bonus.
+				pow += pow * skl_lv / 20;
 			} else if (mode == 1) {
 				pow += skl_lv / 2;
 			} else if (mode == 2) {
@@ -144,19 +143,19 @@ public partial class gameSystem
 
 	/// <summary>
 	/// Weapon skills come in groups of three tiers; the id is first rounded down to its group's
-	/// base, e.g. with KEY_DIR_16 = 16, skill 23 becomes 22, and that group shares one level and
+	/// base, e.g. skill 35 becomes 33, and that group shares one level and
 	/// one experience slot.
 	/// </summary>
 	void bskill_exp_add(GameLib app, int idx, int skl_idx)
 	{
-		if (skl_idx >= KEY_DIR_16 && skl_idx < 150) {
-			skl_idx -= (skl_idx - KEY_DIR_16) % 3;
+		if (skl_idx >= 30 && skl_idx < 150) {
+			skl_idx -= (skl_idx - 30) % 3;
 
 			int chr = app.scr_hensu[269 + idx];
 			int tbl_idx;
-			int lv_idx = 1155 + (skl_idx - KEY_DIR_16) / 3;
-			int exp_idx = 1195 + (skl_idx - KEY_DIR_16) / 3;
-			int bit_base = 602 + chr * KEY_DIR_1;
+			int lv_idx = 1155 + (skl_idx - 30) / 3;
+			int exp_idx = 1195 + (skl_idx - 30) / 3;
+			int bit_base = 602 + chr * 15;
 			short add_exp = 1;
 
 			// Cleared before any gain so the level-up effect is requested only when this call
@@ -169,7 +168,7 @@ public partial class gameSystem
 					add_exp += add_exp;
 				}
 				app.scr_hensu[exp_idx] += (short)(add_exp * (app.debBSklExpFlg + 1));
-				tbl_idx = (skl_idx - KEY_DIR_16) / 3;
+				tbl_idx = (skl_idx - 30) / 3;
 				// A single gain can pass several thresholds; the loop keeps spending leftover
 				// experience until it falls short of the next requirement.
 				do {
@@ -178,17 +177,17 @@ public partial class gameSystem
 						app.scr_hensu[lv_idx]++;
 						// On reaching the top tier the middle-tier bit is swapped for the top-tier
 						// bit, and an equipped middle tier in slot 992 is upgraded to match.
-						if (app.scr_hensu[lv_idx] + 1 >= KEY_DIR_ANA_ALL) {
-							if (sint_bit_get(app, app.scr_hensu, bit_base, KEY_DIR_1, skl_idx + 3) == 0) {
-								sint_bit_set(app, app.scr_hensu, bit_base, KEY_DIR_1, skl_idx + 2, 0);
-								sint_bit_set(app, app.scr_hensu, bit_base, KEY_DIR_1, skl_idx + 3, 1);
+						if (app.scr_hensu[lv_idx] + 1 >= 50) {
+							if (sint_bit_get(app, app.scr_hensu, bit_base, 15, skl_idx + 3) == 0) {
+								sint_bit_set(app, app.scr_hensu, bit_base, 15, skl_idx + 2, 0);
+								sint_bit_set(app, app.scr_hensu, bit_base, 15, skl_idx + 3, 1);
 								if (app.scr_hensu[984 + chr] == 1 && app.scr_hensu[992 + chr] == skl_idx + 1) {
 									app.scr_hensu[992 + chr] = (short)(skl_idx + 2);
 								}
 							}
-						} else if (app.scr_hensu[lv_idx] + 1 >= KEY_DIR_6 && sint_bit_get(app, app.scr_hensu, bit_base, KEY_DIR_1, skl_idx + 2) == 0) {
-							sint_bit_set(app, app.scr_hensu, bit_base, KEY_DIR_1, skl_idx + 1, 0);
-							sint_bit_set(app, app.scr_hensu, bit_base, KEY_DIR_1, skl_idx + 2, 1);
+						} else if (app.scr_hensu[lv_idx] + 1 >= 20 && sint_bit_get(app, app.scr_hensu, bit_base, 15, skl_idx + 2) == 0) {
+							sint_bit_set(app, app.scr_hensu, bit_base, 15, skl_idx + 1, 0);
+							sint_bit_set(app, app.scr_hensu, bit_base, 15, skl_idx + 2, 1);
 							if (app.scr_hensu[984 + chr] == 1 && app.scr_hensu[992 + chr] == skl_idx) {
 								app.scr_hensu[992 + chr] = (short)(skl_idx + 1);
 							}
@@ -223,23 +222,23 @@ public partial class gameSystem
 		}
 
 		int wep_type = get_wep_type(app, chr, 0);
-		int skl_end = KEY_DIR_16 + (wep_type + 1) * KEY_DIR_16;
-		int bit_base = 602 + chr * KEY_DIR_1;
+		int skl_end = 30 + (wep_type + 1) * 30;
+		int bit_base = 602 + chr * 15;
 
 		if (skl_end > 150) {
 			skl_end = 150;
 		}
 		// A skill is unlocked only when none of its three tiers is already held; in mode 0 it is
-		// also added to the battle's newly learned list, which holds at most KEY_DIR_16 entries.
-		for (int skl = KEY_DIR_16 + wep_type * KEY_DIR_16; skl < skl_end; skl += 3) {
+		// also added to the battle's newly learned list, which holds at most 30 entries.
+		for (int skl = 30 + wep_type * 30; skl < skl_end; skl += 3) {
 			if (app.scr_hensu[738 + chr] + 1 >= skill_data_tbl[skl][6]
-				&& sint_bit_get(app, app.scr_hensu, bit_base, KEY_DIR_1, skl + 1) == 0
-				&& sint_bit_get(app, app.scr_hensu, bit_base, KEY_DIR_1, skl + 2) == 0
-				&& sint_bit_get(app, app.scr_hensu, bit_base, KEY_DIR_1, skl + 3) == 0) {
-				sint_bit_set(app, app.scr_hensu, bit_base, KEY_DIR_1, skl + 1, 1);
+				&& sint_bit_get(app, app.scr_hensu, bit_base, 15, skl + 1) == 0
+				&& sint_bit_get(app, app.scr_hensu, bit_base, 15, skl + 2) == 0
+				&& sint_bit_get(app, app.scr_hensu, bit_base, 15, skl + 3) == 0) {
+				sint_bit_set(app, app.scr_hensu, bit_base, 15, skl + 1, 1);
 				if (mode == 0) {
 					int get_idx = now_get_skill_max(app, idx);
-					if (get_idx < KEY_DIR_16) {
+					if (get_idx < 30) {
 						app.btl_get_skill[idx][get_idx] = (short)(skl + 1);
 					}
 				}
@@ -358,12 +357,12 @@ public partial class gameSystem
 		for (int skl = skl_st_end[h_zoku][0]; skl < skl_st_end[h_zoku][1]; skl++) {
 			if (skill_data_tbl[skl][6] >= 0
 				&& skill_data_tbl[skl][6] <= app.scr_hensu[896 + chr + h_zoku * 8] + 1
-				&& sint_bit_get(app, app.scr_hensu, 602 + chr * KEY_DIR_1, KEY_DIR_1, skl + 1) == 0) {
-				sint_bit_set(app, app.scr_hensu, 602 + chr * KEY_DIR_1, KEY_DIR_1, skl + 1, 1);
+				&& sint_bit_get(app, app.scr_hensu, 602 + chr * 15, 15, skl + 1) == 0) {
+				sint_bit_set(app, app.scr_hensu, 602 + chr * 15, 15, skl + 1, 1);
 				// Only members in battle record newly learned spells for the result display.
 				if (idx < app.btl_ply_max) {
 					int get_idx = now_get_skill_max(app, idx);
-					if (get_idx < KEY_DIR_16) {
+					if (get_idx < 30) {
 						app.btl_get_skill[idx][get_idx] = (short)(skl + 1);
 					}
 				}
@@ -375,7 +374,7 @@ public partial class gameSystem
 	{
 		for (int chr = 0; chr < 4; chr++) {
 			app.get_skill_tbl_idx[chr] = 0;
-			for (int skl = 0; skl < KEY_DIR_16; skl++) {
+			for (int skl = 0; skl < 30; skl++) {
 				app.btl_get_skill[chr][skl] = 0;
 			}
 		}
@@ -386,15 +385,15 @@ public partial class gameSystem
 		btl_chr_obj_layer_reset();
 		GSYS.route_ctrl_init(1);
 		ply_next_pos_init(app);
-		shared_data.sys_window_flg |= KEY_DIR_18;
+		shared_data.sys_window_flg |= 32;
 		shared_data.key_spr_not_draw = 1;
 		btl_retry_data_init(app);
 		ctl_img_free(app);
 		map_chr_img_free(app);
 		keep_read_tex_name_reset();
 		image_delete(app, 11);
-		image_delete(app, KEY_DIR_MOVE);
-		image_delete(app, KEY_DIR_25);
+		image_delete(app, 49);
+		image_delete(app, 39);
 		menu_bup_sub_img_del(app);
 		app_image_delate(app);
 		app.map_op_del_flg = true;
@@ -406,7 +405,7 @@ public partial class gameSystem
 			layer_zoom[1] = 1f;
 		}
 		draw_now_loading(app, app.sysTim, icade_col_par_get());
-		app.gamPha = KEY_DIR_MOVE;
+		app.gamPha = PHA_BTL_INI_MAP;
 
 		// Collect, then wait for finalizers, then collect again, so objects released by finalizers
 		// are also freed before battle assets load.
@@ -417,27 +416,27 @@ public partial class gameSystem
 		// Brings the number of loaded character models in line with the saved party size by
 		// deleting extras or loading missing ones, along with their shadows when not otherwise
 		// drawn.
-		if (app.def_chr_obj_num > app.sys_save[KEY_DIR_29]) {
-			for (int chr = app.sys_save[KEY_DIR_29]; chr < app.def_chr_obj_num; chr++) {
+		if (app.def_chr_obj_num > app.sys_save[43]) {
+			for (int chr = app.sys_save[43]; chr < app.def_chr_obj_num; chr++) {
 				btl_animation_gobj_clear(chr);
 				deleteGameObjectRec(chr);
 				if (!app.shadow_use_flg) {
-					deleteGameObjectRec(KEY_DIR_22 + chr);
+					deleteGameObjectRec(36 + chr);
 				}
 			}
-		} else if (app.def_chr_obj_num < app.sys_save[KEY_DIR_29]) {
-			for (int chr = app.def_chr_obj_num; chr < app.sys_save[KEY_DIR_29]; chr++) {
+		} else if (app.def_chr_obj_num < app.sys_save[43]) {
+			for (int chr = app.def_chr_obj_num; chr < app.sys_save[43]; chr++) {
 				GSYS.fbx_data_read(chr, "cha/cha0" + chr);
 				btl_chr_material_set(chr);
 				cha_btl_trans_obj_set(app, chr, 0);
 				btl_animation_gobj_set(chr);
 				if (!app.shadow_use_flg) {
-					GSYS.fbx_data_read(KEY_DIR_22 + chr, "cha/S");
-					GSYS.obj_parent_set(chr, KEY_DIR_22 + chr, "shadow");
+					GSYS.fbx_data_read(36 + chr, "cha/S");
+					GSYS.obj_parent_set(chr, 36 + chr, "shadow");
 				}
 			}
 		}
-		app.def_chr_obj_num = app.sys_save[KEY_DIR_29];
+		app.def_chr_obj_num = app.sys_save[43];
 	}
 
 	void pha_btl_retry_ini(GameLib app)
@@ -450,7 +449,7 @@ public partial class gameSystem
 		app.scr_flg[59] = 0;
 		app.snow_btl_map_flg = false;
 		app.btl_pause_flg = 0;
-		app.gamPha = KEY_DIR_19;
+		app.gamPha = PHA_BTL_RETRY_INI_MAP;
 		app.sftKeyChg = 0;
 		app.ply_stat_draw_flg = 1;
 		// On a retry the battle images and voices already loaded are kept.
@@ -461,7 +460,7 @@ public partial class gameSystem
 		draw_now_loading(app, app.sysTim, icade_col_par_get());
 
 		for (int chr = 0; chr < 6; chr++) {
-			if (chr < app.sys_save[KEY_DIR_29] && GSYS.cobj_data_obj[chr] != null) {
+			if (chr < app.sys_save[43] && GSYS.cobj_data_obj[chr] != null) {
 				chr_btl_animation_all_stop(app, chr, -1);
 				GSYS.cobj_data_obj[chr].transform.rotation = Quaternion.identity;
 				GSYS.cobj_data_obj[chr].transform.position = Vector3.zero;
@@ -489,7 +488,7 @@ public partial class gameSystem
 		if (app.scr_btl_field < 0) {
 			if (app.scr_hensu[299] < 4) {
 				if (app.scr_hensu[299] == 1) {
-					field = KEY_DIR_SC_DN;
+					field = 13;
 				} else {
 					// Map tiles are 60 units wide; the low 16 bits of the tile data are used to
 					// choose the field type.
@@ -497,11 +496,11 @@ public partial class gameSystem
 					int map_y = app.gchr_y[app.plyIdx] / 60;
 					int chip = app.map_data_put[map_x][map_y] & 65535;
 
-					if (app.scr_flg[KEY_DIR_23] == 1) {
+					if (app.scr_flg[37] == 1) {
 						field = 4;
-					} else if (chip <= KEY_DIR_7) {
+					} else if (chip <= 21) {
 						field = 3;
-					} else if (chip >= KEY_DIR_19 && chip <= KEY_DIR_MAX) {
+					} else if (chip >= 33 && chip <= 56) {
 						field = 2;
 					} else {
 						field = 1;
@@ -531,7 +530,7 @@ public partial class gameSystem
 			btl_voi_all_release();
 			btl_map_png_set(app, field);
 		}
-		app.gamPha = KEY_DIR_ANA_ALL3;
+		app.gamPha = PHA_BTL_INI_MAP2;
 		draw_now_loading(app, app.sysTim, icade_col_par_get());
 	}
 
@@ -547,7 +546,7 @@ public partial class gameSystem
 		app.selMnu = 0;
 		app.selBtl = 0;
 		app.map_rewrite_flg = 1;
-		app.gamPha = KEY_DIR_20;
+		app.gamPha = PHA_BTL;
 		app.btl_pha = 0;
 		app.joy_wait = 2;
 		app.btl_mst_max = 0;
@@ -580,7 +579,7 @@ public partial class gameSystem
 		app.btl_emy_max_lv = 0;
 		app.emy_iwa_num = 0;
 		app.emy_takara_num = 0;
-		app.gamPha = 75;
+		app.gamPha = PHA_BTL_CHR_LOAD;
 		app.ply_fbx_load_idx = 0;
 		draw_now_loading(app, app.sysTim, icade_col_par_get());
 	}

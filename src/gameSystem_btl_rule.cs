@@ -305,7 +305,7 @@ public partial class gameSystem
 	private int now_get_skill_max(GameLib app, int idx)
 	{
 		int n = 0;
-		while (n < KEY_DIR_16 && app.btl_get_skill[idx][n] != 0) {
+		while (n < 30 && app.btl_get_skill[idx][n] != 0) {
 			n++;
 		}
 		return n;

@@ -2,9 +2,9 @@ public partial class gameSystem
 {
 	private void btl_skl_motion_reset(gameSystem.GameLib app)
 	{
-		// Only party members act here: queue head below btl_ply_max and the KEY_DIR_2 bit of
+		// Only party members act here: queue head below btl_ply_max and the 0x10 bit of
 		// other_flg clear; otherwise the pose is left as is.
-		if (app.btl_act_que_tbl[0] < app.btl_ply_max && (app.other_flg & KEY_DIR_2) == 0)
+		if (app.btl_act_que_tbl[0] < app.btl_ply_max && (app.other_flg & 16) == 0)
 		{
 			// Both branches of the motion-type test currently request the same poses.
 			if (this.skl_hatudou_motion_type[(int)app.skillIdxSta] == 0)
@@ -52,7 +52,7 @@ public partial class gameSystem
 		int actorNo = app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]];
 		// Upper bits of skl_no name the partner; the low 12 bits hold the skill index plus one, so
 		// 1 maps to index 0.
-		int partnerNo = (int)((short)(skl_no >> KEY_DIR_SC_UP & KEY_DIR_1));
+		int partnerNo = (int)((short)(skl_no >> 12 & 15));
 		short skillIdx = (short)((skl_no & 4095) - 1);
 		// Result 0 means usable; it stays 1 when the partner is not found.
 		int result = 1;
@@ -67,8 +67,8 @@ public partial class gameSystem
 					partnerIdx = this.btl_narabi_idx_get(app, partnerNo);
 					result = this.skill_use_chk(app, partnerNo, (int)skillIdx, app.btl_chr_sp_write[partnerIdx], 1);
 					// Partner must be alive, free of these states, not berserk, facing zero
-					// vector, and scr_hensu[KEY_DIR_6] at least 156, or the skill is refused.
-					if ((int)app.btl_chr_hp_write[partnerIdx] <= 0 || (app.btl_chr_stat[partnerIdx] & 3072) != 0 || (app.btl_chr_flg2[partnerIdx] & 33554480) != 0 || this.berserker_chk(app, partnerIdx) != 0 || (app.btl_chr_flg[partnerIdx] & 4) != 0 || app.scr_hensu[KEY_DIR_6] < 156 || app.btl_chr_vector[partnerIdx] != 0)
+					// vector, and scr_hensu[20] at least 156, or the skill is refused.
+					if ((int)app.btl_chr_hp_write[partnerIdx] <= 0 || (app.btl_chr_stat[partnerIdx] & 3072) != 0 || (app.btl_chr_flg2[partnerIdx] & 33554480) != 0 || this.berserker_chk(app, partnerIdx) != 0 || (app.btl_chr_flg[partnerIdx] & 4) != 0 || app.scr_hensu[20] < 156 || app.btl_chr_vector[partnerIdx] != 0)
 					{
 						result = 1;
 					}
@@ -82,7 +82,7 @@ public partial class gameSystem
 				{
 					partnerIdx = this.btl_narabi_idx_get(app, partnerNo);
 					result = this.skill_use_chk(app, partnerNo, (int)skillIdx, app.btl_chr_bp_write[partnerIdx], 1);
-					if ((int)app.btl_chr_hp_write[partnerIdx] <= 0 || (app.btl_chr_stat[partnerIdx] & 3072) != 0 || (app.btl_chr_flg2[partnerIdx] & 33554480) != 0 || this.berserker_chk(app, partnerIdx) != 0 || (app.btl_chr_flg[partnerIdx] & 4) != 0 || app.scr_hensu[KEY_DIR_6] < 156 || app.btl_chr_vector[partnerIdx] != 0)
+					if ((int)app.btl_chr_hp_write[partnerIdx] <= 0 || (app.btl_chr_stat[partnerIdx] & 3072) != 0 || (app.btl_chr_flg2[partnerIdx] & 33554480) != 0 || this.berserker_chk(app, partnerIdx) != 0 || (app.btl_chr_flg[partnerIdx] & 4) != 0 || app.scr_hensu[20] < 156 || app.btl_chr_vector[partnerIdx] != 0)
 					{
 						result = 1;
 					}
@@ -103,7 +103,7 @@ public partial class gameSystem
 			// Flash and a 3-unit vibration fire once, on the tick the countdown reaches zero.
 			if (app.ran_critical_flash_wait == 0)
 			{
-				app.other_flg |= SYS_KEY_BUTTON_OFF;
+				app.other_flg |= 512;
 				this.vib_time_set(app, 3);
 			}
 		}

@@ -45,22 +45,22 @@ public partial class gameSystem
 	private int skl_atk_num_get(GameLib app, int skl_no, int hp, int sp, int mode)
 	{
 		int num = skill_data_tbl[skl_no][11];
-		if (skill_data_tbl[skl_no][8] == KEY_ALL_WORK_IDX
-			|| skill_data_tbl[skl_no][9] == KEY_ALL_WORK_IDX
+		if (skill_data_tbl[skl_no][8] == 120
+			|| skill_data_tbl[skl_no][9] == 120
 			|| skill_data_tbl[skl_no][8] == 114)
 		{
 			if (mode == 0)
 			{
-				if (skill_data_tbl[skl_no][KEY_DIR_SC_DN] == 99)
+				if (skill_data_tbl[skl_no][13] == 99)
 					num = 3 + srnd(app) % 3;
 				else
-					num += ((int)(srnd(app) % (skill_data_tbl[skl_no][KEY_DIR_SC_DN] + 1)));
+					num += ((int)(srnd(app) % (skill_data_tbl[skl_no][13] + 1)));
 			}
 			else
 			{
 				if (mode == 1)
 				{
-					if (skill_data_tbl[skl_no][KEY_DIR_SC_DN] == 99)
+					if (skill_data_tbl[skl_no][13] == 99)
 					{
 						num = 3;
 					}
@@ -70,22 +70,22 @@ public partial class gameSystem
 				}
 				else
 				{
-					if (skill_data_tbl[skl_no][KEY_DIR_SC_DN] == 99)
+					if (skill_data_tbl[skl_no][13] == 99)
 					{
 						num = 5;
 					}
 					else
 					{
-						num += ((int)(skill_data_tbl[skl_no][KEY_DIR_SC_DN]));
+						num += ((int)(skill_data_tbl[skl_no][13]));
 					}
 				}
 			}
 			if (skill_data_tbl[skl_no][8] == 114)
 			{
 				num += (int)(app.scr_hensu[738 + app.scr_hensu[269 + app.btl_act_que_tbl[0]]] / 2);
-				if (num > skill_data_tbl[skl_no][KEY_DIR_SC_UP])
+				if (num > skill_data_tbl[skl_no][12])
 				{
-					num = skill_data_tbl[skl_no][KEY_DIR_SC_UP];
+					num = skill_data_tbl[skl_no][12];
 				}
 			}
 		}
@@ -109,19 +109,19 @@ public partial class gameSystem
 					{
 						if (skill_data_tbl[skl_no][11] == 2)
 						{
-							num = hp % 100 / 10 * KEY_DIR_1;
+							num = hp % 100 / 10 * 15;
 						}
 						else
 						{
 							if (skill_data_tbl[skl_no][11] == 3)
 							{
-								num = hp % 100 / 10 * KEY_DIR_6;
+								num = hp % 100 / 10 * 20;
 							}
 							else
 							{
 								if (skill_data_tbl[skl_no][11] == 4)
 								{
-									num = hp % 100 / 10 + skill_data_tbl[skl_no][KEY_DIR_SC_DN];
+									num = hp % 100 / 10 + skill_data_tbl[skl_no][13];
 								}
 								else
 								{
@@ -225,7 +225,7 @@ public partial class gameSystem
 				// Halves the chance, for example 30 becomes 15; a later check may still zero it.
 				rnd >>= 1;
 			}
-			if (status_idx == KEY_DIR_SC_DN && chr_soubi_chk(app,idx,214) != 0)
+			if (status_idx == 13 && chr_soubi_chk(app,idx,214) != 0)
 			{
 				rnd = (int)0;
 			}
@@ -242,9 +242,9 @@ public partial class gameSystem
 			{
 				rnd = 10;
 			}
-			// Enemies flagged with 256 in column KEY_DIR_7 are immune unless their number is from
+			// Enemies flagged with 256 in column 21 are immune unless their number is from
 			// 218 to 224.
-			if ((app.monster_dat_tbl[idx - app.btl_ply_max][KEY_DIR_7] & 256) != 0
+			if ((app.monster_dat_tbl[idx - app.btl_ply_max][21] & 256) != 0
 				&& (app.btl_emy_no[idx - app.btl_ply_max] < 218 || app.btl_emy_no[idx - app.btl_ply_max] >= 225))
 			{
 				rnd = (int)0;

@@ -1009,8 +1009,8 @@ public partial class gameSystem
     }
 
     /// <summary>
-    /// Frees the map images and the two font assets. The extra deletions depend on gamPha: the
-    /// value of KEY_DIR_SC_DN and 0x29 free more, and 0x29 also frees images 1 and 2.
+    /// Frees the map images and the two font assets. The extra deletions depend on gamPha: gamPha
+    /// 13 and 0x29 free more, and 0x29 also frees images 1 and 2.
     /// </summary>
     public void map_img_free(gameSystem.GameLib app)
     {
@@ -1022,7 +1022,7 @@ public partial class gameSystem
         tv.image_delete(app, 0x34);
         tv.image_delete(app, 0x2c);
         tv.image_delete(app, 0x35);
-        if (app.gamPha == KEY_DIR_SC_DN)
+        if (app.gamPha == 13)
         {
             tv.app_image_delate(app);
         }
@@ -1033,7 +1033,7 @@ public partial class gameSystem
         tv.image_delete(app, 0x36);
         tv.image_delete(app, 0x37);
         tv.image_delete(app, 0x38);
-        if ((app.gamPha == KEY_DIR_SC_DN) || (app.gamPha == 0x29))
+        if ((app.gamPha == 13) || (app.gamPha == 0x29))
         {
             tv.image_delete(app, 0);
             tv.image_delete(app, 12);

@@ -131,10 +131,10 @@ public partial class gameSystem
 		public float[,] btl_chr_scale = new float[12, 3];
 		public float[,] btl_chr_scale_kp = new float[12, 3];
 		public int[,] btl_chr_pos_dat = new int[12, 8];
-		public int[,] btl_chr_trans_req = new int[KEY_DIR_16, 6];
-		public Vector3[,] btl_chr_trans_reqf = new Vector3[KEY_DIR_16, 2];
-		public int[,] btl_chr_rotate_req = new int[KEY_DIR_16, 4];
-		public Quaternion[,] btl_chr_rotate_reqf = new Quaternion[KEY_DIR_16, 2];
+		public int[,] btl_chr_trans_req = new int[30, 6];
+		public Vector3[,] btl_chr_trans_reqf = new Vector3[30, 2];
+		public int[,] btl_chr_rotate_req = new int[30, 4];
+		public Quaternion[,] btl_chr_rotate_reqf = new Quaternion[30, 2];
 		public short[] keep_chr_narabi = new short[6];
 		public short[] keep_wep_tbl = new short[6];
 		public short[] keep_amr_tbl = new short[6];

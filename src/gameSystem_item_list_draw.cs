@@ -57,7 +57,7 @@ public partial class gameSystem
             }
             chrId = app.scr_hensu[269 + app.show_chr];
         }
-        else if (draw_type == KEY_DIR_1 || draw_type == KEY_DIR_2)
+        else if (draw_type == 15 || draw_type == 16)
         {
             if (app.selSys != 0)
             {
@@ -147,11 +147,11 @@ public partial class gameSystem
                         setShadowColor(app, 0);
                         if (japan)
                         {
-                            drawString_sub(app, "\uff2c\uff2f\uff23\uff2b\uff25\uff24", cellX + 191, cellY + KEY_DIR_30, 9);
+                            drawString_sub(app, "\uff2c\uff2f\uff23\uff2b\uff25\uff24", cellX + 191, cellY + 44, 9);
                         }
                         else
                         {
-                            drawString_sub(app, "Locked", cellX + 191, cellY + KEY_DIR_30, 9);
+                            drawString_sub(app, "Locked", cellX + 191, cellY + 44, 9);
                         }
                     }
                     else
@@ -187,24 +187,24 @@ public partial class gameSystem
                     }
                     if (draw_type == 0)
                     {
-                        // Out of battle, items lacking the KEY_DIR_2 flag in item_dat_tbl are
+                        // Out of battle, items lacking the 0x10 flag in item_dat_tbl are
                         // greyed in the item group.
-                        if ((item_dat_tbl[itemNo][0] & KEY_DIR_2) == 0 && app.selGrp == 0 && !app.battle_flg)
+                        if ((item_dat_tbl[itemNo][0] & 16) == 0 && app.selGrp == 0 && !app.battle_flg)
                         {
                             // Greying resets the attribute to 8 but keeps bit 16384 so the cursor
                             // frame stays on a disabled entry.
                             winAttr = 8 | winAttr & 16384;
-                            alpha = KEY_DIR_ANA_ALL;
+                            alpha = 50;
                         }
-                        if (app.battle_flg && item_dat_tbl[itemNo][2] != KEY_DIR_25)
+                        if (app.battle_flg && item_dat_tbl[itemNo][2] != 39)
                         {
-                            if (item_dat_tbl[itemNo][2] == KEY_DIR_13 || item_dat_tbl[itemNo][2] == KEY_DIR_14)
+                            if (item_dat_tbl[itemNo][2] == 27 || item_dat_tbl[itemNo][2] == 28)
                             {
                                 // When every party member is alive, items of these two effect
                                 // kinds are greyed in battle.
                                 if (living_chr_get(app, 0) == app.btl_ply_max)
                                 {
-                                    alpha = KEY_DIR_ANA_ALL;
+                                    alpha = 50;
                                 }
                             }
                             if ((item_effect_no_tbl[itemNo][2] & 67584) != 0)
@@ -213,7 +213,7 @@ public partial class gameSystem
                                 // holds one of the listed values.
                                 if (app.scr_hensu[317] == 174 || app.scr_hensu[317] == 180 || app.scr_hensu[317] == 175 || app.scr_hensu[317] == 999)
                                 {
-                                    alpha = KEY_DIR_ANA_ALL;
+                                    alpha = 50;
                                 }
                             }
                         }
@@ -239,27 +239,27 @@ public partial class gameSystem
                             // In battle a skill starts unusable and is cleared only if combo play
                             // is on or the cost check passes for the acting character.
                             unusable = 1;
-                            // Skills below KEY_DIR_16 or in 154..213 are checked against SP; those
-                            // in KEY_DIR_16..153 or 214 and above are checked against BP.
-                            if (app.bcombo_ply_flg || ((itemNo < KEY_DIR_16 || itemNo >= 154 && itemNo < 214) && skill_use_chk(app, chrId, itemNo, app.btl_chr_sp_write[(int)app.btl_act_que_tbl[0]], 1) == 0 || (itemNo >= KEY_DIR_16 && itemNo < 154 || itemNo >= 214) && skill_use_chk(app, chrId, itemNo, app.btl_chr_bp_write[(int)app.btl_act_que_tbl[0]], 1) == 0))
+                            // Skills below 30 or in 154..213 are checked against SP; those
+                            // in 30..153 or 214 and above are checked against BP.
+                            if (app.bcombo_ply_flg || ((itemNo < 30 || itemNo >= 154 && itemNo < 214) && skill_use_chk(app, chrId, itemNo, app.btl_chr_sp_write[(int)app.btl_act_que_tbl[0]], 1) == 0 || (itemNo >= 30 && itemNo < 154 || itemNo >= 214) && skill_use_chk(app, chrId, itemNo, app.btl_chr_bp_write[(int)app.btl_act_que_tbl[0]], 1) == 0))
                             {
                                 unusable = 0;
                             }
                         }
                         if (unusable != 0)
                         {
-                            alpha = KEY_DIR_ANA_ALL;
+                            alpha = 50;
                             winAttr = 8 | winAttr & 16384;
                         }
                         if (app.battle_flg)
                         {
-                            if (skill_data_tbl[itemNo][8] == KEY_DIR_8 || skill_data_tbl[itemNo][8] == 92)
+                            if (skill_data_tbl[itemNo][8] == 22 || skill_data_tbl[itemNo][8] == 92)
                             {
                                 // Skills of these two kinds are also greyed in battle when nobody
                                 // is down.
                                 if (living_chr_get(app, 0) == app.btl_ply_max)
                                 {
-                                    alpha = KEY_DIR_ANA_ALL;
+                                    alpha = 50;
                                     winAttr = 8 | winAttr & 16384;
                                 }
                             }
@@ -274,12 +274,12 @@ public partial class gameSystem
                         // against kakin_hensu and the per-entry limit in kakin_item_para.
                         if (app.shop_price_list[idx] < 0 || (app.shop_mode == 0 && (sint_cmp(app, app.scr_hensu, 308, app.shop_all_price + app.shop_price_list[idx]) < 0 || (item_dat_tbl[(int)list[idx]][0] & 1) == 0 && get_have_item_num(app, list[idx], 0) + app.shop_buy_num_list[idx] >= 99 || (item_dat_tbl[(int)list[idx]][0] & 1) != 0 && get_have_wep_num(app) + app.shop_buy_num_list[idx] >= get_now_wep_have_max(app)) || (app.shop_mode == 4 && (app.scr_hensu[255] - (app.shop_all_price + app.shop_price_list[idx]) < 0 || get_have_item_num(app, itemNo, 0) + app.shop_buy_num_list[idx] >= 99) || app.shop_mode == 8 && (sint_get(app, app.kakin_hensu, 0) - (app.shop_all_price + app.shop_price_list[idx]) < 0 || get_have_item_num(app, itemNo, 0) + app.shop_buy_num_list[idx] >= kakin_item_para[idx, 4]))))
                         {
-                            alpha = KEY_DIR_ANA_ALL;
+                            alpha = 50;
                             winAttr = 8 | winAttr & 16384;
                         }
                         // While selling weapons with the order sub-mode active and this option
                         // set, the cursor highlight is dropped.
-                        if (app.shop_mode == 1 && app.shop_sell_type == 0 && app.selOdr != 0 && app.sys_save[KEY_DIR_17] != 0)
+                        if (app.shop_mode == 1 && app.shop_sell_type == 0 && app.selOdr != 0 && app.sys_save[31] != 0)
                         {
                             winAttr &= -16385;
                             winColor = 0;
@@ -297,7 +297,7 @@ public partial class gameSystem
                             // and fails the ring-slot check.
                             if (item_dat_tbl[itemNo][2] == 0 && chr_soubi_chk(app, app.show_chr, itemNo) != 0 && app.scr_hensu[soubi_idx_tbl[app.selEqu] + app.scr_hensu[269 + app.show_chr]] != itemNo || itemNo >= 240 && itemNo <= 248 && ring_soubi_ok_chk(app, app.show_chr, app.selEqu - 2, itemNo) == 0)
                             {
-                                alpha = KEY_DIR_ANA_ALL;
+                                alpha = 50;
                                 winAttr = 8 | winAttr & 16384;
                             }
                         }
@@ -317,7 +317,7 @@ public partial class gameSystem
                             int comboSkillB = 0;
                             // itemNo packs a character id in its high bits and a skill number plus
                             // one in its low 12 bits.
-                            int comboChr = (short)(itemNo >> KEY_DIR_SC_UP & KEY_DIR_1);
+                            int comboChr = (short)(itemNo >> 12 & 15);
                             // Low 12 bits minus 1 gives the skill number; 154..213 is the range
                             // handled as a combo pair here.
                             if ((short)((itemNo & 4095) - 1) >= 154 && (short)((itemNo & 4095) - 1) < 214)
@@ -331,18 +331,18 @@ public partial class gameSystem
                             // the attribute check for their half.
                             if ((short)((itemNo & 4095) - 1) >= 154 && (short)((itemNo & 4095) - 1) < 214 && (brave_skill_use_chk(app, itemNo, 0) != 0 || chr_zoku_chk(app, chrId, comboSkillA) == 0 || chr_zoku_chk(app, comboChr, comboSkillB) == 0))
                             {
-                                alpha = KEY_DIR_ANA_ALL;
+                                alpha = 50;
                             }
-                            else if (skill_data_tbl[(int)(short)((itemNo & 4095) - 1)][8] == KEY_DIR_8 || skill_data_tbl[(int)(short)((itemNo & 4095) - 1)][8] == 92)
+                            else if (skill_data_tbl[(int)(short)((itemNo & 4095) - 1)][8] == 22 || skill_data_tbl[(int)(short)((itemNo & 4095) - 1)][8] == 92)
                             {
                                 if (living_chr_get(app, 0) == app.btl_ply_max)
                                 {
-                                    alpha = KEY_DIR_ANA_ALL;
+                                    alpha = 50;
                                 }
                             }
                         }
                     }
-                    else if (draw_type == KEY_DIR_SC_UP)
+                    else if (draw_type == 12)
                     {
                         if (app.selAsk == 0 && app.selEqu == 0)
                         {
@@ -351,18 +351,18 @@ public partial class gameSystem
                             __setColor(app, 16777215);
                         }
                     }
-                    else if (draw_type == KEY_DIR_SC_DN)
+                    else if (draw_type == 13)
                     {
-                        // Greyed when the selected base skill is below KEY_DIR_16 and the listed
+                        // Greyed when the selected base skill is below 30 and the listed
                         // character fails the attribute check.
-                        if ((short)((app.skill_gousei[0] & 4095) - 1) < KEY_DIR_16 && chr_zoku_chk(app, (short)(itemNo >> KEY_DIR_SC_UP & KEY_DIR_1), (short)((itemNo & 4095) - 1)) == 0)
+                        if ((short)((app.skill_gousei[0] & 4095) - 1) < 30 && chr_zoku_chk(app, (short)(itemNo >> 12 & 15), (short)((itemNo & 4095) - 1)) == 0)
                         {
-                            alpha = KEY_DIR_ANA_ALL;
+                            alpha = 50;
                         }
                     }
-                    else if (draw_type == KEY_DIR_1 || draw_type == KEY_DIR_2)
+                    else if (draw_type == 15 || draw_type == 16)
                     {
-                        if (app.selOpt != 0 && app.sys_save[KEY_DIR_17] != 0)
+                        if (app.selOpt != 0 && app.sys_save[31] != 0)
                         {
                             winAttr &= -16385;
                             winColor = 0;
@@ -383,45 +383,45 @@ public partial class gameSystem
                             icon = get_item_icon(itemNo);
                             if (icon >= 0)
                             {
-                                draw_ptn_sub2(app, icon, cellX + KEY_DIR_SC_DN, cellY + KEY_DIR_17, 60, 60, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
+                                draw_ptn_sub2(app, icon, cellX + 13, cellY + 31, 60, 60, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
                             }
                             // Type 9 entries are shop weapons, so the name and option use
                             // shop_item_list[idx] rather than the item number.
                             wep_name_draw(app, app.shop_item_list[idx], cellX + 60, cellY + 10, 0, 8);
-                            wep_option_draw(app, cellX + 58, cellY + KEY_DIR_24, (short)(app.scr_hensu[1700 + app.shop_item_list[idx]] >> 8 & 255), 0);
+                            wep_option_draw(app, cellX + 58, cellY + 38, (short)(app.scr_hensu[1700 + app.shop_item_list[idx]] >> 8 & 255), 0);
                             if (japan)
                             {
-                                drawString_sub(app, "\uff21\uff34\uff2b", cellX + 189 - KEY_DIR_2, cellY + 72, 8);
+                                drawString_sub(app, "\uff21\uff34\uff2b", cellX + 189 - 16, cellY + 72, 8);
                             }
                             else
                             {
-                                drawString_sub(app, "ATK", cellX + 189 - KEY_DIR_2, cellY + 72, 8);
+                                drawString_sub(app, "ATK", cellX + 189 - 16, cellY + 72, 8);
                             }
                             // wep_str_tbl starts at item 60, so weapon numbers are shifted down by
                             // 60.
-                            draw_kazu_str_sub(app, wep_str_tbl[itemNo - 60], 1, cellX + 366 - 80, cellY + 72, 1, 8, KEY_DIR_2);
+                            draw_kazu_str_sub(app, wep_str_tbl[itemNo - 60], 1, cellX + 366 - 80, cellY + 72, 1, 8, 16);
                             num = get_have_wep_atk(app, (int)app.shop_item_list[idx], 2);
                             // The plus value is drawn only when it is positive.
                             if (num > 0)
                             {
                                 if (japan)
                                 {
-                                    drawString_sub(app, "\uff0b", cellX + 366 + 6 - USER_KEY_BUTTON_MAX, cellY + 72, 8);
-                                    draw_kazu_str_sub(app, num, 1, cellX + 366, cellY + 72, 1, 8, KEY_DIR_2);
+                                    drawString_sub(app, "\uff0b", cellX + 366 + 6 - 64, cellY + 72, 8);
+                                    draw_kazu_str_sub(app, num, 1, cellX + 366, cellY + 72, 1, 8, 16);
                                 }
                                 else
                                 {
-                                    drawString_sub(app, "+", cellX + 366 + 6 - USER_KEY_BUTTON_MAX, cellY + 72, 8);
-                                    draw_kazu_str_sub(app, num, 1, cellX + 366, cellY + 72, 1, 8, KEY_DIR_2);
+                                    drawString_sub(app, "+", cellX + 366 + 6 - 64, cellY + 72, 8);
+                                    draw_kazu_str_sub(app, num, 1, cellX + 366, cellY + 72, 1, 8, 16);
                                 }
                             }
                             // The red dot under the mark signals an entry chosen for purchase.
                             if (app.shop_buy_num_list[idx] != 0)
                             {
                                 __setColor(app, 16713472);
-                                _fillRect(cellX + 390 + 6, cellY + KEY_DIR_23 + 6, KEY_DIR_2, KEY_DIR_2);
+                                _fillRect(cellX + 390 + 6, cellY + 37 + 6, 16, 16);
                             }
-                            draw_ptn(app, 238, cellX + 390, cellY + KEY_DIR_23);
+                            draw_ptn(app, 238, cellX + 390, cellY + 37);
                         }
                         else if (draw_type == 0 || itemNo != 9999)
                         {
@@ -435,7 +435,7 @@ public partial class gameSystem
                             icon = get_item_icon(itemNo);
                             if (icon >= 0)
                             {
-                                draw_ptn_sub2(app, icon, cellX + KEY_DIR_SC_DN, cellY + KEY_DIR_3, 60, 60, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
+                                draw_ptn_sub2(app, icon, cellX + 13, cellY + 17, 60, 60, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
                             }
                             // alpha is reused here as the owned count: items below 300 read
                             // scr_flg from 660, the rest from 600 onward.
@@ -450,56 +450,56 @@ public partial class gameSystem
                             // 180..239 are armour, 60..179 weapons, everything else plain items.
                             if (itemNo >= 180 && itemNo < 240)
                             {
-                                draw_kazu_str_sub(app, alpha, 1, cellX + 357 - KEY_DIR_2, cellY + 10, 1, 8, KEY_DIR_2);
+                                draw_kazu_str_sub(app, alpha, 1, cellX + 357 - 16, cellY + 10, 1, 8, 16);
                                 drawString_sub(app, draw_str_tbl[itemNo], cellX + 60, cellY + 10, 8);
                                 if (japan)
                                 {
-                                    drawString_sub(app, "\uff24\uff25\uff26", cellX + 260 - KEY_DIR_18, cellY + KEY_DIR_28, 8);
+                                    drawString_sub(app, "\uff24\uff25\uff26", cellX + 260 - 32, cellY + 42, 8);
                                     // amr_def_tbl starts at item 180.
-                                    draw_kazu_str_sub(app, amr_def_tbl[list[idx] - 180], 1, cellX + 260 + 97 - KEY_DIR_2, cellY + KEY_DIR_28, 1, 8, KEY_DIR_2);
+                                    draw_kazu_str_sub(app, amr_def_tbl[list[idx] - 180], 1, cellX + 260 + 97 - 16, cellY + 42, 1, 8, 16);
                                 }
                                 else
                                 {
-                                    drawString_sub(app, "DEF", cellX + 260 - KEY_DIR_18, cellY + KEY_DIR_28, 8);
-                                    draw_kazu_str_sub(app, amr_def_tbl[list[idx] - 180], 1, cellX + 260 + 97 - KEY_DIR_2, cellY + KEY_DIR_28, 1, 8, KEY_DIR_2);
+                                    drawString_sub(app, "DEF", cellX + 260 - 32, cellY + 42, 8);
+                                    draw_kazu_str_sub(app, amr_def_tbl[list[idx] - 180], 1, cellX + 260 + 97 - 16, cellY + 42, 1, 8, 16);
                                 }
                             }
                             else if (itemNo >= 60 && itemNo < 180)
                             {
                                 wep_name_draw(app, list[idx], cellX + 60, cellY + 10, 0, 8);
-                                wep_option_draw(app, cellX + 58, cellY + KEY_DIR_24, (short)(app.scr_hensu[1700 + list[idx]] >> 8 & 255), 0);
+                                wep_option_draw(app, cellX + 58, cellY + 38, (short)(app.scr_hensu[1700 + list[idx]] >> 8 & 255), 0);
                             }
                             else
                             {
-                                draw_kazu_str_sub(app, alpha, 1, cellX + 360 - KEY_DIR_2, cellY + KEY_DIR_11, 1, 8, KEY_DIR_2);
-                                drawString_sub(app, draw_str_tbl[itemNo], cellX + 60, cellY + KEY_DIR_11, 8);
+                                draw_kazu_str_sub(app, alpha, 1, cellX + 360 - 16, cellY + 25, 1, 8, 16);
+                                drawString_sub(app, draw_str_tbl[itemNo], cellX + 60, cellY + 25, 8);
                             }
                         }
                         else if (japan)
                         {
-                            drawString_sub(app, "\u88c5\u5099\u3092\u5916\u3059", cellX + 60, cellY + KEY_DIR_11, 8);
+                            drawString_sub(app, "\u88c5\u5099\u3092\u5916\u3059", cellX + 60, cellY + 25, 8);
                         }
                         else
                         {
-                            drawString_sub(app, "Unequip", cellX + 60, cellY + KEY_DIR_11, 8);
+                            drawString_sub(app, "Unequip", cellX + 60, cellY + 25, 8);
                         }
                     }
                     else if (draw_type == 2 || draw_type == 1 || draw_type == 3)
                     {
-                        draw_ptn_sub2(app, get_skill_icon(itemNo), cellX + KEY_DIR_SC_DN, cellY + KEY_DIR_3, 60, 60, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
+                        draw_ptn_sub2(app, get_skill_icon(itemNo), cellX + 13, cellY + 17, 60, 60, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
                         int lineOfs;
-                        // Skills below KEY_DIR_16 show one line with MP; the rest move up 14
+                        // Skills below 30 show one line with MP; the rest move up 14
                         // pixels to fit a second line with BP, level and experience.
-                        if (itemNo < KEY_DIR_16)
+                        if (itemNo < 30)
                         {
                             lineOfs = 0;
                             if (japan)
                             {
-                                drawString_sub(app, "\uff2d\uff30", cellX + 291 - KEY_DIR_2, cellY + KEY_DIR_11, 8, KEY_DIR_6);
+                                drawString_sub(app, "\uff2d\uff30", cellX + 291 - 16, cellY + 25, 8, 20);
                             }
                             else
                             {
-                                drawString_sub(app, "MP", cellX + 291 - KEY_DIR_2, cellY + KEY_DIR_11, 8, KEY_DIR_6);
+                                drawString_sub(app, "MP", cellX + 291 - 16, cellY + 25, 8, 20);
                             }
                         }
                         else
@@ -507,51 +507,51 @@ public partial class gameSystem
                             lineOfs = 14;
                             if (japan)
                             {
-                                drawString_sub(app, "\uff22\uff30", cellX + 291 - KEY_DIR_2, cellY + KEY_DIR_11 - lineOfs, 8, KEY_DIR_6);
-                                drawString_sub(app, "\uff2c\uff36", cellX + 60 - 8, cellY + KEY_DIR_11 - lineOfs + KEY_DIR_14, 8, KEY_DIR_6);
+                                drawString_sub(app, "\uff22\uff30", cellX + 291 - 16, cellY + 25 - lineOfs, 8, 20);
+                                drawString_sub(app, "\uff2c\uff36", cellX + 60 - 8, cellY + 25 - lineOfs + 28, 8, 20);
                                 // Skill levels are stored per group of three skill numbers,
                                 // zero-based, hence the division by 3 and the +1.
-                                draw_kazu_str_sub(app, app.scr_hensu[1155 + (itemNo - KEY_DIR_16) / 3] + 1, 1, cellX + 60 - 8 + 58, cellY + KEY_DIR_11 - lineOfs + KEY_DIR_14, 1, 8, KEY_DIR_2);
-                                drawString_sub(app, "\uff25\uff38\uff30", cellX + 196, cellY + KEY_DIR_11 - lineOfs + KEY_DIR_14, 8, KEY_DIR_6);
+                                draw_kazu_str_sub(app, app.scr_hensu[1155 + (itemNo - 30) / 3] + 1, 1, cellX + 60 - 8 + 58, cellY + 25 - lineOfs + 28, 1, 8, 16);
+                                drawString_sub(app, "\uff25\uff38\uff30", cellX + 196, cellY + 25 - lineOfs + 28, 8, 20);
                             }
                             else
                             {
-                                drawString_sub(app, "BP", cellX + 291 - KEY_DIR_2, cellY + KEY_DIR_11 - lineOfs, 8, KEY_DIR_6);
-                                drawString_sub(app, "LV", cellX + 60 - 8, cellY + KEY_DIR_11 - lineOfs + KEY_DIR_14, 8, KEY_DIR_6);
-                                draw_kazu_str_sub(app, app.scr_hensu[1155 + (itemNo - KEY_DIR_16) / 3] + 1, 1, cellX + 60 - 8 + 58, cellY + KEY_DIR_11 - lineOfs + KEY_DIR_14, 1, 8, KEY_DIR_2);
-                                drawString_sub(app, "EXP", cellX + 196, cellY + KEY_DIR_11 - lineOfs + KEY_DIR_14, 8, KEY_DIR_6);
+                                drawString_sub(app, "BP", cellX + 291 - 16, cellY + 25 - lineOfs, 8, 20);
+                                drawString_sub(app, "LV", cellX + 60 - 8, cellY + 25 - lineOfs + 28, 8, 20);
+                                draw_kazu_str_sub(app, app.scr_hensu[1155 + (itemNo - 30) / 3] + 1, 1, cellX + 60 - 8 + 58, cellY + 25 - lineOfs + 28, 1, 8, 16);
+                                drawString_sub(app, "EXP", cellX + 196, cellY + 25 - lineOfs + 28, 8, 20);
                             }
                             // From level 99 the experience fields show dashes instead of numbers.
-                            if (app.scr_hensu[1155 + (itemNo - KEY_DIR_16) / 3] + 1 >= 99)
+                            if (app.scr_hensu[1155 + (itemNo - 30) / 3] + 1 >= 99)
                             {
-                                minus_draw_str(app, cellX + 360 - KEY_DIR_2 + 4 - KEY_DIR_SHARP - 8, cellY + KEY_DIR_11 - lineOfs + KEY_DIR_14, 2, 1, 8, KEY_DIR_2);
+                                minus_draw_str(app, cellX + 360 - 16 + 4 - 48 - 8, cellY + 25 - lineOfs + 28, 2, 1, 8, 16);
                                 if (japan)
                                 {
-                                    drawString_sub(app, "\uff0f", cellX + 360 - KEY_DIR_2 + 4 - KEY_DIR_18 - 4, cellY + KEY_DIR_11 - lineOfs + KEY_DIR_14, 8);
+                                    drawString_sub(app, "\uff0f", cellX + 360 - 16 + 4 - 32 - 4, cellY + 25 - lineOfs + 28, 8);
                                 }
                                 else
                                 {
-                                    drawString_sub(app, "/", cellX + 360 - KEY_DIR_2 + 4 - KEY_DIR_18 - 4, cellY + KEY_DIR_11 - lineOfs + KEY_DIR_14, 8);
+                                    drawString_sub(app, "/", cellX + 360 - 16 + 4 - 32 - 4, cellY + 25 - lineOfs + 28, 8);
                                 }
-                                minus_draw_str(app, cellX + 360 - KEY_DIR_2 + 4, cellY + KEY_DIR_11 - lineOfs + KEY_DIR_14, 2, 1, 8, KEY_DIR_2);
+                                minus_draw_str(app, cellX + 360 - 16 + 4, cellY + 25 - lineOfs + 28, 2, 1, 8, 16);
                             }
                             else
                             {
-                                draw_kazu_str_sub(app, skl_next_exp_tbl[(itemNo - KEY_DIR_16) / 3], 1, cellX + 360 - KEY_DIR_2 + 4, cellY + KEY_DIR_11 - lineOfs + KEY_DIR_14, 1, 8, KEY_DIR_2);
+                                draw_kazu_str_sub(app, skl_next_exp_tbl[(itemNo - 30) / 3], 1, cellX + 360 - 16 + 4, cellY + 25 - lineOfs + 28, 1, 8, 16);
                                 if (japan)
                                 {
-                                    drawString_sub(app, "\uff0f", cellX + 360 - KEY_DIR_2 + 4 - KEY_DIR_18 - 4, cellY + KEY_DIR_11 - lineOfs + KEY_DIR_14, 8);
-                                    draw_kazu_str_sub(app, app.scr_hensu[1195 + (itemNo - KEY_DIR_16) / 3], 1, cellX + 360 - KEY_DIR_2 + 4 - KEY_DIR_SHARP - 8, cellY + KEY_DIR_11 - lineOfs + KEY_DIR_14, 1, 8, KEY_DIR_2);
+                                    drawString_sub(app, "\uff0f", cellX + 360 - 16 + 4 - 32 - 4, cellY + 25 - lineOfs + 28, 8);
+                                    draw_kazu_str_sub(app, app.scr_hensu[1195 + (itemNo - 30) / 3], 1, cellX + 360 - 16 + 4 - 48 - 8, cellY + 25 - lineOfs + 28, 1, 8, 16);
                                 }
                                 else
                                 {
-                                    drawString_sub(app, "/", cellX + 360 - KEY_DIR_2 + 4 - KEY_DIR_18 - 4, cellY + KEY_DIR_11 - lineOfs + KEY_DIR_14, 8);
-                                    draw_kazu_str_sub(app, app.scr_hensu[1195 + (itemNo - KEY_DIR_16) / 3], 1, cellX + 360 - KEY_DIR_2 + 4 - KEY_DIR_SHARP - 8, cellY + KEY_DIR_11 - lineOfs + KEY_DIR_14, 1, 8, KEY_DIR_2);
+                                    drawString_sub(app, "/", cellX + 360 - 16 + 4 - 32 - 4, cellY + 25 - lineOfs + 28, 8);
+                                    draw_kazu_str_sub(app, app.scr_hensu[1195 + (itemNo - 30) / 3], 1, cellX + 360 - 16 + 4 - 48 - 8, cellY + 25 - lineOfs + 28, 1, 8, 16);
                                 }
                             }
                         }
-                        draw_kazu_str_sub(app, ace_shouhi_sp_get(app, app.show_chr, skill_data_tbl[itemNo][0], itemNo), 1, cellX + 360 - KEY_DIR_2 + 4, cellY + KEY_DIR_11 - lineOfs, 1, 8, KEY_DIR_2);
-                        drawString_sub(app, draw_str_tbl[itemNo], cellX + 60 - 8, cellY + KEY_DIR_11 - lineOfs, 8);
+                        draw_kazu_str_sub(app, ace_shouhi_sp_get(app, app.show_chr, skill_data_tbl[itemNo][0], itemNo), 1, cellX + 360 - 16 + 4, cellY + 25 - lineOfs, 1, 8, 16);
+                        drawString_sub(app, draw_str_tbl[itemNo], cellX + 60 - 8, cellY + 25 - lineOfs, 8);
                     }
                     else if (draw_type == 11 || draw_type == 10)
                     {
@@ -559,24 +559,24 @@ public partial class gameSystem
                         if (itemNo != 0)
                         {
                             num = (short)((itemNo & 4095) - 1);
-                            draw_ptn_sub2(app, get_skill_icon(num), cellX + KEY_DIR_SC_DN, cellY + KEY_DIR_3, 60, 60, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
+                            draw_ptn_sub2(app, get_skill_icon(num), cellX + 13, cellY + 17, 60, 60, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
                             // The MP label is shown only for skill numbers below 214.
                             if (num < 214)
                             {
                                 if (japan)
                                 {
-                                    drawString_sub(app, "\uff2d\uff30", cellX + 291 - KEY_DIR_2 + KEY_DIR_SC_UP, cellY + KEY_DIR_11, 8, KEY_DIR_6);
+                                    drawString_sub(app, "\uff2d\uff30", cellX + 291 - 16 + 12, cellY + 25, 8, 20);
                                 }
                                 else
                                 {
-                                    drawString_sub(app, "MP", cellX + 291 - KEY_DIR_2 + KEY_DIR_SC_UP, cellY + KEY_DIR_11, 8, KEY_DIR_6);
+                                    drawString_sub(app, "MP", cellX + 291 - 16 + 12, cellY + 25, 8, 20);
                                 }
                             }
-                            draw_kazu_str_sub(app, ace_shouhi_sp_get(app, app.show_chr, skill_data_tbl[num][0], num), 1, cellX + 360 - KEY_DIR_2 + KEY_DIR_6, cellY + KEY_DIR_11, 1, 8, KEY_DIR_2);
-                            drawString_sub(app, draw_str_tbl[num], cellX + 60, cellY + KEY_DIR_11, 8);
+                            draw_kazu_str_sub(app, ace_shouhi_sp_get(app, app.show_chr, skill_data_tbl[num][0], num), 1, cellX + 360 - 16 + 20, cellY + 25, 1, 8, 16);
+                            drawString_sub(app, draw_str_tbl[num], cellX + 60, cellY + 25, 8);
                             // The pair of combo skill names is drawn in a smaller font, then the
                             // normal font is restored.
-                            setFont(0, KEY_DIR_4);
+                            setFont(0, 18);
                             if (japan)
                             {
                                 string comboText = string.Format("{0}＋{1}", skill_name_tbl[app.scr_hensu[3074 + chrId * 6 + idx] >> 8 & 255], skill_name_tbl[app.scr_hensu[3074 + chrId * 6 + idx] & 255]);
@@ -587,28 +587,28 @@ public partial class gameSystem
                                 string comboText = string.Format("{0} + {1}", e_skill_name_tbl[app.scr_hensu[3074 + chrId * 6 + idx] >> 8 & 255], e_skill_name_tbl[app.scr_hensu[3074 + chrId * 6 + idx] & 255]);
                                 drawString_sub(app, comboText, cellX + 200, cellY + 65, 9);
                             }
-                            setFont(0, KEY_DIR_10);
+                            setFont(0, 24);
                         }
                         else if (japan)
                         {
-                            drawString_sub(app, "\u672a\u8a2d\u5b9a", cellX + 60, cellY + KEY_DIR_11, 8);
+                            drawString_sub(app, "\u672a\u8a2d\u5b9a", cellX + 60, cellY + 25, 8);
                         }
                         else
                         {
-                            drawString_sub(app, "Unused:", cellX + 60, cellY + KEY_DIR_11, 8);
+                            drawString_sub(app, "Unused:", cellX + 60, cellY + 25, 8);
                         }
                     }
-                    else if (draw_type == KEY_DIR_SC_UP || draw_type == KEY_DIR_SC_DN)
+                    else if (draw_type == 12 || draw_type == 13)
                     {
                         num = (short)((itemNo & 4095) - 1);
-                        draw_ptn_sub2(app, get_skill_icon(num), cellX + KEY_DIR_SC_DN, cellY + KEY_DIR_3, 60, 60, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
-                        if (draw_type == KEY_DIR_SC_DN)
+                        draw_ptn_sub2(app, get_skill_icon(num), cellX + 13, cellY + 17, 60, 60, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
+                        if (draw_type == 13)
                         {
-                            menu_bup_draw_sub(app, cellX + 209, cellY + 8, (short)(itemNo >> KEY_DIR_SC_UP & KEY_DIR_1), 6, 0, alpha == 100 ? 0 : 1, 0, -1);
+                            menu_bup_draw_sub(app, cellX + 209, cellY + 8, (short)(itemNo >> 12 & 15), 6, 0, alpha == 100 ? 0 : 1, 0, -1);
                         }
-                        drawString_sub(app, draw_str_tbl[num], cellX + 60, cellY + KEY_DIR_11, 8);
+                        drawString_sub(app, draw_str_tbl[num], cellX + 60, cellY + 25, 8);
                     }
-                    else if (draw_type == 14 || draw_type == KEY_DIR_1 || draw_type == KEY_DIR_2)
+                    else if (draw_type == 14 || draw_type == 15 || draw_type == 16)
                     {
                         int wepIdx;
                         if (draw_type == 14)
@@ -630,11 +630,11 @@ public partial class gameSystem
                             wepOpt = app.scr_hensu[1694 + (wepIdx - 150)];
                             if (japan)
                             {
-                                drawString_sub(app, "\uff25", cellX + 60 - KEY_DIR_16, cellY + 10, 8);
+                                drawString_sub(app, "\uff25", cellX + 60 - 30, cellY + 10, 8);
                             }
                             else
                             {
-                                drawString_sub(app, "E", cellX + 60 - KEY_DIR_16, cellY + 10, 8);
+                                drawString_sub(app, "E", cellX + 60 - 30, cellY + 10, 8);
                             }
                         }
                         else
@@ -647,34 +647,34 @@ public partial class gameSystem
                         icon = get_item_icon(itemNo);
                         if (icon >= 0)
                         {
-                            draw_ptn_sub2(app, icon, cellX + KEY_DIR_SC_DN, cellY + KEY_DIR_17, 60, 60, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
+                            draw_ptn_sub2(app, icon, cellX + 13, cellY + 31, 60, 60, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
                         }
                         if (wepIdx != 9999)
                         {
                             wep_name_draw(app, wepIdx, cellX + 60, cellY + 10, 0, 8);
-                            wep_option_draw(app, cellX + 58, cellY + KEY_DIR_24, wepOpt, 0);
+                            wep_option_draw(app, cellX + 58, cellY + 38, wepOpt, 0);
                             if (japan)
                             {
-                                drawString_sub(app, "\uff21\uff34\uff2b", cellX + 189 - KEY_DIR_2, cellY + 72, 8);
-                                draw_kazu_str_sub(app, wep_str_tbl[itemNo - 60], 1, cellX + 366 - 80, cellY + 72, 1, 8, KEY_DIR_2);
+                                drawString_sub(app, "\uff21\uff34\uff2b", cellX + 189 - 16, cellY + 72, 8);
+                                draw_kazu_str_sub(app, wep_str_tbl[itemNo - 60], 1, cellX + 366 - 80, cellY + 72, 1, 8, 16);
                             }
                             else
                             {
-                                drawString_sub(app, "ATK", cellX + 189 - KEY_DIR_2, cellY + 72, 8);
-                                draw_kazu_str_sub(app, wep_str_tbl[itemNo - 60], 1, cellX + 366 - 80, cellY + 72, 1, 8, KEY_DIR_2);
+                                drawString_sub(app, "ATK", cellX + 189 - 16, cellY + 72, 8);
+                                draw_kazu_str_sub(app, wep_str_tbl[itemNo - 60], 1, cellX + 366 - 80, cellY + 72, 1, 8, 16);
                             }
                             num = get_have_wep_atk(app, wepIdx, 2);
                             if (num > 0)
                             {
                                 if (japan)
                                 {
-                                    drawString_sub(app, "\uff0b", cellX + 366 - USER_KEY_BUTTON_MAX + 4, cellY + 72, 8);
-                                    draw_kazu_str_sub(app, num, 1, cellX + 366, cellY + 72, 1, 8, KEY_DIR_2);
+                                    drawString_sub(app, "\uff0b", cellX + 366 - 64 + 4, cellY + 72, 8);
+                                    draw_kazu_str_sub(app, num, 1, cellX + 366, cellY + 72, 1, 8, 16);
                                 }
                                 else
                                 {
-                                    drawString_sub(app, "+", cellX + 366 - USER_KEY_BUTTON_MAX + 4, cellY + 72, 8);
-                                    draw_kazu_str_sub(app, num, 1, cellX + 366, cellY + 72, 1, 8, KEY_DIR_2);
+                                    drawString_sub(app, "+", cellX + 366 - 64 + 4, cellY + 72, 8);
+                                    draw_kazu_str_sub(app, num, 1, cellX + 366, cellY + 72, 1, 8, 16);
                                 }
                             }
                             // The frame pattern depends on whether the cell carries the selection
@@ -687,22 +687,22 @@ public partial class gameSystem
                             {
                                 num = 349;
                             }
-                            draw_ptn(app, num, cellX + KEY_DIR_27, cellY + 76);
-                            draw_kazu_str_sub(app, get_wep_param(app, wepOpt, 0), 1, cellX + 58 + 61 - 4, cellY + KEY_DIR_24 + 5 + KEY_DIR_15, 1, 8, KEY_DIR_2);
-                            if (draw_type == KEY_DIR_1)
+                            draw_ptn(app, num, cellX + 41, cellY + 76);
+                            draw_kazu_str_sub(app, get_wep_param(app, wepOpt, 0), 1, cellX + 58 + 61 - 4, cellY + 38 + 5 + 29, 1, 8, 16);
+                            if (draw_type == 15)
                             {
                                 if (app.shop_buy_num_list[idx] != 0)
                                 {
                                     __setColor(app, 16713472);
-                                    _fillRect(cellX + 390 + 6, cellY + KEY_DIR_23 + 6, KEY_DIR_2, KEY_DIR_2);
+                                    _fillRect(cellX + 390 + 6, cellY + 37 + 6, 16, 16);
                                 }
-                                draw_ptn(app, 238, cellX + 390, cellY + KEY_DIR_23);
+                                draw_ptn(app, 238, cellX + 390, cellY + 37);
                             }
                         }
                         else
                         {
-                            draw_kazu_str_sub(app, app.scr_flg[600 + itemNo - 300], 1, cellX + 360, cellY + KEY_DIR_24, 1, 8, KEY_DIR_2);
-                            drawString_sub(app, draw_str_tbl[itemNo], cellX + 60, cellY + KEY_DIR_24, 8);
+                            draw_kazu_str_sub(app, app.scr_flg[600 + itemNo - 300], 1, cellX + 360, cellY + 38, 1, 8, 16);
+                            drawString_sub(app, draw_str_tbl[itemNo], cellX + 60, cellY + 38, 8);
                         }
                     }
                     else if (draw_type == 6)
@@ -710,7 +710,7 @@ public partial class gameSystem
                         icon = get_item_icon(itemNo);
                         if (icon >= 0)
                         {
-                            draw_ptn_sub2(app, icon, cellX + KEY_DIR_SC_DN, cellY + KEY_DIR_17, 60, 60, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
+                            draw_ptn_sub2(app, icon, cellX + 13, cellY + 31, 60, 60, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
                         }
                         // Selling weapons draws names from the owned list, greyed when the cell is
                         // disabled.
@@ -725,7 +725,7 @@ public partial class gameSystem
                         }
                         else
                         {
-                            drawString_sub(app, draw_str_tbl[idx], cellX + 60, cellY + KEY_DIR_9, 8);
+                            drawString_sub(app, draw_str_tbl[idx], cellX + 60, cellY + 23, 8);
                         }
                         // Bits 1 and 2 in item_dat_tbl mark weapons or armour; those show stats
                         // and owned counts.
@@ -733,54 +733,54 @@ public partial class gameSystem
                         {
                             if (app.shop_mode == 1 && app.shop_sell_type == 0)
                             {
-                                wep_option_draw(app, cellX + 58, cellY + KEY_DIR_24, (short)(app.scr_hensu[1700 + app.have_item_list[idx]] >> 8 & 255), 0);
+                                wep_option_draw(app, cellX + 58, cellY + 38, (short)(app.scr_hensu[1700 + app.have_item_list[idx]] >> 8 & 255), 0);
                                 if (japan)
                                 {
-                                    drawString_sub(app, "\uff21\uff34\uff2b", cellX + 189 - KEY_DIR_2 - 126, cellY + 72, 8, KEY_DIR_6);
+                                    drawString_sub(app, "\uff21\uff34\uff2b", cellX + 189 - 16 - 126, cellY + 72, 8, 20);
                                 }
                                 else
                                 {
-                                    drawString_sub(app, "ATK", cellX + 189 - KEY_DIR_2 - 126, cellY + 72, 8, KEY_DIR_6);
+                                    drawString_sub(app, "ATK", cellX + 189 - 16 - 126, cellY + 72, 8, 20);
                                 }
-                                draw_kazu_str_sub(app, wep_str_tbl[itemNo - 60], 1, cellX + 366 - 80 - 126, cellY + 72, 1, 8, KEY_DIR_2);
+                                draw_kazu_str_sub(app, wep_str_tbl[itemNo - 60], 1, cellX + 366 - 80 - 126, cellY + 72, 1, 8, 16);
                                 num = get_have_wep_atk(app, (int)app.have_item_list[idx], 2);
                                 if (num > 0)
                                 {
                                     if (japan)
                                     {
-                                        drawString_sub(app, "\uff0b", cellX + 366 - USER_KEY_BUTTON_MAX - 121, cellY + 72, 8);
-                                        draw_kazu_str_sub(app, num, 1, cellX + 366 - 130, cellY + 72, 1, 8, KEY_DIR_2);
+                                        drawString_sub(app, "\uff0b", cellX + 366 - 64 - 121, cellY + 72, 8);
+                                        draw_kazu_str_sub(app, num, 1, cellX + 366 - 130, cellY + 72, 1, 8, 16);
                                     }
                                     else
                                     {
-                                        drawString_sub(app, "+", cellX + 366 - USER_KEY_BUTTON_MAX - 121, cellY + 72, 8);
-                                        draw_kazu_str_sub(app, num, 1, cellX + 366 - 130, cellY + 72, 1, 8, KEY_DIR_2);
+                                        drawString_sub(app, "+", cellX + 366 - 64 - 121, cellY + 72, 8);
+                                        draw_kazu_str_sub(app, num, 1, cellX + 366 - 130, cellY + 72, 1, 8, 16);
                                     }
                                 }
                                 if (app.shop_price_list[idx] >= 0)
                                 {
-                                    draw_kazu_str_sub(app, app.shop_price_list[idx], 1, cellX + 372, cellY + 71, 1, 8, KEY_DIR_2);
+                                    draw_kazu_str_sub(app, app.shop_price_list[idx], 1, cellX + 372, cellY + 71, 1, 8, 16);
                                 }
                                 else
                                 {
-                                    minus_draw_str(app, cellX + 372, cellY + 71, 5, 1, 8, KEY_DIR_2);
+                                    minus_draw_str(app, cellX + 372, cellY + 71, 5, 1, 8, 16);
                                 }
                                 // G follows the price in the weapon-sell layout.
                                 __setColor(app, 16759296);
                                 if (japan)
                                 {
-                                    drawString_sub(app, "\uff27", cellX + 372 + KEY_DIR_2 + 5, cellY + 71, 8);
+                                    drawString_sub(app, "\uff27", cellX + 372 + 16 + 5, cellY + 71, 8);
                                 }
                                 else
                                 {
-                                    drawString_sub(app, "G", cellX + 372 + KEY_DIR_2 + 5, cellY + 71, 8);
+                                    drawString_sub(app, "G", cellX + 372 + 16 + 5, cellY + 71, 8);
                                 }
                                 if (app.shop_buy_num_list[idx] != 0)
                                 {
                                     __setColor(app, 16713472);
-                                    _fillRect(cellX + 390 + 6, cellY + KEY_DIR_23 + 6, KEY_DIR_2, KEY_DIR_2);
+                                    _fillRect(cellX + 390 + 6, cellY + 37 + 6, 16, 16);
                                 }
-                                draw_ptn(app, 238, cellX + 390, cellY + KEY_DIR_23);
+                                draw_ptn(app, 238, cellX + 390, cellY + 37);
                             }
                             else
                             {
@@ -788,13 +788,13 @@ public partial class gameSystem
                                 {
                                     if (japan)
                                     {
-                                        drawString_sub(app, "\uff21\uff34\uff2b", cellX + 270, cellY + 60, 8, KEY_DIR_6);
-                                        draw_kazu_str_sub(app, wep_str_tbl[itemNo - 60], 1, cellX + 372, cellY + 60, 1, 8, KEY_DIR_2);
+                                        drawString_sub(app, "\uff21\uff34\uff2b", cellX + 270, cellY + 60, 8, 20);
+                                        draw_kazu_str_sub(app, wep_str_tbl[itemNo - 60], 1, cellX + 372, cellY + 60, 1, 8, 16);
                                     }
                                     else
                                     {
-                                        drawString_sub(app, "ATK", cellX + 270, cellY + 60, 8, KEY_DIR_6);
-                                        draw_kazu_str_sub(app, wep_str_tbl[itemNo - 60], 1, cellX + 372, cellY + 60, 1, 8, KEY_DIR_2);
+                                        drawString_sub(app, "ATK", cellX + 270, cellY + 60, 8, 20);
+                                        draw_kazu_str_sub(app, wep_str_tbl[itemNo - 60], 1, cellX + 372, cellY + 60, 1, 8, 16);
                                     }
                                     num = get_have_wep_num(app, itemNo, 0);
                                     num2 = get_have_wep_num(app, itemNo, 1);
@@ -803,13 +803,13 @@ public partial class gameSystem
                                 {
                                     if (japan)
                                     {
-                                        drawString_sub(app, "\uff24\uff25\uff26", cellX + 270, cellY + 60, 8, KEY_DIR_6);
-                                        draw_kazu_str_sub(app, amr_def_tbl[itemNo - 180], 1, cellX + 372, cellY + 60, 1, 8, KEY_DIR_2);
+                                        drawString_sub(app, "\uff24\uff25\uff26", cellX + 270, cellY + 60, 8, 20);
+                                        draw_kazu_str_sub(app, amr_def_tbl[itemNo - 180], 1, cellX + 372, cellY + 60, 1, 8, 16);
                                     }
                                     else
                                     {
-                                        drawString_sub(app, "DEF", cellX + 270, cellY + 60, 8, KEY_DIR_6);
-                                        draw_kazu_str_sub(app, amr_def_tbl[itemNo - 180], 1, cellX + 372, cellY + 60, 1, 8, KEY_DIR_2);
+                                        drawString_sub(app, "DEF", cellX + 270, cellY + 60, 8, 20);
+                                        draw_kazu_str_sub(app, amr_def_tbl[itemNo - 180], 1, cellX + 372, cellY + 60, 1, 8, 16);
                                     }
                                     num = get_have_item_num(app, itemNo, 0);
                                     num2 = get_have_item_num(app, itemNo, 1);
@@ -821,48 +821,48 @@ public partial class gameSystem
                                     if (japan)
                                     {
                                         drawString_sub(app, "\u88c5\u5099\u4e2d", cellX + 84, cellY + 60, 8);
-                                        draw_kazu_str_sub(app, num - num2, 1, cellX + 84 + KEY_DIR_8, cellY + 60, 1, 8, KEY_DIR_2);
-                                        drawString_sub(app, "\u7dcf\u6570", cellX + 84 + KEY_DIR_30, cellY + 60, 8);
-                                        draw_kazu_str_sub(app, num, 1, cellX + 84 + KEY_DIR_30 + KEY_DIR_8, cellY + 60, 1, 8, KEY_DIR_2);
+                                        draw_kazu_str_sub(app, num - num2, 1, cellX + 84 + 22, cellY + 60, 1, 8, 16);
+                                        drawString_sub(app, "\u7dcf\u6570", cellX + 84 + 44, cellY + 60, 8);
+                                        draw_kazu_str_sub(app, num, 1, cellX + 84 + 44 + 22, cellY + 60, 1, 8, 16);
                                     }
                                     else
                                     {
                                         drawString_sub(app, "Equip", cellX + 84, cellY + 60, 8);
-                                        draw_kazu_str_sub(app, num - num2, 1, cellX + 84 + KEY_DIR_8, cellY + 60, 1, 8, KEY_DIR_2);
-                                        drawString_sub(app, "Total: ", cellX + 84 + KEY_DIR_30, cellY + 60, 8);
-                                        draw_kazu_str_sub(app, num, 1, cellX + 84 + KEY_DIR_30 + KEY_DIR_8, cellY + 60, 1, 8, KEY_DIR_2);
+                                        draw_kazu_str_sub(app, num - num2, 1, cellX + 84 + 22, cellY + 60, 1, 8, 16);
+                                        drawString_sub(app, "Total: ", cellX + 84 + 44, cellY + 60, 8);
+                                        draw_kazu_str_sub(app, num, 1, cellX + 84 + 44 + 22, cellY + 60, 1, 8, 16);
                                     }
                                 }
                                 else if (japan)
                                 {
                                     if ((item_dat_tbl[itemNo][0] & 1) != 0)
                                     {
-                                        drawString_sub(app, "\u6240\u6301\u6570", cellX + 84 - KEY_DIR_9, cellY + 60, 8);
-                                        draw_kazu_str_sub(app, num, 1, cellX + 240, cellY + 60, 1, 8, KEY_DIR_2);
-                                        drawString_sub(app, "\uff0f", cellX + 240 - KEY_DIR_18 - 4 - KEY_DIR_4, cellY + 60, 8);
-                                        draw_kazu_str_sub(app, num2, 1, cellX + 240 - KEY_DIR_SHARP - 8 - KEY_DIR_4, cellY + 60, 1, 8, KEY_DIR_2);
+                                        drawString_sub(app, "\u6240\u6301\u6570", cellX + 84 - 23, cellY + 60, 8);
+                                        draw_kazu_str_sub(app, num, 1, cellX + 240, cellY + 60, 1, 8, 16);
+                                        drawString_sub(app, "\uff0f", cellX + 240 - 32 - 4 - 18, cellY + 60, 8);
+                                        draw_kazu_str_sub(app, num2, 1, cellX + 240 - 48 - 8 - 18, cellY + 60, 1, 8, 16);
                                     }
                                     else
                                     {
                                         drawString_sub(app, "\u6240\u6301\u6570", cellX + 84, cellY + 60, 8);
-                                        draw_kazu_str_sub(app, num, 1, cellX + 240, cellY + 60, 1, 8, KEY_DIR_2);
-                                        drawString_sub(app, "\uff0f", cellX + 240 - KEY_DIR_18 - 4, cellY + 60, 8);
-                                        draw_kazu_str_sub(app, num2, 1, cellX + 240 - KEY_DIR_SHARP - 8, cellY + 60, 1, 8, KEY_DIR_2);
+                                        draw_kazu_str_sub(app, num, 1, cellX + 240, cellY + 60, 1, 8, 16);
+                                        drawString_sub(app, "\uff0f", cellX + 240 - 32 - 4, cellY + 60, 8);
+                                        draw_kazu_str_sub(app, num2, 1, cellX + 240 - 48 - 8, cellY + 60, 1, 8, 16);
                                     }
                                 }
                                 else if ((item_dat_tbl[itemNo][0] & 1) != 0)
                                 {
-                                    drawString_sub(app, "Stock: ", cellX + 84 - KEY_DIR_9, cellY + 60, 8);
-                                    draw_kazu_str_sub(app, num, 1, cellX + 240, cellY + 60, 1, 8, KEY_DIR_2);
-                                    drawString_sub(app, "/", cellX + 240 - KEY_DIR_18 - 4 - KEY_DIR_4, cellY + 60, 8);
-                                    draw_kazu_str_sub(app, num2, 1, cellX + 240 - KEY_DIR_SHARP - 8 - KEY_DIR_4, cellY + 60, 1, 8, KEY_DIR_2);
+                                    drawString_sub(app, "Stock: ", cellX + 84 - 23, cellY + 60, 8);
+                                    draw_kazu_str_sub(app, num, 1, cellX + 240, cellY + 60, 1, 8, 16);
+                                    drawString_sub(app, "/", cellX + 240 - 32 - 4 - 18, cellY + 60, 8);
+                                    draw_kazu_str_sub(app, num2, 1, cellX + 240 - 48 - 8 - 18, cellY + 60, 1, 8, 16);
                                 }
                                 else
                                 {
                                     drawString_sub(app, "Stock: ", cellX + 84, cellY + 60, 8);
-                                    draw_kazu_str_sub(app, num, 1, cellX + 240, cellY + 60, 1, 8, KEY_DIR_2);
-                                    drawString_sub(app, "/", cellX + 240 - KEY_DIR_18 - 4, cellY + 60, 8);
-                                    draw_kazu_str_sub(app, num2, 1, cellX + 240 - KEY_DIR_SHARP - 8, cellY + 60, 1, 8, KEY_DIR_2);
+                                    draw_kazu_str_sub(app, num, 1, cellX + 240, cellY + 60, 1, 8, 16);
+                                    drawString_sub(app, "/", cellX + 240 - 32 - 4, cellY + 60, 8);
+                                    draw_kazu_str_sub(app, num2, 1, cellX + 240 - 48 - 8, cellY + 60, 1, 8, 16);
                                 }
                             }
                         }
@@ -873,17 +873,17 @@ public partial class gameSystem
                             if (app.shop_mode == 8 && (item_dat_tbl[itemNo][0] & 260) != 0)
                             {
                                 drawString_sub(app, "\u88c5\u5099\u4e2d", cellX + 84, cellY + 60, 8);
-                                draw_kazu_str_sub(app, get_have_item_num(app, itemNo, 0) - get_have_item_num(app, itemNo, 1), 1, cellX + 84 + 90, cellY + 60, 1, 8, KEY_DIR_2);
-                                drawString_sub(app, "\u7dcf\u6570", cellX + 84 + 90 + KEY_DIR_26, cellY + 60, 8);
-                                draw_kazu_str_sub(app, get_have_item_num(app, itemNo, 0), 1, cellX + 84 + 90 + KEY_DIR_26 + 70, cellY + 60, 1, 8, KEY_DIR_2);
+                                draw_kazu_str_sub(app, get_have_item_num(app, itemNo, 0) - get_have_item_num(app, itemNo, 1), 1, cellX + 84 + 90, cellY + 60, 1, 8, 16);
+                                drawString_sub(app, "\u7dcf\u6570", cellX + 84 + 90 + 40, cellY + 60, 8);
+                                draw_kazu_str_sub(app, get_have_item_num(app, itemNo, 0), 1, cellX + 84 + 90 + 40 + 70, cellY + 60, 1, 8, 16);
                             }
                             else
                             {
-                                draw_kazu_str_sub(app, get_have_item_num(app, itemNo, 0), 1, cellX + 240, cellY + 60, 1, 8, KEY_DIR_2);
+                                draw_kazu_str_sub(app, get_have_item_num(app, itemNo, 0), 1, cellX + 240, cellY + 60, 1, 8, 16);
                                 if ((item_dat_tbl[itemNo][0] & 260) != 0)
                                 {
-                                    drawString_sub(app, "\uff0f", cellX + 240 - KEY_DIR_18 - 4, cellY + 60, 8);
-                                    draw_kazu_str_sub(app, get_have_item_num(app, itemNo, 1), 1, cellX + 240 - KEY_DIR_SHARP - 8, cellY + 60, 1, 8, KEY_DIR_2);
+                                    drawString_sub(app, "\uff0f", cellX + 240 - 32 - 4, cellY + 60, 8);
+                                    draw_kazu_str_sub(app, get_have_item_num(app, itemNo, 1), 1, cellX + 240 - 48 - 8, cellY + 60, 1, 8, 16);
                                 }
                                 else if (app.shop_mode == 8 && kakin_item_para[idx, 3] > 1)
                                 {
@@ -895,17 +895,17 @@ public partial class gameSystem
                         else if (app.shop_mode == 8 && (item_dat_tbl[itemNo][0] & 260) != 0)
                         {
                             drawString_sub(app, "Equip", cellX + 84, cellY + 60, 8);
-                            draw_kazu_str_sub(app, get_have_item_num(app, itemNo, 0) - get_have_item_num(app, itemNo, 1), 1, cellX + 84 + 90, cellY + 60, 1, 8, KEY_DIR_2);
-                            drawString_sub(app, "Total: ", cellX + 84 + 90 + KEY_DIR_26, cellY + 60, 8);
-                            draw_kazu_str_sub(app, get_have_item_num(app, itemNo, 0), 1, cellX + 84 + 90 + KEY_DIR_26 + 70, cellY + 60, 1, 8, KEY_DIR_2);
+                            draw_kazu_str_sub(app, get_have_item_num(app, itemNo, 0) - get_have_item_num(app, itemNo, 1), 1, cellX + 84 + 90, cellY + 60, 1, 8, 16);
+                            drawString_sub(app, "Total: ", cellX + 84 + 90 + 40, cellY + 60, 8);
+                            draw_kazu_str_sub(app, get_have_item_num(app, itemNo, 0), 1, cellX + 84 + 90 + 40 + 70, cellY + 60, 1, 8, 16);
                         }
                         else
                         {
-                            draw_kazu_str_sub(app, get_have_item_num(app, itemNo, 0), 1, cellX + 240, cellY + 60, 1, 8, KEY_DIR_2);
+                            draw_kazu_str_sub(app, get_have_item_num(app, itemNo, 0), 1, cellX + 240, cellY + 60, 1, 8, 16);
                             if ((item_dat_tbl[itemNo][0] & 260) != 0)
                             {
-                                drawString_sub(app, "/", cellX + 240 - KEY_DIR_18 - 4, cellY + 60, 8);
-                                draw_kazu_str_sub(app, get_have_item_num(app, itemNo, 1), 1, cellX + 240 - KEY_DIR_SHARP - 8, cellY + 60, 1, 8, KEY_DIR_2);
+                                drawString_sub(app, "/", cellX + 240 - 32 - 4, cellY + 60, 8);
+                                draw_kazu_str_sub(app, get_have_item_num(app, itemNo, 1), 1, cellX + 240 - 48 - 8, cellY + 60, 1, 8, 16);
                             }
                             else if (app.shop_mode == 8 && kakin_item_para[idx, 3] > 1)
                             {
@@ -919,11 +919,11 @@ public partial class gameSystem
                         {
                             if (app.shop_price_list[idx] >= 0)
                             {
-                                draw_kazu_str_sub(app, app.shop_price_list[idx], 1, cellX + 372, cellY + KEY_DIR_13, 1, 8, KEY_DIR_2);
+                                draw_kazu_str_sub(app, app.shop_price_list[idx], 1, cellX + 372, cellY + 27, 1, 8, 16);
                             }
                             else
                             {
-                                minus_draw_str(app, cellX + 372, cellY + KEY_DIR_13, 5, 1, 8, KEY_DIR_2);
+                                minus_draw_str(app, cellX + 372, cellY + 27, 5, 1, 8, 16);
                             }
                             if (japan)
                             {
@@ -932,33 +932,33 @@ public partial class gameSystem
                                 if (app.shop_mode == 8)
                                 {
                                     __setColor(app, 16759296);
-                                    drawString_sub(app, "\uff30", cellX + 372 + KEY_DIR_2 + 5, cellY + KEY_DIR_13, 8);
+                                    drawString_sub(app, "\uff30", cellX + 372 + 16 + 5, cellY + 27, 8);
                                 }
                                 else if (app.shop_mode == 4)
                                 {
                                     __setColor(app, 16759296);
-                                    drawString_sub(app, "\u679a", cellX + 372 + KEY_DIR_2 + 7, cellY + KEY_DIR_13, 8);
+                                    drawString_sub(app, "\u679a", cellX + 372 + 16 + 7, cellY + 27, 8);
                                 }
                                 else
                                 {
                                     __setColor(app, 16759296);
-                                    drawString_sub(app, "\uff27", cellX + 372 + KEY_DIR_2 + 5, cellY + KEY_DIR_13, 8);
+                                    drawString_sub(app, "\uff27", cellX + 372 + 16 + 5, cellY + 27, 8);
                                 }
                             }
                             else if (app.shop_mode == 8)
                             {
                                 __setColor(app, 16759296);
-                                drawString_sub(app, "P", cellX + 372 + KEY_DIR_2 + 5, cellY + KEY_DIR_13, 8);
+                                drawString_sub(app, "P", cellX + 372 + 16 + 5, cellY + 27, 8);
                             }
                             else if (app.shop_mode == 4)
                             {
                                 __setColor(app, 16759296);
-                                drawString_sub(app, " ", cellX + 372 + KEY_DIR_2 + 7, cellY + KEY_DIR_13, 8);
+                                drawString_sub(app, " ", cellX + 372 + 16 + 7, cellY + 27, 8);
                             }
                             else
                             {
                                 __setColor(app, 16759296);
-                                drawString_sub(app, "G", cellX + 372 + KEY_DIR_2 + 5, cellY + KEY_DIR_13, 8);
+                                drawString_sub(app, "G", cellX + 372 + 16 + 5, cellY + 27, 8);
                             }
                         }
                     }

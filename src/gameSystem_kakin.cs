@@ -24,7 +24,7 @@ public partial class gameSystem
 		} else if( app.selSys==0 ) {
 			if( (app.joyTrg & _KEY_DIR_SOFT1) != 0 ) {
 				
-				snd_req_sub(app,KEY_DIR_8,1);
+				snd_req_sub(app,22,1);
 				if( app.kakin_shop_flg==0 ) {
 					app.scr_hensu[276] = 1; // 秘密通信次のシーンセット
 					app.scr_hensu[277] = 0;
@@ -37,11 +37,11 @@ public partial class gameSystem
 				
 			} else {
 				
-				if( app.sys_save[KEY_DIR_ASTER] == 0 ) {
+				if( app.sys_save[47] == 0 ) {
 					if( (app.joyTrg & 17408L) != 0 ) {
-						snd_req_sub(app,KEY_DIR_8,1);
-						app.sys_save[KEY_DIR_ASTER] = 1;
-						data_idx_save(app,app.sys_save,0,0,SYS_KEY_BUTTON_ON);
+						snd_req_sub(app,22,1);
+						app.sys_save[47] = 1;
+						data_idx_save(app,app.sys_save,0,0,256);
 					}
 				} else {
 					if( (app.joyCnt & 1225L) == 0 ) {
@@ -52,7 +52,7 @@ public partial class gameSystem
 								app.selGrp = (sbyte)idx;
 								kakin_sel_ctrl_init(app,app.selGrp);
 								
-								snd_req_sub(app,KEY_DIR_7,1);
+								snd_req_sub(app,21,1);
 							} else {
 								// Touching the entry that is already highlighted counts as a
 								// confirm, the same as the select key.
@@ -64,7 +64,7 @@ public partial class gameSystem
 						// Group 2 cannot be entered while the balance is 13000 or more.
 						if( app.selGrp !=2 || sint_get(app,app.kakin_hensu,0)<13000 ) {
 							
-							snd_req_sub(app,KEY_DIR_8,1);
+							snd_req_sub(app,22,1);
 							app.sftKeyChg = 3;
 							app.selSys = 1;
 							app.selItm = 0;
@@ -107,14 +107,14 @@ public partial class gameSystem
 				if( app.selItm == 0 ) {
 					if( (app.joyTrg & _KEY_DIR_SOFT1) != 0 ) {
 						
-						snd_req_sub(app,KEY_DIR_8,1);
+						snd_req_sub(app,22,1);
 						app.selSys = 0;
 						if(japan)		{app.menu_title = "AMPショップ";}
 						else			{app.menu_title = "Online Shop";}
 						
 					} else if( (app.joyTrg & 17408L) != 0 ) {
 						
-						snd_req_sub(app,KEY_DIR_8,1);
+						snd_req_sub(app,22,1);
 						app.selItm = 2;
 						app.selAsk = 0;
 						
@@ -138,7 +138,7 @@ public partial class gameSystem
 						if( app.selAsk != idx ) {
 							app.selAsk = (sbyte)idx;
 							
-							snd_req_sub(app,KEY_DIR_7,1);
+							snd_req_sub(app,21,1);
 						} else {
 							key_ret = 1;
 						}
@@ -149,10 +149,10 @@ public partial class gameSystem
 						if( key_ret==2 ) {
 							app.selAsk = 1;
 							
-							snd_req_sub(app,KEY_DIR_8,1);
+							snd_req_sub(app,22,1);
 						} else {
 							
-							snd_req_sub(app,KEY_DIR_8,1);
+							snd_req_sub(app,22,1);
 						}
 						if( app.selAsk==0 ) {
 							// 最初のメニューに戻る
@@ -178,7 +178,7 @@ public partial class gameSystem
 						if( (app.joyTrg & 9L) != 0 ) {
 							// 次のメニューフォーカス
 							
-							snd_req_sub(app,KEY_DIR_7,1);
+							snd_req_sub(app,21,1);
 							app.selAsk ++;
 							// Toggles the focus between the two answers 0 and 1.
 							app.selAsk &= 1;
@@ -199,7 +199,7 @@ public partial class gameSystem
 						if( app.selAsk != idx ) {
 							app.selAsk = (sbyte)idx;
 							
-							snd_req_sub(app,KEY_DIR_7,1);
+							snd_req_sub(app,21,1);
 						} else {
 							key_ret = 1;
 						}
@@ -208,10 +208,10 @@ public partial class gameSystem
 						if( key_ret==2 ) {
 							app.selAsk = 1;
 							
-							snd_req_sub(app,KEY_DIR_8,1);
+							snd_req_sub(app,22,1);
 						} else {
 							
-							snd_req_sub(app,KEY_DIR_8,1);
+							snd_req_sub(app,22,1);
 						}
 						if( app.selAsk==0 ) {
 							kakin_menu_save_init(app,0x03);
@@ -233,7 +233,7 @@ public partial class gameSystem
 						if( (app.joyTrg & 9L) != 0 ) {
 							// 次のメニューフォーカス
 							
-							snd_req_sub(app,KEY_DIR_7,1);
+							snd_req_sub(app,21,1);
 							app.selAsk ++;
 							app.selAsk &= 1;
 						}
@@ -242,10 +242,10 @@ public partial class gameSystem
 					if( (app.joyTrg & 17664L) != 0 ) {
 						if( (app.joyTrg & _KEY_DIR_SOFT1) != 0 ) {
 							
-							snd_req_sub(app,KEY_DIR_8,1);
+							snd_req_sub(app,22,1);
 						} else {
 							
-							snd_req_sub(app,KEY_DIR_8,1);
+							snd_req_sub(app,22,1);
 						}
 						app.sftKeyChg = 4;
 						app.selSys = 0;
@@ -267,14 +267,14 @@ public partial class gameSystem
 						if( app.selAsk != idx ) {
 							app.selAsk = (sbyte)idx;
 							
-							snd_req_sub(app,KEY_DIR_7,1);
+							snd_req_sub(app,21,1);
 						} else {
 							key_ret = 1;
 						}
 					}
 					if( (app.joyTrg & _KEY_DIR_SOFT1) != 0 ) {
 						
-						snd_req_sub(app,KEY_DIR_8,1);
+						snd_req_sub(app,22,1);
 						app.selSys = 0;
 						if(japan)		{app.menu_title = "AMPショップ";}
 						else			{app.menu_title = "Online Shop";}
@@ -283,7 +283,7 @@ public partial class gameSystem
 						
 					} else if( (app.joyTrg & (_KEY_DIR_SELECT|_KEY_DIR_SOFT1)) != 0 || key_ret!=0 ) {
 						
-						snd_req_sub(app,KEY_DIR_8,1);
+						snd_req_sub(app,22,1);
 						
 						if( app.selAsk == 0 ) {
 							app.kakin_gatya_flg = 1;
@@ -355,14 +355,14 @@ public partial class gameSystem
 					} else {
 						if( (app.joyCnt & 1L) != 0 ) {
 							
-							snd_req_sub(app,KEY_DIR_7,1);
+							snd_req_sub(app,21,1);
 							app.selAsk --;
 							if( app.selAsk < 0 ) {
 								app.selAsk = 3;
 							}
 						} else if( (app.joyCnt & 8L) != 0 ) {
 							
-							snd_req_sub(app,KEY_DIR_7,1);
+							snd_req_sub(app,21,1);
 							app.selAsk ++;
 							if( app.selAsk >= 4 ) {
 								app.selAsk = 0;
@@ -379,7 +379,7 @@ public partial class gameSystem
 							app.selOpt = 0;
 							if( (app.scr_hensu[22]>=90)		) {
 								app.selOpt = 2;
-							} else if( (app.scr_hensu[20]>=KEY_ALL_WORK_IDX)		) {
+							} else if( (app.scr_hensu[20]>=120)		) {
 								app.selOpt = 1;
 							}
 						}
@@ -393,20 +393,20 @@ public partial class gameSystem
 							if( app.selOdr != idx ) {
 								app.selOdr = (sbyte)idx;
 								
-								snd_req_sub(app,KEY_DIR_7,1);
+								snd_req_sub(app,21,1);
 							} else {
 								key_ret = 1;
 							}
 						}
 						if( (app.joyTrg & _KEY_DIR_SOFT1) != 0 ) {
 							
-							snd_req_sub(app,KEY_DIR_8,1);
+							snd_req_sub(app,22,1);
 							app.selItm = 0;
 							app.kakin_gatya_flg = 0;
 							
 						} else if( (app.joyTrg & (_KEY_DIR_SELECT|_KEY_DIR_SOFT1)) != 0 || key_ret!=0 ) {
 							
-							snd_req_sub(app,KEY_DIR_8,1);
+							snd_req_sub(app,22,1);
 							
 							// Checks run in order: weapon capacity first, then tickets for flag 1,
 							// then balance against the selected tier price for flag 2.
@@ -434,14 +434,14 @@ public partial class gameSystem
 						} else if( app.kakin_gatya_flg==2 ) {
 							if( (app.joyCnt & 1L) != 0 ) {
 								
-								snd_req_sub(app,KEY_DIR_7,1);
+								snd_req_sub(app,21,1);
 								app.selOdr --;
 								if( app.selOdr < 0 ) {
 									app.selOdr = 3;
 								}
 							} else if( (app.joyCnt & 8L) != 0 ) {
 								
-								snd_req_sub(app,KEY_DIR_7,1);
+								snd_req_sub(app,21,1);
 								app.selOdr ++;
 								if( app.selOdr >= 4 ) {
 									app.selOdr = 0;
@@ -457,12 +457,12 @@ public partial class gameSystem
 						}
 						if( (app.joyTrg & _KEY_DIR_SOFT1) != 0 ) {
 							
-							snd_req_sub(app,KEY_DIR_8,1);
+							snd_req_sub(app,22,1);
 							app.genFlg = 0;
 							
 						} else if( (app.joyTrg & (_KEY_DIR_SELECT|_KEY_DIR_SOFT1)) != 0 || key_ret!=0 ) {
 							
-							snd_req_sub(app,KEY_DIR_8,1);
+							snd_req_sub(app,22,1);
 							// Only "yes" (selEqu 1) draws. Any other answer just closes the
 							// confirmation.
 							if( app.selEqu == 1 ) {
@@ -478,7 +478,7 @@ public partial class gameSystem
 						} else {
 							if( (app.joyCnt & 192L) != 0 ) {
 								
-								snd_req_sub(app,KEY_DIR_7,1);
+								snd_req_sub(app,21,1);
 								app.selEqu ++;
 								app.selEqu &= 1;
 							}
@@ -493,7 +493,7 @@ public partial class gameSystem
 					else {
 						if( (app.joyTrg & 17664L) != 0 ) {
 							
-							snd_req_sub(app,KEY_DIR_8,1);
+							snd_req_sub(app,22,1);
 							app.selSys = 0;
 							app.selItm = 0;
 							app.kakin_gatya_flg = 0;
@@ -511,11 +511,11 @@ public partial class gameSystem
 					}
 					idx = menu_flick_chk(app,app.itemIdxSta,y-1);
 					if( idx == 0 ) {
-						idx = page_window_touch_ctrl(app,(int)(480),KEY_DIR_4,KEY_DIR_14,KEY_DIR_22,y,app.itemIdxSta);
+						idx = page_window_touch_ctrl(app,(int)(480),18,28,36,y,app.itemIdxSta);
 						if( idx > 0 ) {
 							if( (idx-1)!=app.itemIdxSta ) {
 								
-								snd_req_sub(app,KEY_DIR_8,1);
+								snd_req_sub(app,22,1);
 								menu_flick_set(app,idx-1,app.itemIdxSta,1,0);
 							} else {
 								page_window_touch_init(app);
@@ -535,14 +535,14 @@ public partial class gameSystem
 						}
 						if( (app.joyTrg & _KEY_DIR_SOFT1) != 0 ) {
 							
-							snd_req_sub(app,KEY_DIR_8,1);
+							snd_req_sub(app,22,1);
 							app.selItm = 0;
 							app.kakin_gatya_flg = 0;
 							app.selAsk = app.selSubMnu;
 							
 						} else if( (app.joyCnt & 128L) != 0 || (app.joyTrg & _KEY_DIR_SC_UP) != 0 ) {
 							
-							snd_req_sub(app,KEY_DIR_7,1);
+							snd_req_sub(app,21,1);
 							if( app.itemIdxSta > 0 ) {
 								app.menu_pos_add_x = 0;
 								app.menu_pos_spd_x = 1;
@@ -553,7 +553,7 @@ public partial class gameSystem
 							
 						} else if( (app.joyCnt & 64L) != 0 || (app.joyTrg & _KEY_DIR_SC_DN) != 0 ) {
 							
-							snd_req_sub(app,KEY_DIR_7,1);
+							snd_req_sub(app,21,1);
 							if( app.itemIdxSta < y-1 ) {
 								app.menu_pos_add_x = 0;
 								app.menu_pos_spd_x = -1;
@@ -579,14 +579,14 @@ public partial class gameSystem
 						}
 						if( x != app.selOdr ) {
 							
-							snd_req_sub(app,KEY_DIR_7,1);
+							snd_req_sub(app,21,1);
 							// Lists other than the common one use selOpt 1 to 3, one higher than
 							// the draw screen uses, chosen from the same two progress checks.
 							if( app.selOdr > 0 ) {
 								app.selOpt = 1;
 								if( (app.scr_hensu[22]>=90)		) {
 									app.selOpt = 3;
-								} else if( (app.scr_hensu[20]>=KEY_ALL_WORK_IDX)		) {
+								} else if( (app.scr_hensu[20]>=120)		) {
 									app.selOpt = 2;
 								}
 								z = app.selOdr - 1;
@@ -653,7 +653,7 @@ public partial class gameSystem
 				} else if( app.selItm == 3 ) {
 					if( (app.joyTrg & _KEY_DIR_SOFT1) != 0 ) {
 						
-						snd_req_sub(app,KEY_DIR_8,1);
+						snd_req_sub(app,22,1);
 						app.selItm = 0;
 						app.kakin_gatya_flg = 0;
 					}
@@ -663,7 +663,7 @@ public partial class gameSystem
 						if( req_efe_idx != 0 ) {
 							if( (app.joyTrg & 263424L) != 0 ) {
 								
-								snd_req_sub(app,KEY_DIR_8,1);
+								snd_req_sub(app,22,1);
 								draw_2d_req_init(app);
 								string[,] obj_name_tbl = {
 									{"ef355","ef338","ef339","ef343","ef344","ef345","ef152"}, // 日本版Ｒ
@@ -711,7 +711,7 @@ public partial class gameSystem
 					} else if( app.genCnt == 1 ) {
 						if( (app.joyTrg & 17664L) != 0 ) {
 							
-							snd_req_sub(app,KEY_DIR_8,1);
+							snd_req_sub(app,22,1);
 							// If the inventory is full after the draw, the flow moves to selItm 6,
 							// which waits five frames before accepting input.
 							if( get_have_wep_num(app) >= get_now_wep_have_max(app) ) {
@@ -742,7 +742,7 @@ public partial class gameSystem
 						}
 						if( (app.joyTrg & (_KEY_DIR_SELECT|_KEY_DIR_SOFT1)) != 0 || key_ret!=0 ) {
 							
-							snd_req_sub(app,KEY_DIR_8,1);
+							snd_req_sub(app,22,1);
 							// Drawing again needs "yes" (selPos 1) and no back key. The ticket and
 							// balance checks are repeated because the previous draw used them up.
 							if( (app.joyTrg & _KEY_DIR_SOFT1) == 0 && app.selPos == 1 ) {
@@ -769,7 +769,7 @@ public partial class gameSystem
 							
 						} else if( (app.joyCnt & 192L) != 0 ) {
 							
-							snd_req_sub(app,KEY_DIR_7,1);
+							snd_req_sub(app,21,1);
 							// Addition binds tighter than &, so this toggles selPos between 0 and
 							// 1.
 							app.selPos = (short)(app.selPos + 1 & 1);
@@ -785,14 +785,14 @@ public partial class gameSystem
 					if( app.selAsk != idx ) {
 						app.selAsk = (sbyte)idx;
 						
-						snd_req_sub(app,KEY_DIR_7,1);
+						snd_req_sub(app,21,1);
 					} else {
 						key_ret = 1;
 					}
 				}
 				if( (app.joyTrg & _KEY_DIR_SOFT1) != 0 ) {
 					
-					snd_req_sub(app,KEY_DIR_8,1);
+					snd_req_sub(app,22,1);
 					app.selSys = 0;
 					if(japan)		{app.menu_title = "AMPショップ";}
 					else			{app.menu_title = "Online Shop";}
@@ -800,7 +800,7 @@ public partial class gameSystem
 					
 				} else if( (app.joyTrg & (_KEY_DIR_SELECT|_KEY_DIR_SOFT1)) != 0 || key_ret!=0 ) {
 					
-					snd_req_sub(app,KEY_DIR_8,1);
+					snd_req_sub(app,22,1);
 					
 					if( app.selAsk == 0 ) {
 						kakin_menu_save_init(app,0x01);
@@ -815,7 +815,7 @@ public partial class gameSystem
 					if( (app.joyTrg & 9L) != 0 ) {
 						// 次のメニューフォーカス
 						
-						snd_req_sub(app,KEY_DIR_7,1);
+						snd_req_sub(app,21,1);
 						app.selAsk ++;
 						app.selAsk &= 1;
 					}
@@ -829,14 +829,14 @@ public partial class gameSystem
 					if( app.selAsk != idx ) {
 						app.selAsk = (sbyte)idx;
 						
-						snd_req_sub(app,KEY_DIR_7,1);
+						snd_req_sub(app,21,1);
 					} else {
 						key_ret = 1;
 					}
 				}
 				if( (app.joyTrg & _KEY_DIR_SOFT1) != 0 ) {
 					
-					snd_req_sub(app,KEY_DIR_8,1);
+					snd_req_sub(app,22,1);
 					app.selSys = 0;
 					app.sftKeyChg = 4;
 					if(japan)		{app.menu_title = "AMPショップ";}
@@ -844,7 +844,7 @@ public partial class gameSystem
 					
 				} else if( (app.joyTrg & (_KEY_DIR_SELECT|_KEY_DIR_SOFT1)) != 0 || key_ret!=0 ) {
 					
-					snd_req_sub(app,KEY_DIR_8,1);
+					snd_req_sub(app,22,1);
 					
 					if( app.selAsk == 0 ) {
 						kakin_menu_save_init(app,0x02);
@@ -859,7 +859,7 @@ public partial class gameSystem
 					if( (app.joyTrg & 9L) != 0 ) {
 						// 次のメニューフォーカス
 						
-						snd_req_sub(app,KEY_DIR_7,1);
+						snd_req_sub(app,21,1);
 						app.selAsk ++;
 						app.selAsk &= 1;
 					}
@@ -869,7 +869,7 @@ public partial class gameSystem
 				// group menu.
 				if( web_view_ctrl(app) != 0 ) {
 					
-					snd_req_sub(app,KEY_DIR_8,1);
+					snd_req_sub(app,22,1);
 					app.selSys = 0;
 					app.sftKeyChg = 4;
 					if(japan)		{app.menu_title = "AMPショップ";}
@@ -884,14 +884,14 @@ public partial class gameSystem
 					if( app.selAsk != idx ) {
 						app.selAsk = (sbyte)idx;
 						
-						snd_req_sub(app,KEY_DIR_7,1);
+						snd_req_sub(app,21,1);
 					} else {
 						key_ret = 1;
 					}
 				}
 				if( (app.joyTrg & _KEY_DIR_SOFT1) != 0 ) {
 					
-					snd_req_sub(app,KEY_DIR_8,1);
+					snd_req_sub(app,22,1);
 					// When entered from the title, the back key restores the saved phase and music
 					// instead of changing the scene.
 					if( app.title_jump == 0 ) {
@@ -915,7 +915,7 @@ public partial class gameSystem
 					
 				} else if( (app.joyTrg & (_KEY_DIR_SELECT|_KEY_DIR_SOFT1)) != 0 || key_ret!=0 ) {
 					
-					snd_req_sub(app,KEY_DIR_8,1);
+					snd_req_sub(app,22,1);
 					
 					if( app.selAsk == 0 ) {
 						if( app.title_jump == 0 ) {
@@ -954,7 +954,7 @@ public partial class gameSystem
 					if( (app.joyTrg & 9L) != 0 ) {
 						// 次のメニューフォーカス
 						
-						snd_req_sub(app,KEY_DIR_7,1);
+						snd_req_sub(app,21,1);
 						app.selAsk ++;
 						app.selAsk &= 1;
 					}

@@ -84,11 +84,11 @@ public partial class gameSystem : MonoBehaviour
 		case PHA_BTL_INI:
 			pha_btl_ini(app);
 			break;
-		case KEY_DIR_MOVE:
-		case KEY_DIR_19:
+		case PHA_BTL_INI_MAP:
+		case PHA_BTL_RETRY_INI_MAP:
 			pha_btl_ini_map(app);
 			break;
-		case KEY_DIR_ANA_ALL3:
+		case PHA_BTL_INI_MAP2:
 			pha_btl_ini_map2(app);
 			break;
 		case PHA_BTL_CHR_LOAD:
@@ -97,13 +97,13 @@ public partial class gameSystem : MonoBehaviour
 		case PHA_BTL_MON_LOAD:
 			pha_btl_mon_load(app);
 			break;
-		case KEY_DIR_20:
+		case PHA_BTL:
 			pha_btl(app);
 			break;
 		case PHA_BTL_END_INI:
 			pha_btl_end_ini(app);
 			break;
-		case KEY_DIR_23:
+		case PHA_BTL_END:
 			pha_btl_end(app);
 			break;
 		case PHA_BTL_FIELD:
@@ -147,7 +147,7 @@ public partial class gameSystem : MonoBehaviour
 		key_old = key;
 		// The cursor highlights while keys are used, not taps.
 		if (app.joyTrg != 0) {
-			app.sys_save[KEY_DIR_17] = 1;
+			app.sys_save[31] = 1;
 		}
 		key_req_tbl_old = key_req_tbl;
 		key_req_tbl = new System.Collections.Generic.List<int[]>();
@@ -157,7 +157,7 @@ public partial class gameSystem : MonoBehaviour
 			app.joy |= bits;
 			app.joyTrg |= bits;
 			app.joyCnt |= bits;
-			app.sys_save[KEY_DIR_17] = 0;
+			app.sys_save[31] = 0;
 		}
 		touch_old = touch;
 	}

@@ -66,7 +66,7 @@ public partial class gameSystem
 	private void menu_top_ctrl(GameLib app)
 	{
 		if ((app.joyTrg & _KEY_DIR_SOFT1) != 0) {
-			snd_req_sub(app, KEY_DIR_7, 1);
+			snd_req_sub(app, 21, 1);
 			app.mnuFlg = 0;
 			return;
 		}
@@ -77,7 +77,7 @@ public partial class gameSystem
 		}
 		app.selMnu = sel_ctrl(app);
 		if ((app.joyTrg & _KEY_DIR_SELECT) != 0 && !menu_icon_dim(app, app.selMnu)) {
-			snd_req_sub(app, KEY_DIR_8, 1);
+			snd_req_sub(app, 22, 1);
 			if (menu_picker_tbl[app.selMnu] >= 0) {
 				app.show_chr_sel = 1;
 				app.show_chr = 0;
@@ -97,7 +97,7 @@ public partial class gameSystem
 			app.show_chr_sel = 0;
 			sel_ctrl_sub_init(app, 2, app.selMnu, 12, 4, 1);
 		} else if ((app.joyTrg & _KEY_DIR_SELECT) != 0) {
-			snd_req_sub(app, KEY_DIR_8, 1);
+			snd_req_sub(app, 22, 1);
 			if (app.selMnu != 7) {
 				menu_screen_open(app);
 			} else if (app.selOptSta == 0) {
@@ -255,7 +255,7 @@ public partial class gameSystem
 			app.itemIdx = item_list_ctrl(app, app.itemIdx, app.itemIdxSta, KEY_DIR_5 - 14, 8, 0);
 			item_csr_ctrl(app, 4, app.have_item_list_max, 2);
 			int item = app.have_item_list_max > 0 ? app.have_item_list[app.itemIdx] : -1;
-			if ((app.joyTrg & _KEY_DIR_SELECT) != 0 && item >= 0 && (item_dat_tbl[item][0] & KEY_DIR_2) != 0) {
+			if ((app.joyTrg & _KEY_DIR_SELECT) != 0 && item >= 0 && (item_dat_tbl[item][0] & 16) != 0) {
 				app.mnuFlg |= 128;
 				app.selUse = 0;
 				sel_ctrl_init(app, 1, 0, app.player_max);
@@ -271,7 +271,7 @@ public partial class gameSystem
 				sint_set2(app, app.scr_hensu, 394 + chr, 1115 + chr, System.Math.Min(hp + item_effect_no_tbl[item][1], chr_para_get(app, chr, 8)));
 				app.scr_flg[660 + item]--;
 				analytics_item_req(item, 1);
-				snd_req_sub(app, KEY_DIR_8, 1);
+				snd_req_sub(app, 22, 1);
 				if (app.scr_flg[660 + item] == 0) {
 					app.mnuFlg &= ~128;
 					have_item_list_reset(app);
@@ -326,7 +326,7 @@ public partial class gameSystem
 		if (app.selSys == 0) {
 			app.selEqu = sel_ctrl(app);
 			if ((app.joyTrg & _KEY_DIR_SELECT) != 0) {
-				snd_req_sub(app, KEY_DIR_8, 1);
+				snd_req_sub(app, 22, 1);
 				if (app.selEqu == 4) {
 					saikyou_soubi_set(app, chr, 0);
 				} else {
@@ -353,7 +353,7 @@ public partial class gameSystem
 			if (v != 9999 && app.selEqu == 0) {
 				v = (app.scr_hensu[1700 + v] >> 8 & 255) << 16 | (app.scr_hensu[1700 + v] & 255) + 60;
 			}
-			snd_req_sub(app, KEY_DIR_8, 1);
+			snd_req_sub(app, 22, 1);
 			item_soubi_sub(app, app.selEqu, v, chr, -1, 0, 0);
 			app.selSys = 0;
 		}
@@ -567,7 +567,7 @@ public partial class gameSystem
 	//----------------------------------------------------------------
 	// 8 options: sys_save values; their changes go to analytics on leaving
 	//----------------------------------------------------------------
-	int[] opt_idx_tbl = { 3, 29, 28, 72, KEY_DIR_SHARP };
+	int[] opt_idx_tbl = { 3, 29, 28, 72, 48 };
 	int[] opt_max_tbl = { 10, 10, 3, 1, 1 };
 
 	private void menu_opt_init(GameLib app)
@@ -609,7 +609,7 @@ public partial class gameSystem
 	{
 		analytics_option_change_chk_exec(app);
 		analytics_setting(app);
-		data_idx_save(app, app.sys_save, 0, 0, SYS_KEY_BUTTON_ON);
+		data_idx_save(app, app.sys_save, 0, 0, 256);
 		menu_screen_close(app);
 	}
 
@@ -633,7 +633,7 @@ public partial class gameSystem
 	{
 		int sel = sel_ctrl(app);
 		if ((app.joyTrg & _KEY_DIR_SELECT) != 0) {
-			snd_req_sub(app, KEY_DIR_8, 1);
+			snd_req_sub(app, 22, 1);
 			bool ok = game_save(app, play_time, sel) > 0;
 			dialog(app, ok ? (japan ? "セーブしました" : "Saved.") : (japan ? "セーブできませんでした" : "Could not save."));
 			// The shop's purchases (its question, selItm 5) are kept once saved.
@@ -682,9 +682,9 @@ public partial class gameSystem
 			if ((app.joyTrg & _KEY_DIR_SELECT) != 0) {
 				if (app.selUse == 0) {
 					int a = (app.skill_gousei[0] & 0xfff) - 1, b = (app.skill_gousei[1] & 0xfff) - 1;
-					int made = a < KEY_DIR_16 ? magic_gousei_tbl[a, b] : skill_gousei_tbl[a - KEY_DIR_16, b - KEY_DIR_16];
+					int made = a < 30 ? magic_gousei_tbl[a, b] : skill_gousei_tbl[a - 30, b - 30];
 					app.scr_hensu[3074 + chr * 6 + app.menu_csr] = (short)(a << 8 | b);
-					app.scr_hensu[3122 + chr * 6 + app.menu_csr] = (short)((app.skill_gousei[1] >> KEY_DIR_SC_UP & KEY_DIR_1) << KEY_DIR_SC_UP | made + 1);
+					app.scr_hensu[3122 + chr * 6 + app.menu_csr] = (short)((app.skill_gousei[1] >> 12 & 15) << 12 | made + 1);
 					app.selOpt = 2;
 				} else {
 					app.selOpt = 0;
@@ -732,7 +732,7 @@ public partial class gameSystem
 	{
 		use_skill_list_set(app, 1 << app.use_zoku_tbl[app.selUse], chr, 1);
 		for (int i = 0; i < app.have_item_list_max; i++) {
-			app.have_item_list[i] = (short)((chr & KEY_DIR_1) << KEY_DIR_SC_UP | app.have_item_list[i] + 1);
+			app.have_item_list[i] = (short)((chr & 15) << 12 | app.have_item_list[i] + 1);
 		}
 		app.itemIdx = app.itemIdxSta = 0;
 	}

@@ -16,8 +16,8 @@ public partial class gameSystem {
 			chr_skill_draw(app, 14);
 			if (app.selOpt == 1) {
 				fillRectRGB(0, 0, 960, 640, 0x7F000000, 0, 1);
-				if (japan) sel_window_draw(app, 8, 205, menu_sel_str_tbl[KEY_DIR_12], menu_sel_ans_str_tbl[KEY_DIR_12], 2, app.selAsk, 14, 0);
-				else sel_window_draw(app, 8, 205, e_menu_sel_str_tbl[KEY_DIR_12], e_menu_sel_ans_str_tbl[KEY_DIR_12], 2, app.selAsk, 14, 0);
+				if (japan) sel_window_draw(app, 8, 205, menu_sel_str_tbl[26], menu_sel_ans_str_tbl[26], 2, app.selAsk, 14, 0);
+				else sel_window_draw(app, 8, 205, e_menu_sel_str_tbl[26], e_menu_sel_ans_str_tbl[26], 2, app.selAsk, 14, 0);
 			}
 		} else if (app.selGrp == 1) {
 			window_draw(app, 6, 8, 948, 74, 4, 1, 100);
@@ -29,7 +29,7 @@ public partial class gameSystem {
 				s = string.Format("発動者{0}", get_chr_name(app, (short)app.scr_hensu[269+app.show_chr]));
 				drawString_sub(app, s, 188, 179, 8);
 				if (app.skill_gousei[1] != 0)
-					s = string.Format("協力者{0}", get_chr_name(app, (short)((app.skill_gousei[1] >>KEY_DIR_SC_UP) & KEY_DIR_1)));
+					s = string.Format("協力者{0}", get_chr_name(app, (short)((app.skill_gousei[1] >>12) & 15)));
 				else
 					s = "協力者";
 				drawString_sub(app, s, 633, 179, 8);
@@ -40,7 +40,7 @@ public partial class gameSystem {
 				s = string.Format("Initiator {0}", get_chr_name(app, (short)app.scr_hensu[269+app.show_chr]));
 				drawString_sub(app, s, 188, 179, 8);
 				if (app.skill_gousei[1] != 0)
-					s = string.Format("Collaborator {0}", get_chr_name(app, (short)((app.skill_gousei[1] >>KEY_DIR_SC_UP) & KEY_DIR_1)));
+					s = string.Format("Collaborator {0}", get_chr_name(app, (short)((app.skill_gousei[1] >>12) & 15)));
 				else
 					s = "Collaborator";
 				drawString_sub(app, s, 633, 179, 8);
@@ -53,30 +53,30 @@ public partial class gameSystem {
 				// of 0 means no skill was picked, which is why both slots are checked first.
 				i1 = (short)((app.skill_gousei[0] & 0x0fff)-1);
 				i2 = (short)((app.skill_gousei[1] & 0x0fff)-1);
-				// Indices below KEY_DIR_16 are magic and use magic_gousei_tbl directly; the rest
-				// are skills, rebased by KEY_DIR_16 into skill_gousei_tbl, so both picks are
+				// Indices below 30 are magic and use magic_gousei_tbl directly; the rest
+				// are skills, rebased by 30 into skill_gousei_tbl, so both picks are
 				// assumed to be on the same side of that boundary.
-				if (i1 < KEY_DIR_16) {
+				if (i1 < 30) {
 					i3 = magic_gousei_tbl[i1, i2];
 				} else {
-					i3 = skill_gousei_tbl[i1-KEY_DIR_16, i2-KEY_DIR_16];
+					i3 = skill_gousei_tbl[i1-30, i2-30];
 				}
 				draw_ptn_sub2(app, get_skill_icon(i3), 302, 417, 60, 60, 0, 100, 100, 0,0,0,0,0,0);
 				if (japan) {
-					if (i1 < KEY_DIR_16) {
-						drawString_sub(app, "ＭＰ", 569, 425, 8, KEY_DIR_6);
+					if (i1 < 30) {
+						drawString_sub(app, "ＭＰ", 569, 425, 8, 20);
 					} else {
-						drawString_sub(app, "ＢＰ", 569, 425, 8, KEY_DIR_6);
+						drawString_sub(app, "ＢＰ", 569, 425, 8, 20);
 					}
-					draw_kazu_str_sub(app, ace_shouhi_sp_get(app, (short)app.show_chr, skill_data_tbl[i3][0], i3), 1, 645, 425, 1, 8, KEY_DIR_2);
+					draw_kazu_str_sub(app, ace_shouhi_sp_get(app, (short)app.show_chr, skill_data_tbl[i3][0], i3), 1, 645, 425, 1, 8, 16);
 					drawString_sub(app, skill_name_tbl[i3], 349, 425, 8);
 				} else {
-					if (i1 < KEY_DIR_16) {
-						drawString_sub(app, "MP", 569, 425, 8, KEY_DIR_6);
+					if (i1 < 30) {
+						drawString_sub(app, "MP", 569, 425, 8, 20);
 					} else {
-						drawString_sub(app, "BP", 569, 425, 8, KEY_DIR_6);
+						drawString_sub(app, "BP", 569, 425, 8, 20);
 					}
-					draw_kazu_str_sub(app, ace_shouhi_sp_get(app, (short)app.show_chr, skill_data_tbl[i3][0], i3), 1, 645, 425, 1, 8, KEY_DIR_2);
+					draw_kazu_str_sub(app, ace_shouhi_sp_get(app, (short)app.show_chr, skill_data_tbl[i3][0], i3), 1, 645, 425, 1, 8, 16);
 					drawString_sub(app, e_skill_name_tbl[i3], 349, 425, 8);
 				}
 				
@@ -84,12 +84,12 @@ public partial class gameSystem {
 					if (japan) {
 						// Each skill has two description lines, so line j of skill n sits at index
 						// n*2+j.
-						drawString_sub(app, skill_setumei_tbl[i3*2+j], 480, KEY_DIR_2+j*KEY_DIR_16, 9);
+						drawString_sub(app, skill_setumei_tbl[i3*2+j], 480, 16+j*30, 9);
 					} else {
-						drawString_sub(app, e_skill_setumei_tbl[i3*2+j], 480, KEY_DIR_2+j*KEY_DIR_16, 9);
+						drawString_sub(app, e_skill_setumei_tbl[i3*2+j], 480, 16+j*30, 9);
 					}
 				}
-				setFont(0, KEY_DIR_4);
+				setFont(0, 18);
 				if (japan) {
 					s = string.Format("{0}＋{1}", skill_name_tbl[i1], skill_name_tbl[i2]);
 					drawString_sub(app, s, 480, 466, 9);
@@ -97,7 +97,7 @@ public partial class gameSystem {
 					s = string.Format("{0} + {1}", e_skill_name_tbl[i1], e_skill_name_tbl[i2]);
 					drawString_sub(app, s, 480, 466, 9);
 				}
-				setFont(0, KEY_DIR_10);
+				setFont(0, 24);
 			}
 			for (i1=0;i1<3;i1++) {
 				k = 100;
@@ -105,7 +105,7 @@ public partial class gameSystem {
 				i4 = 8;
 				j = 0;
 				__setColor(app, 0xFFFFFF);
-				if (i1 == app.selAsk && app.sys_save[KEY_DIR_17] != 0) {
+				if (i1 == app.selAsk && app.sys_save[31] != 0) {
 					i4 |= 16384;
 					j = 4;
 					__setColor(app, 0xFFFF00);
@@ -114,22 +114,22 @@ public partial class gameSystem {
 					window_draw(app, 66+i1*445, 251, 383, 76, 4, 1, 100);
 					if (app.skill_gousei[i1] != 0) {
 						i2 = (short)((app.skill_gousei[i1] & 0x0fff)-1);
-						draw_ptn_sub2(app, get_skill_icon(i2), x + KEY_DIR_SC_DN, 268, 60, 60, 0, 100,100, 0,0,0,0,0,0);
+						draw_ptn_sub2(app, get_skill_icon(i2), x + 13, 268, 60, 60, 0, 100,100, 0,0,0,0,0,0);
 						if (japan) {
-							if (i2 < KEY_DIR_16) {
-								drawString_sub(app, "ＭＰ", x+291 - KEY_DIR_2, 276, 8, KEY_DIR_6);
+							if (i2 < 30) {
+								drawString_sub(app, "ＭＰ", x+291 - 16, 276, 8, 20);
 							} else {
-								drawString_sub(app, "ＢＰ", x+291 - KEY_DIR_2, 276, 8, KEY_DIR_6);
+								drawString_sub(app, "ＢＰ", x+291 - 16, 276, 8, 20);
 							}
-							draw_kazu_str_sub(app, ace_shouhi_sp_get(app, (short)app.show_chr, skill_data_tbl[i2][0], i2), 1, x+360-KEY_DIR_2+8, 276, 1, 8, KEY_DIR_2);
+							draw_kazu_str_sub(app, ace_shouhi_sp_get(app, (short)app.show_chr, skill_data_tbl[i2][0], i2), 1, x+360-16+8, 276, 1, 8, 16);
 							drawString_sub(app, skill_name_tbl[i2], x +60-8, 276, 8);
 						} else {
-							if (i2 < KEY_DIR_16) {
-								drawString_sub(app, "MP", x+291 - KEY_DIR_2, 276, 8, KEY_DIR_6);
+							if (i2 < 30) {
+								drawString_sub(app, "MP", x+291 - 16, 276, 8, 20);
 							} else {
-								drawString_sub(app, "BP", x+291 - KEY_DIR_2, 276, 8, KEY_DIR_6);
+								drawString_sub(app, "BP", x+291 - 16, 276, 8, 20);
 							}
-							draw_kazu_str_sub(app, ace_shouhi_sp_get(app, (short)app.show_chr, skill_data_tbl[i2][0], i2), 1, x+360-KEY_DIR_2+8, 276, 1, 8, KEY_DIR_2);
+							draw_kazu_str_sub(app, ace_shouhi_sp_get(app, (short)app.show_chr, skill_data_tbl[i2][0], i2), 1, x+360-16+8, 276, 1, 8, 16);
 							drawString_sub(app, e_skill_name_tbl[i2], x +60-8, 276, 8);
 						}
 					}
@@ -137,7 +137,7 @@ public partial class gameSystem {
 					// Confirm is greyed out until both an initiator and a collaborator skill are
 					// chosen.
 					if (app.skill_gousei[0] == 0 || app.skill_gousei[1] == 0) {
-							k = KEY_DIR_ANA_ALL;
+							k = 50;
 						__setColor(app, 0x949494);
 					}
 					// While a confirmation dialog is open the Confirm button loses its highlight
@@ -145,7 +145,7 @@ public partial class gameSystem {
 					if (app.selOpt > 0 && (i4 & 16384) != 0) {
 						i4 &= ~16384;
 					}
-					draw_win_cur_area(app, 787, 427, 164, USER_KEY_BUTTON_MAX, i4, j, k, app.selOpt == 0 ? 14+i1:0);
+					draw_win_cur_area(app, 787, 427, 164, 64, i4, j, k, app.selOpt == 0 ? 14+i1:0);
 					if (japan) {
 						drawString_sub(app, "決\u3000定", 869, 447, 9);
 					} else {
@@ -155,8 +155,8 @@ public partial class gameSystem {
 			}
 			if (app.selOpt == 1) {
 				fillRectRGB(0, 0, 960, 640, 0x7F000000, 0, 1);
-				if (japan) sel_window_draw(app, 8, 205, menu_sel_str_tbl[KEY_DIR_14], menu_sel_ans_str_tbl[KEY_DIR_14], 2, app.selUse, 14, 0);
-				else sel_window_draw(app, 8, 205, e_menu_sel_str_tbl[KEY_DIR_14], e_menu_sel_ans_str_tbl[KEY_DIR_14], 2, app.selUse, 14, 0);
+				if (japan) sel_window_draw(app, 8, 205, menu_sel_str_tbl[28], menu_sel_ans_str_tbl[28], 2, app.selUse, 14, 0);
+				else sel_window_draw(app, 8, 205, e_menu_sel_str_tbl[28], e_menu_sel_ans_str_tbl[28], 2, app.selUse, 14, 0);
 			} else if (app.selOpt == 2) {
 				fillRectRGB(0, 0, 960, 640, 0x7F000000, 0, 1);
 				window_draw(app, 8, 205, 944, 230, 8, 5, 100);
@@ -168,21 +168,21 @@ public partial class gameSystem {
 				sys_key_req(14, -screen_ofx, -screen_ofy, screen_width, screen_height, 1, 2);
 			}
 		} else {
-			window_draw(app, 236, 569, 488, KEY_DIR_29, 4, 1, 100);
+			window_draw(app, 236, 569, 488, 43, 4, 1, 100);
 			if (app.selAsk == 0) {
 				for (i1=0;i1<app.use_zoku_max;i1++) {
 					k = 100;
-					x = 448 - (app.use_zoku_max-1) * KEY_DIR_ASTER;
+					x = 448 - (app.use_zoku_max-1) * 47;
 					y = 479;
 					if (i1 == app.selUse) {
-						if (app.selEqu == 0 && app.sys_save[KEY_DIR_17] != 0) {
+						if (app.selEqu == 0 && app.sys_save[31] != 0) {
 							if (app.dialogFlg == 0) {
 								k = icade_col_par_get();
 							} else {
 								k = icade_col_par_get_sub(1, app.diaTim);
 							}
 						}
-						window_draw(app, x+i1*95-6, y-6, 80, 80, SYS_KEY_BUTTON_ON, 11, 100);
+						window_draw(app, x+i1*95-6, y-6, 80, 80, 256, 11, 100);
 					}
 					if (i1 < app.use_zoku_max) {
 						j = app.use_zoku_tbl[i1];
@@ -214,37 +214,37 @@ public partial class gameSystem {
 				if (app.have_item_list_max > 0 && app.menu_pos_add_x == 0) {
 					for (i1=0;i1<2;i1++) {
 						if (japan) {
-							drawString_sub(app, skill_setumei_tbl[((app.have_item_list[app.itemIdx]&0x0fff)-1) * 2+i1], 480, KEY_DIR_2+i1*KEY_DIR_16, 9);
+							drawString_sub(app, skill_setumei_tbl[((app.have_item_list[app.itemIdx]&0x0fff)-1) * 2+i1], 480, 16+i1*30, 9);
 						} else {
-							drawString_sub(app, e_skill_setumei_tbl[((app.have_item_list[app.itemIdx]&0x0fff)-1) * 2+i1], 480, KEY_DIR_2+i1*KEY_DIR_16, 9);
+							drawString_sub(app, e_skill_setumei_tbl[((app.have_item_list[app.itemIdx]&0x0fff)-1) * 2+i1], 480, 16+i1*30, 9);
 						}
 					}
 				}
 			}
-			x = KEY_DIR_SC_UP;
-			if (app.selAsk != 0) x = KEY_DIR_SC_DN;
+			x = 12;
+			if (app.selAsk != 0) x = 13;
 			if (app.menu_flick_jump_idx >= 0) {
 				// Page count is a ceiling division: 21 entries at 10 per page give (21+9)/10 = 3
 				// pages.
-				page_window_draw(app, 480, 104,KEY_DIR_14, KEY_DIR_22, (app.have_item_list_max+yy-1) / yy, app.menu_flick_jump_idx / yy, 0,960);
+				page_window_draw(app, 480, 104,28, 36, (app.have_item_list_max+yy-1) / yy, app.menu_flick_jump_idx / yy, 0,960);
 			} else {
-				page_window_draw(app, 480, 104,KEY_DIR_14, KEY_DIR_22, (app.have_item_list_max+yy-1) / yy, app.itemIdxSta / yy, app.menu_pos_add_x,960);
+				page_window_draw(app, 480, 104,28, 36, (app.have_item_list_max+yy-1) / yy, app.itemIdxSta / yy, app.menu_pos_add_x,960);
 			}
 			drag_area_set(0, -screen_ofx, -screen_ofy, screen_width, screen_height, 0,0,0,0,0,0,0,0);
 			if (japan) {
 				item_list_draw2(app, 86, 141, 383, 74, 404, 80, app.have_item_list, skill_name_tbl,
-				app.itemIdxSta, yy, app.have_item_list_max, 2, app.itemIdx, 0, x, 0, KEY_DIR_5);
+				app.itemIdxSta, yy, app.have_item_list_max, 2, app.itemIdx, 0, x, 0, 19);
 			} else {
 				item_list_draw2(app, 86, 141, 383, 74, 404, 80, app.have_item_list, e_skill_name_tbl,
-				app.itemIdxSta, yy, app.have_item_list_max, 2, app.itemIdx, 0, x, 0, KEY_DIR_5);
+				app.itemIdxSta, yy, app.have_item_list_max, 2, app.itemIdx, 0, x, 0, 19);
 			}
 			// Page arrows appear only when the list is longer than one page; the sysTim term moves
 			// them back and forth by up to 3 pixels.
 			if ((app.have_item_list_max > yy) && (app.selEqu != 0)) {
 				draw_ptn_sub2(app, 328, 10 - (app.sysTim / 4) % 4, 250,100,100,0,70,100,0,0,0,0,0,0);
-				sys_key_req(KEY_DIR_SC_UP, 10, 245, KEY_DIR_ANA_ALL, KEY_DIR_ANA_ALL, 1, 2);
+				sys_key_req(KEY_DIR_SC_UP, 10, 245, 50, 50, 1, 2);
 				draw_ptn_sub2(app, 329, 900 + (app.sysTim / 4) % 4, 250,100,100,0,70,100,0,0,0,0,0,0);
-				sys_key_req(KEY_DIR_SC_DN, 895, 245, KEY_DIR_ANA_ALL, KEY_DIR_ANA_ALL, 1, 2);
+				sys_key_req(KEY_DIR_SC_DN, 895, 245, 50, 50, 1, 2);
 			}
 		}
 	}
@@ -252,14 +252,14 @@ public partial class gameSystem {
 	private void menu_brave_ret(GameLib app) {
 		int i1, i2;
 		int i8, i15;
-		int[] i5 = new int[5] {KEY_DIR_16,60,90, KEY_ALL_WORK_IDX, 150};
+		int[] i5 = new int[5] {30,60,90, 120, 150};
 		if (app.selOpt == 0) {
 			if (app.selGrp == 0) {
 				app.selSys = 0;
 				app.selPos = 0;
 				app.selUse = 0;
 				app.show_chr_sel = 0;
-				sel_ctrl_sub_init(app, 2, app.selMnu, KEY_DIR_SC_UP, 4, 1);
+				sel_ctrl_sub_init(app, 2, app.selMnu, 12, 4, 1);
 				app.sub_cock_draw_cancel_flg = 0;
 				// all languages use menu_title
 				if (japan) app.menu_title = "MENU";
@@ -276,7 +276,7 @@ public partial class gameSystem {
 					} else {
 						i15 = 8;
 						i8 = (short)((app.skill_gousei[0] & 0x0FFF) - 1);
-						if (i8 < KEY_DIR_16) {
+						if (i8 < 30) {
 							if (chr_zoku_chk(app, app.scr_hensu[269+app.show_chr], i8) != 0) {
 								app.selUse = 0;
 								i1 = skill_zoku_get(i8);
@@ -300,13 +300,13 @@ public partial class gameSystem {
 									// above, 1-based skill id below) that skill_gousei expects, so
 									// picking from this list stores a value the draw code can
 									// unpack.
-									app.have_item_list[i1] = (short)((((uint)app.scr_hensu[269 + app.show_chr] & KEY_DIR_1) << KEY_DIR_SC_UP) | ((app.have_item_list[i1] & 0x0FFF) + 1));
+									app.have_item_list[i1] = (short)((((uint)app.scr_hensu[269 + app.show_chr] & 15) << 12) | ((app.have_item_list[i1] & 0x0FFF) + 1));
 								}
 							} else {
 								app.selUse = 0;
 								use_skill_list_set(app, 1 << app.use_zoku_tbl[app.selUse], app.scr_hensu[269 + app.show_chr], 1);
 								for (i1=0;i1<app.have_item_list_max;i1++) {
-									app.have_item_list[i1] = (short)((((uint)app.scr_hensu[269 + app.show_chr] & KEY_DIR_1) << KEY_DIR_SC_UP) | ((app.have_item_list[i1] & 0x0FFF) + 1));
+									app.have_item_list[i1] = (short)((((uint)app.scr_hensu[269 + app.show_chr] & 15) << 12) | ((app.have_item_list[i1] & 0x0FFF) + 1));
 								}
 							}
 							sel_ctrl_init(app, 1, app.selUse, app.use_zoku_max);
@@ -316,8 +316,8 @@ public partial class gameSystem {
 							// number must stay below 4 or the read goes past the array.
 							i1 = i5[(int)app.scr_hensu[269 + app.show_chr]];
 							for (;i1<i5[(int)app.scr_hensu[269+app.show_chr] + 1];i1++) {
-								if (sint_bit_get(app, app.scr_hensu, 602 + app.scr_hensu[269 + app.show_chr] * KEY_DIR_1, KEY_DIR_1, i1 + 1) != 0) {
-									app.have_item_list[app.have_item_list_max++] = (short)((((uint)app.scr_hensu[269+app.show_chr] & KEY_DIR_1) << KEY_DIR_SC_UP) | ((i1 & 0x0FFF) + 1));
+								if (sint_bit_get(app, app.scr_hensu, 602 + app.scr_hensu[269 + app.show_chr] * 15, 15, i1 + 1) != 0) {
+									app.have_item_list[app.have_item_list_max++] = (short)((((uint)app.scr_hensu[269+app.show_chr] & 15) << 12) | ((i1 & 0x0FFF) + 1));
 									if ((short)((app.skill_gousei[0] & 0x0FFF)-1) == i1) {
 										app.itemIdx = app.have_item_list_max - 1;
 										app.itemIdxSta = app.itemIdx / i15 * i15;
@@ -337,18 +337,18 @@ public partial class gameSystem {
 					}
 				} else {
 					i8 = (short)((app.skill_gousei[0] & 0x0FFF)-1);
-					if (i8 < KEY_DIR_16) {
+					if (i8 < 30) {
 						// Lists only skills held by the other party members that combine with the
 						// initiator's skill; a table entry of -1 marks a pair that cannot combine.
 						for (i1=0;i1<app.player_max;i1++) {
 							if (i1 != app.show_chr) {
 								for (i2=0;i2<magic_gousei_tbl.GetLength(1);i2++) {
-									if (magic_gousei_tbl[i8, i2] != -1 && sint_bit_get(app, app.scr_hensu, 602 + app.scr_hensu[269 + i1] * KEY_DIR_1, KEY_DIR_1, i2 + 1) != 0) {
-										app.have_item_list[app.have_item_list_max++] = (short)((((uint)app.scr_hensu[269 + i1] & KEY_DIR_1) << KEY_DIR_SC_UP) | ((i2 & 0x0FFF) + 1));
+									if (magic_gousei_tbl[i8, i2] != -1 && sint_bit_get(app, app.scr_hensu, 602 + app.scr_hensu[269 + i1] * 15, 15, i2 + 1) != 0) {
+										app.have_item_list[app.have_item_list_max++] = (short)((((uint)app.scr_hensu[269 + i1] & 15) << 12) | ((i2 & 0x0FFF) + 1));
 										// If the previous collaborator pick is found, the cursor
 										// is placed on it so returning to the list keeps the
 										// earlier choice.
-										if ((short)((app.skill_gousei[1] >>KEY_DIR_SC_UP) & KEY_DIR_1) == app.scr_hensu[269+i1] && ((short)(app.skill_gousei[1] & 0x0FFF)-1) == i2) {
+										if ((short)((app.skill_gousei[1] >>12) & 15) == app.scr_hensu[269+i1] && ((short)(app.skill_gousei[1] & 0x0FFF)-1) == i2) {
 											app.itemIdx = app.have_item_list_max - 1;
 										}
 									}
@@ -356,15 +356,15 @@ public partial class gameSystem {
 							}
 						}
 					} else {
-						i8 -= KEY_DIR_16;
+						i8 -= 30;
 						for (i1=0;i1<app.player_max;i1++) {
 							if (i1 != app.show_chr) {
 								for (i2=0;i2<skill_gousei_tbl.GetLength(1);i2++) {
 									// Skill bits are stored after the magic bits, so the bit index
-									// is offset by KEY_DIR_16 to match the full skill index.
-									if (skill_gousei_tbl[i8, i2] != -1 && sint_bit_get(app, app.scr_hensu, 602 + app.scr_hensu[269 + i1] * KEY_DIR_1, KEY_DIR_1, KEY_DIR_16 + i2 + 1) != 0) {
-										app.have_item_list[app.have_item_list_max++] = (short)((((uint)app.scr_hensu[269+i1] & KEY_DIR_1) << KEY_DIR_SC_UP) | ((KEY_DIR_16+i2 & 0x0FFF) + 1));
-										if ((short)((app.skill_gousei[1] >> KEY_DIR_SC_UP) & KEY_DIR_1) == app.scr_hensu[269+i1] && ((short)(app.skill_gousei[1] & 0x0FFF)-1) == KEY_DIR_16+i2) {
+									// is offset by 30 to match the full skill index.
+									if (skill_gousei_tbl[i8, i2] != -1 && sint_bit_get(app, app.scr_hensu, 602 + app.scr_hensu[269 + i1] * 15, 15, 30 + i2 + 1) != 0) {
+										app.have_item_list[app.have_item_list_max++] = (short)((((uint)app.scr_hensu[269+i1] & 15) << 12) | ((30+i2 & 0x0FFF) + 1));
+										if ((short)((app.skill_gousei[1] >> 12) & 15) == app.scr_hensu[269+i1] && ((short)(app.skill_gousei[1] & 0x0FFF)-1) == 30+i2) {
 											app.itemIdx = app.have_item_list_max - 1;
 										}
 									}
@@ -523,13 +523,13 @@ public partial class gameSystem {
 					if (app.selAsk == 0) {
 						if (app.have_item_list[app.itemIdx] > -1 && byte_bit_get(app, app.scr_flg, 1331, 0x64, (app.have_item_list[app.itemIdx] << 1)) != 0 &&
 							app.monster_dat_tbl[0][5] != -1) {
-							snd_req_sub(app, KEY_DIR_8, 1);
+							snd_req_sub(app, 22, 1);
 							app.zukan_jump_flg = (byte)(1 + seisoku_point_tbl[app.monster_dat_tbl[0][5],2]);
 							app.genFlg = 0;
 							menu_zukan_map_init(app);
 						}
 					} else {
-						snd_req_sub(app, KEY_DIR_8, 1);
+						snd_req_sub(app, 22, 1);
 						zukan_mon_img_del(app, 0);
 						if (japan) {
 							i1 = mon_zukan_atama_tbl.Length;
@@ -561,11 +561,11 @@ public partial class gameSystem {
 				} else if (app.selGrp == 0 && (app.joyTrg & 0x40) != 0) {
 					app.selGrp = 1;
 					app.selAsk = 0;
-					snd_req_sub(app, KEY_DIR_7, 1);
+					snd_req_sub(app, 21, 1);
 					sel_ctrl_init(app, 0, app.selAsk, 2);
 				} else if (app.selGrp == 1 && (app.joyTrg & 0x80) != 0) {
 					app.selGrp = 0;
-					snd_req_sub(app, KEY_DIR_7, 1);
+					snd_req_sub(app, 21, 1);
 				} else if (app.selGrp != 0) {
 					app.selAsk = sel_ctrl(app);
 				}
@@ -578,10 +578,10 @@ public partial class gameSystem {
 				if (app.genCnt == 0) {
 					// These monsters get a negative first scale value, which mirrors the model on
 					// one axis.
-					if (app.now_monster_group_tbl[0] == KEY_DIR_11 ||
-					app.now_monster_group_tbl[0] == KEY_DIR_12 ||
-					app.now_monster_group_tbl[0] == KEY_DIR_13 ||
-					app.now_monster_group_tbl[0] == KEY_DIR_14 ||
+					if (app.now_monster_group_tbl[0] == 25 ||
+					app.now_monster_group_tbl[0] == 26 ||
+					app.now_monster_group_tbl[0] == 27 ||
+					app.now_monster_group_tbl[0] == 28 ||
 					app.now_monster_group_tbl[0] == 355 ||
 					app.now_monster_group_tbl[0] == 356 ||
 					app.now_monster_group_tbl[0] == 356) {
@@ -594,7 +594,7 @@ public partial class gameSystem {
 					_cam.x = zukan_mon_cam_tbl[(int)(app.monster_dat_tbl[0][0] >= 0 ? app.monster_dat_tbl[0][0] & 255 : -1),0];
 					_cam.y = zukan_mon_cam_tbl[(int)(app.monster_dat_tbl[0][0] >= 0 ? app.monster_dat_tbl[0][0] & 255 : -1),1];
 
-					if ((app.monster_dat_tbl[0][KEY_DIR_7] & 0x4000) != 0 || app.now_monster_group_tbl[0] >= 218 && app.now_monster_group_tbl[0] < 225) { // capture monster
+					if ((app.monster_dat_tbl[0][21] & 0x4000) != 0 || app.now_monster_group_tbl[0] >= 218 && app.now_monster_group_tbl[0] < 225) { // capture monster
 						btl_obj_animation_req(8, emy_anime_name_tbl[2], 0, 0);
 						obj_ani_end_set(app, 8, emy_anime_name_tbl[0]);
 					}

@@ -198,14 +198,14 @@ public partial class gameSystem
 					this.draw_menu_icon_button(app, this.fld_menu_idx_tbl[idx], icon_x, icon_y, 100, touch_id, color_par, type, 0, 0, 0, 0);
 				}
 				// The share button appears only when sys_save[72] is set. It is highlighted yellow
-				// when it has focus, sys_save[KEY_DIR_17] is set and no request is in flight.
+				// when it has focus, sys_save[31] is set and no request is in flight.
 				if (app.sys_save[72] != 0)
 				{
 					int cur_flg = 8;
 					int subid = 2;
 					this.__setColor(app, 16777215);
 					this.setShadowColor(app, 0);
-					if (this.twitter_button_flg != 0 && app.sys_save[KEY_DIR_17] != 0 && this.twitter_req_stat == 0)
+					if (this.twitter_button_flg != 0 && app.sys_save[31] != 0 && this.twitter_req_stat == 0)
 					{
 						this.__setColor(app, 16776960);
 						cur_flg |= 16384;
@@ -249,7 +249,7 @@ public partial class gameSystem
 			if (app.selMnu == 3)
 			{
 				sub_chr = sel_chr;
-				if (app.selSys != 2 || app.sys_save[KEY_DIR_17] == 0)
+				if (app.selSys != 2 || app.sys_save[31] == 0)
 				{
 					sel_chr = -1;
 				}
@@ -257,7 +257,7 @@ public partial class gameSystem
 			else if (app.selMnu == 11)
 			{
 				sub_chr = sel_chr;
-				if (app.selOptSta == 0 || app.sys_save[KEY_DIR_17] == 0)
+				if (app.selOptSta == 0 || app.sys_save[31] == 0)
 				{
 					sel_chr = -1;
 				}

@@ -120,7 +120,7 @@ public partial class gameSystem
 			wep_list_set(app, app.scr_hensu[269 + app.show_chr]);
 
 			// Save Analytics
-			analytics_send_idx(app, gameSystem.KEY_DIR_ALL, total);
+			analytics_send_idx(app, 55, total);
 
 		}
 		// Merge Weapons
@@ -228,7 +228,7 @@ public partial class gameSystem
 				wep_list_set(app, app.scr_hensu[269 + app.show_chr]);
 
 				// Save Analytics
-				analytics_send_idx(app, gameSystem.KEY_DIR_MAX, 1);
+				analytics_send_idx(app, 56, 1);
 			}
 		}
 

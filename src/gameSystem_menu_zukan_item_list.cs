@@ -62,13 +62,13 @@ public partial class gameSystem
         {
             if (japan)
             {
-                drawString_sub(app, "Ｎｏ．", KEY_DIR_8, KEY_DIR_6, 8);
-                draw_kazu_str_sub(app, this.zukan_no_get(app, (int)app.itemIdx), 3, 118, KEY_DIR_6, 1, 8, KEY_DIR_2);
+                drawString_sub(app, "Ｎｏ．", 22, 20, 8);
+                draw_kazu_str_sub(app, this.zukan_no_get(app, (int)app.itemIdx), 3, 118, 20, 1, 8, 16);
             }
             else
             {
-                drawString_sub(app, "No. ", KEY_DIR_7, KEY_DIR_6, 8);
-                draw_kazu_str_sub(app, this.zukan_no_get(app, (int)app.itemIdx), 3, 86, KEY_DIR_6, 1, 8, KEY_DIR_2);
+                drawString_sub(app, "No. ", 21, 20, 8);
+                draw_kazu_str_sub(app, this.zukan_no_get(app, (int)app.itemIdx), 3, 86, 20, 1, 8, 16);
             }
         }
 
@@ -106,37 +106,37 @@ public partial class gameSystem
             if (japan)
             {
                 text = string.Format("属性：{0}", this.zukan_zoku_name_tbl[(int)app.monster_dat_tbl[0][13]]);
-                drawString_sub(app, text, 153, KEY_DIR_6, 8);
+                drawString_sub(app, text, 153, 20, 8);
             }
             else
             {
                 text = string.Format("Elemental: {0}", this.e_zukan_zoku_name_tbl[(int)app.monster_dat_tbl[0][13]]);
-                drawString_sub(app, text, 121, KEY_DIR_6, 8);
+                drawString_sub(app, text, 121, 20, 8);
             }
 
             if (japan)
             {
-                drawString_sub(app, "ＨＰ", 294, KEY_DIR_6, 8);
+                drawString_sub(app, "ＨＰ", 294, 20, 8);
                 // A computed HP of 0 is shown as infinity instead of a number.
                 if (hp == 0)
                 {
-                    drawString_sub(app, "∞", 439, KEY_DIR_6, 8);
+                    drawString_sub(app, "∞", 439, 20, 8);
                 }
                 else
                 {
-                    draw_kazu_str_sub(app, hp, 1, 439, KEY_DIR_6, 1, 8, KEY_DIR_2);
+                    draw_kazu_str_sub(app, hp, 1, 439, 20, 1, 8, 16);
                 }
             }
             else
             {
-                drawString_sub(app, "HP:", 310, KEY_DIR_6, 8);
+                drawString_sub(app, "HP:", 310, 20, 8);
                 if (hp == 0)
                 {
-                    drawString_sub(app, "∞", 455, KEY_DIR_6, 8);
+                    drawString_sub(app, "∞", 455, 20, 8);
                 }
                 else
                 {
-                    draw_kazu_str_sub(app, hp, 1, 439, KEY_DIR_6, 1, 8, KEY_DIR_2);
+                    draw_kazu_str_sub(app, hp, 1, 439, 20, 1, 8, 16);
                 }
             }
 
@@ -169,33 +169,33 @@ public partial class gameSystem
 
             if (japan)
             {
-                drawString_sub(app, "ＥＸＰ", 484, KEY_DIR_6, 8);
-                draw_kazu_str_sub(app, exp, 1, 646, KEY_DIR_6, 1, 8, KEY_DIR_2);
-                drawString_sub(app, "ＧＯＬＤ", 688, KEY_DIR_6, 8);
-                draw_kazu_str_sub(app, gold, 1, 884, KEY_DIR_6, 1, 8, KEY_DIR_2);
+                drawString_sub(app, "ＥＸＰ", 484, 20, 8);
+                draw_kazu_str_sub(app, exp, 1, 646, 20, 1, 8, 16);
+                drawString_sub(app, "ＧＯＬＤ", 688, 20, 8);
+                draw_kazu_str_sub(app, gold, 1, 884, 20, 1, 8, 16);
             }
             else
             {
-                drawString_sub(app, "EXP:", 484, KEY_DIR_6, 8);
-                draw_kazu_str_sub(app, exp, 1, 646, KEY_DIR_6, 1, 8, KEY_DIR_2);
-                drawString_sub(app, "Gold:", 688, KEY_DIR_6, 8);
-                draw_kazu_str_sub(app, gold, 1, 884, KEY_DIR_6, 1, 8, KEY_DIR_2);
+                drawString_sub(app, "EXP:", 484, 20, 8);
+                draw_kazu_str_sub(app, exp, 1, 646, 20, 1, 8, 16);
+                drawString_sub(app, "Gold:", 688, 20, 8);
+                draw_kazu_str_sub(app, gold, 1, 884, 20, 1, 8, 16);
             }
 
             if (japan)
             {
-                drawString_sub(app, "ドロップアイテム", 215, KEY_DIR_MOVE, 8);
-                drawString_sub(app, "：", 486, KEY_DIR_MOVE, 8);
+                drawString_sub(app, "ドロップアイテム", 215, 49, 8);
+                drawString_sub(app, "：", 486, 49, 8);
                 // A drop slot of -1 means no item; any other value indexes the item icon and name
                 // tables.
                 if (app.monster_dat_tbl[0][16] == -1)
                 {
-                    drawString_sub(app, "なし", 534, KEY_DIR_MOVE, 8);
+                    drawString_sub(app, "なし", 534, 49, 8);
                 }
                 else
                 {
                     this.draw_ptn_sub(app, this.get_item_icon((int)app.monster_dat_tbl[0][16]), 500, 46, 45, 45, 0);
-                    drawString_sub(app, gameSystem.item_nam_tbl[(int)app.monster_dat_tbl[0][16]], 534, KEY_DIR_MOVE, 8);
+                    drawString_sub(app, gameSystem.item_nam_tbl[(int)app.monster_dat_tbl[0][16]], 534, 49, 8);
                 }
 
                 drawString_sub(app, "レアドロップアイテム", 215, 81, 8);
@@ -215,16 +215,16 @@ public partial class gameSystem
             }
             else
             {
-                drawString_sub(app, "Drop item:", 231, KEY_DIR_MOVE, 8);
-                drawString_sub(app, " ", 486, KEY_DIR_MOVE, 8);
+                drawString_sub(app, "Drop item:", 231, 49, 8);
+                drawString_sub(app, " ", 486, 49, 8);
                 if (app.monster_dat_tbl[0][16] == -1)
                 {
-                    drawString_sub(app, "None", 550, KEY_DIR_MOVE, 8);
+                    drawString_sub(app, "None", 550, 49, 8);
                 }
                 else
                 {
                     this.draw_ptn_sub(app, this.get_item_icon((int)app.monster_dat_tbl[0][16]), 516, 46, 45, 45, 0);
-                    drawString_sub(app, gameSystem.e_item_nam_tbl[(int)app.monster_dat_tbl[0][16]], 550, KEY_DIR_MOVE, 8);
+                    drawString_sub(app, gameSystem.e_item_nam_tbl[(int)app.monster_dat_tbl[0][16]], 550, 49, 8);
                 }
 
                 drawString_sub(app, "Rare drop item:", 231, 81, 8);
@@ -269,30 +269,30 @@ public partial class gameSystem
         {
             if (japan)
             {
-                drawString_sub(app, "属性：－", 143, KEY_DIR_6, 8);
-                drawString_sub(app, "ＨＰ", 294, KEY_DIR_6, 8);
-                this.minus_draw_str(app, 439, KEY_DIR_6, 5, 1, 8, KEY_DIR_2);
-                drawString_sub(app, "ＥＸＰ", 484, KEY_DIR_6, 8);
-                this.minus_draw_str(app, 646, KEY_DIR_6, 5, 1, 8, KEY_DIR_2);
-                drawString_sub(app, "ＧＯＬＤ", 688, KEY_DIR_6, 8);
-                this.minus_draw_str(app, 884, KEY_DIR_6, 5, 1, 8, KEY_DIR_2);
+                drawString_sub(app, "属性：－", 143, 20, 8);
+                drawString_sub(app, "ＨＰ", 294, 20, 8);
+                this.minus_draw_str(app, 439, 20, 5, 1, 8, 16);
+                drawString_sub(app, "ＥＸＰ", 484, 20, 8);
+                this.minus_draw_str(app, 646, 20, 5, 1, 8, 16);
+                drawString_sub(app, "ＧＯＬＤ", 688, 20, 8);
+                this.minus_draw_str(app, 884, 20, 5, 1, 8, 16);
             }
             else
             {
                 text = string.Format("Elemental: －", new object[0]);
-                drawString_sub(app, text, 121, KEY_DIR_6, 8);
-                drawString_sub(app, "HP:", 310, KEY_DIR_6, 8);
-                this.minus_draw_str(app, 439, KEY_DIR_6, 5, 1, 8, KEY_DIR_2);
-                drawString_sub(app, "EXP:", 484, KEY_DIR_6, 8);
-                this.minus_draw_str(app, 646, KEY_DIR_6, 5, 1, 8, KEY_DIR_2);
-                drawString_sub(app, "Gold:", 688, KEY_DIR_6, 8);
-                this.minus_draw_str(app, 884, KEY_DIR_6, 5, 1, 8, KEY_DIR_2);
+                drawString_sub(app, text, 121, 20, 8);
+                drawString_sub(app, "HP:", 310, 20, 8);
+                this.minus_draw_str(app, 439, 20, 5, 1, 8, 16);
+                drawString_sub(app, "EXP:", 484, 20, 8);
+                this.minus_draw_str(app, 646, 20, 5, 1, 8, 16);
+                drawString_sub(app, "Gold:", 688, 20, 8);
+                this.minus_draw_str(app, 884, 20, 5, 1, 8, 16);
             }
             if (japan)
             {
-                drawString_sub(app, "ドロップアイテム", 215, KEY_DIR_MOVE, 8);
-                drawString_sub(app, "：", 486, KEY_DIR_MOVE, 8);
-                drawString_sub(app, "－－－－－－－－", 534, KEY_DIR_MOVE, 8);
+                drawString_sub(app, "ドロップアイテム", 215, 49, 8);
+                drawString_sub(app, "：", 486, 49, 8);
+                drawString_sub(app, "－－－－－－－－", 534, 49, 8);
                 drawString_sub(app, "レアドロップアイテム", 215, 81, 8);
                 drawString_sub(app, "：", 486, 81, 8);
                 drawString_sub(app, "－－－－－－－－", 534, 81, 8);
@@ -302,9 +302,9 @@ public partial class gameSystem
             }
             else
             {
-                drawString_sub(app, "Drop item:", 231, KEY_DIR_MOVE, 8);
-                drawString_sub(app, " ", 486, KEY_DIR_MOVE, 8);
-                drawString_sub(app, "---", 550, KEY_DIR_MOVE, 8);
+                drawString_sub(app, "Drop item:", 231, 49, 8);
+                drawString_sub(app, " ", 486, 49, 8);
+                drawString_sub(app, "---", 550, 49, 8);
                 drawString_sub(app, "Rare drop item:", 231, 81, 8);
                 drawString_sub(app, " ", 486, 81, 8);
                 drawString_sub(app, "---", 550, 81, 8);
@@ -375,7 +375,7 @@ public partial class gameSystem
             this.zukan_mon_img_del(app, 0);
             // The model in slot 8 is deleted before the menu is killed, so the next visit reloads
             // it.
-            sel_ctrl_sub_init(app, 2, app.selMnu, KEY_DIR_SC_UP, 4, 1);
+            sel_ctrl_sub_init(app, 2, app.selMnu, 12, 4, 1);
             kill_menu();
             return;
         }
@@ -548,18 +548,18 @@ public partial class gameSystem
                     {
                         // draw_str_tbl holds three strings per item: the name, a right-aligned
                         // value, and a second line.
-                        drawString_sub(app, draw_str_tbl[list[idx] * 3], draw_x + KEY_DIR_10, draw_y + 14, 8);
-                        drawString_sub(app, draw_str_tbl[list[idx] * 3 + 2], draw_x + KEY_DIR_10, draw_y + 50, 8);
+                        drawString_sub(app, draw_str_tbl[list[idx] * 3], draw_x + 24, draw_y + 14, 8);
+                        drawString_sub(app, draw_str_tbl[list[idx] * 3 + 2], draw_x + 24, draw_y + 50, 8);
                         __setColor(app, 16777215);
-                        drawString_sub(app, draw_str_tbl[list[idx] * 3 + 1], draw_x + KEY_DIR_10 + 400, draw_y + 14, 9);
+                        drawString_sub(app, draw_str_tbl[list[idx] * 3 + 1], draw_x + 24 + 400, draw_y + 14, 9);
                     }
                 }
                 else if (draw_type == 0)
                 {
-                    drawString_sub(app, draw_str_tbl[list[idx] * 3], draw_x + KEY_DIR_10, draw_y + 14, 8);
-                    drawString_sub(app, draw_str_tbl[list[idx] * 3 + 2], draw_x + KEY_DIR_10, draw_y + 50, 8);
+                    drawString_sub(app, draw_str_tbl[list[idx] * 3], draw_x + 24, draw_y + 14, 8);
+                    drawString_sub(app, draw_str_tbl[list[idx] * 3 + 2], draw_x + 24, draw_y + 50, 8);
                     __setColor(app, 16777215);
-                    drawString_sub(app, draw_str_tbl[list[idx] * 3 + 1], draw_x + KEY_DIR_10 + 400 - KEY_DIR_6, draw_y + 14, 9);
+                    drawString_sub(app, draw_str_tbl[list[idx] * 3 + 1], draw_x + 24 + 400 - 20, draw_y + 14, 9);
                 }
             }
         }
@@ -718,7 +718,7 @@ public partial class gameSystem
             int alpha = 100;
             int str_fmt = 9;
             int center_x = x + this.dram_roll_width[drag_id] / 2;
-            int center_y = draw_y + this.drag_btn_height[drag_id] / 2 - KEY_DIR_SC_DN;
+            int center_y = draw_y + this.drag_btn_height[drag_id] / 2 - 13;
             __setColor(app, 16777215);
             setShadowColor(app, 0);
             if (this.drag_btn_select_idx[drag_id] == -1 || i == this.drag_btn_select_idx[drag_id])
@@ -757,7 +757,7 @@ public partial class gameSystem
                 string text = str_list[(int)list[idx]];
                 int icon = (int)icon_list[(int)list[idx]];
                 drawString_sub(app, "" + text, center_x, center_y, str_fmt);
-                this.draw_ptn_sub2(app, icon, x + KEY_DIR_16 - 5, draw_y + 5, 100, 100, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
+                this.draw_ptn_sub2(app, icon, x + 30 - 5, draw_y + 5, 100, 100, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
             }
             else if (draw_type == 3)
             {
@@ -765,7 +765,7 @@ public partial class gameSystem
             }
             else if (draw_type == 4)
             {
-                draw_kazu_str_sub(app, (int)list[idx], 1, center_x, center_y, 1, str_fmt, KEY_DIR_5);
+                draw_kazu_str_sub(app, (int)list[idx], 1, center_x, center_y, 1, str_fmt, 19);
             }
             else if (draw_type == 5)
             {

@@ -281,8 +281,8 @@ public partial class gameSystem
 			mask = m;
 		}
 		for (int s = 0; s < 256; s++) {
-			bool kind = mode == 3 || mode == 5 ? s >= KEY_DIR_16 && s < 154 : (s < KEY_DIR_16 || s >= 214) && (mask == 0 || (skill_data_tbl[s][1] & mask) != 0);
-			if (kind && sint_bit_get(app, app.scr_hensu, 602 + chr * KEY_DIR_1, KEY_DIR_1, s + 1) != 0) {
+			bool kind = mode == 3 || mode == 5 ? s >= 30 && s < 154 : (s < 30 || s >= 214) && (mask == 0 || (skill_data_tbl[s][1] & mask) != 0);
+			if (kind && sint_bit_get(app, app.scr_hensu, 602 + chr * 15, 15, s + 1) != 0) {
 				app.have_item_list[app.have_item_list_max++] = (short)s;
 			}
 		}

@@ -8,8 +8,8 @@ public partial class gameSystem
 	{ // 'バトル初期化3'
 		Vector3 pos = new Vector3 ();
 		int cnt;
-		app.gamPha = gameSystem.KEY_DIR_20; // 'ｹﾞﾑﾌｪｰｽPHAを20:ﾊﾞﾄﾙ描画にする'
-		if (app.btl_short_cut_num < gameSystem.KEY_DIR_2) { // 'ｼｮｰﾄｶｯﾄの数値が２より小さい時'
+		app.gamPha = PHA_BTL; // 'ｹﾞﾑﾌｪｰｽPHAを20:ﾊﾞﾄﾙ描画にする'
+		if (app.btl_short_cut_num < 16) { // 'ｼｮｰﾄｶｯﾄの数値が２より小さい時'
 			app.btl_start_mov_wait = 8; // 'バトルスタート時の移動ウェイトを設定'
 			for (cnt = 0; cnt < app.btl_chr_max; cnt++) { // 'ﾊﾞﾄﾙ人数分繰り返す'
 				if (cnt < app.btl_ply_max) { // 'ｶｳﾝﾀが味方数より小さい時'
@@ -105,7 +105,7 @@ public partial class gameSystem
 		app.cptDrw |= 2; // 'バトル中を表すビットを立てる
 		// Battle logic only advances while the SC_UP bit of btl_moji_flg is clear, except during a
 		// retry.
-		if ((app.btl_moji_flg & gameSystem.KEY_DIR_SC_UP) == 0 || (app.btl_retry_flg != 0)) {
+		if ((app.btl_moji_flg & 12) == 0 || (app.btl_retry_flg != 0)) {
 			srnd (app);
 			btl_main (app);
 		}
@@ -116,12 +116,12 @@ public partial class gameSystem
 			return;
 		}
 		
-		if (app.gamPha != gameSystem.KEY_DIR_ASTER) {
+		if (app.gamPha != 47) {
 			int fadeOut = 100;
 			ran_critical_flash_chk (app);
-			// When SYS_KEY_BUTTON_OFF is set and no attack wait is active, a half-transparent
+			// When 512 is set and no attack wait is active, a half-transparent
 			// white flash replaces the map draw for one frame and the flag is cleared afterwards.
-			if ((app.other_flg & SYS_KEY_BUTTON_OFF) != 0 && app.atk_btl_wait == 0) {
+			if ((app.other_flg & 512) != 0 && app.atk_btl_wait == 0) {
 				Color old = req_col2;
 				req_flush(1);
 				g2d_req_init(1f);
@@ -130,7 +130,7 @@ public partial class gameSystem
 				// screen including the margins.
 				fillRect_half(-screen_ofx, (-screen_ofy), screen_width, 640 + (screen_ofy * 2), 70);
 				req_col2 = old;
-				app.other_flg &= (~gameSystem.SYS_KEY_BUTTON_OFF);
+				app.other_flg &= (~512);
 				draw3d_start (0, 0, 960, 640);
 				draw3d_camera2(_cam, _rot, app._up, field_of_view); // 'カメラ設定'
 			} else {
@@ -181,14 +181,14 @@ public partial class gameSystem
 					app.skl_combo_draw_num++; // スキルコンボ表示数を＋１
 				}
 			}
-			if ((app.scr_hensu [299] == gameSystem.KEY_DIR_3) || (app.scr_hensu [299] == gameSystem.KEY_DIR_4) || (app.scr_hensu [299] == gameSystem.KEY_DIR_12) || (app.scr_hensu [299] == gameSystem.KEY_DIR_15) || (app.scr_hensu [299] == gameSystem.KEY_DIR_22) || (app.scr_hensu [299] == 1)) {
+			if ((app.scr_hensu [299] == 17) || (app.scr_hensu [299] == 18) || (app.scr_hensu [299] == 26) || (app.scr_hensu [299] == 29) || (app.scr_hensu [299] == 36) || (app.scr_hensu [299] == 1)) {
 				// 'ｸﾞﾛｰﾊﾞﾙ変数/299の値が3又は4又は12又は15又は22又は1の時
 				Color old = req_col2;
 				setColor (22684);
-				fillRect_half (-screen_ofx, (-screen_ofy), screen_width, 640 + (screen_ofy * 2), gameSystem.KEY_DIR_11);
+				fillRect_half (-screen_ofx, (-screen_ofy), screen_width, 640 + (screen_ofy * 2), 25);
 				req_col2 = old;
 			}
-			if (app.result_start_flg == false && app.btl_end_flg == false && app.btl_short_cut_num < gameSystem.KEY_DIR_2) {	// ビジュアルキュー表示	
+			if (app.result_start_flg == false && app.btl_end_flg == false && app.btl_short_cut_num < 16) {	// ビジュアルキュー表示	
 				que_tbl_move_draw (app); // キュー表示
 			}
 			app.dram_draw_flg = false; // ダメージ表示中じゃない
@@ -199,24 +199,24 @@ public partial class gameSystem
 		
 		// In battle phase 14 the message is drawn before the cockpit so it sits beneath it; in
 		// every other phase it is drawn after.
-		if (app.btl_pha == gameSystem.KEY_DIR_14 && app.btl_retry_flg == 0)
+		if (app.btl_pha == 28 && app.btl_retry_flg == 0)
 			btl_moji_disp (app); // バトルメッセージを表示
 
 		cock_disp (app); // コック表示
 		cock_waku_draw (app, 1); // コック枠表示
 
-		if (app.btl_pha == gameSystem.KEY_DIR_24)
+		if (app.btl_pha == 38)
 			btl_chart_draw (app); // バトルチャート表示
 
 		obj_ani_end_chk (app); // オブジェクトアニメーション終了チェック
-		if (app.btl_pha != gameSystem.KEY_DIR_14 && app.btl_retry_flg == 0) {
+		if (app.btl_pha != 28 && app.btl_retry_flg == 0) {
 			btl_moji_disp (app); // バトルメッセージを表示
 		}
-		if (app.gamPha != gameSystem.KEY_DIR_ASTER) {		
+		if (app.gamPha != 47) {		
 			btl_chr_ptn_chg_chk (app); // キャラクターパターン変更チェック
 			snd_req_chk (app); // サウンドのﾘｸｴｽﾄを確認して再生開始
 			keep_act_tbl_chk (app, 1); // キープアクトテーブルのチェック
-		} else if (app.gamPha == gameSystem.KEY_DIR_ASTER) {
+		} else if (app.gamPha == 47) {
 			__setColor (app, 0); // 色を設定
 			_fillRect (0, 0, 960, 640); // ４角形を描く
 			btl_eve_work_init (app); // バトルイベント用ワーク初期化
@@ -234,7 +234,7 @@ public partial class gameSystem
 
 	private void pha_btl_end_ini (gameSystem.GameLib app)
 	{ // 'バトル終了初期化
-		app.gamPha = gameSystem.KEY_DIR_23; // 'バトル終了に
+		app.gamPha = PHA_BTL_END; // 'バトル終了に
 		__setColor (app, 0); // 色を黒に
 		_fillRect (0, 0, 960, 640); // 画面塗りつぶし
 		GSYS.game_btl_flg = false; // バトル中フラグoff
@@ -244,7 +244,7 @@ public partial class gameSystem
 	private void pha_btl_end (gameSystem.GameLib app)
 	{ // 'バトル終了
 
-		app.sync_time = gameSystem.KEY_DIR_ALL;
+		app.sync_time = 55;
 		snd_stop (app, 1); // '再生中のSE、ボイス、掛け声を止める
 		app.result_start_flg = false; // リザルト開始フラグをオフ（行われていない）
 		app.snow_btl_map_flg = false; // 雪ﾊﾞﾄﾙ盤面ﾌﾗｸﾞＯＦＦ
@@ -303,7 +303,7 @@ public partial class gameSystem
 		btl_chr_img_init (app); 
 
 		btl_voi_all_release(); // 'ﾛｰﾄﾞしていた全てのﾊﾞﾄﾙﾎﾞｲｽを開放する
-		app.gamPha = 71; // ゲーム終了
+		app.gamPha = PHA_BTL_FIELD; // ゲーム終了
 		
 		app.genCnt = 5; // 'ゲーム終了時の画像の補正値を設定
 
@@ -333,7 +333,7 @@ public partial class gameSystem
 			// The ring fills by 3 degrees per remaining tick, drawn from 360 - timer up to 360; a
 			// negative time still draws but is never decremented.
 			timer = app.stan_button_draw_time * 3f;
-			fillCirclePoly2(0x44, 0x44, x + 0x47 + gameSystem.KEY_DIR_MENU, y + 0x47, 0, (r2 << 16) | (g2 << 8) | b2, (r1 << 16) | (g1 << 8) | b1, 360f - timer, 360f, 0);
+			fillCirclePoly2(0x44, 0x44, x + 0x47 + 46, y + 0x47, 0, (r2 << 16) | (g2 << 8) | b2, (r1 << 16) | (g1 << 8) | b1, 360f - timer, 360f, 0);
 
 			draw_ptn_sub (app, 317, x, y, 100, 100, 0); // 'パターンＮＯ/317を描く
 			sys_key_req (gameSystem.KEY_DIR_1, -screen_ofx, -screen_ofy, screen_width, screen_height, 1, 2); // 'システムキー番号
@@ -396,8 +396,8 @@ public partial class gameSystem
 				// '２つ番号を設定（ソートして使ったスキルを配列１に
 			}
 			// Chance out of 100 that slot 0 is replaced by the character's own skill 150 + party
-			// member id: 10 plus chr_soubi_chk for item 267 times KEY_DIR_1.
-			if ((srnd(app) % 100) < 10 + chr_soubi_chk(app, chr_idx, 267) * gameSystem.KEY_DIR_1) { // 'ランダムの剰余の値が
+			// member id: 10 plus chr_soubi_chk for item 267 times 15.
+			if ((srnd(app) % 100) < 10 + chr_soubi_chk(app, chr_idx, 267) * 15) { // 'ランダムの剰余の値が
 				// '10+変数[chr_idx],装備チェック(267)×15より小さい時（10%+打詩郎が打詩郎装備品を装備している数×15％の確率）
 				app.stan_skill_no[0] = (short)(150 + app.scr_hensu [269 + chr_idx]); // 'スタンドバイスキル、配列の要素を２つに（150+変数[chr_idx]）を設定
 			}
@@ -423,22 +423,22 @@ public partial class gameSystem
 				if (app.stan_skill_no[0] >= 150) { // スタンバイスキル番号が０の時、スキル番号が150以上
 					uv = 4; // 属性情報を無しに
 				}
-				window_draw (app, x1, y1, 400, gameSystem.KEY_SENSOR_INIT, 0x4008, uv, 100); // 窓作成をx1,y1に描画
+				window_draw (app, x1, y1, 400, 54, 0x4008, uv, 100); // 窓作成をx1,y1に描画
 			} else { // スタンバイスキル番号が１以上
 				uv = 0; // 属性情報を無しに
 				if (app.stan_skill_no[0] >= 150) { // スタンバイスキル番号が０の時、スキル番号が150以上
 					uv = 4; // 属性情報を無しに
 				}
-				window_draw (app, x1, y1, 400, gameSystem.KEY_SENSOR_INIT, 0x0008, uv, 100); // 窓作成をx1,y1に描画
+				window_draw (app, x1, y1, 400, 54, 0x0008, uv, 100); // 窓作成をx1,y1に描画
 			}
 			if (app.stan_skill_idx == 1) { // スタンバイスキル番号が１の時
-				window_draw (app, x2, y2, 400, gameSystem.KEY_SENSOR_INIT, 0x4008, 0, 100); // 窓作成をx2,y2に描画
+				window_draw (app, x2, y2, 400, 54, 0x4008, 0, 100); // 窓作成をx2,y2に描画
 			} else { // スタンバイスキル番号が１以上の時
-				window_draw (app, x2, y2, 400, gameSystem.KEY_SENSOR_INIT, 0x0008, 0, 100); // 窓作成をx2,y2に描画
+				window_draw (app, x2, y2, 400, 54, 0x0008, 0, 100); // 窓作成をx2,y2に描画
 			}
 			draw_ptn_sub2 (app, get_skill_icon2(app.stan_skill_no[0]), x1 + 13, y1 + 6, 60, 60, 0, 100, 100, 0, 0, 0, 0, 0, 0);
 			draw_ptn_sub2 (app, get_skill_icon2(app.stan_skill_no[1]), x2 + 13, y2 + 6, 60, 60, 0, 100, 100, 0, 0, 0, 0, 0, 0);
-			btl_burst_button_draw (app, 480 - get_ptn_width(app, 317) / 2, 320 - get_ptn_width(app, 317) / 2 + gameSystem.KEY_DIR_MENU); // 'バーストボタンの表示						
+			btl_burst_button_draw (app, 480 - get_ptn_width(app, 317) / 2, 320 - get_ptn_width(app, 317) / 2 + 46); // 'バーストボタンの表示						
 			__setColor (app, 0xFFFFFF);
 			setShadowColor (app, 0);
 			for (i = 0; i < 2; i += 1) { // ０から１繰り返し
@@ -446,24 +446,24 @@ public partial class gameSystem
 					__setColor (app, 0xFFFF00);
 					if (japan) {
 						// The description table holds two lines per skill at index no * 2 and no *
-						// 2 + 1, drawn KEY_DIR_18 pixels apart.
-						drawString_sub (app, skl_setumei_chk (app, skill_setumei_tbl [app.stan_skill_no [0] * 2 + i], app.stan_skill_no [0]), (480), (111) + i * gameSystem.KEY_DIR_18, (9));
+						// 2 + 1, drawn 32 pixels apart.
+						drawString_sub (app, skl_setumei_chk (app, skill_setumei_tbl [app.stan_skill_no [0] * 2 + i], app.stan_skill_no [0]), (480), (111) + i * 32, (9));
 					} else {
-						drawString_sub (app, skl_setumei_chk (app, e_skill_setumei_tbl [app.stan_skill_no [0] * 2 + i], app.stan_skill_no [0]), (480), (111) + i * gameSystem.KEY_DIR_18, (9));
+						drawString_sub (app, skl_setumei_chk (app, e_skill_setumei_tbl [app.stan_skill_no [0] * 2 + i], app.stan_skill_no [0]), (480), (111) + i * 32, (9));
 					}
 					__setColor (app, 0xffffff);
 				} else {
 					__setColor (app, 0xffffff);
 					if (japan) {
-						drawString_sub (app, skl_setumei_chk (app, skill_setumei_tbl [app.stan_skill_no [0] * 2 + i], app.stan_skill_no [0]), (480), (111) + i * gameSystem.KEY_DIR_18, (9));
+						drawString_sub (app, skl_setumei_chk (app, skill_setumei_tbl [app.stan_skill_no [0] * 2 + i], app.stan_skill_no [0]), (480), (111) + i * 32, (9));
 					} else {
-						drawString_sub (app, skl_setumei_chk (app, e_skill_setumei_tbl [app.stan_skill_no [0] * 2 + i], app.stan_skill_no [0]), (480), (111) + i * gameSystem.KEY_DIR_18, (9));
+						drawString_sub (app, skl_setumei_chk (app, e_skill_setumei_tbl [app.stan_skill_no [0] * 2 + i], app.stan_skill_no [0]), (480), (111) + i * 32, (9));
 					}
 				}
 				if (japan) {
-					drawString_sub (app, skl_setumei_chk (app, skill_setumei_tbl [app.stan_skill_no [1] * 2 + i], app.stan_skill_no [1]), (480), (473) + i * gameSystem.KEY_DIR_18, (9));
+					drawString_sub (app, skl_setumei_chk (app, skill_setumei_tbl [app.stan_skill_no [1] * 2 + i], app.stan_skill_no [1]), (480), (473) + i * 32, (9));
 				} else {
-					drawString_sub (app, skl_setumei_chk (app, e_skill_setumei_tbl [app.stan_skill_no [1] * 2 + i], app.stan_skill_no [1]), (480), (473) + i * gameSystem.KEY_DIR_18, (9));
+					drawString_sub (app, skl_setumei_chk (app, e_skill_setumei_tbl [app.stan_skill_no [1] * 2 + i], app.stan_skill_no [1]), (480), (473) + i * 32, (9));
 				}
 			}
 			if (app.stan_skill_no[0] >= 150) { // スキル番号０の要素が150以上の時
@@ -487,8 +487,8 @@ public partial class gameSystem
 				drawString_sub (app, e_skill_name_tbl[app.stan_skill_no[1]], x2 + 60, y2 + 14, 8); // スキル名前表示		
 			}			
 			// Touch area 1 selects the upper standby skill and area 2 the lower one.
-			sys_key_req (gameSystem.KEY_DIR_1, x1, y1, 400, gameSystem.KEY_SENSOR_INIT, 1, 2); //  タッチ情報への登録
-			sys_key_req (gameSystem.KEY_DIR_2, x2, y2, 400, gameSystem.KEY_SENSOR_INIT, 1, 2); //  タッチ情報への登録
+			sys_key_req (gameSystem.KEY_DIR_1, x1, y1, 400, 54, 1, 2); //  タッチ情報への登録
+			sys_key_req (gameSystem.KEY_DIR_2, x2, y2, 400, 54, 1, 2); //  タッチ情報への登録
 		} else if (app.item_show_mode == 1) { // アイテム表示状態が１の時
 			menu_item_draw (app); // メニューアイテム描く
 			

@@ -826,7 +826,7 @@ public partial class gameSystem
         app.sync_time = 80;
         app.command_ini_wait_time = 4;
         GSYS.res_unload_req_flg = 1;
-        app.gamPha = 77;
+        app.gamPha = PHA_BTL_MON_LOAD;
         this.__setColor(app, 0);
         this._fillRect(0, 0, 960, 640);
         this.draw_now_loading(app, app.sysTim, this.icade_col_par_get());

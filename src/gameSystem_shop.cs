@@ -98,7 +98,7 @@ public partial class gameSystem
 				for (int i = 0; i < kakin_item_para[idx, 3]; i++) {
 					item_chk(app, app.shop_item_list[idx], 0);
 				}
-				snd_req_sub(app, KEY_DIR_8, 1);
+				snd_req_sub(app, 22, 1);
 			}
 			app.selItm = 2;
 		} else if ((app.joyTrg & 192) != 0) {
@@ -189,7 +189,7 @@ public partial class gameSystem
 		__setColor(app, 0xffffff);
 		drawString_sub(app, app.menu_title, 480, 20, 9);
 		menu_ckpt_item_draw(app, 0, 872, 20, 2, 0, 8);
-		if (app.sys_save[KEY_DIR_ASTER] == 0) {
+		if (app.sys_save[47] == 0) {
 			draw_win_cur_area(app, 130, 240, 700, 160, 8, 0, 100, 14);
 			drawString_sub(app, japan ? "ＡＭＰでアイテムが買えます" : "Buy items with AMP here.", 480, 290, 9);
 			return;
@@ -260,7 +260,7 @@ public partial class gameSystem
 			drawString_sub(app, japan ? "交換できるものはありません" : "Nothing to exchange yet.", 480, 300, 9);
 		} else if (app.selItm == 4) {
 			int band = app.itemIdxSta % 4;
-			page_window_draw(app, 480, KEY_DIR_4, KEY_DIR_14, KEY_DIR_22, app.selOdr != 0 ? 3 : 6, app.itemIdxSta, app.menu_pos_add_x, 960);
+			page_window_draw(app, 480, 18, 28, 36, app.selOdr != 0 ? 3 : 6, app.itemIdxSta, app.menu_pos_add_x, 960);
 			__setColor(app, 0xffffff);
 			int num = app.shop_price_list[band * 4] + app.shop_price_list[band * 4 + 1] + app.shop_price_list[band * 4 + 2] + app.shop_price_list[band * 4 + 3];
 			for (int i = 0; i < 20 && i < num; i++) {

@@ -29,21 +29,21 @@ public partial class gameSystem
 		}
 		else if(m_mode==4 ){
 			l_max=8;lin=3;
-			if(app.selSys==2){lin=11;l_max=6;ikey_hold=KEY_DIR_6;}
+			if(app.selSys==2){lin=11;l_max=6;ikey_hold=20;}
 			ofx=1;
 			if((app.mnuFlg&8192)!=0){ofx=0;}
 		}
 		else if(m_mode==14 ){
-			lin=10;l_max=6;ofx=1;ikey_hold=KEY_DIR_6;
+			lin=10;l_max=6;ofx=1;ikey_hold=20;
 		}
 		if(m_mode==1 && app.selBtl==4 ){
 			br=0;
 			while(br<app.use_zoku_max ){
 				// Icons are centred on x=448 with a 95 pixel pitch, so the row start moves left as
 				// use_zoku_max grows.
-				size=100;ofx3=100;ofy2=448-(app.use_zoku_max-1)*KEY_DIR_ASTER;ofy3=559;
+				size=100;ofx3=100;ofy2=448-(app.use_zoku_max-1)*47;ofy3=559;
 				if(br==app.selGrp ){
-					if(app.sys_save[KEY_DIR_17]!=0 && app.selSys==0 ){size=icade_col_par_get(); }window_draw(app,ofy2+br*95-6,ofy3-6,80,80,SYS_KEY_BUTTON_ON,11,100);
+					if(app.sys_save[31]!=0 && app.selSys==0 ){size=icade_col_par_get(); }window_draw(app,ofy2+br*95-6,ofy3-6,80,80,256,11,100);
 				}
 				// Tap areas are only registered when there is more than one group to choose
 				// between.
@@ -64,9 +64,9 @@ public partial class gameSystem
 				if(m_mode!=4 || app.selSys==0 ){
 					ty=0;
 					while(ty<app.use_zoku_max ){
-						size=ofx3=100;ofy2=448-(app.use_zoku_max-1)*KEY_DIR_ASTER;ofy3=KEY_DIR_6;
+						size=ofx3=100;ofy2=448-(app.use_zoku_max-1)*47;ofy3=20;
 						if(ty==app.selGrp ){
-							if(app.sys_save[KEY_DIR_17]!=0 ){
+							if(app.sys_save[31]!=0 ){
 								if((m_mode!=4 && app.selSys==0 ) || (m_mode==4 && app.selPos==2 ) ){
 									if(app.dialogFlg==0 ){
 										size=icade_col_par_get();
@@ -75,7 +75,7 @@ public partial class gameSystem
 										size=icade_col_par_get_sub(1,app.diaTim);
 									}
 								}
-							}window_draw(app,ofy2+ty*95-6,ofy3-6,80,80,SYS_KEY_BUTTON_ON,11,100);
+							}window_draw(app,ofy2+ty*95-6,ofy3-6,80,80,256,11,100);
 						}
 						draw_ptn_sub2(app,item_tbl[(app.use_zoku_tbl[ty])],ofy2+ty*95,ofy3,ofx3,ofx3,0,100,size,0,0,0,0,0,0);
 						// Tap areas are skipped while a dialog is open, while the page is
@@ -96,10 +96,10 @@ public partial class gameSystem
 						// Page count rounds up: 17 entries with l_max 8 gives (17+7)/8 = 3 pages.
 						// During a flick jump the target index sets the page instead of the
 						// current scroll start.
-						page_window_draw(app,480,184,KEY_DIR_14,KEY_DIR_22,(app.have_item_list_max+l_max-1)/l_max,app.menu_flick_jump_idx/l_max,0,960);
+						page_window_draw(app,480,184,28,36,(app.have_item_list_max+l_max-1)/l_max,app.menu_flick_jump_idx/l_max,0,960);
 					}
 					else{
-						page_window_draw(app,480,184,KEY_DIR_14,KEY_DIR_22,(app.have_item_list_max+l_max-1)/l_max,app.itemIdxSta/l_max,app.menu_pos_add_x,960);
+						page_window_draw(app,480,184,28,36,(app.have_item_list_max+l_max-1)/l_max,app.itemIdxSta/l_max,app.menu_pos_add_x,960);
 					}
 				}
 			}
@@ -125,8 +125,8 @@ public partial class gameSystem
 						a=(short)((app.have_item_list[app.itemIdx]&0xfff)-1);
 						br=0;
 						while(br<2 ){
-							if(japan){drawString_sub(app,skill_setumei_tbl[a*2+br],480,111+br*KEY_DIR_18-ikey_hold,9); }else{
-								drawString_sub(app,e_skill_setumei_tbl[a*2+br],480,111+br*KEY_DIR_18-ikey_hold,9); }
+							if(japan){drawString_sub(app,skill_setumei_tbl[a*2+br],480,111+br*32-ikey_hold,9); }else{
+								drawString_sub(app,e_skill_setumei_tbl[a*2+br],480,111+br*32-ikey_hold,9); }
 							++br;
 						}
 						// Each of the character's six slots packs two skill names: the high byte
@@ -139,31 +139,31 @@ public partial class gameSystem
 						}else{
 							drawString_sub(app,e_skill_name_tbl[a],280,175-ikey_hold,9);drawString_sub(app,"+",480,175-ikey_hold,9);drawString_sub(app,e_skill_name_tbl[br],680,175-ikey_hold,9);
 						}
-						// A field of four bits above KEY_DIR_SC_UP in the entry picks the stat
+						// A field of four bits above 12 in the entry picks the stat
 						// icon for the right-hand skill; the left one always uses the character's
 						// own icon.
-						at=(short)((app.have_item_list[app.itemIdx])>>KEY_DIR_SC_UP&0xf);
+						at=(short)((app.have_item_list[app.itemIdx])>>12&0xf);
 						if(japan){
 							// Icons sit just left of the centred name, so the offset depends on
 							// the drawn width of the name in the current language.
-							draw_ptn_sub(app,226,280-get_str_width(skill_name_tbl[a])/2-KEY_DIR_ANA_ALL,171-ikey_hold,KEY_DIR_18,KEY_DIR_18,0);
-							draw_ptn_sub(app,stat_bup_start_tbl[s],280-get_str_width(skill_name_tbl[a])/2-KEY_DIR_ANA_ALL,171-ikey_hold,KEY_DIR_18,KEY_DIR_18,0);
-							draw_ptn_sub(app,226,680-get_str_width(skill_name_tbl[br])/2-KEY_DIR_ANA_ALL,171-ikey_hold,KEY_DIR_18,KEY_DIR_18,0);
-							draw_ptn_sub(app,stat_bup_start_tbl[at],680-get_str_width(skill_name_tbl[br])/2-KEY_DIR_ANA_ALL,171-ikey_hold,KEY_DIR_18,KEY_DIR_18,0);
+							draw_ptn_sub(app,226,280-get_str_width(skill_name_tbl[a])/2-50,171-ikey_hold,32,32,0);
+							draw_ptn_sub(app,stat_bup_start_tbl[s],280-get_str_width(skill_name_tbl[a])/2-50,171-ikey_hold,32,32,0);
+							draw_ptn_sub(app,226,680-get_str_width(skill_name_tbl[br])/2-50,171-ikey_hold,32,32,0);
+							draw_ptn_sub(app,stat_bup_start_tbl[at],680-get_str_width(skill_name_tbl[br])/2-50,171-ikey_hold,32,32,0);
 						}else{
-							draw_ptn_sub(app,226,280-get_str_width(e_skill_name_tbl[a])/2-KEY_DIR_ANA_ALL,171-ikey_hold,KEY_DIR_18,KEY_DIR_18,0);
-							draw_ptn_sub(app,stat_bup_start_tbl[s],280-get_str_width(e_skill_name_tbl[a])/2-KEY_DIR_ANA_ALL,171-ikey_hold,KEY_DIR_18,KEY_DIR_18,0);
-							draw_ptn_sub(app,226,680-get_str_width(e_skill_name_tbl[br])/2-KEY_DIR_ANA_ALL,171-ikey_hold,KEY_DIR_18,KEY_DIR_18,0);
-							draw_ptn_sub(app,stat_bup_start_tbl[at],680-get_str_width(e_skill_name_tbl[br])/2-KEY_DIR_ANA_ALL,171-ikey_hold,KEY_DIR_18,KEY_DIR_18,0);
+							draw_ptn_sub(app,226,280-get_str_width(e_skill_name_tbl[a])/2-50,171-ikey_hold,32,32,0);
+							draw_ptn_sub(app,stat_bup_start_tbl[s],280-get_str_width(e_skill_name_tbl[a])/2-50,171-ikey_hold,32,32,0);
+							draw_ptn_sub(app,226,680-get_str_width(e_skill_name_tbl[br])/2-50,171-ikey_hold,32,32,0);
+							draw_ptn_sub(app,stat_bup_start_tbl[at],680-get_str_width(e_skill_name_tbl[br])/2-50,171-ikey_hold,32,32,0);
 						}
 					}
 				}
 				else{
 					br=0;
 					while(br<2 ){
-						if(japan){drawString_sub(app,skl_setumei_chk(app,skill_setumei_tbl[app.have_item_list[app.itemIdx]*2+br],(app.have_item_list[app.itemIdx])),480,111+br*KEY_DIR_18,9); }
+						if(japan){drawString_sub(app,skl_setumei_chk(app,skill_setumei_tbl[app.have_item_list[app.itemIdx]*2+br],(app.have_item_list[app.itemIdx])),480,111+br*32,9); }
 						else{
-							drawString_sub(app,skl_setumei_chk(app,e_skill_setumei_tbl[(app.have_item_list[app.itemIdx])*2+br],(app.have_item_list[app.itemIdx])),480,111+br*KEY_DIR_18,9); }
+							drawString_sub(app,skl_setumei_chk(app,e_skill_setumei_tbl[(app.have_item_list[app.itemIdx])*2+br],(app.have_item_list[app.itemIdx])),480,111+br*32,9); }
 						++br;
 					}
 				}
@@ -214,8 +214,8 @@ public partial class gameSystem
 		// their x position wobbles by up to 3 pixels with sysTim.
 		if(app.have_item_list_max>l_max ){
 			if((m_mode==14 && (app.selAsk!=0 || app.selEqu!=0) ) || (m_mode==0 && app.selSys==1 ) || (m_mode==4 && app.selPos==1 ) || (m_mode==1 && app.selSys==1 ) ){
-				draw_ptn_sub2(app,328,10-app.sysTim/4%4,250,100,100,0,70,100,0,0,0,0,0,0);sys_key_req(KEY_DIR_SC_UP,10,245,KEY_DIR_ANA_ALL,KEY_DIR_ANA_ALL,1,2);
-				draw_ptn_sub2(app,329,900+app.sysTim/4%4,250,100,100,0,70,100,0,0,0,0,0,0);sys_key_req(KEY_DIR_SC_DN,895,245,KEY_DIR_ANA_ALL,KEY_DIR_ANA_ALL,1,2);
+				draw_ptn_sub2(app,328,10-app.sysTim/4%4,250,100,100,0,70,100,0,0,0,0,0,0);sys_key_req(KEY_DIR_SC_UP,10,245,50,50,1,2);
+				draw_ptn_sub2(app,329,900+app.sysTim/4%4,250,100,100,0,70,100,0,0,0,0,0,0);sys_key_req(KEY_DIR_SC_DN,895,245,50,50,1,2);
 			}
 		}
 		if((app.mnuFlg&1048576)!=0 ){
@@ -232,9 +232,9 @@ public partial class gameSystem
 		int	[,] icon_tbl = new int[,] {
 			/* aptn , 開始点,終了点*/
 			{147,	0,	10},
-			{148,	10,	KEY_DIR_6},
-			{149,	KEY_DIR_6,	KEY_DIR_16},
-			{152,	KEY_DIR_16,	154},
+			{148,	10,	20},
+			{149,	20,	30},
+			{152,	30,	154},
 			{151,	154,	214},
 			{151,	214,	214},
 		};
@@ -254,12 +254,12 @@ public partial class gameSystem
 		int	i;int	ret = (-1);
 		int	[,] icon_tbl = new int[,] {
 			{147,	0,	10},
-			{148,	10,	KEY_DIR_6},
-			{149,	KEY_DIR_6,	KEY_DIR_16},
-			{152,	KEY_DIR_16,	60},
+			{148,	10,	20},
+			{149,	20,	30},
+			{152,	30,	60},
 			{153,	60,	90},
-			{154,	90,	KEY_ALL_WORK_IDX},
-			{155,	KEY_ALL_WORK_IDX,	150},
+			{154,	90,	120},
+			{155,	120,	150},
 			{152,	150,	151},
 			{153,	151,	152},
 			{154,	152,	153},
@@ -302,14 +302,14 @@ public partial class gameSystem
 		if(mode>=150 ){wk=mode-150;mode=0; }
 		// Mode 2 covers two slots, so an item in either one counts as already equipped.
 		if((i_idx==app.scr_hensu[(soubi_idx_tbl[mode])+chr] && mode!=0 && mode!=2 ) || (mode==2 && (i_idx==app.scr_hensu[(soubi_idx_tbl[mode])+chr] || i_idx==app.scr_hensu[(soubi_idx_tbl[mode+1])+chr]) ) ){
-			if(japan){drawString_sub(app,"装備中",x+150,y+KEY_DIR_18,9); }else{
-				drawString_sub(app,"Equip",x+150,y+KEY_DIR_18,9); }
+			if(japan){drawString_sub(app,"装備中",x+150,y+32,9); }else{
+				drawString_sub(app,"Equip",x+150,y+32,9); }
 		}
 		else if((item_dat_tbl[i_idx][3]&(1<<chr))==0 ){
 			draw_ptn(app,200,x+115,y+10);
 		}
 		else{
-			setFont(0,KEY_DIR_4);
+			setFont(0,18);
 			ofx=ofx2=ofy3=ofy=ofy2=0;
 			ofy=get_equ_wep_atk(app,chr,0);
 			ofy2=app.scr_hensu[490+chr]+app.scr_hensu[570+chr]+app.scr_hensu[944+chr]+app.scr_hensu[976+chr];
@@ -320,15 +320,14 @@ public partial class gameSystem
 			if(mode==0 ){
 				wok=app.scr_hensu[1694+chr];
 				// A stocked weapon is rebuilt from its packed word: the high byte is shifted by
-				// KEY_DIR_2, and the low byte plus 60 is OR'd into the item id.
-				if(i_idx!=9999 && wk!=-1 ){i_idx2=((short)(app.scr_hensu[1700+wk])&0xff);i_idx=((short)(app.scr_hensu[1700+wk]>>8&0xff))<<KEY_DIR_2|((i_idx2&0xff)+60); }
+				// 16, and the low byte plus 60 is OR'd into the item id.
+				if(i_idx!=9999 && wk!=-1 ){i_idx2=((short)(app.scr_hensu[1700+wk])&0xff);i_idx=((short)(app.scr_hensu[1700+wk]>>8&0xff))<<16|((i_idx2&0xff)+60); }
 			}
 			item_soubi_sub(app,mode,i_idx,chr,-1,1,1);
 			br=0;
 			ofy3=get_equ_wep_atk(app,chr,0);
 			// For weapon slot 514 the ATK line is always shown, even when the change is zero; 522
-			// does the same for DEF. br counts the printed lines so each one moves down by
-			// KEY_DIR_6.
+			// does the same for DEF. br counts the printed lines so each one moves down by 20.
 			if(ofy3-ofy!=0 || soubi_idx_tbl[mode]==514 ){
 				kz=3;
 				if((ofy3-ofy)/1000!=0 ){kz=4; }
@@ -336,14 +335,14 @@ public partial class gameSystem
 				if(ofy3<ofy ){
 					// A loss is drawn in red with a minus sign and a gain in cyan with a plus
 					// sign, placed left of the number by its digit count.
-					__setColor(app,16711680);if(japan){drawString_sub(app,"－",x+101+108-ser*KEY_DIR_SC_UP,y+3,8); }else{
-						drawString_sub(app,"-",x+101+108-ser*KEY_DIR_SC_UP,y+3,8); }
+					__setColor(app,16711680);if(japan){drawString_sub(app,"－",x+101+108-ser*12,y+3,8); }else{
+						drawString_sub(app,"-",x+101+108-ser*12,y+3,8); }
 				}
 				else{
-					__setColor(app,65535);if(japan){drawString_sub(app,"＋",x+101+108-ser*KEY_DIR_SC_UP,y+3,8); }else{
-						drawString_sub(app,"+",x+101+108-ser*KEY_DIR_SC_UP,y+3,8); }
+					__setColor(app,65535);if(japan){drawString_sub(app,"＋",x+101+108-ser*12,y+3,8); }else{
+						drawString_sub(app,"+",x+101+108-ser*12,y+3,8); }
 				}
-				draw_kazu_str_sub(app,lon,1,x+101+108,y+3,1,8,KEY_DIR_SC_UP);if(japan){
+				draw_kazu_str_sub(app,lon,1,x+101+108,y+3,1,8,12);if(japan){
 					// Item ids of 240 and above are labelled STR and VIT instead of ATK and DEF.
 					if(atk<240 ){
 						drawString_sub(app,"ＡＴＫ",x+101,y+3,8,14);
@@ -366,26 +365,26 @@ public partial class gameSystem
 				kz=3;if((ofy3-ofy2)/1000!=0 ){kz=4; }
 				lon=ofy3-ofy2;if(lon<0 ){lon*=-1; }ser=get_num_keta(app,lon);
 				if(ofy3<ofy2 ){
-					__setColor(app,16711680);if(japan){drawString_sub(app,"－",x+101+108-ser*KEY_DIR_SC_UP,y+3+br*KEY_DIR_6,8); }else{
-						drawString_sub(app,"-",x+101+108-ser*KEY_DIR_SC_UP,y+3+br*KEY_DIR_6,8); }
+					__setColor(app,16711680);if(japan){drawString_sub(app,"－",x+101+108-ser*12,y+3+br*20,8); }else{
+						drawString_sub(app,"-",x+101+108-ser*12,y+3+br*20,8); }
 				}
 				else{
-					__setColor(app,65535);if(japan){drawString_sub(app,"＋",x+101+108-ser*KEY_DIR_SC_UP,y+3+br*KEY_DIR_6,8); }else{
-						drawString_sub(app,"+",x+101+108-ser*KEY_DIR_SC_UP,y+3+br*KEY_DIR_6,8); }
+					__setColor(app,65535);if(japan){drawString_sub(app,"＋",x+101+108-ser*12,y+3+br*20,8); }else{
+						drawString_sub(app,"+",x+101+108-ser*12,y+3+br*20,8); }
 				}
-				draw_kazu_str_sub(app,lon,1,x+101+108,y+3+br*KEY_DIR_6,1,8,KEY_DIR_SC_UP);if(japan){
+				draw_kazu_str_sub(app,lon,1,x+101+108,y+3+br*20,1,8,12);if(japan){
 					if(atk<240 ){
-						drawString_sub(app,"ＤＥＦ",x+101,y+3+br*KEY_DIR_6,8,14);
+						drawString_sub(app,"ＤＥＦ",x+101,y+3+br*20,8,14);
 					}
 					else{
-						drawString_sub(app,"ＶＩＴ",x+101,y+3+br*KEY_DIR_6,8,14);
+						drawString_sub(app,"ＶＩＴ",x+101,y+3+br*20,8,14);
 					}
 				}
 				else if(atk<240 ){
-					drawString_sub(app,"DEF",x+101,y+3+br*KEY_DIR_6,8,14);
+					drawString_sub(app,"DEF",x+101,y+3+br*20,8,14);
 				}
 				else{
-					drawString_sub(app,"VIT",x+101,y+3+br*KEY_DIR_6,8,14);
+					drawString_sub(app,"VIT",x+101,y+3+br*20,8,14);
 				}
 				++br;
 			}
@@ -394,18 +393,18 @@ public partial class gameSystem
 				kz=3;if((ofy3-ofx2)/1000!=0 ){kz=4; }
 				lon=ofy3-ofx2;if(lon<0 ){lon*=-1; }ser=get_num_keta(app,lon);
 				if(ofy3<ofx2 ){
-					__setColor(app,16711680);if(japan){drawString_sub(app,"－",x+101+108-ser*KEY_DIR_SC_UP,y+3+br*KEY_DIR_6,8); }else{
-						drawString_sub(app,"-",x+101+108-ser*KEY_DIR_SC_UP,y+3+br*KEY_DIR_6,8); }
+					__setColor(app,16711680);if(japan){drawString_sub(app,"－",x+101+108-ser*12,y+3+br*20,8); }else{
+						drawString_sub(app,"-",x+101+108-ser*12,y+3+br*20,8); }
 				}
 				else{
-					__setColor(app,65535);if(japan){drawString_sub(app,"＋",x+101+108-ser*KEY_DIR_SC_UP,y+3+br*KEY_DIR_6,8); }else{
-						drawString_sub(app,"+",x+101+108-ser*KEY_DIR_SC_UP,y+3+br*KEY_DIR_6,8); }
+					__setColor(app,65535);if(japan){drawString_sub(app,"＋",x+101+108-ser*12,y+3+br*20,8); }else{
+						drawString_sub(app,"+",x+101+108-ser*12,y+3+br*20,8); }
 				}
-				draw_kazu_str_sub(app,lon,1,x+101+108,y+3+br*KEY_DIR_6,1,8,KEY_DIR_SC_UP);if(japan){
-					drawString_sub(app,"ＳＰＤ",x+101,y+3+br*KEY_DIR_6,8,14);
+				draw_kazu_str_sub(app,lon,1,x+101+108,y+3+br*20,1,8,12);if(japan){
+					drawString_sub(app,"ＳＰＤ",x+101,y+3+br*20,8,14);
 				}
 				else{
-					drawString_sub(app,"SPD",x+101,y+3+br*KEY_DIR_6,8,14);
+					drawString_sub(app,"SPD",x+101,y+3+br*20,8,14);
 				}
 				++br;
 			}
@@ -414,25 +413,25 @@ public partial class gameSystem
 				kz=3;if((ofy3-ofx3)/1000!=0 ){kz=4; }
 				lon=ofy3-ofx3;if(lon<0 ){lon*=-1; }ser=get_num_keta(app,lon);
 				if(ofy3<ofx3 ){
-					__setColor(app,16711680);if(japan){drawString_sub(app,"－",x+101+108-ser*KEY_DIR_SC_UP,y+3+br*KEY_DIR_6,8); }else{
-						drawString_sub(app,"-",x+101+108-ser*KEY_DIR_SC_UP,y+3+br*KEY_DIR_6,8); }
+					__setColor(app,16711680);if(japan){drawString_sub(app,"－",x+101+108-ser*12,y+3+br*20,8); }else{
+						drawString_sub(app,"-",x+101+108-ser*12,y+3+br*20,8); }
 				}
 				else{
-					__setColor(app,65535);if(japan){drawString_sub(app,"＋",x+101+108-ser*KEY_DIR_SC_UP,y+3+br*KEY_DIR_6,8); }else{
-						drawString_sub(app,"+",x+101+108-ser*KEY_DIR_SC_UP,y+3+br*KEY_DIR_6,8); }
+					__setColor(app,65535);if(japan){drawString_sub(app,"＋",x+101+108-ser*12,y+3+br*20,8); }else{
+						drawString_sub(app,"+",x+101+108-ser*12,y+3+br*20,8); }
 				}
-				draw_kazu_str_sub(app,lon,1,x+101+108,y+3+br*KEY_DIR_6,1,8,KEY_DIR_SC_UP);if(japan){
-					drawString_sub(app,"ＩＮＴ",x+101,y+3+br*KEY_DIR_6,8,14);
+				draw_kazu_str_sub(app,lon,1,x+101+108,y+3+br*20,1,8,12);if(japan){
+					drawString_sub(app,"ＩＮＴ",x+101,y+3+br*20,8,14);
 				}
 				else{
-					drawString_sub(app,"INT",x+101,y+3+br*KEY_DIR_6,8,14);
+					drawString_sub(app,"INT",x+101,y+3+br*20,8,14);
 				}
-			}setFont(0,KEY_DIR_10);
+			}setFont(0,24);
 			// The trial equip has to be undone so the comparison leaves no change: the previous
 			// item is put back, with the stock high byte packed back in for weapons, or slot 9999
 			// (empty) if nothing was worn.
 			if(i>=0 ){
-				if(mode==0 && wok>0 ){i=(wok&0xff)<<KEY_DIR_2|i&0xffff; }
+				if(mode==0 && wok>0 ){i=(wok&0xff)<<16|i&0xffff; }
 				item_soubi_sub(app,mode,i,chr,-1,1,1);
 			}
 			else{
@@ -469,7 +468,7 @@ public partial class gameSystem
 						// The chosen weapon is converted from its stock slot into a packed item id
 						// the same way soubi_para_draw does.
 						kz=((short)(app.scr_hensu[1700+app.have_item_list[lon]])&0xff);
-						kz=((short)((app.scr_hensu[1700+app.have_item_list[lon]]>>8)&0xff)<<KEY_DIR_2)|((kz&0xff)+60);
+						kz=((short)((app.scr_hensu[1700+app.have_item_list[lon]]>>8)&0xff)<<16)|((kz&0xff)+60);
 					}
 					item_soubi(app,(soubi_type_tbl2[i]),kz,chr,-1,0);
 				}

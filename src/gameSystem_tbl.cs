@@ -122,7 +122,7 @@ public partial class gameSystem
 	short[] skl_next_exp_tbl = val_make(62, 0, 100, 1, 100, 20, 1);
 	// Unisons: the skill that two skills make together (-1 none), magic with magic and skill with
 	// skill.
-	short[,] magic_gousei_tbl = combo_make(KEY_DIR_16, 0, 1, 154);
+	short[,] magic_gousei_tbl = combo_make(30, 0, 1, 154);
 	short[,] skill_gousei_tbl = combo_make(124);
 	static short[,] combo_make(int n, params int[] triples)
 	{
@@ -141,7 +141,7 @@ public partial class gameSystem
 	// Stat icon patterns (by character, or by stat 0-15).
 	short[] stat_bup_start_tbl = { 156, 157, 158, 159, 160, 161, 162, 163, 164, 165, 166, 167, 168, 169, 170, 171 };
 
-	// Party clips (KEY_DIR_8 of them) and their layers, indexed up to clip + character number.
+	// Party clips (22 of them) and their layers, indexed up to clip + character number.
 	string[] anime_name_tbl = { "m00", "m01", "m02", "m03", "m04", "m05", "m06", "m07", "m08", "m09", "m10",
 		"m11", "m12", "m13", "m14", "m15", "m16", "m17", "m18", "m19", "m20", "m21" };
 	int[] anime_layer_tbl = new int[32];
@@ -224,7 +224,7 @@ public partial class gameSystem
 	short[] ply_next_lv = lv_tbl_make(98, 20, 10);
 	int[] ply_next_lv2 = { 5000, 10000, 20000 };
 	short[] ply_next_skill_lv = lv_tbl_make(100, 3, 2);
-	int[][] skl_st_end = { new int[] { 0, 10 }, new int[] { 10, KEY_DIR_6 }, new int[] { KEY_DIR_6, KEY_DIR_16 } };
+	int[][] skl_st_end = { new int[] { 0, 10 }, new int[] { 10, 20 }, new int[] { 20, 30 } };
 	static short[] lv_tbl_make(int n, int first, int step)
 	{
 		short[] tbl = new short[n];
@@ -344,8 +344,8 @@ public partial class gameSystem
 		for (int i = 0; i < 86; i++) {
 			tbl[i] = new string[] { "", "", "" };
 		}
-		tbl[KEY_DIR_ALL] = new string[] { "weapon", "enhance", "materials" };
-		tbl[KEY_DIR_MAX] = new string[] { "weapon", "merge", "" };
+		tbl[55] = new string[] { "weapon", "enhance", "materials" };
+		tbl[56] = new string[] { "weapon", "merge", "" };
 		tbl[57] = new string[] { "option", "twitter", "on" };
 		tbl[58] = new string[] { "option", "pad", "change" };
 		tbl[59] = new string[] { "option", "sound", "change" };

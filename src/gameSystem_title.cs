@@ -35,7 +35,7 @@ public partial class gameSystem
 				app.scr_hensu[soubi_idx_tbl[i] + c] = -1;
 			}
 			for (int i = 9; i < t.Length; i++) {
-				sint_bit_set(app, app.scr_hensu, 602 + c * KEY_DIR_1, KEY_DIR_1, t[i] + 1, 1);
+				sint_bit_set(app, app.scr_hensu, 602 + c * 15, 15, t[i] + 1, 1);
 			}
 			item_soubi_sub(app, 0, -1, c, 0x1000 | t[7], 0, 0);
 			item_soubi_sub(app, 1, t[8], c, -1, 0, 1);
@@ -67,7 +67,7 @@ public partial class gameSystem
 		dram_area_set(0, 330, 240, 330, 240, 300, 332);
 		app.selSys = 0;
 		app.gamPha = PHA_TITLE;
-		if (app.sys_save[KEY_DIR_ANA_ALL] != 0) {
+		if (app.sys_save[50] != 0) {
 			gc_resign_in_chk(app);
 		}
 	}

@@ -21,7 +21,7 @@ public class BattleRuleTests
 		Assert.Equal(10, g.calli("btl_status_rnd_get", g.app, 2, 3, 100));
 		g.app.btl_esc_flg = true;
 		Assert.Equal(100, g.calli("btl_status_rnd_get", g.app, 2, 3, 100));
-		g.app.monster_dat_tbl[0][gameSystem.KEY_DIR_7] = 256;
+		g.app.monster_dat_tbl[0][21] = 256;
 		Assert.Equal(0, g.calli("btl_status_rnd_get", g.app, 2, 3, 200));
 	}
 

@@ -161,7 +161,7 @@ public class BattleTests
 		Assert.Equal(1, g.calli("get_have_item_num", g.app, 278));
 		// One use raises Steal's group a level.
 		Assert.Equal(41, g.app.scr_hensu[1155 + 20]);
-		Assert.Equal(1, g.calli("sint_bit_get", g.app, g.app.scr_hensu, 602 + 2 * gameSystem.KEY_DIR_1, gameSystem.KEY_DIR_1, 92));
+		Assert.Equal(1, g.calli("sint_bit_get", g.app, g.app.scr_hensu, 602 + 2 * 15, 15, 92));
 		// Robbed of its normal and rare items, with no drop item, it has nothing left.
 		g.app.steal_end_chk[1][1] = true;
 		g.app.steal_msg_idx = 0;

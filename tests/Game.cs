@@ -95,7 +95,7 @@ public class Game : Host
 	// Frames until the battle's btl_pha is pha.
 	public void wait_btl(int pha, int n = 300)
 	{
-		for (int i = 0; i < n && (app.gamPha != gameSystem.KEY_DIR_20 || app.btl_pha != pha); i++) {
+		for (int i = 0; i < n && (app.gamPha != gameSystem.PHA_BTL || app.btl_pha != pha); i++) {
 			frame();
 		}
 		Assert.Equal(pha, app.btl_pha);

@@ -220,7 +220,7 @@ public class MenuScreenTests
 		g.press(KeyCode.Escape);
 		Assert.Equal(17, g.app.mnuFlg);
 		// Closing the bag sends the use to analytics, when the player allows it.
-		g.app.sys_save[gameSystem.KEY_DIR_SHARP] = 1;
+		g.app.sys_save[48] = 1;
 		Binding.events.Clear();
 		g.press(KeyCode.Escape);
 		Assert.Equal(new[] { "item/use/potion/1" }, Binding.events);

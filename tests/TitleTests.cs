@@ -135,7 +135,7 @@ public class TitleTests
 		Assert.DoesNotContain("Sign Out", g.text());
 		g.tap(800, 40);
 		Assert.True(PlayGames.signed_in);
-		Assert.Equal(1, g.app.sys_save[gameSystem.KEY_DIR_ANA_ALL]);
+		Assert.Equal(1, g.app.sys_save[50]);
 		Assert.Contains("Sign Out", g.text());
 		for (int i = 0; i < 5; i++) {
 			g.frame();
@@ -153,6 +153,6 @@ public class TitleTests
 		g.wait(5);
 		g.tap(800, 40);
 		Assert.False(PlayGames.signed_in);
-		Assert.Equal(0, g.app.sys_save[gameSystem.KEY_DIR_ANA_ALL]);
+		Assert.Equal(0, g.app.sys_save[50]);
 	}
 }
