@@ -23,7 +23,7 @@ public partial class gameSystem
 			num4 = this.add_have_wep_item(app, ini_soubi & 4095, 0, new short[0]);
 			// Puts the high byte of the stored entry into bits 16-23 and keeps the low 12 bits of
 			// ini_soubi. For example, an entry of 0x0300 and an ini_soubi of 0x1050 give 0x30050.
-			num3 = (((int)app.scr_hensu[1700 + num4] & 65280) << 8 | (ini_soubi & 4095));
+			num3 = ((app.scr_hensu[1700 + num4] & 65280) << 8 | (ini_soubi & 4095));
 			ini_soubi &= 4095;
 			this.del_have_wep_item(app, num4, 1);
 		}
@@ -37,10 +37,10 @@ public partial class gameSystem
 		num3 &= 65535;
 		// The previous item is captured before the slot is overwritten, because it is given back
 		// to the inventory further down.
-		int num5 = (int)app.scr_hensu[this.soubi_idx_tbl[mode] + soubi_chr];
+		int num5 = app.scr_hensu[this.soubi_idx_tbl[mode] + soubi_chr];
 		if (mode == 0)
 		{
-			num2 = (int)app.scr_hensu[1694 + soubi_chr];
+			num2 = app.scr_hensu[1694 + soubi_chr];
 		}
 		// 9999 empties the slot: -1 is stored, and for mode 0 the extra word is cleared as well.
 		if (num3 == 9999)
@@ -59,7 +59,7 @@ public partial class gameSystem
 				app.scr_hensu[1694 + soubi_chr] = (short)(i >> 16 & 65535);
 			}
 		}
-		int num6 = (int)app.scr_hensu[this.soubi_idx_tbl[mode] + soubi_chr];
+		int num6 = app.scr_hensu[this.soubi_idx_tbl[mode] + soubi_chr];
 		if (num == 4)
 		{
 			// The index here is soubi_type_tbl[mode] - 2, and array has two entries, so this
@@ -79,7 +79,7 @@ public partial class gameSystem
 			}
 			for (int j = 0; j < 2; j++)
 			{
-				int num7 = (int)app.scr_hensu[this.soubi_idx_tbl[2 + j] + soubi_chr];
+				int num7 = app.scr_hensu[this.soubi_idx_tbl[2 + j] + soubi_chr];
 				if (num7 == 243 || num7 == 247)
 				{
 					// Items 243 and 247 fill the derived slots with every index 0..2 except the
@@ -88,10 +88,10 @@ public partial class gameSystem
 					num4 = 0;
 					while (num4 < 3)
 					{
-						if ((int)app.scr_hensu[872 + soubi_chr * 3] != num4)
+						if (app.scr_hensu[872 + soubi_chr * 3] != num4)
 						{
 							app.scr_hensu[array[num8] + soubi_chr * 3] = (short)num4;
-							app.scr_hensu[array2[num8] + soubi_chr] = (short)this.item_dat_tbl[(int)num7][2];
+							app.scr_hensu[array2[num8] + soubi_chr] = this.item_dat_tbl[num7][2];
 							num8++;
 						}
 						num4++;
@@ -99,8 +99,8 @@ public partial class gameSystem
 				}
 				else if (num7 >= 240 && num7 <= 246)
 				{
-					app.scr_hensu[array2[j] + soubi_chr] = (short)this.item_dat_tbl[(int)num7][2];
-					app.scr_hensu[array[j] + soubi_chr * 3] = (short)this.item_dat_tbl[(int)num7][1];
+					app.scr_hensu[array2[j] + soubi_chr] = this.item_dat_tbl[num7][2];
+					app.scr_hensu[array[j] + soubi_chr * 3] = this.item_dat_tbl[num7][1];
 				}
 			}
 		}
@@ -154,11 +154,11 @@ public partial class gameSystem
 		int result = 0;
 		if (item_no >= 60 && item_no < 180)
 		{
-			result = (int)this.wep_str_tbl[item_no - 60];
+			result = this.wep_str_tbl[item_no - 60];
 		}
 		else if (item_no >= 180 && item_no < 240)
 		{
-			result = (int)this.amr_def_tbl[item_no - 180];
+			result = this.amr_def_tbl[item_no - 180];
 		}
 		return result;
 	}
@@ -662,9 +662,9 @@ public partial class gameSystem
 			{
 				// A quest at state 1 whose successor in the order is at state 2 is promoted to 2.
 				// This pass changes flags as well as reading them.
-				if (app.scr_flg[400 + (int)this.quest_narabi_tbl[num2]] == 1 && app.scr_flg[400 + (int)this.quest_narabi_tbl[num2 + 1]] == 2)
+				if (app.scr_flg[400 + this.quest_narabi_tbl[num2]] == 1 && app.scr_flg[400 + this.quest_narabi_tbl[num2 + 1]] == 2)
 				{
-					app.scr_flg[400 + (int)this.quest_narabi_tbl[num2]] = 2;
+					app.scr_flg[400 + this.quest_narabi_tbl[num2]] = 2;
 				}
 				num2++;
 			}
@@ -674,7 +674,7 @@ public partial class gameSystem
 		num2 = num;
 		while (num2 < i)
 		{
-			if (app.scr_flg[400 + (int)this.quest_narabi_tbl[num2]] != 0)
+			if (app.scr_flg[400 + this.quest_narabi_tbl[num2]] != 0)
 			{
 				num3 = num2;
 			}
@@ -684,12 +684,12 @@ public partial class gameSystem
 		num2 = num;
 		while (num2 < num3 + 1)
 		{
-			if (app.scr_flg[400 + (int)this.quest_narabi_tbl[num2]] != 0)
+			if (app.scr_flg[400 + this.quest_narabi_tbl[num2]] != 0)
 			{
 				short[] have_item_list = app.have_item_list;
 				short num4 = app.have_item_list_max;
 				app.have_item_list_max = (short)(num4 + 1);
-				have_item_list[(int)num4] = this.quest_narabi_tbl[num2];
+				have_item_list[num4] = this.quest_narabi_tbl[num2];
 			}
 			num2++;
 		}
@@ -714,9 +714,9 @@ public partial class gameSystem
 			num2 = i;
 			while (num2 < j - 1)
 			{
-				if (app.scr_flg[400 + (int)this.quest_narabi_tbl[num2]] == 1 && app.scr_flg[400 + (int)this.quest_narabi_tbl[num2 + 1]] == 2)
+				if (app.scr_flg[400 + this.quest_narabi_tbl[num2]] == 1 && app.scr_flg[400 + this.quest_narabi_tbl[num2 + 1]] == 2)
 				{
-					app.scr_flg[400 + (int)this.quest_narabi_tbl[num2]] = 2;
+					app.scr_flg[400 + this.quest_narabi_tbl[num2]] = 2;
 				}
 				num2++;
 			}
@@ -726,12 +726,12 @@ public partial class gameSystem
 		{
 			if (flg == 0)
 			{
-				if (app.scr_flg[400 + (int)this.quest_narabi_tbl[num2]] == 2)
+				if (app.scr_flg[400 + this.quest_narabi_tbl[num2]] == 2)
 				{
 					num += 1;
 				}
 			}
-			else if (app.scr_flg[400 + (int)this.quest_narabi_tbl[num2]] != 0)
+			else if (app.scr_flg[400 + this.quest_narabi_tbl[num2]] != 0)
 			{
 				num += 1;
 			}
@@ -751,7 +751,7 @@ public partial class gameSystem
 		{
 			for (num = now_csr - 1; num >= 0; num--)
 			{
-				if (app.scr_flg[400 + (int)app.have_item_list[num]] == 1)
+				if (app.scr_flg[400 + app.have_item_list[num]] == 1)
 				{
 					result = (short)num;
 					break;
@@ -759,9 +759,9 @@ public partial class gameSystem
 			}
 			if (num < 0)
 			{
-				for (num = (int)(app.have_item_list_max - 1); num >= 0; num--)
+				for (num = app.have_item_list_max - 1; num >= 0; num--)
 				{
-					if (app.scr_flg[400 + (int)app.have_item_list[num]] == 1)
+					if (app.scr_flg[400 + app.have_item_list[num]] == 1)
 					{
 						result = (short)num;
 						break;
@@ -771,19 +771,19 @@ public partial class gameSystem
 		}
 		else
 		{
-			for (num = now_csr + 1; num < (int)app.have_item_list_max; num++)
+			for (num = now_csr + 1; num < app.have_item_list_max; num++)
 			{
-				if (app.scr_flg[400 + (int)app.have_item_list[num]] == 1)
+				if (app.scr_flg[400 + app.have_item_list[num]] == 1)
 				{
 					result = (short)num;
 					break;
 				}
 			}
-			if (num >= (int)app.have_item_list_max)
+			if (num >= app.have_item_list_max)
 			{
-				for (num = 0; num < (int)app.have_item_list_max; num++)
+				for (num = 0; num < app.have_item_list_max; num++)
 				{
-					if (app.scr_flg[400 + (int)app.have_item_list[num]] == 1)
+					if (app.scr_flg[400 + app.have_item_list[num]] == 1)
 					{
 						result = (short)num;
 						break;
@@ -801,13 +801,13 @@ public partial class gameSystem
 		int num = 0;
 		for (int i = 0; i < pla; i++)
 		{
-			num += (int)this.map_item_max_tbl[map][i];
+			num += this.map_item_max_tbl[map][i];
 		}
 		return num;
 	}
 	private int get_map_item_cnt(gameSystem.GameLib app, int map, int pla)
 	{
-		int num = (int)this.map_item_max_tbl[map][pla];
+		int num = this.map_item_max_tbl[map][pla];
 		return num;
 	}
 	/// <summary>
@@ -819,7 +819,7 @@ public partial class gameSystem
 		int num = 0;
 		for (int i = 0; i < 6; i++)
 		{
-			int num2 = (int)app.scr_hensu[269 + i];
+			int num2 = app.scr_hensu[269 + i];
 			if (num2 >= 0)
 			{
 				if (idx == num2 || idx < 0)
@@ -921,7 +921,7 @@ public partial class gameSystem
 				265
 			}
 		};
-		this.draw_ptn(app, (int)array[col, 0], x, y);
+		this.draw_ptn(app, array[col, 0], x, y);
 		if (num_max > 0L)
 		{
 			if (col != 4)
@@ -935,11 +935,11 @@ public partial class gameSystem
 				{
 					num2 = 100L;
 				}
-				this.draw_ptn_sub(app, (int)array[col, 1], x + 3, y, (int)num2, 100, 0);
+				this.draw_ptn_sub(app, array[col, 1], x + 3, y, (int)num2, 100, 0);
 			}
 			else
 			{
-				int num3 = (int)array[col, 1] * 4;
+				int num3 = array[col, 1] * 4;
 				// A 16.16 fixed-point ratio scales the fill to the sprite width in pixels. For
 				// example, width 200, max 300 and value 150 give 43690 and then 99.
 				long num2 = app.all_ptn[num3 + 2] * 65536 / num_max;
@@ -955,7 +955,7 @@ public partial class gameSystem
 				// Nothing is drawn at 0, so the minimum width of 2 applies only to nonzero values.
 				if (num != 0L)
 				{
-					this.SprReq(this.shared_data.all_img[(int)app.all_idx[array[col, 1]]], x, y, app.all_ptn[num3], app.all_ptn[num3 + 1], (int)num2, app.all_ptn[num3 + 3], 0, 0, 100, 100, 0, -1, 0);
+					this.SprReq(this.shared_data.all_img[app.all_idx[array[col, 1]]], x, y, app.all_ptn[num3], app.all_ptn[num3 + 1], (int)num2, app.all_ptn[num3 + 3], 0, 0, 100, 100, 0, -1, 0);
 				}
 			}
 		}
@@ -992,7 +992,7 @@ public partial class gameSystem
 			if (num != 0)
 			{
 				int num3 = 384;
-				this.SprReq(this.shared_data.all_img[(int)app.all_idx[96]], x, y, app.all_ptn[num3], app.all_ptn[num3 + 1], num2, app.all_ptn[num3 + 3], 0, 0, 100, 100, 0, -1, 0);
+				this.SprReq(this.shared_data.all_img[app.all_idx[96]], x, y, app.all_ptn[num3], app.all_ptn[num3 + 1], num2, app.all_ptn[num3 + 3], 0, 0, 100, 100, 0, -1, 0);
 			}
 			// The knob is drawn centred on the fill end, 35 to the left of it, even when the value
 			// is 0.
@@ -1026,7 +1026,7 @@ public partial class gameSystem
 		int num3 = 4;
 		for (int i = 0; i < num3; i++)
 		{
-			int num4 = (int)app.scr_hensu[269 + i];
+			int num4 = app.scr_hensu[269 + i];
 			int xx = num2 + i * 200;
 			int yy = 544 + num + ofs_y;
 			if (mode != 0)
@@ -1089,10 +1089,10 @@ public partial class gameSystem
 		int num2;
 		if (mode == 1)
 		{
-			num = (int)app.btl_act_que_tbl[0];
+			num = app.btl_act_que_tbl[0];
 			// No member is highlighted while the battle screen offset differs from its target, or
 			// when the queue head is not a party member.
-			if ((int)this.shared_data.btl_scr_ofs_x != (int)this.shared_data.btl_scr_ofs_x_sub || (int)app.btl_act_que_tbl[0] >= (int)app.btl_ply_max)
+			if (this.shared_data.btl_scr_ofs_x != this.shared_data.btl_scr_ofs_x_sub || app.btl_act_que_tbl[0] >= app.btl_ply_max)
 			{
 				num = -1;
 			}
@@ -1100,7 +1100,7 @@ public partial class gameSystem
 		}
 		else
 		{
-			num = (int)app.selCurPos;
+			num = app.selCurPos;
 			num2 = 4;
 		}
 		if (mode != 1)
@@ -1109,7 +1109,7 @@ public partial class gameSystem
 			{
 				int flip = 0;
 				short num3 = app.scr_hensu[269 + i];
-				int y = (int)num3;
+				int y = num3;
 				int num5;
 				int num6;
 				if (mode == 7)
@@ -1156,7 +1156,7 @@ public partial class gameSystem
 						flag = true;
 					}
 				}
-				else if (i == num && i < (int)app.btl_ply_max && app.act_chr_flg)
+				else if (i == num && i < app.btl_ply_max && app.act_chr_flg)
 				{
 					flag = true;
 				}
@@ -1184,7 +1184,7 @@ public partial class gameSystem
 							flag = true;
 						}
 					}
-					else if (i == num && i < (int)app.btl_ply_max && app.act_chr_flg)
+					else if (i == num && i < app.btl_ply_max && app.act_chr_flg)
 					{
 						flag = true;
 					}

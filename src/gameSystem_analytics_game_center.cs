@@ -1241,7 +1241,7 @@ private void g2d_init(int w,int h){
 	
 	disp_width = w;
 	disp_height = h;
-	setClip(-(int)screen_ofx,-(int)screen_ofy,(int)screen_width,(int)screen_height);
+	setClip(-screen_ofx, -screen_ofy, screen_width, screen_height);
 	save_clip_idx = 0;
 	clip_enable_flg = true;
 }
@@ -1250,8 +1250,8 @@ private void g2d_init(int w,int h){
 private void g2d_camera_init(float zoom){
 	// Despite the names, yscale is the width ratio and xscale the height ratio. The smaller ratio
 	// is picked so the whole screen fits, with borders on the other axis.
-	float yscale = (float)camera.pixelWidth/(float)disp_width;
-	float xscale = (float)camera.pixelHeight/(float)disp_height;
+	float yscale = camera.pixelWidth / (float)disp_width;
+	float xscale = camera.pixelHeight / (float)disp_height;
 	float viewx, viewy, viewxscale, viewyscale;
 	bool ediimode = true;
 

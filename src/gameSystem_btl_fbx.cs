@@ -345,7 +345,7 @@ public partial class gameSystem
 		// Placement, random start motion and shadow removal run only when a real position is
 		// given. Reloads with -1 keep the existing transform.
 		if( pos >= 0 ){
-			M_animate2_sub( (8+no),((int)srnd( app ))%30,true );
+			M_animate2_sub( (8+no), srnd(app) % 30,true );
 			cobj_ani_type[(8+no)] = 0;
 			M_postTranslate2( (8+no) , emy_pos_get( app , (no+app.btl_ply_max) , pos , 0 ) , emy_pos_get( app , (no+app.btl_ply_max) , pos , 1 ) , emy_pos_get( app , (no+app.btl_ply_max) , pos , 2 ) );
 			M_postRotate2( (8+no) , emy_pos_get( app , (no+app.btl_ply_max) , pos , 3 ) , emy_pos_get( app , (no+app.btl_ply_max) , pos , 4 ) , emy_pos_get( app , (no+app.btl_ply_max) , pos , 5 ) );
@@ -399,7 +399,7 @@ public partial class gameSystem
 			if( cobj_ani_type[(8+emy_idx)] == btl_emy_ani_idx_chk( app , (emy_idx+app.btl_ply_max) , 0 ) && ani_state.time >= ani_state.length && (app.monster_dat_tbl[emy_idx][21] & 256) == 0 ){
 				ani_state.time = 0;
 				if( GSYS.cobj_data_obj[(8+emy_idx)].animation.IsPlaying( emy_anime_name_tbl[btl_emy_ani_idx_chk( app , (emy_idx+app.btl_ply_max) , 1 )] ) == false ){
-					if( ((int)srnd(app))%100 < 15 ){
+					if(srnd(app) % 100 < 15 ){
 						btl_emy_animation_req( emy_idx , btl_emy_ani_idx_chk( app , (emy_idx+app.btl_ply_max) , 1 ) , 0.1f , 1 );
 					}
 				}
@@ -408,7 +408,7 @@ public partial class gameSystem
 				if( cobj_ani_type[(8+emy_idx)] == btl_emy_ani_idx_chk( app , (emy_idx+app.btl_ply_max) , 2 ) && ani_state.time >= ani_state.length ){
 					ani_state.time = 0;
 					if( GSYS.cobj_data_obj[(8+emy_idx)].animation.IsPlaying( emy_anime_name_tbl[btl_emy_ani_idx_chk( app , (emy_idx+app.btl_ply_max) , 3 )] ) == false ){
-						if( ((int)srnd(app))%100 < 15 ){
+						if(srnd(app) % 100 < 15 ){
 							btl_emy_animation_req( emy_idx , btl_emy_ani_idx_chk( app , (emy_idx+app.btl_ply_max) , 3 ) , 0.1f , 1 );
 						}
 					}
@@ -458,7 +458,7 @@ public partial class gameSystem
 			if( cobj_ani_type[(0+cha)] == motion_chg_chk( app , idx , 0 ) && ani_state.time >= ani_state.length ){
 				ani_state.time = 0;
 				if( GSYS.cobj_data_obj[(0+cha)].animation.IsPlaying( c_ani_name[(mode*2+1)] ) == false ){
-					if( ((int)srnd(app))%100 < 15 ){
+					if(srnd(app) % 100 < 15 ){
 						btl_animation_req( (0+cha),motion_chg_chk( app , idx , 1 ) , 0f , 0 );
 						// The partner effect runs only when the partner variable holds one of
 						// these values. The old comment says these are the cases where the partner
@@ -469,7 +469,7 @@ public partial class gameSystem
 							efe_idx = shared_data.efe_req_idx_start;
 							shared_data.efe_req_idx_start = 50;
 							efe_pos_set( app , idx , 0 );
-							effect_request( 263 , app.efe_pos[0] , (app.efe_pos[1]+20) , app.efe_pos[2] , ((int)(idx)+1) , 0 , btl_efe_size_get(app,((int)(idx))) , tag_pos_vec_get( app , (int)(idx) ) , tag_pos_vec_get( app , (int)(idx) ) );
+							effect_request( 263 , app.efe_pos[0] , (app.efe_pos[1]+20) , app.efe_pos[2] , (idx + 1) , 0 , btl_efe_size_get(app, idx) , tag_pos_vec_get( app , idx) , tag_pos_vec_get( app , idx) );
 							shared_data.efe_req_idx_start = ((short)(efe_idx));
 							// req_efe_idx is decreased to offset the request counted by
 							// effect_request. Without this, the pause state (press button) is
@@ -538,7 +538,7 @@ public partial class gameSystem
 			}
 			// The sum is clamped only after being stored, so an oversized gain or loss still ends
 			// inside the range, as long as the int addition itself does not overflow.
-			app.btl_chr_bp_write[idx] += (int)(num);
+			app.btl_chr_bp_write[idx] += num;
 			// The maximum is read per character number (cha), not per party slot (idx), while the
 			// gauge itself is stored per slot.
 			if( app.btl_chr_bp_write[idx] > app.scr_hensu[792+cha] ){

@@ -7,26 +7,26 @@ public partial class gameSystem
 		if (app.btl_act_que_tbl[0] < app.btl_ply_max && (app.other_flg & 16) == 0)
 		{
 			// Both branches of the motion-type test currently request the same poses.
-			if (this.skl_hatudou_motion_type[(int)app.skillIdxSta] == 0)
+			if (this.skl_hatudou_motion_type[app.skillIdxSta] == 0)
 			{
 				// Weakened pose 7 is used when any status bit in mask 40704 is set or HP is below
 				// a fifth of max; e.g. max 503 gives 100, so 99 HP qualifies.
-				if ((app.btl_chr_stat[(int)app.btl_act_que_tbl[0]] & 40704) != 0 || (int)app.btl_chr_hp_write[(int)app.btl_act_que_tbl[0]] < app.btl_chr_hp_max[(int)app.btl_act_que_tbl[0]] / 5)
+				if ((app.btl_chr_stat[app.btl_act_que_tbl[0]] & 40704) != 0 || app.btl_chr_hp_write[app.btl_act_que_tbl[0]] < app.btl_chr_hp_max[app.btl_act_que_tbl[0]] / 5)
 				{
-					this.btl_animation_req(app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]], 7, 0f, 0);
+					this.btl_animation_req(app.scr_hensu[269 + app.btl_act_que_tbl[0]], 7, 0f, 0);
 				}
 				else
 				{
-					this.btl_animation_req(app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]], this.motion_chg_chk(app, (int)app.btl_act_que_tbl[0], 0), 0f, 0);
+					this.btl_animation_req(app.scr_hensu[269 + app.btl_act_que_tbl[0]], this.motion_chg_chk(app, app.btl_act_que_tbl[0], 0), 0f, 0);
 				}
 			}
-			else if ((app.btl_chr_stat[(int)app.btl_act_que_tbl[0]] & 40704) != 0 || (int)app.btl_chr_hp_write[(int)app.btl_act_que_tbl[0]] < app.btl_chr_hp_max[(int)app.btl_act_que_tbl[0]] / 5)
+			else if ((app.btl_chr_stat[app.btl_act_que_tbl[0]] & 40704) != 0 || app.btl_chr_hp_write[app.btl_act_que_tbl[0]] < app.btl_chr_hp_max[app.btl_act_que_tbl[0]] / 5)
 			{
-				this.btl_animation_req(app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]], 7, 0f, 0);
+				this.btl_animation_req(app.scr_hensu[269 + app.btl_act_que_tbl[0]], 7, 0f, 0);
 			}
 			else
 			{
-				this.btl_animation_req(app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]], this.motion_chg_chk(app, (int)app.btl_act_que_tbl[0], 0), 0f, 0);
+				this.btl_animation_req(app.scr_hensu[269 + app.btl_act_que_tbl[0]], this.motion_chg_chk(app, app.btl_act_que_tbl[0], 0), 0f, 0);
 			}
 		}
 	}
@@ -49,10 +49,10 @@ public partial class gameSystem
 	}
 	private int brave_skill_use_chk(gameSystem.GameLib app, int skl_no, int mode)
 	{
-		int actorNo = app.scr_hensu[269 + (int)app.btl_act_que_tbl[0]];
+		int actorNo = app.scr_hensu[269 + app.btl_act_que_tbl[0]];
 		// Upper bits of skl_no name the partner; the low 12 bits hold the skill index plus one, so
 		// 1 maps to index 0.
-		int partnerNo = (int)((short)(skl_no >> 12 & 15));
+		int partnerNo = (short)(skl_no >> 12 & 15);
 		short skillIdx = (short)((skl_no & 4095) - 1);
 		// Result 0 means usable; it stays 1 when the partner is not found.
 		int result = 1;
@@ -61,14 +61,14 @@ public partial class gameSystem
 		{
 			if (mode == 0)
 			{
-				result = this.skill_use_chk(app, actorNo, (int)skillIdx, app.btl_chr_sp_write[(int)app.btl_act_que_tbl[0]], 1);
+				result = this.skill_use_chk(app, actorNo, skillIdx, app.btl_chr_sp_write[app.btl_act_que_tbl[0]], 1);
 				if (result == 0)
 				{
 					partnerIdx = this.btl_narabi_idx_get(app, partnerNo);
-					result = this.skill_use_chk(app, partnerNo, (int)skillIdx, app.btl_chr_sp_write[partnerIdx], 1);
+					result = this.skill_use_chk(app, partnerNo, skillIdx, app.btl_chr_sp_write[partnerIdx], 1);
 					// Partner must be alive, free of these states, not berserk, facing zero
 					// vector, and scr_hensu[20] at least 156, or the skill is refused.
-					if ((int)app.btl_chr_hp_write[partnerIdx] <= 0 || (app.btl_chr_stat[partnerIdx] & 3072) != 0 || (app.btl_chr_flg2[partnerIdx] & 33554480) != 0 || this.berserker_chk(app, partnerIdx) != 0 || (app.btl_chr_flg[partnerIdx] & 4) != 0 || app.scr_hensu[20] < 156 || app.btl_chr_vector[partnerIdx] != 0)
+					if (app.btl_chr_hp_write[partnerIdx] <= 0 || (app.btl_chr_stat[partnerIdx] & 3072) != 0 || (app.btl_chr_flg2[partnerIdx] & 33554480) != 0 || this.berserker_chk(app, partnerIdx) != 0 || (app.btl_chr_flg[partnerIdx] & 4) != 0 || app.scr_hensu[20] < 156 || app.btl_chr_vector[partnerIdx] != 0)
 					{
 						result = 1;
 					}
@@ -77,12 +77,12 @@ public partial class gameSystem
 			else
 			{
 				// Nonzero mode checks BP instead of SP.
-				result = this.skill_use_chk(app, actorNo, (int)skillIdx, app.btl_chr_bp_write[(int)app.btl_act_que_tbl[0]], 1);
+				result = this.skill_use_chk(app, actorNo, skillIdx, app.btl_chr_bp_write[app.btl_act_que_tbl[0]], 1);
 				if (result == 0)
 				{
 					partnerIdx = this.btl_narabi_idx_get(app, partnerNo);
-					result = this.skill_use_chk(app, partnerNo, (int)skillIdx, app.btl_chr_bp_write[partnerIdx], 1);
-					if ((int)app.btl_chr_hp_write[partnerIdx] <= 0 || (app.btl_chr_stat[partnerIdx] & 3072) != 0 || (app.btl_chr_flg2[partnerIdx] & 33554480) != 0 || this.berserker_chk(app, partnerIdx) != 0 || (app.btl_chr_flg[partnerIdx] & 4) != 0 || app.scr_hensu[20] < 156 || app.btl_chr_vector[partnerIdx] != 0)
+					result = this.skill_use_chk(app, partnerNo, skillIdx, app.btl_chr_bp_write[partnerIdx], 1);
+					if (app.btl_chr_hp_write[partnerIdx] <= 0 || (app.btl_chr_stat[partnerIdx] & 3072) != 0 || (app.btl_chr_flg2[partnerIdx] & 33554480) != 0 || this.berserker_chk(app, partnerIdx) != 0 || (app.btl_chr_flg[partnerIdx] & 4) != 0 || app.scr_hensu[20] < 156 || app.btl_chr_vector[partnerIdx] != 0)
 					{
 						result = 1;
 					}

@@ -54,7 +54,7 @@ public partial class gameSystem
 				if (skill_data_tbl[skl_no][13] == 99)
 					num = 3 + srnd(app) % 3;
 				else
-					num += ((int)(srnd(app) % (skill_data_tbl[skl_no][13] + 1)));
+					num += srnd(app) % (skill_data_tbl[skl_no][13] + 1);
 			}
 			else
 			{
@@ -63,9 +63,6 @@ public partial class gameSystem
 					if (skill_data_tbl[skl_no][13] == 99)
 					{
 						num = 3;
-					}
-					else {
-						num = ((int)num);
 					}
 				}
 				else
@@ -76,13 +73,13 @@ public partial class gameSystem
 					}
 					else
 					{
-						num += ((int)(skill_data_tbl[skl_no][13]));
+						num += skill_data_tbl[skl_no][13];
 					}
 				}
 			}
 			if (skill_data_tbl[skl_no][8] == 114)
 			{
-				num += (int)(app.scr_hensu[738 + app.scr_hensu[269 + app.btl_act_que_tbl[0]]] / 2);
+				num += app.scr_hensu[738 + app.scr_hensu[269 + app.btl_act_que_tbl[0]]] / 2;
 				if (num > skill_data_tbl[skl_no][12])
 				{
 					num = skill_data_tbl[skl_no][12];
@@ -190,7 +187,7 @@ public partial class gameSystem
 		{
 			if (app.Attack_Target >= app.btl_ply_max && !app.bcombo_ply_flg)
 			{
-				num = (int)living_chr_get(app,1);
+				num = living_chr_get(app, 1);
 				if (app.btl_act_que_tbl[0] >= app.btl_ply_max)
 				{
 					// The acting enemy leaves itself out of the count.
@@ -199,7 +196,7 @@ public partial class gameSystem
 			}
 			else
 			{
-				num = (int)living_chr_get(app,0);
+				num = living_chr_get(app, 0);
 				if (app.btl_act_que_tbl[0] < app.btl_ply_max)
 				{
 					num--;
@@ -227,7 +224,7 @@ public partial class gameSystem
 			}
 			if (status_idx == 13 && chr_soubi_chk(app,idx,214) != 0)
 			{
-				rnd = (int)0;
+				rnd = 0;
 			}
 			if (chr_soubi_chk(app,idx,114) != 0 || chr_soubi_chk(app,idx,250) != 0)
 			{
@@ -247,15 +244,15 @@ public partial class gameSystem
 			if ((app.monster_dat_tbl[idx - app.btl_ply_max][21] & 256) != 0
 				&& (app.btl_emy_no[idx - app.btl_ply_max] < 218 || app.btl_emy_no[idx - app.btl_ply_max] >= 225))
 			{
-				rnd = (int)0;
+				rnd = 0;
 			}
 			else if (app.btl_emy_no[idx - app.btl_ply_max] == 999 || app.btl_emy_no[idx - app.btl_ply_max] == 999 || app.btl_emy_no[idx - app.btl_ply_max] == 999 || app.btl_emy_no[idx - app.btl_ply_max] == 305)
 			{
-				rnd = (int)0;
+				rnd = 0;
 			}
 			if (app.leader_kouka == 9)
 			{
-				rnd = (int)0;
+				rnd = 0;
 			}
 		}
 		return rnd;

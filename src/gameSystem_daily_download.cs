@@ -78,7 +78,7 @@ public partial class gameSystem
             // State 1 only dims the screen and animates the window; the text and buttons appear in
             // state 2.
             case 1:
-                this.fillRectRGB(0, 0, 960, 640, unchecked((int)-1308622848), 0, 1);
+                this.fillRectRGB(0, 0, 960, 640, -1308622848, 0, 1);
                 if (this.twitter_req_time < 5)
                 {
                     // Opening animation: for twitter_req_time 0 to 4 the window grows by a fifth
@@ -96,7 +96,7 @@ public partial class gameSystem
             // State 2 draws the full prompt. twitter_req_mode picks the text: 0 is the general
             // invitation, 1 and 2 a reward result, 3 to 6 a damage result.
             case 2:
-                this.fillRectRGB(0, 0, 960, 640, unchecked((int)-1308622848), 0, 1);
+                this.fillRectRGB(0, 0, 960, 640, -1308622848, 0, 1);
                 this.window_draw(app, 0x79, 0x8f, 0x2ce, 280, 128, 2, 100);
                 this.__setColor(app, 0xffffff);
                 this.setShadowColor(app, 0);
@@ -193,7 +193,7 @@ public partial class gameSystem
                             this.__setColor(app, 0xffff00);
                         }
                     }
-                    this.draw_win_cur_area(app, 170 + (i * 0x138), 0x1aa, 310, 70, windowAddW, flg, 100, (long)(14 + i));
+                    this.draw_win_cur_area(app, 170 + (i * 0x138), 0x1aa, 310, 70, windowAddW, flg, 100, 14 + i);
                     if (japan)
                     {
                         this.drawString_sub(app, appMsg[i], 0x145 + (i * 0x138), 0x1c2, 9);
@@ -315,23 +315,23 @@ public partial class gameSystem
                     // Ceiling division by the 60-pixel cell size: a 960-pixel width gives (960 +
                     // 59) / 60 = 16 cells, and 1000 gives 17, so a partial cell at the edge is
                     // still drawn.
-                    app.map_put_size_x = (short)((((int)this.screen_width) + 0x3b) / 60);
-                    app.map_put_size_y = (short)((((int)this.screen_height) + 0x3b) / 60);
-                    app.map_cel_size = (short)60;
-                    app.map_cel_line_x = (short)((((int)this.screen_width) + 0x3b) / 60);
+                    app.map_put_size_x = (short)((this.screen_width + 0x3b) / 60);
+                    app.map_put_size_y = (short)((this.screen_height + 0x3b) / 60);
+                    app.map_cel_size = 60;
+                    app.map_cel_line_x = (short)((this.screen_width + 0x3b) / 60);
                     // Fields 0 to 3 use a 24-cell mini-map and higher fields a 48-cell one. The
                     // font set follows the same split below, 0x20 or 0x40.
-                    app.mini_map_put_size_x = (short)0x18;
-                    app.mini_map_put_size_y = (short)0x18;
+                    app.mini_map_put_size_x = 0x18;
+                    app.mini_map_put_size_y = 0x18;
                 }
                 else
                 {
-                    app.map_put_size_x = (short)((((int)this.screen_width) + 0x3b) / 60);
-                    app.map_put_size_y = (short)((((int)this.screen_height) + 0x3b) / 60);
-                    app.map_cel_size = (short)60;
-                    app.map_cel_line_x = (short)((((int)this.screen_width) + 0x3b) / 60);
-                    app.mini_map_put_size_x = (short)0x30;
-                    app.mini_map_put_size_y = (short)0x30;
+                    app.map_put_size_x = (short)((this.screen_width + 0x3b) / 60);
+                    app.map_put_size_y = (short)((this.screen_height + 0x3b) / 60);
+                    app.map_cel_size = 60;
+                    app.map_cel_line_x = (short)((this.screen_width + 0x3b) / 60);
+                    app.mini_map_put_size_x = 0x30;
+                    app.mini_map_put_size_y = 0x30;
                 }
                 this.mov_yuka_chk_init(app);
                 app.enco_chk_flg = 0;
@@ -507,15 +507,15 @@ public partial class gameSystem
         // half-width views. Each half gets (cells + 1) / 2 columns, so 16 columns give 8 per half.
         if (app.scr_hensu[290] == 0)
         {
-            this.gctrl_v2_scr_data_set(app, 0, app.scr_hensu[0xda5], 0, 0, (short)((((int)this.screen_width) + 0x3b) / 60), (short)((((int)this.screen_height) + 0x3b) / 60), this.screen_width, this.screen_height);
+            this.gctrl_v2_scr_data_set(app, 0, app.scr_hensu[0xda5], 0, 0, (short)((this.screen_width + 0x3b) / 60), (short)((this.screen_height + 0x3b) / 60), this.screen_width, this.screen_height);
             this.gctrl_v2_scr_stop_set(app, 0, app.scr_min_x, app.scr_min_y, app.scr_max_x, app.scr_max_y);
         }
         else
         {
             this.v2_scr_cnt_set(app, 1);
-            this.gctrl_v2_scr_data_set(app, 0, 0, 0, 0, (short)(((((int)this.screen_width) + 0x3b) / 60) + 1) / (short)2, (short)((((int)this.screen_height) + 0x3b) / 60), this.screen_width / 2, this.screen_height);
+            this.gctrl_v2_scr_data_set(app, 0, 0, 0, 0, (short)(((this.screen_width + 0x3b) / 60) + 1) / 2, (short)((this.screen_height + 0x3b) / 60), this.screen_width / 2, this.screen_height);
             this.gctrl_v2_scr_stop_set(app, 0, app.scr_min_x, app.scr_min_y, app.scr_max_x, app.scr_max_y);
-            this.gctrl_v2_scr_data_set(app, 1, 1, this.screen_width / 2, 0, (short)(((((int)this.screen_width) + 0x3b) / 60) + 1) / (short)2, (short)((((int)this.screen_height) + 0x3b) / 60), this.screen_width / 2, this.screen_height);
+            this.gctrl_v2_scr_data_set(app, 1, 1, this.screen_width / 2, 0, (short)(((this.screen_width + 0x3b) / 60) + 1) / 2, (short)((this.screen_height + 0x3b) / 60), this.screen_width / 2, this.screen_height);
             this.gctrl_v2_scr_stop_set(app, 1, app.scr_min_x, app.scr_min_y, app.scr_max_x, app.scr_max_y);
         }
         this.gctrl_v2_scr_push(app, 0);
@@ -643,12 +643,12 @@ public partial class gameSystem
             fname_local = string.Format("X{0, 2:d2}", this.data_download_sub_tbl[this.data_download_tbl[this.data_download_idx],
                                                                                  this.data_download_sub_idx[this.data_download_tbl[this.data_download_idx]]])
                 + "data" + string.Format("{0, 2:d2}_hs.bin",
-                                         this.data_download_tbl[(int)this.data_download_idx]);
+                                         this.data_download_tbl[this.data_download_idx]);
         }
         else
         {
             s = this.dl_fname + string.Format("{0, 2:d2}_hs.bin", this.data_download_tbl[this.data_download_idx]);
-            fname_local = "data" + string.Format("{0, 2:d2}_hs.bin", this.data_download_tbl[(int)this.data_download_idx]);
+            fname_local = "data" + string.Format("{0, 2:d2}_hs.bin", this.data_download_tbl[this.data_download_idx]);
         }
 
         // A part's hash file is fetched and written before its data. The data is requested only if
@@ -924,7 +924,7 @@ public partial class gameSystem
     private int get_all_data_download_idx(int mode)
     {
         int i;
-        int idx = (int)this.data_download_idx;
+        int idx = this.data_download_idx;
         for (i = 0; i < this.data_download_max; i++)
         {
             if (this.sub_download_file_tbl[this.data_download_tbl[i]] > 1)
@@ -932,7 +932,7 @@ public partial class gameSystem
                 idx += this.data_download_sub_idx[this.data_download_tbl[i]];
             }
         }
-        if ((mode != 0) && (this.sub_download_file_tbl[this.data_download_tbl[(int)this.data_download_idx]] > 1) && (this.data_download_sub_idx[this.data_download_tbl[(int)this.data_download_idx]] >= this.data_download_sub_max[this.data_download_tbl[(int)this.data_download_idx]]))
+        if ((mode != 0) && (this.sub_download_file_tbl[this.data_download_tbl[this.data_download_idx]] > 1) && (this.data_download_sub_idx[this.data_download_tbl[this.data_download_idx]] >= this.data_download_sub_max[this.data_download_tbl[this.data_download_idx]]))
         {
             idx--;
         }

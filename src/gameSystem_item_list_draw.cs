@@ -79,7 +79,7 @@ public partial class gameSystem
             req_flush(1);
             // Rows = draw_dip_max / x_line in integer division; with 8 slots and 2 per row the
             // layer is 4 * yht tall.
-            g2d_req_init(layer_zoom[cam_layer], (float)(0 + screen_ofx), (float)(originY - screen_ofy), 960f, (float)(yht * (draw_dip_max / x_line)), 480f, (float)(yht * (draw_dip_max / x_line) / 2));
+            g2d_req_init(layer_zoom[cam_layer], 0 + screen_ofx, originY - screen_ofy, 960f, yht * (draw_dip_max / x_line), 480f, yht * (draw_dip_max / x_line) / 2);
             clip_enable_flg = false;
             originX -= 0 + screen_ofx;
             // After this originY is -screen_ofy, so cells are placed relative to the zoomed layer
@@ -241,7 +241,7 @@ public partial class gameSystem
                             unusable = 1;
                             // Skills below 30 or in 154..213 are checked against SP; those
                             // in 30..153 or 214 and above are checked against BP.
-                            if (app.bcombo_ply_flg || ((itemNo < 30 || itemNo >= 154 && itemNo < 214) && skill_use_chk(app, chrId, itemNo, app.btl_chr_sp_write[(int)app.btl_act_que_tbl[0]], 1) == 0 || (itemNo >= 30 && itemNo < 154 || itemNo >= 214) && skill_use_chk(app, chrId, itemNo, app.btl_chr_bp_write[(int)app.btl_act_que_tbl[0]], 1) == 0))
+                            if (app.bcombo_ply_flg || ((itemNo < 30 || itemNo >= 154 && itemNo < 214) && skill_use_chk(app, chrId, itemNo, app.btl_chr_sp_write[app.btl_act_que_tbl[0]], 1) == 0 || (itemNo >= 30 && itemNo < 154 || itemNo >= 214) && skill_use_chk(app, chrId, itemNo, app.btl_chr_bp_write[app.btl_act_que_tbl[0]], 1) == 0))
                             {
                                 unusable = 0;
                             }
@@ -272,7 +272,7 @@ public partial class gameSystem
                         // scr_hensu from 308, or when owning plus buying would reach 99 items or
                         // the weapon cap; mode 4 against scr_hensu[255] and the 99 limit; mode 8
                         // against kakin_hensu and the per-entry limit in kakin_item_para.
-                        if (app.shop_price_list[idx] < 0 || (app.shop_mode == 0 && (sint_cmp(app, app.scr_hensu, 308, app.shop_all_price + app.shop_price_list[idx]) < 0 || (item_dat_tbl[(int)list[idx]][0] & 1) == 0 && get_have_item_num(app, list[idx], 0) + app.shop_buy_num_list[idx] >= 99 || (item_dat_tbl[(int)list[idx]][0] & 1) != 0 && get_have_wep_num(app) + app.shop_buy_num_list[idx] >= get_now_wep_have_max(app)) || (app.shop_mode == 4 && (app.scr_hensu[255] - (app.shop_all_price + app.shop_price_list[idx]) < 0 || get_have_item_num(app, itemNo, 0) + app.shop_buy_num_list[idx] >= 99) || app.shop_mode == 8 && (sint_get(app, app.kakin_hensu, 0) - (app.shop_all_price + app.shop_price_list[idx]) < 0 || get_have_item_num(app, itemNo, 0) + app.shop_buy_num_list[idx] >= kakin_item_para[idx, 4]))))
+                        if (app.shop_price_list[idx] < 0 || (app.shop_mode == 0 && (sint_cmp(app, app.scr_hensu, 308, app.shop_all_price + app.shop_price_list[idx]) < 0 || (item_dat_tbl[list[idx]][0] & 1) == 0 && get_have_item_num(app, list[idx], 0) + app.shop_buy_num_list[idx] >= 99 || (item_dat_tbl[list[idx]][0] & 1) != 0 && get_have_wep_num(app) + app.shop_buy_num_list[idx] >= get_now_wep_have_max(app)) || (app.shop_mode == 4 && (app.scr_hensu[255] - (app.shop_all_price + app.shop_price_list[idx]) < 0 || get_have_item_num(app, itemNo, 0) + app.shop_buy_num_list[idx] >= 99) || app.shop_mode == 8 && (sint_get(app, app.kakin_hensu, 0) - (app.shop_all_price + app.shop_price_list[idx]) < 0 || get_have_item_num(app, itemNo, 0) + app.shop_buy_num_list[idx] >= kakin_item_para[idx, 4]))))
                         {
                             alpha = 50;
                             winAttr = 8 | winAttr & 16384;
@@ -333,7 +333,7 @@ public partial class gameSystem
                             {
                                 alpha = 50;
                             }
-                            else if (skill_data_tbl[(int)(short)((itemNo & 4095) - 1)][8] == 22 || skill_data_tbl[(int)(short)((itemNo & 4095) - 1)][8] == 92)
+                            else if (skill_data_tbl[(short)((itemNo & 4095) - 1)][8] == 22 || skill_data_tbl[(short)((itemNo & 4095) - 1)][8] == 92)
                             {
                                 if (living_chr_get(app, 0) == app.btl_ply_max)
                                 {
@@ -400,7 +400,7 @@ public partial class gameSystem
                             // wep_str_tbl starts at item 60, so weapon numbers are shifted down by
                             // 60.
                             draw_kazu_str_sub(app, wep_str_tbl[itemNo - 60], 1, cellX + 366 - 80, cellY + 72, 1, 8, 16);
-                            num = get_have_wep_atk(app, (int)app.shop_item_list[idx], 2);
+                            num = get_have_wep_atk(app, app.shop_item_list[idx], 2);
                             // The plus value is drawn only when it is positive.
                             if (num > 0)
                             {
@@ -743,7 +743,7 @@ public partial class gameSystem
                                     drawString_sub(app, "ATK", cellX + 189 - 16 - 126, cellY + 72, 8, 20);
                                 }
                                 draw_kazu_str_sub(app, wep_str_tbl[itemNo - 60], 1, cellX + 366 - 80 - 126, cellY + 72, 1, 8, 16);
-                                num = get_have_wep_atk(app, (int)app.have_item_list[idx], 2);
+                                num = get_have_wep_atk(app, app.have_item_list[idx], 2);
                                 if (num > 0)
                                 {
                                     if (japan)

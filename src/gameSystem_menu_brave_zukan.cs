@@ -26,7 +26,7 @@ public partial class gameSystem {
 			setShadowColor(app, 0);
 
 			if (japan) { // switch for localization
-				s = string.Format("発動者{0}", get_chr_name(app, (short)app.scr_hensu[269+app.show_chr]));
+				s = string.Format("発動者{0}", get_chr_name(app, app.scr_hensu[269 + app.show_chr]));
 				drawString_sub(app, s, 188, 179, 8);
 				if (app.skill_gousei[1] != 0)
 					s = string.Format("協力者{0}", get_chr_name(app, (short)((app.skill_gousei[1] >>12) & 15)));
@@ -37,7 +37,7 @@ public partial class gameSystem {
 				drawString_sub(app, "を組み合わせて", 480, 350, 9);
 				drawString_sub(app, "ができます。", 480, 520, 9);
 			} else {
-				s = string.Format("Initiator {0}", get_chr_name(app, (short)app.scr_hensu[269+app.show_chr]));
+				s = string.Format("Initiator {0}", get_chr_name(app, app.scr_hensu[269 + app.show_chr]));
 				drawString_sub(app, s, 188, 179, 8);
 				if (app.skill_gousei[1] != 0)
 					s = string.Format("Collaborator {0}", get_chr_name(app, (short)((app.skill_gousei[1] >>12) & 15)));
@@ -314,8 +314,8 @@ public partial class gameSystem {
 							// i5 holds per-character start offsets into the skill bit table; the
 							// skills of character c run from i5[c] up to i5[c+1], so the character
 							// number must stay below 4 or the read goes past the array.
-							i1 = i5[(int)app.scr_hensu[269 + app.show_chr]];
-							for (;i1<i5[(int)app.scr_hensu[269+app.show_chr] + 1];i1++) {
+							i1 = i5[app.scr_hensu[269 + app.show_chr]];
+							for (;i1<i5[app.scr_hensu[269 + app.show_chr] + 1];i1++) {
 								if (sint_bit_get(app, app.scr_hensu, 602 + app.scr_hensu[269 + app.show_chr] * 15, 15, i1 + 1) != 0) {
 									app.have_item_list[app.have_item_list_max++] = (short)((((uint)app.scr_hensu[269+app.show_chr] & 15) << 12) | ((i1 & 0x0FFF) + 1));
 									if ((short)((app.skill_gousei[0] & 0x0FFF)-1) == i1) {
@@ -440,7 +440,7 @@ public partial class gameSystem {
 				if ((mon_zukan_narabi_tbl[i] < -1 || byte_bit_get(app, app.scr_flg, 1331, 0x64, mon_zukan_narabi_tbl[i] << 1) != 0)) {
 					app.have_item_list[app.have_item_list_max] = mon_zukan_narabi_tbl[i];
 					if (mon_zukan_narabi_tbl[i] > -1) {
-						app.menu_one_page_data[app.have_item_list_max] = monster_name_tbl[(int)(mon_zukan_narabi_tbl[i])];
+						app.menu_one_page_data[app.have_item_list_max] = monster_name_tbl[mon_zukan_narabi_tbl[i]];
 						if (byte_bit_get(app, app.scr_flg, 1331, 0x64, (mon_zukan_narabi_tbl[i] << 1) + 1) == 0) {
 							// shop_price_list is reused here as a "new" flag for monsters seen but
 							// not yet viewed.
@@ -453,7 +453,7 @@ public partial class gameSystem {
 				if ((e_mon_zukan_narabi_tbl[i] < -1 || byte_bit_get(app, app.scr_flg, 1331, 0x64, e_mon_zukan_narabi_tbl[i] << 1) != 0)) {
 					app.have_item_list[app.have_item_list_max] = e_mon_zukan_narabi_tbl[i];
 					if ((japan && mon_zukan_narabi_tbl[i] > -1) || (!japan && e_mon_zukan_narabi_tbl[i] > -1)) {
-						app.menu_one_page_data[app.have_item_list_max] = e_monster_name_tbl[(int)(e_mon_zukan_narabi_tbl[i])];
+						app.menu_one_page_data[app.have_item_list_max] = e_monster_name_tbl[e_mon_zukan_narabi_tbl[i]];
 						if (byte_bit_get(app, app.scr_flg, 1331, 0x64, (e_mon_zukan_narabi_tbl[i] << 1) + 1) == 0) {
 							app.shop_price_list[app.have_item_list_max] = 1;
 						}
@@ -591,8 +591,8 @@ public partial class gameSystem {
 					}
 					// A negative model id picks row -1, which is out of range for a C# array, so
 					// the model id is assumed to be set by now.
-					_cam.x = zukan_mon_cam_tbl[(int)(app.monster_dat_tbl[0][0] >= 0 ? app.monster_dat_tbl[0][0] & 255 : -1),0];
-					_cam.y = zukan_mon_cam_tbl[(int)(app.monster_dat_tbl[0][0] >= 0 ? app.monster_dat_tbl[0][0] & 255 : -1),1];
+					_cam.x = zukan_mon_cam_tbl[app.monster_dat_tbl[0][0] >= 0 ? app.monster_dat_tbl[0][0] & 255 : -1, 0];
+					_cam.y = zukan_mon_cam_tbl[app.monster_dat_tbl[0][0] >= 0 ? app.monster_dat_tbl[0][0] & 255 : -1, 1];
 
 					if ((app.monster_dat_tbl[0][21] & 0x4000) != 0 || app.now_monster_group_tbl[0] >= 218 && app.now_monster_group_tbl[0] < 225) { // capture monster
 						btl_obj_animation_req(8, emy_anime_name_tbl[2], 0, 0);

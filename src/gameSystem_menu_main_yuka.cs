@@ -243,7 +243,7 @@ public partial class gameSystem
 		int sel_chr = sub_chr = -1;
 		if (app.show_chr_sel != 0)
 		{
-			sel_chr = (int)app.show_chr;
+			sel_chr = app.show_chr;
 			// For menus 3 and 11, sub_chr keeps the picked character, while sel_chr stays only in
 			// the states checked below.
 			if (app.selMnu == 3)
@@ -281,13 +281,13 @@ public partial class gameSystem
 				// are set, the panel is not drawn here.
 				if ((app.mnuFlg & 8320) != 0 && app.dialogFlg == 0)
 				{
-					if ((int)app.item_use_mode == 6 || (int)app.item_use_mode == 2)
+					if (app.item_use_mode == 6 || app.item_use_mode == 2)
 					{
 						sel_chr = 99;
 					}
 					else
 					{
-						sel_chr = (int)app.selUse;
+						sel_chr = app.selUse;
 					}
 				}
 				else if (app.selMnu == 3 && app.dialogFlg == 0)
@@ -315,9 +315,9 @@ public partial class gameSystem
 		int idx = 0;
 		short result = -1;
 		idx = 0;
-		while (idx < (int)app.have_item_list_max)
+		while (idx < app.have_item_list_max)
 		{
-			if (app.scr_flg[400 + (int)app.have_item_list[idx]] == 1)
+			if (app.scr_flg[400 + app.have_item_list[idx]] == 1)
 			{
 				result = (short)idx;
 				break;
@@ -327,9 +327,9 @@ public partial class gameSystem
 		if (result == -1)
 		{
 			idx = 0;
-			while (idx < (int)app.have_item_list_max)
+			while (idx < app.have_item_list_max)
 			{
-				if (app.scr_flg[400 + (int)app.have_item_list[idx]] == 3)
+				if (app.scr_flg[400 + app.have_item_list[idx]] == 3)
 				{
 					result = (short)idx;
 					break;
@@ -339,9 +339,9 @@ public partial class gameSystem
 			if (result == -1)
 			{
 				idx = 0;
-				while (idx < (int)app.have_item_list_max)
+				while (idx < app.have_item_list_max)
 				{
-					if (app.scr_flg[400 + (int)app.have_item_list[idx]] == 2)
+					if (app.scr_flg[400 + app.have_item_list[idx]] == 2)
 					{
 						result = (short)idx;
 						break;
@@ -372,16 +372,16 @@ public partial class gameSystem
 			// flg array is passed in.
 			for (int idx = start; idx < end - 1; idx++)
 			{
-				if (app.scr_flg[400 + (int)this.quest_narabi_tbl[idx]] == 1 && app.scr_flg[400 + (int)this.quest_narabi_tbl[idx + 1]] == 2)
+				if (app.scr_flg[400 + this.quest_narabi_tbl[idx]] == 1 && app.scr_flg[400 + this.quest_narabi_tbl[idx + 1]] == 2)
 				{
-					app.scr_flg[400 + (int)this.quest_narabi_tbl[idx]] = 2;
+					app.scr_flg[400 + this.quest_narabi_tbl[idx]] = 2;
 				}
 			}
 		}
 		short result = -1;
 		for (int idx = start; idx < end; idx++)
 		{
-			if (flg[400 + (int)this.quest_narabi_tbl[idx]] == 1)
+			if (flg[400 + this.quest_narabi_tbl[idx]] == 1)
 			{
 				result = this.quest_narabi_tbl[idx];
 				break;
@@ -407,7 +407,7 @@ public partial class gameSystem
 	{
 		for (int i = 0; i < 2; i++)
 		{
-			if ((int)app.mov_yuka_chk_chr[i] == cidx)
+			if (app.mov_yuka_chk_chr[i] == cidx)
 			{
 				return i;
 			}
@@ -423,14 +423,14 @@ public partial class gameSystem
 		int slot = -1;
 		for (int i = 0; i < 2; i++)
 		{
-			if ((int)app.mov_yuka_chk_chr[i] == 200)
+			if (app.mov_yuka_chk_chr[i] == 200)
 			{
 				if (slot == -1)
 				{
 					slot = i;
 				}
 			}
-			else if ((int)app.mov_yuka_chk_chr[i] == cidx)
+			else if (app.mov_yuka_chk_chr[i] == cidx)
 			{
 				slot = i;
 				break;
@@ -446,7 +446,7 @@ public partial class gameSystem
 	{
 		for (int i = 0; i < 2; i++)
 		{
-			if ((int)app.mov_yuka_chk_chr[i] == cidx)
+			if (app.mov_yuka_chk_chr[i] == cidx)
 			{
 				app.mov_yuka_chk_chr[i] = 200;
 				app.mov_yuka_x[i] = 0;
@@ -479,16 +479,16 @@ public partial class gameSystem
 			if (cidx != app.plyIdx || (app.scr_hensu[304] == 0 && app.scr_hensu[1109] == 0))
 			{
 				int map_idx = this.gctrl_map_png_idx_get(app);
-				int ptn = this.map_ptn_no_get(app, (int)app.gchr_x[cidx], (int)app.gchr_y[cidx], (int)this.MyukaTbl[map_idx][2]);
-				if ((this.MyukaTbl[map_idx][0] != -1 && ptn >= (int)this.MyukaTbl[map_idx][0] && ptn <= (int)this.MyukaTbl[map_idx][1]) || ((int)app.mov_yuka_x[slot] != 0 || (int)app.mov_yuka_y[slot] != 0))
+				int ptn = this.map_ptn_no_get(app, app.gchr_x[cidx], app.gchr_y[cidx], this.MyukaTbl[map_idx][2]);
+				if ((this.MyukaTbl[map_idx][0] != -1 && ptn >= this.MyukaTbl[map_idx][0] && ptn <= this.MyukaTbl[map_idx][1]) || (app.mov_yuka_x[slot] != 0 || app.mov_yuka_y[slot] != 0))
 				{
 					// Arrow tiles count only when the character stands exactly on a 60-pixel cell
 					// boundary.
-					if ((int)app.gchr_x[cidx] % 60 == 0 && (int)app.gchr_y[cidx] % 60 == 0)
+					if (app.gchr_x[cidx] % 60 == 0 && app.gchr_y[cidx] % 60 == 0)
 					{
 						for (int i = 0; i < 4; i++)
 						{
-							if (ptn == (int)this.MyukaTbl[map_idx][0] + i)
+							if (ptn == this.MyukaTbl[map_idx][0] + i)
 							{
 								result = 1;
 								break;
@@ -500,17 +500,17 @@ public partial class gameSystem
 						}
 					}
 				}
-				if (this.KyukaTbl[map_idx][0] != -1 || (int)app.mov_yuka_x[slot] != 0 || (int)app.mov_yuka_y[slot] != 0)
+				if (this.KyukaTbl[map_idx][0] != -1 || app.mov_yuka_x[slot] != 0 || app.mov_yuka_y[slot] != 0)
 				{
-					ptn = this.map_ptn_no_get(app, (int)app.gchr_x[cidx], (int)app.gchr_y[cidx], (int)this.KyukaTbl[map_idx][1]);
-					if ((int)app.gchr_x[cidx] % 60 == 0 && (int)app.gchr_y[cidx] % 60 == 0 && ptn == (int)this.KyukaTbl[map_idx][0])
+					ptn = this.map_ptn_no_get(app, app.gchr_x[cidx], app.gchr_y[cidx], this.KyukaTbl[map_idx][1]);
+					if (app.gchr_x[cidx] % 60 == 0 && app.gchr_y[cidx] % 60 == 0 && ptn == this.KyukaTbl[map_idx][0])
 					{
 						result = 1;
 					}
 				}
 				// A character with leftover slide velocity, or not yet at its target position,
 				// still counts as sliding.
-				if (result == 0 && ((int)app.mov_yuka_x[slot] != 0 || (int)app.mov_yuka_y[slot] != 0 || (int)app.gchr_object_x[cidx] != (int)app.gchr_x[cidx] || (int)app.gchr_object_y[cidx] != (int)app.gchr_y[cidx]))
+				if (result == 0 && (app.mov_yuka_x[slot] != 0 || app.mov_yuka_y[slot] != 0 || app.gchr_object_x[cidx] != app.gchr_x[cidx] || app.gchr_object_y[cidx] != app.gchr_y[cidx]))
 				{
 					result = 1;
 				}
@@ -525,7 +525,7 @@ public partial class gameSystem
 			int cidx;
 			// Only idle characters are pushed, meaning their target position equals their current
 			// one. Equipment 261 exempts the player.
-			if ((cidx = (int)app.mov_yuka_chk_chr[i]) != 200 && (cidx != app.plyIdx || this.all_chr_soubi_chk(app, 261, 0) == 0) && (int)app.gchr_object_x[cidx] == (int)app.gchr_x[cidx] && (int)app.gchr_object_y[cidx] == (int)app.gchr_y[cidx])
+			if ((cidx = app.mov_yuka_chk_chr[i]) != 200 && (cidx != app.plyIdx || this.all_chr_soubi_chk(app, 261, 0) == 0) && app.gchr_object_x[cidx] == app.gchr_x[cidx] && app.gchr_object_y[cidx] == app.gchr_y[cidx])
 			{
 				this.jidou_yuka_mov_chk_sub(app, cidx, i);
 			}
@@ -540,25 +540,25 @@ public partial class gameSystem
 		int ride = 0;
 		int cel = 60;
 		int map_idx = this.gctrl_map_png_idx_get(app);
-		int ptn = this.map_ptn_no_get(app, (int)app.gchr_x[cidx] + cel / 2, (int)app.gchr_y[cidx] + cel / 2, (int)this.MyukaTbl[map_idx][2]);
-		if ((this.MyukaTbl[map_idx][0] != -1 && ptn >= (int)this.MyukaTbl[map_idx][0] && ptn <= (int)this.MyukaTbl[map_idx][1]) || ((int)app.mov_yuka_x[midx] != 0 || (int)app.mov_yuka_y[midx] != 0))
+		int ptn = this.map_ptn_no_get(app, app.gchr_x[cidx] + cel / 2, app.gchr_y[cidx] + cel / 2, this.MyukaTbl[map_idx][2]);
+		if ((this.MyukaTbl[map_idx][0] != -1 && ptn >= this.MyukaTbl[map_idx][0] && ptn <= this.MyukaTbl[map_idx][1]) || (app.mov_yuka_x[midx] != 0 || app.mov_yuka_y[midx] != 0))
 		{
 			this.GSYS.route_ctrl_init(1);
 			this.ply_next_pos_init(app);
 			int on_cel = 0;
-			if ((int)app.mov_yuka_x[midx] == 0 && (int)app.mov_yuka_y[midx] == 0)
+			if (app.mov_yuka_x[midx] == 0 && app.mov_yuka_y[midx] == 0)
 			{
-				if (ptn == (int)this.MyukaTbl[map_idx][0] || ptn == (int)this.MyukaTbl[map_idx][0] + 2)
+				if (ptn == this.MyukaTbl[map_idx][0] || ptn == this.MyukaTbl[map_idx][0] + 2)
 				{
 					// Aligns the character's target on the axis across the belt, so a character
 					// stepping on mid-cell is pulled onto the lane.
-					app.gchr_object_y[cidx] = (short)((((int)app.gchr_y[cidx] + cel / 2) / cel) * cel);
+					app.gchr_object_y[cidx] = (short)(((app.gchr_y[cidx] + cel / 2) / cel) * cel);
 				}
-				else if (ptn == (int)this.MyukaTbl[map_idx][0] + 1 || ptn == (int)this.MyukaTbl[map_idx][0] + 3)
+				else if (ptn == this.MyukaTbl[map_idx][0] + 1 || ptn == this.MyukaTbl[map_idx][0] + 3)
 				{
-					app.gchr_object_x[cidx] = (short)((((int)app.gchr_x[cidx] + cel / 2) / cel) * cel);
+					app.gchr_object_x[cidx] = (short)(((app.gchr_x[cidx] + cel / 2) / cel) * cel);
 				}
-				if (((ptn == (int)this.MyukaTbl[map_idx][0] + 1 || ptn == (int)this.MyukaTbl[map_idx][0] + 3) && (int)app.gchr_x[cidx] % cel == 0) || ((ptn == (int)this.MyukaTbl[map_idx][0] || ptn == (int)this.MyukaTbl[map_idx][0] + 2) && (int)app.gchr_y[cidx] % cel == 0))
+				if (((ptn == this.MyukaTbl[map_idx][0] + 1 || ptn == this.MyukaTbl[map_idx][0] + 3) && app.gchr_x[cidx] % cel == 0) || ((ptn == this.MyukaTbl[map_idx][0] || ptn == this.MyukaTbl[map_idx][0] + 2) && app.gchr_y[cidx] % cel == 0))
 				{
 					on_cel = 1;
 				}
@@ -569,7 +569,7 @@ public partial class gameSystem
 			}
 			if (on_cel != 0)
 			{
-				if (ptn == (int)this.MyukaTbl[map_idx][0])
+				if (ptn == this.MyukaTbl[map_idx][0])
 				{
 					app.mov_yuka_x[midx] = 60;
 					app.mov_yuka_y[midx] = 0;
@@ -579,7 +579,7 @@ public partial class gameSystem
 						ride = 1;
 					}
 				}
-				else if (ptn == (int)this.MyukaTbl[map_idx][0] + 1)
+				else if (ptn == this.MyukaTbl[map_idx][0] + 1)
 				{
 					app.mov_yuka_x[midx] = 0;
 					app.mov_yuka_y[midx] = -60;
@@ -589,7 +589,7 @@ public partial class gameSystem
 						ride = 1;
 					}
 				}
-				else if (ptn == (int)this.MyukaTbl[map_idx][0] + 2)
+				else if (ptn == this.MyukaTbl[map_idx][0] + 2)
 				{
 					app.mov_yuka_x[midx] = -60;
 					app.mov_yuka_y[midx] = 0;
@@ -599,7 +599,7 @@ public partial class gameSystem
 						ride = 1;
 					}
 				}
-				else if (ptn == (int)this.MyukaTbl[map_idx][0] + 3)
+				else if (ptn == this.MyukaTbl[map_idx][0] + 3)
 				{
 					app.mov_yuka_x[midx] = 0;
 					app.mov_yuka_y[midx] = 60;
@@ -623,15 +623,15 @@ public partial class gameSystem
 		// arrow tile, which then takes over.
 		if ((app.gchr_flg[cidx] & 2048) == 0 || ride == 1)
 		{
-			if ((int)app.mov_yuka_x[midx] != 0 || (int)app.mov_yuka_y[midx] != 0)
+			if (app.mov_yuka_x[midx] != 0 || app.mov_yuka_y[midx] != 0)
 			{
 				app.gchr_object_x[cidx] += app.mov_yuka_x[midx];
 				app.gchr_object_y[cidx] += app.mov_yuka_y[midx];
-				app.gchr_object_x[cidx] = (short)((((int)app.gchr_object_x[cidx] + cel / 2) / cel) * cel);
-				app.gchr_object_y[cidx] = (short)((((int)app.gchr_object_y[cidx] + cel / 2) / cel) * cel);
+				app.gchr_object_x[cidx] = (short)(((app.gchr_object_x[cidx] + cel / 2) / cel) * cel);
+				app.gchr_object_y[cidx] = (short)(((app.gchr_object_y[cidx] + cel / 2) / cel) * cel);
 				// Example: with cel_move_cnt 6 the speed is 60/6*2 = 20, so a conveyor step takes
 				// half the normal frames.
-				app.gchr_spd[cidx] = (short)(60 / (int)gameSystem.cel_move_cnt * 2);
+				app.gchr_spd[cidx] = (short)(60 / cel_move_cnt * 2);
 				app.gchr_flg[cidx] |= 1088;
 				if (cidx == app.plyIdx)
 				{
@@ -651,7 +651,7 @@ public partial class gameSystem
 		for (int i = 0; i < 2; i++)
 		{
 			int cidx;
-			if ((cidx = (int)app.mov_yuka_chk_chr[i]) != 200 && (cidx != app.plyIdx || (app.scr_hensu[304] == 0 && app.scr_hensu[1109] == 0)) && (int)app.gchr_object_x[cidx] == (int)app.gchr_x[cidx] && (int)app.gchr_object_y[cidx] == (int)app.gchr_y[cidx])
+			if ((cidx = app.mov_yuka_chk_chr[i]) != 200 && (cidx != app.plyIdx || (app.scr_hensu[304] == 0 && app.scr_hensu[1109] == 0)) && app.gchr_object_x[cidx] == app.gchr_x[cidx] && app.gchr_object_y[cidx] == app.gchr_y[cidx])
 			{
 				this.ice_yuka_mov_chk_sub(app, cidx, i);
 			}
@@ -674,10 +674,10 @@ public partial class gameSystem
 				return;
 			}
 			int map_idx = this.gctrl_map_png_idx_get(app);
-			int ptn = this.map_ptn_no_get(app, (int)app.gchr_x[cidx] + cel / 2, (int)app.gchr_y[cidx] + cel / 2, (int)this.KyukaTbl[map_idx][1]);
-			if ((int)this.KyukaTbl[map_idx][0] != -1 || (int)app.mov_yuka_x[midx] != 0 || (int)app.mov_yuka_y[midx] != 0)
+			int ptn = this.map_ptn_no_get(app, app.gchr_x[cidx] + cel / 2, app.gchr_y[cidx] + cel / 2, this.KyukaTbl[map_idx][1]);
+			if (this.KyukaTbl[map_idx][0] != -1 || app.mov_yuka_x[midx] != 0 || app.mov_yuka_y[midx] != 0)
 			{
-				if (ptn == (int)this.KyukaTbl[map_idx][0])
+				if (ptn == this.KyukaTbl[map_idx][0])
 				{
 					move_x = (move_y = 0);
 					this.GSYS.route_ctrl_init(1);
@@ -725,10 +725,10 @@ public partial class gameSystem
 					int hit = 0;
 					// Shortens the step by 60/cel_move_cnt each try until a free spot is found. If
 					// every try is blocked, hit stays 1.
-					for (step = 0; step < (int)gameSystem.cel_move_cnt; step++)
+					for (step = 0; step < cel_move_cnt; step++)
 					{
-						hit = this.mov_hit_chk(app, cidx, (short)((int)app.gchr_x[cidx] + move_x), (short)((int)app.gchr_y[cidx] + move_y), app.gchr_move_muki[cidx], 0);
-						if (hit < (int)app.atrWlk[1] && (hit & 8192) == 0)
+						hit = this.mov_hit_chk(app, cidx, (short)(app.gchr_x[cidx] + move_x), (short)(app.gchr_y[cidx] + move_y), app.gchr_move_muki[cidx], 0);
+						if (hit < app.atrWlk[1] && (hit & 8192) == 0)
 						{
 							hit = 0;
 							break;
@@ -740,22 +740,22 @@ public partial class gameSystem
 							{
 								if (move_x > 0)
 								{
-									move_x -= 60 / (int)gameSystem.cel_move_cnt;
+									move_x -= 60 / cel_move_cnt;
 								}
 								else
 								{
-									move_x += 60 / (int)gameSystem.cel_move_cnt;
+									move_x += 60 / cel_move_cnt;
 								}
 							}
 							if (move_y != 0)
 							{
 								if (move_y > 0)
 								{
-									move_y -= 60 / (int)gameSystem.cel_move_cnt;
+									move_y -= 60 / cel_move_cnt;
 								}
 								else
 								{
-									move_y += 60 / (int)gameSystem.cel_move_cnt;
+									move_y += 60 / cel_move_cnt;
 								}
 							}
 						}
@@ -773,8 +773,8 @@ public partial class gameSystem
 						{
 							move_x = 60;
 							move_y = -60;
-							side_x = 60 / (int)gameSystem.cel_move_cnt;
-							side_y = -(60 / (int)gameSystem.cel_move_cnt);
+							side_x = 60 / cel_move_cnt;
+							side_y = -(60 / cel_move_cnt);
 							muki_y = 1;
 							muki_x = 0;
 						}
@@ -782,8 +782,8 @@ public partial class gameSystem
 						{
 							move_x = 60;
 							move_y = 60;
-							side_x = 60 / (int)gameSystem.cel_move_cnt;
-							side_y = 60 / (int)gameSystem.cel_move_cnt;
+							side_x = 60 / cel_move_cnt;
+							side_y = 60 / cel_move_cnt;
 							muki_y = 3;
 							muki_x = 0;
 						}
@@ -791,8 +791,8 @@ public partial class gameSystem
 						{
 							move_x = -60;
 							move_y = -60;
-							side_x = -(60 / (int)gameSystem.cel_move_cnt);
-							side_y = -(60 / (int)gameSystem.cel_move_cnt);
+							side_x = -(60 / cel_move_cnt);
+							side_y = -(60 / cel_move_cnt);
 							muki_y = 1;
 							muki_x = 2;
 						}
@@ -800,13 +800,13 @@ public partial class gameSystem
 						{
 							move_x = -60;
 							move_y = 60;
-							side_x = -(60 / (int)gameSystem.cel_move_cnt);
-							side_y = 60 / (int)gameSystem.cel_move_cnt;
+							side_x = -(60 / cel_move_cnt);
+							side_y = 60 / cel_move_cnt;
 							muki_y = 3;
 							muki_x = 2;
 						}
-						hit = this.mov_hit_chk(app, cidx, (short)((int)app.gchr_x[cidx] + side_x), app.gchr_y[cidx], app.gchr_move_muki[cidx], 0);
-						if (hit < (int)app.atrWlk[1] && (hit & 8192) == 0)
+						hit = this.mov_hit_chk(app, cidx, (short)(app.gchr_x[cidx] + side_x), app.gchr_y[cidx], app.gchr_move_muki[cidx], 0);
+						if (hit < app.atrWlk[1] && (hit & 8192) == 0)
 						{
 							hit = 0;
 							app.gchr_move_muki[cidx] = (sbyte)muki_x;
@@ -814,8 +814,8 @@ public partial class gameSystem
 						}
 						else
 						{
-							hit = this.mov_hit_chk(app, cidx, app.gchr_x[cidx], (short)((int)app.gchr_y[cidx] + side_y), app.gchr_move_muki[cidx], 0);
-							if (hit < (int)app.atrWlk[1] && (hit & 8192) == 0)
+							hit = this.mov_hit_chk(app, cidx, app.gchr_x[cidx], (short)(app.gchr_y[cidx] + side_y), app.gchr_move_muki[cidx], 0);
+							if (hit < app.atrWlk[1] && (hit & 8192) == 0)
 							{
 								hit = 0;
 								app.gchr_move_muki[cidx] = (sbyte)muki_y;
@@ -829,10 +829,10 @@ public partial class gameSystem
 						if (hit == 0)
 						{
 							step = 0;
-							while (step < (int)gameSystem.cel_move_cnt)
+							while (step < cel_move_cnt)
 							{
-								hit = this.mov_hit_chk(app, cidx, (short)((int)app.gchr_x[cidx] + move_x), (short)((int)app.gchr_y[cidx] + move_y), app.gchr_move_muki[cidx], 0);
-								if (hit < (int)app.atrWlk[1] && (hit & 8192) == 0)
+								hit = this.mov_hit_chk(app, cidx, (short)(app.gchr_x[cidx] + move_x), (short)(app.gchr_y[cidx] + move_y), app.gchr_move_muki[cidx], 0);
+								if (hit < app.atrWlk[1] && (hit & 8192) == 0)
 								{
 									hit = 0;
 									break;
@@ -844,22 +844,22 @@ public partial class gameSystem
 									{
 										if (move_x > 0)
 										{
-											move_x -= 60 / (int)gameSystem.cel_move_cnt;
+											move_x -= 60 / cel_move_cnt;
 										}
 										else
 										{
-											move_x += 60 / (int)gameSystem.cel_move_cnt;
+											move_x += 60 / cel_move_cnt;
 										}
 									}
 									if (move_y != 0)
 									{
 										if (move_y > 0)
 										{
-											move_y -= 60 / (int)gameSystem.cel_move_cnt;
+											move_y -= 60 / cel_move_cnt;
 										}
 										else
 										{
-											move_y += 60 / (int)gameSystem.cel_move_cnt;
+											move_y += 60 / cel_move_cnt;
 										}
 									}
 								}
@@ -890,17 +890,17 @@ public partial class gameSystem
 					app.ply_old_y = app.gchr_object_y[cidx];
 				}
 			}
-			if ((app.gchr_flg[cidx] & 1024) == 0 && ((int)app.mov_yuka_x[midx] != 0 || (int)app.mov_yuka_y[midx] != 0))
+			if ((app.gchr_flg[cidx] & 1024) == 0 && (app.mov_yuka_x[midx] != 0 || app.mov_yuka_y[midx] != 0))
 			{
 				app.gchr_object_x[cidx] += app.mov_yuka_x[midx];
 				app.gchr_object_y[cidx] += app.mov_yuka_y[midx];
 				if (app.gchr_move_muki[cidx] == 0 || app.gchr_move_muki[cidx] == 2)
 				{
-					app.gchr_object_x[cidx] = (short)((((int)app.gchr_object_x[cidx] + cel / 2) / cel) * cel);
+					app.gchr_object_x[cidx] = (short)(((app.gchr_object_x[cidx] + cel / 2) / cel) * cel);
 				}
 				else if (app.gchr_move_muki[cidx] == 1 || app.gchr_move_muki[cidx] == 3)
 				{
-					app.gchr_object_y[cidx] = (short)((((int)app.gchr_object_y[cidx] + cel / 2) / cel) * cel);
+					app.gchr_object_y[cidx] = (short)(((app.gchr_object_y[cidx] + cel / 2) / cel) * cel);
 				}
 				app.gchr_flg[cidx] |= 2112;
 				app.sftKeyChg = 0;
@@ -919,11 +919,11 @@ public partial class gameSystem
 		{
 			if (app.battle_flg)
 			{
-				sp = (int)app.btl_chr_sp_write[idx];
+				sp = app.btl_chr_sp_write[idx];
 			}
 			else
 			{
-				sp = (int)app.scr_hensu[410 + (int)app.scr_hensu[269 + idx]];
+				sp = app.scr_hensu[410 + app.scr_hensu[269 + idx]];
 			}
 		}
 		if (skl_idx < 30)
@@ -960,7 +960,7 @@ public partial class gameSystem
 			}
 			if (app.battle_flg)
 			{
-				if ((int)app.btl_jinkei_type == 2)
+				if (app.btl_jinkei_type == 2)
 				{
 					sp -= sp / 10;
 					if (sp <= 0)
@@ -970,15 +970,15 @@ public partial class gameSystem
 				}
 				// These battle states make the skill free. Equipment 224 and 225 do so only for
 				// skills with bit 1 or bit 2 in skill_data_tbl[skl_idx][1].
-				if (((int)app.btl_chr_flg2[idx] & 4096) != 0 || this.chr_soubi_chk(app, idx, 199) != 0)
+				if ((app.btl_chr_flg2[idx] & 4096) != 0 || this.chr_soubi_chk(app, idx, 199) != 0)
 				{
 					sp = 0;
 				}
-				else if (this.chr_soubi_chk(app, idx, 224) != 0 && ((int)this.skill_data_tbl[skl_idx][1] & 1) != 0)
+				else if (this.chr_soubi_chk(app, idx, 224) != 0 && (this.skill_data_tbl[skl_idx][1] & 1) != 0)
 				{
 					sp = 0;
 				}
-				else if (this.chr_soubi_chk(app, idx, 225) != 0 && ((int)this.skill_data_tbl[skl_idx][1] & 2) != 0)
+				else if (this.chr_soubi_chk(app, idx, 225) != 0 && (this.skill_data_tbl[skl_idx][1] & 2) != 0)
 				{
 					sp = 0;
 				}
@@ -996,7 +996,7 @@ public partial class gameSystem
 	}
 	private int get_wep_type(gameSystem.GameLib app, int chr, int mode)
 	{
-		return (int)this.chr_soubi_wep_tbl[chr][0];
+		return this.chr_soubi_wep_tbl[chr][0];
 	}
 	/// <summary>
 	/// Returns the column (0-2) of chr_soubi_wep_tbl holding the type, or 0 when it is absent.
@@ -1010,7 +1010,7 @@ public partial class gameSystem
 		}
 		for (idx = 0; idx < 3; idx++)
 		{
-			if ((int)this.chr_soubi_wep_tbl[chr][idx] == type)
+			if (this.chr_soubi_wep_tbl[chr][idx] == type)
 			{
 				break;
 			}
@@ -1093,7 +1093,7 @@ public partial class gameSystem
 		{
 			// In battle, premium currency already spent this fight is added back, so the shown
 			// total does not drop before the battle settles.
-			this.draw_kazu_str_sub(app, this.sint_get(app, app.kakin_hensu, 0) + (int)app.btl_shouhi_agp_num, 1, x, y + 28, 1, 8, 19);
+			this.draw_kazu_str_sub(app, this.sint_get(app, app.kakin_hensu, 0) + app.btl_shouhi_agp_num, 1, x, y + 28, 1, 8, 19);
 		}
 		this.__setColor(app, 16759296);
 		if (gameSystem.japan)
@@ -1125,11 +1125,11 @@ public partial class gameSystem
 	{
 		for (int i = 0; i < 6; i++)
 		{
-			if ((int)app.scr_hensu[514 + i] >= 0)
+			if (app.scr_hensu[514 + i] >= 0)
 			{
-				if ((int)app.scr_hensu[514 + i] < 60 || (int)app.scr_hensu[514 + i] >= 180)
+				if (app.scr_hensu[514 + i] < 60 || app.scr_hensu[514 + i] >= 180)
 				{
-					if ((int)app.keep_wep_tbl[i] < 60 || (int)app.keep_wep_tbl[i] >= 180)
+					if (app.keep_wep_tbl[i] < 60 || app.keep_wep_tbl[i] >= 180)
 					{
 						app.scr_hensu[514 + i] = -1;
 					}
@@ -1139,11 +1139,11 @@ public partial class gameSystem
 					}
 				}
 			}
-			if ((int)app.scr_hensu[522 + i] >= 0)
+			if (app.scr_hensu[522 + i] >= 0)
 			{
-				if ((int)app.scr_hensu[522 + i] < 180 || (int)app.scr_hensu[522 + i] >= 240)
+				if (app.scr_hensu[522 + i] < 180 || app.scr_hensu[522 + i] >= 240)
 				{
-					if ((int)app.keep_amr_tbl[i] < 180 || (int)app.keep_amr_tbl[i] >= 240)
+					if (app.keep_amr_tbl[i] < 180 || app.keep_amr_tbl[i] >= 240)
 					{
 						app.scr_hensu[522 + i] = -1;
 					}
@@ -1153,11 +1153,11 @@ public partial class gameSystem
 					}
 				}
 			}
-			if ((int)app.scr_hensu[530 + i] >= 0)
+			if (app.scr_hensu[530 + i] >= 0)
 			{
-				if ((int)app.scr_hensu[530 + i] < 240 || (int)app.scr_hensu[530 + i] >= 300)
+				if (app.scr_hensu[530 + i] < 240 || app.scr_hensu[530 + i] >= 300)
 				{
-					if ((int)app.keep_ace_tbl[i] < 240 || (int)app.keep_ace_tbl[i] >= 300)
+					if (app.keep_ace_tbl[i] < 240 || app.keep_ace_tbl[i] >= 300)
 					{
 						app.scr_hensu[530 + i] = -1;
 					}

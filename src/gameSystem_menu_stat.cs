@@ -414,7 +414,7 @@ public partial class gameSystem
 				menu_flick_set(app, 0, app.selGrp, 1, 1);
 			// Last Page
 			else if(i == 3)
-				menu_flick_set(app, 2, (int)app.selGrp, 1, 1);
+				menu_flick_set(app, 2, app.selGrp, 1, 1);
 
 
 			// Skill Window Selected
@@ -454,7 +454,7 @@ public partial class gameSystem
 							app.menu_pos_spd_x = 1;
 						}
 						else
-							menu_flick_set(app, 2, (int)app.selGrp, 1, 1);	// Wrap to Last Page
+							menu_flick_set(app, 2, app.selGrp, 1, 1);	// Wrap to Last Page
 					}
 					// Next Page
 					else if((app.joyCnt & 64L) != 0 || (app.joyTrg & _KEY_DIR_SC_DN) != 0)
@@ -466,7 +466,7 @@ public partial class gameSystem
 							app.menu_pos_spd_x = -1;
 						}
 						else
-							menu_flick_set(app, 0, (int)app.selGrp, 1, 1);	// Wrap to First Page
+							menu_flick_set(app, 0, app.selGrp, 1, 1);	// Wrap to First Page
 					}
 				}
 			}
@@ -615,7 +615,7 @@ public partial class gameSystem
 				cx = (max_p-max_p * lev / 100) / 2;
 				cy = (up-up * lev / 100) / 2;
 			}
-			draw_ptn_sub2(app, (int)cost_img[i], (int)863+cx+5, 291+i*70+cy+11, lev, lev, 0, 100, k, 0, 0, 0, 0, 0, 0);
+			draw_ptn_sub2(app, cost_img[i], 863 + cx+5, 291+i*70+cy+11, lev, lev, 0, 100, k, 0, 0, 0, 0, 0, 0);
 
 			sys_key_req(KEY_DIR_8+i, 863+5, 291+i*70+11, get_ptn_width(app, cost_img[i]), get_ptn_height(app, cost_img[i]), 1, 2);	// touch, ruller
 		}
@@ -626,8 +626,8 @@ public partial class gameSystem
 		{
 			// The faces are centred on x 605 and spaced 100 apart. For example, with 4 members the
 			// first is at 455.
-			x = (int)605 - (app.player_max - 1)*50 + i*100;
-			y = (int)540;
+			x = 605 - (app.player_max - 1)*50 + i*100;
+			y = 540;
 			uv = 0;
 
 			if(i == app.show_chr && app.selOptSta == 0 && app.sys_save[31] != 0)
@@ -651,7 +651,7 @@ public partial class gameSystem
 
 			// While a page slides, drawing is limited to the page area and offsets move into its
 			// local space. Two pages are then drawn: the current one and its neighbour.
-			g2d_req_init((float)layer_zoom[cam_layer], 450f+(float)screen_ofx, 0f-(float)screen_ofy, 400f, 640f, 200f, 320);
+			g2d_req_init(layer_zoom[cam_layer], 450f+ screen_ofx, 0f- screen_ofy, 400f, 640f, 200f, 320);
 			clip_enable_flg = false;
 
 			ofx -= 450+screen_ofx;
@@ -668,7 +668,7 @@ public partial class gameSystem
 		{
 
 			// Move Value
-			x = (int)(ofx + app.menu_pos_add_x);
+			x = ofx + app.menu_pos_add_x;
 
 			if(uab != 0 && app.menu_pos_add_x > 0)
 				dir = -1;
@@ -732,7 +732,7 @@ public partial class gameSystem
 				if(i/5 > chr_para_get(app, p, 6))
 					k = 0x00FF0000;	// Red=Overflowing
 
-				__setColor(app, (int)k);
+				__setColor(app, k);
 
 				stat_gage_draw(app, chr_para_get(app, p, 6), i, x+677, y+161+105-MENU_STAT_TITLE_Y, 0);
 
@@ -752,7 +752,7 @@ public partial class gameSystem
 				i = app.scr_hensu[418+p] + app.scr_hensu[554+p] + app.scr_hensu[730+p];
 				k = 0x00FFFFFF;
 
-				__setColor(app, (int)k);
+				__setColor(app, k);
 
 				stat_gage_draw(app, app.scr_hensu[410+p], i, x+677, y+161+145-MENU_STAT_TITLE_Y, 1);
 
@@ -772,7 +772,7 @@ public partial class gameSystem
 				i = app.scr_hensu[792 + p];
 				k = 0x00FFFFFF;
 
-				__setColor(app, (int)k);
+				__setColor(app, k);
 
 				stat_gage_draw(app, app.scr_hensu[800 + p], i, x+677, y+161+185-MENU_STAT_TITLE_Y, 3);
 
@@ -799,7 +799,7 @@ public partial class gameSystem
 					if(j > 9999)
 						j = 9999;
 
-					draw_kazu_str_sub(app, (int)j, 1, x+746, y+161+200+i*40-MENU_STAT_TITLE_Y, 1, 8, 22);
+					draw_kazu_str_sub(app, j, 1, x+746, y+161+200+i*40-MENU_STAT_TITLE_Y, 1, 8, 22);
 				}
 
 				// ATT
@@ -808,7 +808,7 @@ public partial class gameSystem
 				else
 					drawString_sub(app, "ATK", x+480+8, y+161+360-MENU_STAT_TITLE_Y, 8);
 
-				j = (int)get_equ_wep_atk(app, p, 0);	// 0=Main-Wep
+				j = get_equ_wep_atk(app, p, 0);	// 0=Main-Wep
 
 				draw_kazu_str_sub(app, j, 1, x+746, y+161+360-MENU_STAT_TITLE_Y, 1, 8, 22);
 
@@ -819,10 +819,10 @@ public partial class gameSystem
 				else
 					drawString_sub(app, "DEF", x+480+8, y+161+400-MENU_STAT_TITLE_Y, 8);
 
-				j = (int)app.scr_hensu[490+p] + app.scr_hensu[570+p] + app.scr_hensu[944+p];
+				j = app.scr_hensu[490 + p] + app.scr_hensu[570+p] + app.scr_hensu[944+p];
 				// Armor ids of 180 or more add an entry from amr_def_tbl, indexed from 180.
 				if(app.scr_hensu[522+p] >= 180)
-					j += (int)amr_def_tbl[app.scr_hensu[522+p]-180];
+					j += amr_def_tbl[app.scr_hensu[522 + p] - 180];
 
 				draw_kazu_str_sub(app, j, 1, x+746, y+161+400-MENU_STAT_TITLE_Y, 1, 8, 22);
 
@@ -933,7 +933,7 @@ public partial class gameSystem
 		if(app.menu_pos_add_x != 0)
 		{
 			req_flush(1);	// Final Sorting to Overwrite Area
-			g2d_req_init((float)layer_zoom[cam_layer]);
+			g2d_req_init(layer_zoom[cam_layer]);
 			clip_enable_flg = true;
 		}
 

@@ -27,7 +27,7 @@ public partial class gameSystem
         __setColor(app, 16777215);
         // The model is drawn only for entries of 0 or above, and only once genCnt has counted down
         // to 0. Until then a loading message fills its place.
-        if (app.have_item_list[(int)app.itemIdx] > -1)
+        if (app.have_item_list[app.itemIdx] > -1)
         {
             if (app.genCnt == 0)
             {
@@ -58,29 +58,29 @@ public partial class gameSystem
         setShadowColor(app, 0);
         // The entry number is drawn for -1 as well as for real entries, so an entry that has not
         // been seen still shows its number.
-        if (app.have_item_list[(int)app.itemIdx] >= -1)
+        if (app.have_item_list[app.itemIdx] >= -1)
         {
             if (japan)
             {
                 drawString_sub(app, "Ｎｏ．", 22, 20, 8);
-                draw_kazu_str_sub(app, this.zukan_no_get(app, (int)app.itemIdx), 3, 118, 20, 1, 8, 16);
+                draw_kazu_str_sub(app, this.zukan_no_get(app, app.itemIdx), 3, 118, 20, 1, 8, 16);
             }
             else
             {
                 drawString_sub(app, "No. ", 21, 20, 8);
-                draw_kazu_str_sub(app, this.zukan_no_get(app, (int)app.itemIdx), 3, 86, 20, 1, 8, 16);
+                draw_kazu_str_sub(app, this.zukan_no_get(app, app.itemIdx), 3, 86, 20, 1, 8, 16);
             }
         }
 
         // Details are shown only when the entry exists and its flag bit is set. The bit index is
         // the entry value times 2 in the 100-byte block at offset 1331 of scr_flg. Otherwise,
         // entries of -1 or above fall through to the dashed placeholder branch below.
-        if (app.have_item_list[(int)app.itemIdx] > -1 && byte_bit_get(app, app.scr_flg, 1331, 100, (int)(app.have_item_list[(int)app.itemIdx] << 1)) != 0)
+        if (app.have_item_list[app.itemIdx] > -1 && byte_bit_get(app, app.scr_flg, 1331, 100, app.have_item_list[app.itemIdx] << 1) != 0)
         {
-            hp = (int)app.monster_dat_tbl[0][6];
+            hp = app.monster_dat_tbl[0][6];
             // Entries below 30 store HP in hundreds. Bit 1 of field 21 multiplies it by a further
             // 10.
-            if (app.have_item_list[(int)app.itemIdx] < 30)
+            if (app.have_item_list[app.itemIdx] < 30)
             {
                 hp *= 100;
             }
@@ -101,16 +101,16 @@ public partial class gameSystem
             // The difficulty index in scr_flg[140] picks a percentage from hp_rate_tbl; with index
             // 2, 100 * 150 / 100 = 150, so a base of 1200 HP shows as 1200 * 150 / 100 = 1800. An
             // index outside 0..3 throws.
-            hp_rate = hp_rate * hp_rate_tbl[(int)app.scr_flg[140]] / 100;
+            hp_rate = hp_rate * hp_rate_tbl[app.scr_flg[140]] / 100;
             hp = hp * hp_rate / 100;
             if (japan)
             {
-                text = string.Format("属性：{0}", this.zukan_zoku_name_tbl[(int)app.monster_dat_tbl[0][13]]);
+                text = string.Format("属性：{0}", this.zukan_zoku_name_tbl[app.monster_dat_tbl[0][13]]);
                 drawString_sub(app, text, 153, 20, 8);
             }
             else
             {
-                text = string.Format("Elemental: {0}", this.e_zukan_zoku_name_tbl[(int)app.monster_dat_tbl[0][13]]);
+                text = string.Format("Elemental: {0}", this.e_zukan_zoku_name_tbl[app.monster_dat_tbl[0][13]]);
                 drawString_sub(app, text, 121, 20, 8);
             }
 
@@ -145,13 +145,13 @@ public partial class gameSystem
             exp = (gold = 0);
             if ((app.monster_dat_tbl[0][21] & 2048) != 0)
             {
-                exp = (int)(app.monster_dat_tbl[0][14] * 100 / 100 * 10);
-                gold += (int)(app.monster_dat_tbl[0][15] * 100 / 100 * 10);
+                exp = app.monster_dat_tbl[0][14] * 100 / 100 * 10;
+                gold += app.monster_dat_tbl[0][15] * 100 / 100 * 10;
             }
             else
             {
-                exp = (int)(app.monster_dat_tbl[0][14] * 100 / 100);
-                gold += (int)(app.monster_dat_tbl[0][15] * 100 / 100);
+                exp = app.monster_dat_tbl[0][14] * 100 / 100;
+                gold += app.monster_dat_tbl[0][15] * 100 / 100;
             }
 
             // Only indices 2 and 3 scale the rewards, to 150% and 200%. Indices 0 and 1 leave EXP
@@ -194,8 +194,8 @@ public partial class gameSystem
                 }
                 else
                 {
-                    this.draw_ptn_sub(app, this.get_item_icon((int)app.monster_dat_tbl[0][16]), 500, 46, 45, 45, 0);
-                    drawString_sub(app, gameSystem.item_nam_tbl[(int)app.monster_dat_tbl[0][16]], 534, 49, 8);
+                    this.draw_ptn_sub(app, this.get_item_icon(app.monster_dat_tbl[0][16]), 500, 46, 45, 45, 0);
+                    drawString_sub(app, gameSystem.item_nam_tbl[app.monster_dat_tbl[0][16]], 534, 49, 8);
                 }
 
                 drawString_sub(app, "レアドロップアイテム", 215, 81, 8);
@@ -206,8 +206,8 @@ public partial class gameSystem
                 }
                 else
                 {
-                    this.draw_ptn_sub(app, this.get_item_icon((int)app.monster_dat_tbl[0][17]), 500, 78, 45, 45, 0);
-                    drawString_sub(app, gameSystem.item_nam_tbl[(int)app.monster_dat_tbl[0][17]], 534, 81, 8);
+                    this.draw_ptn_sub(app, this.get_item_icon(app.monster_dat_tbl[0][17]), 500, 78, 45, 45, 0);
+                    drawString_sub(app, gameSystem.item_nam_tbl[app.monster_dat_tbl[0][17]], 534, 81, 8);
                 }
 
                 drawString_sub(app, "激レアドロップアイテム", 215, 113, 8);
@@ -223,8 +223,8 @@ public partial class gameSystem
                 }
                 else
                 {
-                    this.draw_ptn_sub(app, this.get_item_icon((int)app.monster_dat_tbl[0][16]), 516, 46, 45, 45, 0);
-                    drawString_sub(app, gameSystem.e_item_nam_tbl[(int)app.monster_dat_tbl[0][16]], 550, 49, 8);
+                    this.draw_ptn_sub(app, this.get_item_icon(app.monster_dat_tbl[0][16]), 516, 46, 45, 45, 0);
+                    drawString_sub(app, gameSystem.e_item_nam_tbl[app.monster_dat_tbl[0][16]], 550, 49, 8);
                 }
 
                 drawString_sub(app, "Rare drop item:", 231, 81, 8);
@@ -235,8 +235,8 @@ public partial class gameSystem
                 }
                 else
                 {
-                    this.draw_ptn_sub(app, this.get_item_icon((int)app.monster_dat_tbl[0][17]), 516, 78, 45, 45, 0);
-                    drawString_sub(app, gameSystem.e_item_nam_tbl[(int)app.monster_dat_tbl[0][17]], 550, 81, 8);
+                    this.draw_ptn_sub(app, this.get_item_icon(app.monster_dat_tbl[0][17]), 516, 78, 45, 45, 0);
+                    drawString_sub(app, gameSystem.e_item_nam_tbl[app.monster_dat_tbl[0][17]], 550, 81, 8);
                 }
 
                 drawString_sub(app, "Ultra rare drop item:", 231, 113, 8);
@@ -251,8 +251,8 @@ public partial class gameSystem
                 }
                 else
                 {
-                    this.draw_ptn_sub(app, this.get_item_icon((int)app.monster_dat_tbl[0][18]), 500, 110, 45, 45, 0);
-                    drawString_sub(app, gameSystem.item_nam_tbl[(int)app.monster_dat_tbl[0][18]], 534, 113, 8);
+                    this.draw_ptn_sub(app, this.get_item_icon(app.monster_dat_tbl[0][18]), 500, 110, 45, 45, 0);
+                    drawString_sub(app, gameSystem.item_nam_tbl[app.monster_dat_tbl[0][18]], 534, 113, 8);
                 }
             }
             else if (app.monster_dat_tbl[0][18] == -1)
@@ -261,11 +261,11 @@ public partial class gameSystem
             }
             else
             {
-                this.draw_ptn_sub(app, this.get_item_icon((int)app.monster_dat_tbl[0][18]), 516, 110, 45, 45, 0);
-                drawString_sub(app, gameSystem.e_item_nam_tbl[(int)app.monster_dat_tbl[0][18]], 550, 113, 8);
+                this.draw_ptn_sub(app, this.get_item_icon(app.monster_dat_tbl[0][18]), 516, 110, 45, 45, 0);
+                drawString_sub(app, gameSystem.e_item_nam_tbl[app.monster_dat_tbl[0][18]], 550, 113, 8);
             }
         }
-        else if (app.have_item_list[(int)app.itemIdx] >= -1)
+        else if (app.have_item_list[app.itemIdx] >= -1)
         {
             if (japan)
             {
@@ -338,7 +338,7 @@ public partial class gameSystem
 
             // The location button is greyed out and drawn at half alpha when the entry is unknown
             // or field 5 is -1.
-            if (i == 0 && (app.have_item_list[(int)app.itemIdx] < 0 || app.monster_dat_tbl[0][5] == -1L))
+            if (i == 0 && (app.have_item_list[app.itemIdx] < 0 || app.monster_dat_tbl[0][5] == -1L))
             {
                 __setColor(app, 9737364);
                 alpha = 50;
@@ -346,7 +346,7 @@ public partial class gameSystem
 
             // Touch key ids 14 and 15 are registered only while the map is closed; while it is
             // open the id passed is 0.
-            draw_win_cur_area(app, 766, 240 + i * 130, 180, 70, win_fmt, win_col, alpha, (long)((app.zukan_jump_flg == 0) ? (14 + i) : 0));
+            draw_win_cur_area(app, 766, 240 + i * 130, 180, 70, win_fmt, win_col, alpha, (app.zukan_jump_flg == 0) ? (14 + i) : 0);
             if (japan)
             {
                 drawString_sub(app, btn_str_tbl[i], 856, 264 + i * 130, 9);
@@ -391,7 +391,7 @@ public partial class gameSystem
             head_cnt = 0;
             while (head_cnt < this.mon_zukan_atama_tbl.Length)
             {
-                if ((int)this.mon_zukan_atama_tbl[head_cnt] > idx)
+                if (this.mon_zukan_atama_tbl[head_cnt] > idx)
                 {
                     break;
                 }
@@ -404,7 +404,7 @@ public partial class gameSystem
             head_cnt = 0;
             while (head_cnt < this.e_mon_zukan_atama_tbl.Length)
             {
-                if ((int)this.e_mon_zukan_atama_tbl[head_cnt] > idx)
+                if (this.e_mon_zukan_atama_tbl[head_cnt] > idx)
                 {
                     break;
                 }
@@ -500,7 +500,7 @@ public partial class gameSystem
             // Sets a clip area the size of the visible grid. Its height is rows times the row
             // pitch, minus the gap below the last row. x and y then become relative to the clip
             // origin.
-            g2d_req_init(this.layer_zoom[this.cam_layer], (float)(draw_x + this.screen_ofx), (float)(draw_y - this.screen_ofy), (float)(cell_wh * x_line), (float)(wht * disp_num / x_line - (wht - ht)), (float)(cell_wh * x_line / 2), (float)((wht * disp_num / x_line - (wht - ht)) / 2));
+            g2d_req_init(this.layer_zoom[this.cam_layer], draw_x + this.screen_ofx, draw_y - this.screen_ofy, cell_wh * x_line, wht * disp_num / x_line - (wht - ht), cell_wh * x_line / 2, (wht * disp_num / x_line - (wht - ht)) / 2);
             this.clip_enable_flg = false;
             x -= draw_x + this.screen_ofx;
             y -= draw_y + this.screen_ofy;
@@ -617,9 +617,9 @@ public partial class gameSystem
         }
         else
         {
-            if (now_sel != (int)app.itemIdx)
+            if (now_sel != app.itemIdx)
             {
-                now_sel = (int)app.itemIdx;
+                now_sel = app.itemIdx;
             }
 
             for (int i = 0; i < chk_key_max; i++)
@@ -687,7 +687,7 @@ public partial class gameSystem
         if (app.list_camera_cancel == 0)
         {
             req_flush(1);
-            g2d_req_init(this.layer_zoom[this.cam_layer], (float)(draw_x + this.screen_ofx), (float)(draw_y + 1 - this.screen_ofy), (float)this.dram_roll_width[drag_id], (float)(this.dram_roll_height[drag_id] - 2), (float)(this.dram_roll_width[drag_id] / 2), (float)((this.dram_roll_height[drag_id] - 2) / 2));
+            g2d_req_init(this.layer_zoom[this.cam_layer], draw_x + this.screen_ofx, draw_y + 1 - this.screen_ofy, this.dram_roll_width[drag_id], this.dram_roll_height[drag_id] - 2, this.dram_roll_width[drag_id] / 2, (this.dram_roll_height[drag_id] - 2) / 2);
             this.clip_enable_flg = false;
             x -= draw_x + this.screen_ofx;
             y -= draw_y + 1 + this.screen_ofy;
@@ -732,18 +732,18 @@ public partial class gameSystem
             if (draw_type == 1)
             {
                 // In the title list, entries 2 and 3 (Continue, Shop) are greyed out while ttlDsp is 0.
-                if ((int)list[idx] >= 2 && app.ttlDsp == 0)
+                if (list[idx] >= 2 && app.ttlDsp == 0)
                 {
                     __setColor(app, 9737364);
                 }
 
                 if (gameSystem.japan)
                 {
-                    drawString_sub(app, "" + this.title_str_tbl[(int)list[idx]], center_x, center_y, str_fmt);
+                    drawString_sub(app, "" + this.title_str_tbl[list[idx]], center_x, center_y, str_fmt);
                 }
                 else
                 {
-                    drawString_sub(app, "" + this.e_title_str_tbl[(int)list[idx]], center_x, center_y, str_fmt);
+                    drawString_sub(app, "" + this.e_title_str_tbl[list[idx]], center_x, center_y, str_fmt);
                 }
             }
             else if (draw_type == 2)
@@ -754,8 +754,8 @@ public partial class gameSystem
                     alpha = 50;
                 }
 
-                string text = str_list[(int)list[idx]];
-                int icon = (int)icon_list[(int)list[idx]];
+                string text = str_list[list[idx]];
+                int icon = icon_list[list[idx]];
                 drawString_sub(app, "" + text, center_x, center_y, str_fmt);
                 this.draw_ptn_sub2(app, icon, x + 30 - 5, draw_y + 5, 100, 100, 0, 100, alpha, 0, 0, 0, 0, 0, 0);
             }
@@ -765,15 +765,15 @@ public partial class gameSystem
             }
             else if (draw_type == 4)
             {
-                draw_kazu_str_sub(app, (int)list[idx], 1, center_x, center_y, 1, str_fmt, 19);
+                draw_kazu_str_sub(app, list[idx], 1, center_x, center_y, 1, str_fmt, 19);
             }
             else if (draw_type == 5)
             {
-                if ((int)list[idx] > -1)
+                if (list[idx] > -1)
                 {
                     drawString_sub(app, str_list[idx], center_x, center_y, str_fmt);
                 }
-                else if ((int)list[idx] == -1)
+                else if (list[idx] == -1)
                 {
                     if (gameSystem.japan)
                     {
@@ -789,12 +789,12 @@ public partial class gameSystem
                     // Values of -2 and below in a type-5 list mark heading rows; -2 maps to kasira
                     // index 0, -3 to index 1, and so on. The value -1 is kept for unknown entries
                     // and is handled above.
-                    string text2 = string.Format("【{0}】", this.zukan_kasira_str[(int)list[idx] * -1 - 2]);
+                    string text2 = string.Format("【{0}】", this.zukan_kasira_str[list[idx] * -1 - 2]);
                     drawString_sub(app, text2, center_x, center_y, str_fmt);
                 }
                 else
                 {
-                    string text3 = string.Format("【{0}】", this.e_zukan_kasira_str[(int)list[idx] * -1 - 2]);
+                    string text3 = string.Format("【{0}】", this.e_zukan_kasira_str[list[idx] * -1 - 2]);
                     drawString_sub(app, text3, center_x, center_y, str_fmt);
                 }
             }

@@ -87,7 +87,7 @@ public partial class gameSystem
             }
             if (app.scr_hensu[522 + sel] >= 180)
             {
-                def += (int)this.amr_def_tbl[app.scr_hensu[522 + sel] - 180];
+                def += this.amr_def_tbl[app.scr_hensu[522 + sel] - 180];
             }
             int hpVal = this.chr_para_get(app, sel, 8);
             int hpMax = this.chr_para_get(app, sel, 6);
@@ -107,7 +107,7 @@ public partial class gameSystem
             }
             // The scale grows with slot. For example, idx 0 gives 1.5 - 0.075*3 = 1.275, and idx 3
             // gives 1.5.
-            float scale = 1.5f - 0.075f * (float)(4 - (idx + 1));
+            float scale = 1.5f - 0.075f * (4 - (idx + 1));
             app.btl_chr_scale_kp[idx, 0] = (app.btl_chr_scale[idx, 0] = scale);
             app.btl_chr_scale_kp[idx, 1] = (app.btl_chr_scale[idx, 1] = scale);
             app.btl_chr_scale_kp[idx, 2] = (app.btl_chr_scale[idx, 2] = scale);
@@ -274,8 +274,8 @@ public partial class gameSystem
                 {
                     if (slot == 2)
                     {
-                        app.btl_chr_scale[slot + app.btl_ply_max, 0] = (float)app.monster_dat_tbl[slot][2] / 100f;
-                        app.btl_chr_scale[slot + app.btl_ply_max, 1] = (float)app.monster_dat_tbl[slot][2] / 100f;
+                        app.btl_chr_scale[slot + app.btl_ply_max, 0] = app.monster_dat_tbl[slot][2] / 100f;
+                        app.btl_chr_scale[slot + app.btl_ply_max, 1] = app.monster_dat_tbl[slot][2] / 100f;
                     }
                     else
                     {
@@ -286,8 +286,8 @@ public partial class gameSystem
                 }
                 else
                 {
-                    app.btl_chr_scale[slot + app.btl_ply_max, 0] = (float)app.monster_dat_tbl[slot][2] * 1.5f / 100f;
-                    app.btl_chr_scale[slot + app.btl_ply_max, 1] = (float)app.monster_dat_tbl[slot][2] * 1.5f / 100f;
+                    app.btl_chr_scale[slot + app.btl_ply_max, 0] = app.monster_dat_tbl[slot][2] * 1.5f / 100f;
+                    app.btl_chr_scale[slot + app.btl_ply_max, 1] = app.monster_dat_tbl[slot][2] * 1.5f / 100f;
                     app.btl_chr_scale[slot + app.btl_ply_max, 2] = 0.3f;
                 }
                 this.area_emy_idx_set(app, sel, slot + app.btl_ply_max, app.monster_dat_tbl[slot][1]);
@@ -451,12 +451,12 @@ public partial class gameSystem
         app.btl_chr_lv_ave = (sbyte)(work / app.btl_ply_max);
         // The highest enemy level is scaled by the difficulty rate. For example, level 20 at rate
         // 150 gives 30.
-        app.btl_emy_max_lv = (sbyte)(tmp * this.slv_late[(int)app.scr_flg[140]] / 100);
+        app.btl_emy_max_lv = (sbyte)(tmp * this.slv_late[app.scr_flg[140]] / 100);
         // The level gap feeds the skip score only when the save option bit is set. Otherwise the
         // score is reset, and a battle can never be skipped.
         if (app.btl_esc_flg && (app.sys_save[45] & 1) != 0)
         {
-            app.btl_short_cut_num += (short)(work / app.btl_ply_max - tmp * this.slv_late[(int)app.scr_flg[140]] / 100);
+            app.btl_short_cut_num += (short)(work / app.btl_ply_max - tmp * this.slv_late[app.scr_flg[140]] / 100);
         }
         else
         {
@@ -499,11 +499,11 @@ public partial class gameSystem
                 spdRate = baseRate;
                 mpRate = baseRate;
                 tmp = app.monster_dat_tbl[slot][1];
-                mpRate = mpRate * this.game_lv_late[(int)app.scr_flg[140]] / 100;
-                spdRate = spdRate * this.game_lv_spd_late[(int)app.scr_flg[140]] / 100;
-                hpRate = hpRate * this.game_lv_late[(int)app.scr_flg[140]] / 100;
-                defRate = defRate * this.game_lv_def_late[(int)app.scr_flg[140]] / 100;
-                atkRate = atkRate * this.game_lv_def_late[(int)app.scr_flg[140]] / 100;
+                mpRate = mpRate * this.game_lv_late[app.scr_flg[140]] / 100;
+                spdRate = spdRate * this.game_lv_spd_late[app.scr_flg[140]] / 100;
+                hpRate = hpRate * this.game_lv_late[app.scr_flg[140]] / 100;
+                defRate = defRate * this.game_lv_def_late[app.scr_flg[140]] / 100;
+                atkRate = atkRate * this.game_lv_def_late[app.scr_flg[140]] / 100;
                 atkRate = atkRate * 100 / 100;
                 defRate = defRate * 100 / 100;
                 // 20971520 is the giant bit 4194304 plus the tiny bit 16777216, the two bits set
@@ -591,7 +591,7 @@ public partial class gameSystem
                 this.btl_chr_make(app, 1, baseHp * hpRate / 100, baseHp * hpRate / 100, baseSp * mpRate / 100, baseSp * mpRate / 100, app.monster_dat_tbl[slot][8] * atkRate / 100, app.monster_dat_tbl[slot][8] * atkRate / 100, app.monster_dat_tbl[slot][9] * defRate / 100, 0, app.monster_dat_tbl[slot][10] * mpRate / 100, app.monster_dat_tbl[slot][11] * mpRate / 100 * 100 / 100, baseAgl * spdRate / 100, app.monster_dat_tbl[slot][0], 0, 0, tmp, sel, 0, app.monster_dat_tbl[slot][21]);
                 if (slot != 2 && app.scr_hensu[317] == 180)
                 {
-                    app.btl_chr_img_no[app.btl_chr_max - 1] = (short)this.lboss_parts_mon_no2[slot];
+                    app.btl_chr_img_no[app.btl_chr_max - 1] = this.lboss_parts_mon_no2[slot];
                 }
                 this.area_emy_idx_set(app, sel, app.btl_chr_max - 1, app.monster_dat_tbl[slot][1]);
                 app.btl_emy_no[slot] = app.now_monster_group_tbl[idx];
@@ -630,14 +630,14 @@ public partial class gameSystem
                 // chance roll succeeds, and the value that follows it becomes the target rule.
                 while (true)
                 {
-                    chance = this.btl_mon_tag_thk_tbl[(int)this.btl_mon_thk_tbl[(int)app.btl_mst_thk[slot]][0]][tmp];
+                    chance = this.btl_mon_tag_thk_tbl[this.btl_mon_thk_tbl[app.btl_mst_thk[slot]][0]][tmp];
                     if (this.srnd(app) % 100 < chance)
                     {
                         break;
                     }
                     tmp += 2;
                 }
-                app.btl_mst_tag_thk[slot] = this.btl_mon_tag_thk_tbl[(int)this.btl_mon_thk_tbl[(int)app.btl_mst_thk[slot]][0]][tmp + 1];
+                app.btl_mst_tag_thk[slot] = this.btl_mon_tag_thk_tbl[this.btl_mon_thk_tbl[app.btl_mst_thk[slot]][0]][tmp + 1];
                 app.btl_mst_zoku[slot] = (sbyte)app.monster_dat_tbl[slot][13];
                 this.jskill_chk(app, slot + app.btl_ply_max);
                 app.btl_mst_max++;
@@ -647,7 +647,7 @@ public partial class gameSystem
         }
         // The leader buff applies to every enemy except the leader itself, which is identified by
         // the leader bit 67108864. Effect 14 also clears bit 262144.
-        if ((int)app.leader_kouka == 14)
+        if (app.leader_kouka == 14)
         {
             idx = app.btl_ply_max;
             while (idx < app.btl_chr_max)
@@ -660,7 +660,7 @@ public partial class gameSystem
                 idx++;
             }
         }
-        else if ((int)app.leader_kouka == 15)
+        else if (app.leader_kouka == 15)
         {
             idx = app.btl_ply_max;
             while (idx < app.btl_chr_max)
@@ -672,7 +672,7 @@ public partial class gameSystem
                 idx++;
             }
         }
-        else if ((int)app.leader_kouka == 16)
+        else if (app.leader_kouka == 16)
         {
             idx = app.btl_ply_max;
             while (idx < app.btl_chr_max)
@@ -689,7 +689,7 @@ public partial class gameSystem
         this.btl_cam_alpha_tra_reset(app, 0);
         this.que_tbl_fset(app, 0, 0, app.btl_chr_max);
         // Start time is the mean agility of the first and last characters in the action queue.
-        app.btl_act_stn_time = (short)((app.btl_chr_agl[(int)app.btl_act_que_tbl[0]] + app.btl_chr_agl[(int)app.btl_act_que_tbl[app.btl_chr_max - 1]]) / 2);
+        app.btl_act_stn_time = (short)((app.btl_chr_agl[app.btl_act_que_tbl[0]] + app.btl_chr_agl[app.btl_act_que_tbl[app.btl_chr_max - 1]]) / 2);
         idx = 0;
         while (idx < app.btl_chr_max)
         {

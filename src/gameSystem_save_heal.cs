@@ -270,9 +270,9 @@ public partial class gameSystem
             int num = this.map_stop_area_chk(app, app.gchr_x[app.plyIdx], app.gchr_y[app.plyIdx]);
             for (int i = 0; i < this.map_zoom_limit_tbl[app.scr_hensu[299] - 4].Length; i += 2)
             {
-                if ((int) this.map_zoom_limit_tbl[app.scr_hensu[299] - 4][i] == num)
+                if (this.map_zoom_limit_tbl[app.scr_hensu[299] - 4][i] == num)
                 {
-                    result = ((int) this.map_zoom_limit_tbl[app.scr_hensu[299] - 4][i + 1]);
+                    result = this.map_zoom_limit_tbl[app.scr_hensu[299] - 4][i + 1];
                     break;
                 }
             }
@@ -433,8 +433,8 @@ public partial class gameSystem
             {
                 for (int j = num - 1; j > i; j--)
                 {
-                    float num6 = ((float) array2[array3[j], 0, 1] / (float) array2[array3[j], 0, 0]);
-                    float num7 = ((float) array2[array3[j - 1], 0, 1] / (float) array2[array3[j - 1], 0, 0]);
+                    float num6 = (array2[array3[j], 0, 1] / (float) array2[array3[j], 0, 0]);
+                    float num7 = (array2[array3[j - 1], 0, 1] / (float) array2[array3[j - 1], 0, 0]);
                     if (num7 < num6)
                     {
                         int num8 = array3[j];
@@ -448,8 +448,8 @@ public partial class gameSystem
             {
                 for (int j = num2 - 1; j > i; j--)
                 {
-                    float num6 = ((float) array2[array4[j], 1, 1] / (float) array2[array4[j], 1, 0]);
-                    float num7 = ((float) array2[array4[j - 1], 1, 1] / (float) array2[array4[j - 1], 1, 0]);
+                    float num6 = (array2[array4[j], 1, 1] / (float) array2[array4[j], 1, 0]);
+                    float num7 = (array2[array4[j - 1], 1, 1] / (float) array2[array4[j - 1], 1, 0]);
                     if (num6 < num7)
                     {
                         int num8 = array4[j];
@@ -474,7 +474,7 @@ public partial class gameSystem
                         j += num11;
                         if ((num11 != 0) && (num3 < 0))
                         {
-                            num3 = ((int) ((num10)));
+                            num3 = (num10);
                         }
                     }
                 }
@@ -701,37 +701,37 @@ public partial class gameSystem
         // 0 draws no face.
         if (tere_type != 0)
         {
-            num = ((int) (base_ptn + ((int) this.face_ptn_ofs_tbl[30 + face_type])));
+            num = base_ptn + this.face_ptn_ofs_tbl[30 + face_type];
         }
         else if (face_type > 0)
         {
-            num = ((int) (base_ptn + ((int) this.face_ptn_ofs_tbl[0 + (face_type - 1)])));
+            num = base_ptn + this.face_ptn_ofs_tbl[0 + (face_type - 1)];
         }
         int num3;
         int num4;
         if (num >= 0)
         {
-            num3 = x + (int) this.face_pos_tbl[bup_chr][0];
-            num4 = y + (int) this.face_pos_tbl[bup_chr][1];
+            num3 = x + this.face_pos_tbl[bup_chr][0];
+            num4 = y + this.face_pos_tbl[bup_chr][1];
             // When mirrored, the part's x is reflected within the base image width, so its right
             // edge lands where its left edge was.
             if (this.shared_data.sprite_hanten_flg == 1)
             {
-                num3 = x + this.get_ptn_width(app, base_ptn) - (int) this.face_pos_tbl[bup_chr][0] - this.get_ptn_width(app, num);
+                num3 = x + this.get_ptn_width(app, base_ptn) - this.face_pos_tbl[bup_chr][0] - this.get_ptn_width(app, num);
             }
             this.draw_ptn_sub2(app, num, num3, num4, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
         }
         if (mouth_type > 0)
         {
-            num2 = ((int) (base_ptn + ((int) this.face_ptn_ofs_tbl[15 + (mouth_type - 1)])));
+            num2 = base_ptn + this.face_ptn_ofs_tbl[15 + (mouth_type - 1)];
         }
         if (num2 >= 0)
         {
-            num3 = x + (int) this.face_pos_tbl[bup_chr][2];
-            num4 = y + (int) this.face_pos_tbl[bup_chr][3];
+            num3 = x + this.face_pos_tbl[bup_chr][2];
+            num4 = y + this.face_pos_tbl[bup_chr][3];
             if (this.shared_data.sprite_hanten_flg == 1)
             {
-                num3 = x + this.get_ptn_width(app, base_ptn) - (int) this.face_pos_tbl[bup_chr][2] - this.get_ptn_width(app, num2);
+                num3 = x + this.get_ptn_width(app, base_ptn) - this.face_pos_tbl[bup_chr][2] - this.get_ptn_width(app, num2);
             }
             this.draw_ptn_sub2(app, num2, num3, num4, 100, 100, 0, 100, rgb_alpha, 0, 0, 0, 0, 0, 0);
         }
@@ -742,7 +742,7 @@ public partial class gameSystem
         // Map index to world. An entry of 99 means no world, so the ride getters below then return
         // 0 and the setters do nothing.
         int[] array1 = {0, 1, 2, 3, 0, 0, 1, 1, 2, 2, 1, 3, 2, 3, 99, 0, 0, 1, 1, 2, 2, 3, 3, 2, 0, 0, 1, 2, 2, 1, 3, 0, 0, 3, 0, 99, 1, 99, 99, 99, 99};
-        return array1[(int) app.scr_hensu[299]];
+        return array1[app.scr_hensu[299]];
     }
 
     private int world_flg_ride_map_get(GameLib app, int mode)
@@ -751,7 +751,7 @@ public partial class gameSystem
         int now_world = this.get_now_world(app);
         if ((now_world <= 3) && (this.world_ride_map_flg_idx_tbl[mode, now_world] != -1))
         {
-            result = ((int)app.scr_flg[(int) this.world_ride_map_flg_idx_tbl[mode, now_world]]);
+            result = app.scr_flg[this.world_ride_map_flg_idx_tbl[mode, now_world]];
         }
         return result;
     }
@@ -761,7 +761,7 @@ public partial class gameSystem
         int now_world = this.get_now_world(app);
         if ((now_world <= 3) && (this.world_ride_map_flg_idx_tbl[mode, now_world] != -1))
         {
-            app.scr_flg[(int) this.world_ride_map_flg_idx_tbl[mode, now_world]] = ((sbyte) value);
+            app.scr_flg[this.world_ride_map_flg_idx_tbl[mode, now_world]] = ((sbyte) value);
         }
     }
 
@@ -777,12 +777,12 @@ public partial class gameSystem
                 // third value, which is kept in the byte flags rather than in the shorts.
                 if (this.world_ride_pos_idx_tbl[mode * 2 + pos_mode, now_world] != -1)
                 {
-                    result = app.scr_hensu[(int) this.world_ride_pos_idx_tbl[mode * 2 + pos_mode, now_world]];
+                    result = app.scr_hensu[this.world_ride_pos_idx_tbl[mode * 2 + pos_mode, now_world]];
                 }
             }
             else if (this.world_ride_pos_idx_tbl[4 + mode, now_world] != -1)
             {
-                result = ((short)app.scr_flg[(int) this.world_ride_pos_idx_tbl[4 + mode, now_world]]);
+                result = app.scr_flg[this.world_ride_pos_idx_tbl[4 + mode, now_world]];
             }
         }
         return result;
@@ -797,12 +797,12 @@ public partial class gameSystem
             {
                 if (this.world_ride_pos_idx_tbl[mode * 2 + pos_mode, now_world] != -1)
                 {
-                    app.scr_hensu[(int) this.world_ride_pos_idx_tbl[mode * 2 + pos_mode, now_world]] = ((short) value);
+                    app.scr_hensu[this.world_ride_pos_idx_tbl[mode * 2 + pos_mode, now_world]] = ((short) value);
                 }
             }
             else if (this.world_ride_pos_idx_tbl[4 + mode, now_world] != -1)
             {
-                app.scr_flg[(int) this.world_ride_pos_idx_tbl[4 + mode, now_world]] = ((sbyte) value);
+                app.scr_flg[this.world_ride_pos_idx_tbl[4 + mode, now_world]] = ((sbyte) value);
             }
         }
     }
@@ -889,7 +889,7 @@ public partial class gameSystem
                         }
                         if (gameSystem.japan)
                         {
-                            text = string.Format("【アスディバインメナス】ただいま{0}を冒険中！", gameSystem.map_str[(int) app.scr_hensu[260]]);
+                            text = string.Format("【アスディバインメナス】ただいま{0}を冒険中！", gameSystem.map_str[app.scr_hensu[260]]);
                             this.twitter_url_req(app, new string[]
                             {
                                 text,
@@ -898,7 +898,7 @@ public partial class gameSystem
                         }
                         else
                         {
-                            text = string.Format("There are currently {0} playing Asdivine Menace!", gameSystem.e_map_str[(int) app.scr_hensu[260]]);
+                            text = string.Format("There are currently {0} playing Asdivine Menace!", gameSystem.e_map_str[app.scr_hensu[260]]);
                             this.twitter_url_req(app, new string[]
                             {
                                 text,

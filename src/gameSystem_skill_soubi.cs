@@ -321,7 +321,7 @@ public partial class gameSystem
 				wok=app.scr_hensu[1694+chr];
 				// A stocked weapon is rebuilt from its packed word: the high byte is shifted by
 				// 16, and the low byte plus 60 is OR'd into the item id.
-				if(i_idx!=9999 && wk!=-1 ){i_idx2=((short)(app.scr_hensu[1700+wk])&0xff);i_idx=((short)(app.scr_hensu[1700+wk]>>8&0xff))<<16|((i_idx2&0xff)+60); }
+				if(i_idx!=9999 && wk!=-1 ){i_idx2=(app.scr_hensu[1700 + wk] & 0xff);i_idx=((short)(app.scr_hensu[1700+wk]>>8&0xff))<<16|((i_idx2&0xff)+60); }
 			}
 			item_soubi_sub(app,mode,i_idx,chr,-1,1,1);
 			br=0;
@@ -456,7 +456,7 @@ public partial class gameSystem
 				lon=-1;kz=0;
 				while(kz<app.have_item_list_max ){
 					if(app.have_item_list[kz]!=9999 ){
-						if(i==0 ){ghe=get_have_wep_atk(app,(int)(app.have_item_list[kz]),3); }
+						if(i==0 ){ghe=get_have_wep_atk(app, app.have_item_list[kz], 3); }
 						else{ghe=get_soubi_dat(app,app.have_item_list[kz]); }
 						if(ghe>gho ){lon=kz;gho=ghe; }
 					}
@@ -467,7 +467,7 @@ public partial class gameSystem
 					if(i==0 && kz!=9999 ){
 						// The chosen weapon is converted from its stock slot into a packed item id
 						// the same way soubi_para_draw does.
-						kz=((short)(app.scr_hensu[1700+app.have_item_list[lon]])&0xff);
+						kz=(app.scr_hensu[1700 + app.have_item_list[lon]] & 0xff);
 						kz=((short)((app.scr_hensu[1700+app.have_item_list[lon]]>>8)&0xff)<<16)|((kz&0xff)+60);
 					}
 					item_soubi(app,(soubi_type_tbl2[i]),kz,chr,-1,0);
