@@ -1248,20 +1248,19 @@ private void g2d_init(int w,int h){
 
 // キャメラの初期設定
 private void g2d_camera_init(float zoom){
-	// Despite the names, yscale is the width ratio and xscale the height ratio. The smaller ratio
-	// is picked so the whole screen fits, with borders on the other axis.
-	float yscale = camera.pixelWidth / (float)disp_width;
-	float xscale = camera.pixelHeight / (float)disp_height;
+	// The smaller ratio is picked so the whole screen fits, with borders on the other axis.
+	float xscale = camera.pixelWidth / (float)disp_width;
+	float yscale = camera.pixelHeight / (float)disp_height;
 	float viewx, viewy, viewxscale, viewyscale;
 	bool ediimode = true;
 
 	gcam.camera.depth = cam_layer;
 	gcam.camera.cullingMask = 1 << cam_layer;
 
-  if( xscale < yscale ){		// 2D screen aspect
-	view_scale = xscale;
-  }else{
+  if( yscale < xscale ){		// 2D screen aspect
 	view_scale = yscale;
+  }else{
+	view_scale = xscale;
   }
 // normal
 	viewxscale = disp_width * view_scale;

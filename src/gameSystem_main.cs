@@ -6,7 +6,7 @@ public partial class gameSystem : MonoBehaviour
 	//****************************************************************
 	// メインループ
 	//****************************************************************
-	// Phases that the first-commit code never names, each given one number here.
+	// The phases of the title, the field and the data check.
 	public const int PHA_TITLE = 1;
 	public const int PHA_FIELD = 2;
 	public const int PHA_DATA_DL = 3;

@@ -2,7 +2,7 @@ public partial class gameSystem
 {
 	//****************************************************************
 	// データテーブル
-	// Rows that no job reaches stay zero or empty.
+	// Rows that the game does not read stay zero or empty.
 	//****************************************************************
 
 	// A table of n rows of cols values; each given row starts with its row number.
