@@ -343,76 +343,76 @@ public partial class gameSystem
     private int hp_auto_heal(GameLib app)
     {
         int result = 3;
-        int num = 0;
-        int num2 = 0;
+        int one_num = 0;
+        int all_num = 0;
         int lack = 0;
         // These are the candidate item ids per heal kind: kind 0 lists one id, and kind 1 lists
         // none. A kind with no owned candidate is marked -1 for cost and amount.
-        int[][] array1 = {new int[1], new int[0]};
-        int[,,] array2 = new int[6, 2, 2];
-        int[] array3 = new int[6];
-        int[] array4 = new int[6];
+        int[][] heal_skill_tbl = {new int[1], new int[0]};
+        int[,,] heal_dat = new int[6, 2, 2];
+        int[] one_list = new int[6];
+        int[] all_list = new int[6];
         int i;
         for (i = 0; i < 2; i++)
         {
             lack = 0;
-            num = (num2 = 0);
+            one_num = (all_num = 0);
             for (int j = 0; j < 6; j++)
             {
-                int num3 = app.scr_hensu[269 + j];
-                if (num3 != -1)
+                int chr = app.scr_hensu[269 + j];
+                if (chr != -1)
                 {
-                    use_skill_list_set(app, 7, num3, 0);
-                    for (int k = 0; k < array1.Length; k++)
+                    use_skill_list_set(app, 7, chr, 0);
+                    for (int k = 0; k < heal_skill_tbl.Length; k++)
                     {
                         int l;
-                        for (l = 0; l < array1[k].Length; l++)
+                        for (l = 0; l < heal_skill_tbl[k].Length; l++)
                         {
-                            int num4;
-                            for (num4 = 0; num4 < app.have_item_list_max; num4++)
+                            int item_idx;
+                            for (item_idx = 0; item_idx < app.have_item_list_max; item_idx++)
                             {
-                                int num5 = app.have_item_list[num4];
-                                if (array1[k][l] == num5)
+                                int skill_no = app.have_item_list[item_idx];
+                                if (heal_skill_tbl[k][l] == skill_no)
                                 {
                                     // For each character and kind, [.,k,0] holds the resource cost
                                     // and [.,k,1] holds the heal amount.
-                                    array2[num3, k, 0] = this.ace_shouhi_sp_get(app, j, this.skill_data_tbl[num5][0], num5);
-                                    array2[num3, k, 1] = heel_hp_damage_get(app, ((app.scr_hensu[498 + num3] + app.scr_hensu[586 + num3]) + app.scr_hensu[960 + num3]), num5, btl_narabi_idx_get(app, num3));
+                                    heal_dat[chr, k, 0] = this.ace_shouhi_sp_get(app, j, this.skill_data_tbl[skill_no][0], skill_no);
+                                    heal_dat[chr, k, 1] = heel_hp_damage_get(app, ((app.scr_hensu[498 + chr] + app.scr_hensu[586 + chr]) + app.scr_hensu[960 + chr]), skill_no, btl_narabi_idx_get(app, chr));
                                     break;
                                 }
                             }
-                            if (num4 < app.have_item_list_max)
+                            if (item_idx < app.have_item_list_max)
                             {
                                 break;
                             }
                         }
-                        if (l >= array1[k].Length)
+                        if (l >= heal_skill_tbl[k].Length)
                         {
-                            array2[num3, k, 0] = -1;
-                            array2[num3, k, 1] = -1;
+                            heal_dat[chr, k, 0] = -1;
+                            heal_dat[chr, k, 1] = -1;
                         }
                     }
                     // A member joins a heal list only if still alive, not flagged by bit 1024 in
                     // 864+, and able to afford the cost from 410+. Kind 0 is preferred, and kind 1
                     // is used only when kind 0 is unaffordable.
-                    if ((this.sint_get2(app, app.scr_hensu, 394 + num3, 1115 + num3) > 0) && ((app.scr_hensu[864 + num3] & 1024) == 0))
+                    if ((this.sint_get2(app, app.scr_hensu, 394 + chr, 1115 + chr) > 0) && ((app.scr_hensu[864 + chr] & 1024) == 0))
                     {
-                        if ((array2[num3, 0, 0] >= 0) && (app.scr_hensu[410 + num3] >= array2[num3, 0, 0]))
+                        if ((heal_dat[chr, 0, 0] >= 0) && (app.scr_hensu[410 + chr] >= heal_dat[chr, 0, 0]))
                         {
-                            array3[num++] = num3;
+                            one_list[one_num++] = chr;
                         }
-                        else if ((array2[num3, 1, 0] >= 0) && (app.scr_hensu[410 + num3] >= array2[num3, 1, 0]))
+                        else if ((heal_dat[chr, 1, 0] >= 0) && (app.scr_hensu[410 + chr] >= heal_dat[chr, 1, 0]))
                         {
-                            array4[num2++] = num3;
+                            all_list[all_num++] = chr;
                         }
                     }
-                    if (this.sint_get2(app, app.scr_hensu, 394 + num3, 1115 + num3) > 0)
+                    if (this.sint_get2(app, app.scr_hensu, 394 + chr, 1115 + chr) > 0)
                     {
-                        lack += chr_para_get(app, num3, 8) - this.sint_get2(app, app.scr_hensu, 394 + num3, 1115 + num3);
+                        lack += chr_para_get(app, chr, 8) - this.sint_get2(app, app.scr_hensu, 394 + chr, 1115 + chr);
                     }
                 }
             }
-            if (((lack == 0) || (num > 0)) || (num2 > 0))
+            if (((lack == 0) || (one_num > 0)) || (all_num > 0))
             {
                 break;
             }
@@ -421,7 +421,7 @@ public partial class gameSystem
         {
             result = 1;
         }
-        else if ((num <= 0) && (num2 <= 0))
+        else if ((one_num <= 0) && (all_num <= 0))
         {
             result = 2;
         }
@@ -429,52 +429,52 @@ public partial class gameSystem
         {
             // Bubble sort of kind-0 healers by heal amount per cost, highest first. A cost of 0
             // gives a float infinity or NaN here rather than an exception.
-            for (i = 0; i < num - 1; i++)
+            for (i = 0; i < one_num - 1; i++)
             {
-                for (int j = num - 1; j > i; j--)
+                for (int j = one_num - 1; j > i; j--)
                 {
-                    float num6 = (array2[array3[j], 0, 1] / (float) array2[array3[j], 0, 0]);
-                    float num7 = (array2[array3[j - 1], 0, 1] / (float) array2[array3[j - 1], 0, 0]);
-                    if (num7 < num6)
+                    float rate = (heal_dat[one_list[j], 0, 1] / (float) heal_dat[one_list[j], 0, 0]);
+                    float rate_prev = (heal_dat[one_list[j - 1], 0, 1] / (float) heal_dat[one_list[j - 1], 0, 0]);
+                    if (rate_prev < rate)
                     {
-                        int num8 = array3[j];
-                        array3[j] = array3[j - 1];
-                        array3[j - 1] = num8;
+                        int tmp = one_list[j];
+                        one_list[j] = one_list[j - 1];
+                        one_list[j - 1] = tmp;
                     }
                 }
             }
             // Kind-1 healers are sorted the opposite way, lowest heal per cost first.
-            for (i = 0; i < num2 - 1; i++)
+            for (i = 0; i < all_num - 1; i++)
             {
-                for (int j = num2 - 1; j > i; j--)
+                for (int j = all_num - 1; j > i; j--)
                 {
-                    float num6 = (array2[array4[j], 1, 1] / (float) array2[array4[j], 1, 0]);
-                    float num7 = (array2[array4[j - 1], 1, 1] / (float) array2[array4[j - 1], 1, 0]);
-                    if (num6 < num7)
+                    float rate = (heal_dat[all_list[j], 1, 1] / (float) heal_dat[all_list[j], 1, 0]);
+                    float rate_prev = (heal_dat[all_list[j - 1], 1, 1] / (float) heal_dat[all_list[j - 1], 1, 0]);
+                    if (rate < rate_prev)
                     {
-                        int num8 = array4[j];
-                        array4[j] = array4[j - 1];
-                        array4[j - 1] = num8;
+                        int tmp = all_list[j];
+                        all_list[j] = all_list[j - 1];
+                        all_list[j - 1] = tmp;
                     }
                 }
             }
-            int num9 = 0;
+            int healer_idx = 0;
             for (; ; )
             {
                 int j = 0;
-                int num3 = -1;
+                int chr = -1;
                 // Each pass re-sums the missing HP of the living and picks the first injured one as
                 // the target. The loop ends with 0 once nothing is missing.
                 for (int j2 = 0; j2 < 6; j2++)
                 {
-                    int num10 = app.scr_hensu[269 + j2];
-                    if ((num10 != -1) && (this.sint_get2(app, app.scr_hensu, 394 + num10, 1115 + num10) > 0))
+                    int mem_chr = app.scr_hensu[269 + j2];
+                    if ((mem_chr != -1) && (this.sint_get2(app, app.scr_hensu, 394 + mem_chr, 1115 + mem_chr) > 0))
                     {
-                        int num11 = chr_para_get(app, num10, 8) - this.sint_get2(app, app.scr_hensu, 394 + num10, 1115 + num10);
-                        j += num11;
-                        if ((num11 != 0) && (num3 < 0))
+                        int miss = chr_para_get(app, mem_chr, 8) - this.sint_get2(app, app.scr_hensu, 394 + mem_chr, 1115 + mem_chr);
+                        j += miss;
+                        if ((miss != 0) && (chr < 0))
                         {
-                            num3 = (num10);
+                            chr = mem_chr;
                         }
                     }
                 }
@@ -483,127 +483,127 @@ public partial class gameSystem
                     result = 0;
                     break;
                 }
-                int num15 = 0;
-                int num16 = -1;
-                int num17 = 0;
+                int heal = 0;
+                int healer = -1;
+                int cost = 0;
                 // Kind-0 healers are always used up before any kind-1 healer is chosen.
-                if (num > 0)
+                if (one_num > 0)
                 {
-                    num16 = array3[num9];
-                    num17 = array2[num16, 0, 0];
-                    num15 = array2[num16, 0, 1];
+                    healer = one_list[healer_idx];
+                    cost = heal_dat[healer, 0, 0];
+                    heal = heal_dat[healer, 0, 1];
                 }
-                else if (num2 > 0)
+                else if (all_num > 0)
                 {
-                    num16 = array4[num9];
-                    num17 = array2[num16, 1, 0];
-                    num15 = array2[num16, 1, 1];
+                    healer = all_list[healer_idx];
+                    cost = heal_dat[healer, 1, 0];
+                    heal = heal_dat[healer, 1, 1];
                 }
-                if (num15 > 0)
+                if (heal > 0)
                 {
-                    int num13;
-                    int num18;
+                    int end;
+                    int idx;
                     // A kind-0 heal covers only the targeted member, from party index j up to j+1.
                     // A kind-1 heal covers every party slot up to player_num_get.
-                    if (num > 0)
+                    if (one_num > 0)
                     {
-                        j = get_party_idx(app, num3);
-                        num13 = ((j + 1));
+                        j = get_party_idx(app, chr);
+                        end = j + 1;
                     }
-                    else if (num2 > 0)
+                    else if (all_num > 0)
                     {
                         j = 0;
-                        num13 = player_num_get(app);
+                        end = player_num_get(app);
                     }
                     else
                     {
-                        num13 = 0;
+                        end = 0;
                     }
-                    num18 = ((j));
-                    while (num18 < num13)
+                    idx = j;
+                    while (idx < end)
                     {
-                        int num10 = app.scr_hensu[269 + num18];
-                        if (this.sint_get2(app, app.scr_hensu, 394 + num10, 1115 + num10) > 0)
+                        int mem_chr = app.scr_hensu[269 + idx];
+                        if (this.sint_get2(app, app.scr_hensu, 394 + mem_chr, 1115 + mem_chr) > 0)
                         {
-                            int num14 = chr_para_get(app, num10, 8);
+                            int hp_max = chr_para_get(app, mem_chr, 8);
                             // HP is capped at 99999, even if the stat reports more. An overshoot
                             // is clamped back to the cap.
-                            if (num14 > 99999)
+                            if (hp_max > 99999)
                             {
-                                num14 = 99999;
+                                hp_max = 99999;
                             }
-                            if (this.sint_get2(app, app.scr_hensu, 394 + num10, 1115 + num10) < num14)
+                            if (this.sint_get2(app, app.scr_hensu, 394 + mem_chr, 1115 + mem_chr) < hp_max)
                             {
-                                this.sint_add2(app, app.scr_hensu, 394 + num10, 1115 + num10, num15);
-                                if (this.sint_get2(app, app.scr_hensu, 394 + num10, 1115 + num10) > num14)
+                                this.sint_add2(app, app.scr_hensu, 394 + mem_chr, 1115 + mem_chr, heal);
+                                if (this.sint_get2(app, app.scr_hensu, 394 + mem_chr, 1115 + mem_chr) > hp_max)
                                 {
-                                    this.sint_set2(app, app.scr_hensu, 394 + num10, 1115 + num10, num14);
+                                    this.sint_set2(app, app.scr_hensu, 394 + mem_chr, 1115 + mem_chr, hp_max);
                                 }
                             }
                         }
-                        num18++;
+                        idx++;
                     }
                     Update_Counter(app, 1101, 1);
                     // The cost is subtracted through a ushort cast. Once the remaining amount
                     // cannot pay another heal, the healer is removed from its list and later
                     // entries shift down.
-                    app.scr_hensu[410 + num16] = ((short) ((ushort) (app.scr_hensu[410 + num16] - num17)));
-                    if (app.scr_hensu[410 + num16] < num17)
+                    app.scr_hensu[410 + healer] = ((short) ((ushort) (app.scr_hensu[410 + healer] - cost)));
+                    if (app.scr_hensu[410 + healer] < cost)
                     {
-                        if (num > 0)
+                        if (one_num > 0)
                         {
-                            j = ((num9));
-                            while (j < num - 1)
+                            j = healer_idx;
+                            while (j < one_num - 1)
                             {
-                                array3[j] = array3[j + 1];
+                                one_list[j] = one_list[j + 1];
                                 j++;
                             }
-                            num--;
-                            if (num == 0)
+                            one_num--;
+                            if (one_num == 0)
                             {
-                                num9 = -1;
+                                healer_idx = -1;
                             }
                         }
-                        else if (num2 > 0)
+                        else if (all_num > 0)
                         {
-                            j = ((num9));
-                            while (j < num2 - 1)
+                            j = healer_idx;
+                            while (j < all_num - 1)
                             {
-                                array4[j] = array4[j + 1];
+                                all_list[j] = all_list[j + 1];
                                 j++;
                             }
-                            num2--;
+                            all_num--;
                         }
                         // The index steps back so the increment below lands on the entry that
                         // shifted into the removed slot.
-                        if (num9 >= 0)
+                        if (healer_idx >= 0)
                         {
-                            num9--;
+                            healer_idx--;
                         }
                     }
                 }
-                // num9 walks the list round-robin and wraps to 0. The loop stops when both lists
-                // are empty, leaving result 3.
-                if (num9 >= 0)
+                // healer_idx walks the list round-robin and wraps to 0. The loop stops when both
+                // lists are empty, leaving result 3.
+                if (healer_idx >= 0)
                 {
-                    num9++;
-                    if (num > 0)
+                    healer_idx++;
+                    if (one_num > 0)
                     {
-                        if (num9 >= num)
+                        if (healer_idx >= one_num)
                         {
-                            num9 = 0;
+                            healer_idx = 0;
                         }
                     }
-                    else if ((num2 > 0) && (num9 >= num2))
+                    else if ((all_num > 0) && (healer_idx >= all_num))
                     {
-                        num9 = 0;
+                        healer_idx = 0;
                     }
                 }
                 else
                 {
-                    num9 = 0;
+                    healer_idx = 0;
                 }
-                if ((num <= 0) && (num2 <= 0))
+                if ((one_num <= 0) && (all_num <= 0))
                 {
                     break;
                 }
