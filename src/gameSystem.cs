@@ -8,42 +8,42 @@ public partial class gameSystem
 	/// </summary>
 	private void item_soubi_sub(gameSystem.GameLib app, int mode, int item_no, int soubi_chr, int ini_soubi, int hp_mode, int list_mode)
 	{
-		int num = this.item_type_tbl[this.soubi_type_tbl[mode]];
-		int num2 = 0;
-		int[] array = new int[]{873, 874};
-		int[] array2 = new int[]{848, 856};
-		int num3;
-		int num4;
+		int item_type = this.item_type_tbl[this.soubi_type_tbl[mode]];
+		int old_ext = 0;
+		int[] acc_idx_tbl = new int[]{873, 874};
+		int[] acc_val_tbl = new int[]{848, 856};
+		int soubi_no;
+		int idx;
 		if (ini_soubi < 0)
 		{
-			num3 = item_no;
+			soubi_no = item_no;
 		}
 		else if ((ini_soubi & 61440) != 0)
 		{
-			num4 = this.add_have_wep_item(app, ini_soubi & 4095, 0, new short[0]);
+			idx = this.add_have_wep_item(app, ini_soubi & 4095, 0, new short[0]);
 			// Puts the high byte of the stored entry into bits 16-23 and keeps the low 12 bits of
 			// ini_soubi. For example, an entry of 0x0300 and an ini_soubi of 0x1050 give 0x30050.
-			num3 = ((app.scr_hensu[1700 + num4] & 65280) << 8 | (ini_soubi & 4095));
+			soubi_no = ((app.scr_hensu[1700 + idx] & 65280) << 8 | (ini_soubi & 4095));
 			ini_soubi &= 4095;
-			this.del_have_wep_item(app, num4, 1);
+			this.del_have_wep_item(app, idx, 1);
 		}
 		else
 		{
-			num3 = ini_soubi;
+			soubi_no = ini_soubi;
 		}
-		// i keeps the full value, including bits 16 and up. num3 is cut to 16 bits, so only i
-		// still carries the extra byte that is stored below for mode 0.
-		int i = num3;
-		num3 &= 65535;
+		// soubi_full keeps the full value, including bits 16 and up. soubi_no is cut to 16 bits,
+		// so only soubi_full still carries the extra byte that is stored below for mode 0.
+		int soubi_full = soubi_no;
+		soubi_no &= 65535;
 		// The previous item is captured before the slot is overwritten, because it is given back
 		// to the inventory further down.
-		int num5 = app.scr_hensu[this.soubi_idx_tbl[mode] + soubi_chr];
+		int old_soubi = app.scr_hensu[this.soubi_idx_tbl[mode] + soubi_chr];
 		if (mode == 0)
 		{
-			num2 = app.scr_hensu[1694 + soubi_chr];
+			old_ext = app.scr_hensu[1694 + soubi_chr];
 		}
 		// 9999 empties the slot: -1 is stored, and for mode 0 the extra word is cleared as well.
-		if (num3 == 9999)
+		if (soubi_no == 9999)
 		{
 			app.scr_hensu[this.soubi_idx_tbl[mode] + soubi_chr] = -1;
 			if (mode == 0)
@@ -53,54 +53,53 @@ public partial class gameSystem
 		}
 		else
 		{
-			app.scr_hensu[this.soubi_idx_tbl[mode] + soubi_chr] = (short)num3;
+			app.scr_hensu[this.soubi_idx_tbl[mode] + soubi_chr] = (short)soubi_no;
 			if (mode == 0)
 			{
-				app.scr_hensu[1694 + soubi_chr] = (short)(i >> 16 & 65535);
+				app.scr_hensu[1694 + soubi_chr] = (short)(soubi_full >> 16 & 65535);
 			}
 		}
-		int num6 = app.scr_hensu[this.soubi_idx_tbl[mode] + soubi_chr];
-		if (num == 4)
+		if (item_type == 4)
 		{
-			// The index here is soubi_type_tbl[mode] - 2, and array has two entries, so this
-			// branch only indexes within range when that type is 2 or 3.
-			if (app.scr_hensu[array[this.soubi_type_tbl[mode] - 2] + soubi_chr * 3] != -1)
+			// The index here is soubi_type_tbl[mode] - 2, and acc_idx_tbl has two entries, so
+			// this branch only indexes within range when that type is 2 or 3.
+			if (app.scr_hensu[acc_idx_tbl[this.soubi_type_tbl[mode] - 2] + soubi_chr * 3] != -1)
 			{
 				this.chr_skl_pos_dat_reset(app, soubi_chr);
 			}
 			// Both derived slots are cleared first and then rebuilt from the two accessory slots.
 			// Without the reset, values from a removed item would remain.
-			num4 = 0;
-			while (num4 < 2)
+			idx = 0;
+			while (idx < 2)
 			{
-				app.scr_hensu[array[num4] + soubi_chr * 3] = -1;
-				app.scr_hensu[array2[num4] + soubi_chr] = 0;
-				num4++;
+				app.scr_hensu[acc_idx_tbl[idx] + soubi_chr * 3] = -1;
+				app.scr_hensu[acc_val_tbl[idx] + soubi_chr] = 0;
+				idx++;
 			}
 			for (int j = 0; j < 2; j++)
 			{
-				int num7 = app.scr_hensu[this.soubi_idx_tbl[2 + j] + soubi_chr];
-				if (num7 == 243 || num7 == 247)
+				int acc_no = app.scr_hensu[this.soubi_idx_tbl[2 + j] + soubi_chr];
+				if (acc_no == 243 || acc_no == 247)
 				{
 					// Items 243 and 247 fill the derived slots with every index 0..2 except the
 					// one stored at 872 + chr*3.
-					int num8 = 0;
-					num4 = 0;
-					while (num4 < 3)
+					int cnt = 0;
+					idx = 0;
+					while (idx < 3)
 					{
-						if (app.scr_hensu[872 + soubi_chr * 3] != num4)
+						if (app.scr_hensu[872 + soubi_chr * 3] != idx)
 						{
-							app.scr_hensu[array[num8] + soubi_chr * 3] = (short)num4;
-							app.scr_hensu[array2[num8] + soubi_chr] = this.item_dat_tbl[num7][2];
-							num8++;
+							app.scr_hensu[acc_idx_tbl[cnt] + soubi_chr * 3] = (short)idx;
+							app.scr_hensu[acc_val_tbl[cnt] + soubi_chr] = this.item_dat_tbl[acc_no][2];
+							cnt++;
 						}
-						num4++;
+						idx++;
 					}
 				}
-				else if (num7 >= 240 && num7 <= 246)
+				else if (acc_no >= 240 && acc_no <= 246)
 				{
-					app.scr_hensu[array2[j] + soubi_chr] = this.item_dat_tbl[num7][2];
-					app.scr_hensu[array[j] + soubi_chr * 3] = this.item_dat_tbl[num7][1];
+					app.scr_hensu[acc_val_tbl[j] + soubi_chr] = this.item_dat_tbl[acc_no][2];
+					app.scr_hensu[acc_idx_tbl[j] + soubi_chr * 3] = this.item_dat_tbl[acc_no][1];
 				}
 			}
 		}
@@ -110,38 +109,39 @@ public partial class gameSystem
 		{
 			if (mode == 0)
 			{
-				if (ini_soubi < 0 && num3 != 9999)
+				if (ini_soubi < 0 && soubi_no != 9999)
 				{
-					// The lookup key is bits 16-23 of i placed at 0xFF00, combined with the low
-					// byte of num3 - 60. For example, i = 0x30050 gives 0x0300 | 0x20 = 0x0320.
-					this.del_have_wep_item(app, this.get_have_wep_list_idx(app, i >> 8 & 65280 | (num3 - 60 & 255)), 1);
+					// The lookup key is bits 16-23 of soubi_full placed at 0xFF00, combined with the
+					// low byte of soubi_no - 60. For example, soubi_full = 0x30050 gives 0x0300 |
+					// 0x20 = 0x0320.
+					this.del_have_wep_item(app, this.get_have_wep_list_idx(app, soubi_full >> 8 & 65280 | (soubi_no - 60 & 255)), 1);
 				}
-				if (num5 >= 0 && num2 > 0)
+				if (old_soubi >= 0 && old_ext > 0)
 				{
 					// The old item goes back to the inventory with its extra byte in bits 16-23,
 					// which is the same layout that is unpacked above.
-					this.add_have_wep_item(app, (num2 & 255) << 16 | num5, 1, new short[0]);
+					this.add_have_wep_item(app, (old_ext & 255) << 16 | old_soubi, 1, new short[0]);
 				}
 			}
 			else
 			{
-				if (num5 >= 0)
+				if (old_soubi >= 0)
 				{
 					// Outside mode 0, item counts are kept in scr_flg[660 + item]. The old item is
 					// counted back in and the newly picked one is counted out.
-					app.scr_flg[660 + num5]++;
+					app.scr_flg[660 + old_soubi]++;
 				}
-				if (ini_soubi < 0 && num3 != 9999)
+				if (ini_soubi < 0 && soubi_no != 9999)
 				{
-					app.scr_flg[660 + num3]--;
+					app.scr_flg[660 + soubi_no]--;
 				}
 			}
 		}
 		else if (list_mode == 2 && mode == 0)
 		{
-			if (num5 >= 0 && num2 > 0)
+			if (old_soubi >= 0 && old_ext > 0)
 			{
-				this.wep_work_clr(app, num2);
+				this.wep_work_clr(app, old_ext);
 			}
 		}
 	}
